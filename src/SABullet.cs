@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members to Bullet.
+/// </summary>
+public class SABullet : Bullet
+{
+    public SABullet()
+    {
+    }
+}

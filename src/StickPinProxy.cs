@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.IO;
+using Assets.Platform.Scripts.Platform.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Holds the stick-pin level table from StickPin.xml. Only the table is saved, so NowScore and the
+/// flags reset when a new instance is built.
+/// </summary>
+public class StickPinProxy : Proxyx
+{
+    public class Board
+    {
+        public int levelId;
+        public bool isShowPoint;
+        public bool isShowGuild;
+        public int isShowGuildPosition;
+        public int oneScore;
+        public int goalScore;
+        public int stickSpeed;
+        public int pinSpeed;
+        public int allTime;
+        public int[] originalPin;
+        public float[] pinSize;
+    }
+
+    private List<Board> levelBoards;
+    private int nowLevel = 1;
+    private bool isVictory;
+    private bool isDefeat;
+    private bool isTAS;
+    private int nowScore;
+
+    public StickPinProxy(string NAME)
+        : base(NAME)
+    {
+        // Because reading happens here, a missing file makes construction throw.
+        this.ReadLocalData(); //读取本地数据
+    }
+
+    /// <summary>
+    /// 1-based, so NowLevel 3 reads index 2. Values outside 1..count throw.
+    /// </summary>
+    public Board LevelBoard
+    {
+        get { return levelBoards[(nowLevel - 1)]; }
+    }
+
+    public List<Board> ListLevelBoard
+    {
+        get { return levelBoards; }
+    }
+
+    public int NowLevel
+    {
+        get { return this.nowLevel; }
+        set { this.nowLevel = value; }
+    }
+
+    public bool IsVictory
+    {
+        get { return this.isVictory; }
+        set { this.isVictory = value; }
+    }
+
+    public bool IsDefeat
+    {
+        get { return this.isDefeat; }
+        set { this.isDefeat = value; }
+    }
+
+    public bool IsTAS
+    {
+        get { return this.isTAS; }
+        set { this.isTAS = value; }
+    }
+
+    public int NowScore
+    {
+        get { return this.nowScore; }
+        set { this.nowScore = value; }
+    }
+
+    private void ReadLocalData() //读取本地数据
+    {
+        string readXml = File.ReadAllText(Application.persistentDataPath + "/StickPin.xml"); //从本地data文件夹取出xml文件
+        this.levelBoards = DataUtil.DESerializer<List<Board>>(readXml);//解析xml文件数据
+    }
+
+    /// <summary>
+    /// Returns the same element as LevelBoard.
+    /// </summary>
+    public Board GetNowLevelBoards
+    {
+        get { return this.levelBoards[this.nowLevel - 1]; }
+    }
+
+    private void SaveLocalData() //保存本地数据
+    {
+        string saveData = DataUtil.XmlSerialize(this.levelBoards);
+        // Overwrites the file that was read at construction. The same path must be used in both
+        // places.
+        File.WriteAllText(Application.persistentDataPath + "/StickPin.xml", saveData); //将要保存的xml格式数据写到本地data文件夹下（名字与读取相同）会覆盖掉原文件
+    }
+
+    /// <summary>
+    /// 删除时保存当前数据
+    /// </summary>
+    public override void OnRemove()
+    {
+        base.OnRemove();
+        SaveLocalData();
+    }
+}
