@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
+using FluffyUnderware.Curvy;
 
 /// <summary>
 /// Villain walker. It polls the player distance, asks to rob, and chases a passer off its spline.

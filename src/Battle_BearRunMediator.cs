@@ -9,7 +9,6 @@ using Phy = DG.Tweening.DOTweenPath;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
-using Tiered.Framework;
 using UnityStandardAssets.Characters.ThirdPerson;
 
 /// <summary>

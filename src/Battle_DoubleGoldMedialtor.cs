@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using FluffyUnderware.Curvy;
-using OMF;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

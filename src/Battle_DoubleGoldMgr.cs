@@ -1,5 +1,4 @@
 using UnityEngine;
-using OMF;
 using UnityEngine.UI;
 
 public class Battle_DoubleGoldMgr : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

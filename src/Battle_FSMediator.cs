@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using PureMVC.Interfaces;
-using Fluvio;
 using FluffyUnderware.Curvy.Controllers;
 using FluffyUnderware.Curvy;
 using UnityEngine;

@@ -3,7 +3,6 @@ using DG.Tweening;
 using PureMVC.Interfaces;
 using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
-using Fluvio;
 
 public class Battle_FSMgr : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using myspace;
 
 using PureMVC.Interfaces;
 using PureMVC.Patterns;

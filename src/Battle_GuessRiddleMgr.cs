@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using myspace;
 using PureMVC.Interfaces;
 
 public class Battle_GuessRiddleMgr : MonoBehaviour

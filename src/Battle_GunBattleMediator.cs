@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using PureMVC.Interfaces;
-using SA.Common.Animation;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Fluvio;
 using PureMVC.Interfaces;
 using System;
 using System.Collections;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using Game.UI;
 
 /// <summary>
 /// 有关游戏的所有管理

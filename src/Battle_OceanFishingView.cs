@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using PureMVC.Core;
 using DG.Tweening;
 using System;
 

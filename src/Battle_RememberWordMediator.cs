@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using cn.sharesdk.unity3d;
 
 /// <summary>
 /// 记忆房间

@@ -8,10 +8,6 @@ using DG.Tweening;
 /// <summary>
 /// Result kind passed to ShowTips; picks which end panel ShowTip builds.
 /// </summary>
-public enum BOTips{
-	FAIL,
-	VICTORY
-}
 
 /// <summary>
 /// Practice screen: HUD texts, the exit-confirm dialog, and the victory and defeat panels that

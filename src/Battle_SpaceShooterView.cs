@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
-using Game.Utility;
 using System;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Entitas;
 using PureMVC.Interfaces;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,8 +3,6 @@ using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using PureMVC.Patterns;
-using Fluvio;
-using Fluvio.UI;
 
 
 public class Battle_TankBattleMgr : MonoBehaviour

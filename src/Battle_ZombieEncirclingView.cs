@@ -1,4 +1,3 @@
-using Facade;
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;

@@ -7,7 +7,6 @@ using PureMVC.Interfaces;
 using LitJson;
 using UnityEngine.Networking;
 using System.Text;
-using Mono.Xml;
 
 /// <summary>
 /// Bridges the phone's Bluetooth gun controller and the keyboard into game notifications. It also

@@ -2,7 +2,6 @@ using UnityEngine;
 using FluffyUnderware.Curvy.Controllers;
 using DG.Tweening;
 using PureMVC.Interfaces;
-using PureMVC.Core;
 
 /// <summary>
 /// A fish moving along a spline. Its HUD strip shows lost HP, and it asks to be removed when HP

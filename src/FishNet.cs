@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using PureMVC.Interfaces;
-using PureMVC.Core;
 
 /// <summary>
 /// Net that deals Damage once to every fish within ScaleFactor when it is enabled. Both values must

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Threading;
 using PureMVC.Interfaces;
+using SOLVONEX.OptimizeTools;
 
 public class GameMgr : MonoBehaviour
 {

@@ -23,6 +23,10 @@ public enum BOTips
     VICTORY,
     STOCKLOW,
     TIMELESS,
+    DEFEATED = DEFRATED,
+    DEFEAT = DEFRATED,
+    FAIL = DEFRATED,
+    TIMEUP = DEFRATED,
 }
 public enum BUFFType
 {

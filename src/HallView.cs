@@ -199,7 +199,7 @@ public class HallView : UIView
         else
         {
             var hideExaminePrefab = Resources.Load<GameObject>("Prefab/UI/Hall/Examine");
-            mHideExamine = Instantiate(hideExaminePrefab);
+            mHideExamine = Object.Instantiate(hideExaminePrefab);
             // Instantiate adds "(Clone)" to the name. The "Examine/..." paths below only resolve
             // after this rename and after the parenting to viewRoot.
             mHideExamine.name = "Examine";

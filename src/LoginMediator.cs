@@ -1,5 +1,3 @@
-using Fluvio;
-using Fluvio.Framework;
 using PureMVC.Patterns;
 using UnityEngine;
 using System.Collections.Generic;

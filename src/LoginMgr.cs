@@ -1,4 +1,3 @@
-using Fluvio.Framework;
 using PureMVC.Patterns;
 using UnityEngine;
 

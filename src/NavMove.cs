@@ -1,6 +1,5 @@
 using System.Linq;
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Examples;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

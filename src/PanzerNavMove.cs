@@ -1,5 +1,4 @@
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Examples;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,5 +1,4 @@
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Examples;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Examples;
 using FluffyUnderware.DevTools.Extensions;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Kosmos;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

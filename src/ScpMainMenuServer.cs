@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using LanvoNor;
 using UnityEngine.UI;
-using Fluvio;
 using System;
 
 /// <summary>

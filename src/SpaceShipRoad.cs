@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PureMVC.Interfaces;
-using PureMVC.Patterns.Facade;
 
 /// <summary>
 /// 不同随机曲线加载处理

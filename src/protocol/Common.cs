@@ -10,34 +10,34 @@ namespace protocol
 	public enum ENetworkMessage
 	{
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"KEEP_ALIVE_SYNC", Value=0)]
+		[global::ProtoBuf.ProtoEnum(Name=@"KEEP_ALIVE_SYNC")]
 		KEEP_ALIVE_SYNC = 0,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"LOGIN_REQ", Value=1)]
+		[global::ProtoBuf.ProtoEnum(Name=@"LOGIN_REQ")]
 		LOGIN_REQ = 1,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"LOGIN_RSP", Value=2)]
+		[global::ProtoBuf.ProtoEnum(Name=@"LOGIN_RSP")]
 		LOGIN_RSP = 2,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"GET_USERINFO_REQ", Value=3)]
+		[global::ProtoBuf.ProtoEnum(Name=@"GET_USERINFO_REQ")]
 		GET_USERINFO_REQ = 3,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"GET_USERINFO_RSP", Value=4)]
+		[global::ProtoBuf.ProtoEnum(Name=@"GET_USERINFO_RSP")]
 		GET_USERINFO_RSP = 4,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"LOGOUT_REQ", Value=5)]
+		[global::ProtoBuf.ProtoEnum(Name=@"LOGOUT_REQ")]
 		LOGOUT_REQ = 5,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"LOGOUT_RSP", Value=6)]
+		[global::ProtoBuf.ProtoEnum(Name=@"LOGOUT_RSP")]
 		LOGOUT_RSP = 6,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"OFFLINE_SYNC", Value=7)]
+		[global::ProtoBuf.ProtoEnum(Name=@"OFFLINE_SYNC")]
 		OFFLINE_SYNC = 7,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"GET_QUESTION_INFO_REQ", Value=8)]
+		[global::ProtoBuf.ProtoEnum(Name=@"GET_QUESTION_INFO_REQ")]
 		GET_QUESTION_INFO_REQ = 8,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"GET_QUESTION_INFO_RSP", Value=9)]
+		[global::ProtoBuf.ProtoEnum(Name=@"GET_QUESTION_INFO_RSP")]
 		GET_QUESTION_INFO_RSP = 9
 	}
 	
@@ -48,22 +48,22 @@ namespace protocol
 	public enum EnmCmdID
 	{
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"CS_ASK_ROOM", Value=10001)]
+		[global::ProtoBuf.ProtoEnum(Name=@"CS_ASK_ROOM")]
 		CS_ASK_ROOM = 10001,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"CS_SET_ROOM", Value=10002)]
+		[global::ProtoBuf.ProtoEnum(Name=@"CS_SET_ROOM")]
 		CS_SET_ROOM = 10002,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"CS_DELETE_ROOM", Value=10003)]
+		[global::ProtoBuf.ProtoEnum(Name=@"CS_DELETE_ROOM")]
 		CS_DELETE_ROOM = 10003,
 			
-		[global::ProtoBuf.ProtoEnum(Name=@"CS_JOIN_ROOM", Value=10004)]
+		[global::ProtoBuf.ProtoEnum(Name=@"CS_JOIN_ROOM")]
 		CS_JOIN_ROOM = 10004,
 			
 		/// <summary>
 		/// Keep this Name spelling as it stands.
 		/// </summary>
-		[global::ProtoBuf.ProtoEnum(Name=@"CS_JOIN_ROOM_SECCESS", Value=10005)]
+		[global::ProtoBuf.ProtoEnum(Name=@"CS_JOIN_ROOM_SECCESS")]
 		CS_JOIN_ROOM_SECCESS = 10005
 	}
 	

@@ -41,11 +41,11 @@ namespace protocol
         public enum ResultCode
         {
 
-            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS", Value = 0)]
+            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS")]
             SUCCESS = 0,
-            [global::ProtoBuf.ProtoEnum(Name = @"FAIL", Value = 1)]
+            [global::ProtoBuf.ProtoEnum(Name = @"FAIL")]
             FAIL = 1,
-            [global::ProtoBuf.ProtoEnum(Name = @"USER_NOT_EXIST", Value = 2)]
+            [global::ProtoBuf.ProtoEnum(Name = @"USER_NOT_EXIST")]
             USER_NOT_EXIST = 2
         }
     }

@@ -30,9 +30,9 @@ namespace protocol
             /// The numbers 0 and 1 travel on the wire, so members can be renamed but not
             /// renumbered.
             /// </summary>
-            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS", Value = 0)]
+            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS")]
             SUCCESS = 0,
-            [global::ProtoBuf.ProtoEnum(Name = @"FAIL", Value = 1)]
+            [global::ProtoBuf.ProtoEnum(Name = @"FAIL")]
             FAIL = 1
         }
     }

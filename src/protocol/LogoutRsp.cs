@@ -30,9 +30,9 @@ namespace protocol
         public enum ResultCode
         {
 
-            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS", Value = 0)]
+            [global::ProtoBuf.ProtoEnum(Name = @"SUCCESS")]
             SUCCESS = 0,
-            [global::ProtoBuf.ProtoEnum(Name = @"FAIL", Value = 1)]
+            [global::ProtoBuf.ProtoEnum(Name = @"FAIL")]
             FAIL = 1
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Fluvio.Connect.ConnectService;
 using PureMVC.Interfaces;
 using UnityEngine;
 using UnityEngine.Events;
