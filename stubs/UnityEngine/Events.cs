@@ -19,6 +19,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
+        internal UnityAction[] GetListeners() { return listeners.ToArray(); }
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke()
         {
@@ -32,6 +33,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
+        internal UnityAction<T0>[] GetListeners() { return listeners.ToArray(); }
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke(T0 arg0)
         {
