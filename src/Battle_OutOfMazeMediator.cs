@@ -171,7 +171,7 @@ public class Battle_OutOfMazeMediator : Mediatorx, IMediator
         // offset. mPlayerLastPos is read only after this move.
         mBear.SetParent(mSceneBow.transform.Find("BirthPlace"), false);
         mBear.gameObject.SetActive(true);
-        mBear.GetComponent<GyroPlayerController>().SetPitch(-1, 1);
+        mBear.GetComponent<GyroPlayerNewController>().SetPitch(-1, 1);
         mPlayerLastPos = mBear.position;
         mBearHead = mBear.transform.Find("BearHear");
         mBearRigi = mBear.GetComponent<Rigidbody>();
