@@ -14,8 +14,8 @@ namespace UnityEngine
             { "Water", 4 },
             { "UI", 5 },
             { "DownLayer", 8 },
-            { "EnemyMan", 9 },
-            { "EnemyVehicle", 10 },
+            { "EnemyMan", 12 },
+            { "EnemyVehicle", 13 },
         };
 
         private int m_Mask;
