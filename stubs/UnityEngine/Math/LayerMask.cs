@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        // Built-in layers, then the user layers named in src/ from 8 upward.
+        // Built-in layers, then the user layers named in src/ (EnemyMan and EnemyVehicle at the numbers
+        // the OnBoard scripts test as literals: 12 infantry, 13 vehicles).
         private static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
             { "Default", 0 },
