@@ -47,6 +47,15 @@ namespace UnityEngine
         internal static IEnumerable<Component> AllComponents() { return allComponents.Where(c => !c.destroyed).ToArray(); }
         public static IEnumerable<GameObject> RootObjects() { return Roots(); }
 
+        // Host side: an object standing for one that the missing scene file held; like a
+        // placeholder prefab it makes the children and components asked of it.
+        public static GameObject NewPlaceholder(string name)
+        {
+            var go = new GameObject(name);
+            go.isPlaceholder = true;
+            return go;
+        }
+
         internal static void AddRoot(GameObject go) { if (!go.isAsset && !roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
 
@@ -187,7 +196,6 @@ namespace UnityEngine
 
         internal static void LogException(Exception e, Object context)
         {
-            if (e is QuitException) throw e;
             Debug.LogException(e, context);
             ExceptionLogged?.Invoke(e);
         }
@@ -306,7 +314,6 @@ namespace UnityEngine
             pendingDestroys.RemoveAll(p => p.obj.destroyed);
         }
 
-        internal class QuitException : Exception { }
     }
 
     // Engine components that are not scripts but react to being enabled (colliders, cameras...).
