@@ -64,7 +64,7 @@ public class Battle_GunBattleMediator : Mediatorx, IMediator
 
     private Transform mainCamera;//主摄像机
     private GyroPlayerNewController mGryo; //陀螺仪
-    private UnetFpsController motor; //fps控制器
+    private FpsController motor; //fps控制器
     private Transform weaponManager; //武器管理
     private UnetFpsWeaponManager mFpsWeaponManager;
     private GunBattlePlayerSetup gunBattleScp;
@@ -238,7 +238,7 @@ public class Battle_GunBattleMediator : Mediatorx, IMediator
         {
             yield return null; 
         }
-        motor=controller.GetComponent<UnetFpsController>();
+        motor=controller.GetComponent<FpsController>();
         //主摄像机
         mainCamera=controller.transform.Find("LookObject");
         weaponManager = controller.transform.Find("LookObject/MainCamera/WeaponCamera/WeaponManager");

@@ -230,7 +230,7 @@ private void Awake()
                     Destroy(m_Tanks[i].m_Instance.transform.Find("LookObject/MainCamera").GetComponent<AudioListener>());  //他人设备摄像机listenner组件
                     m_Tanks[i].m_Instance.GetComponent<GyroPlayerNewController>().enabled = false;                        //陀螺仪摄像机
 
-                    m_Tanks[i].m_Instance.GetComponent<UnetFpsController>().enabled = false;                              //他人设备摄像机
+                    m_Tanks[i].m_Instance.GetComponent<FpsController>().enabled = false;                              //他人设备摄像机
 
                     m_Tanks[i].m_IsLocalPlayer = false;
                 }

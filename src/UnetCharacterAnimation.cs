@@ -34,14 +34,14 @@ public class UnetCharacterAnimation : MonoBehaviour
     public List<UnetFpsWeaponScript> pistols; // Pistols
     public List<UnetFpsWeaponScript> knivesNades; // can handle grenades
 
-	private UnetFpsController fpsController;
+	private FpsController fpsController;
 
     public PlayerNetworkController playerNetworkController;
 	// Use this for initialization
 	void Start() 
 	{
         // The movement controller is looked up on the root object, not on this object.
-        fpsController = transform.root.GetComponent<UnetFpsController>();
+        fpsController = transform.root.GetComponent<FpsController>();
         configureAnimations();
         if (weaponManager)
         {

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class UnetFpsInput : MonoBehaviour {
 	
-	UnetFpsController motor;
+	FpsController motor;
 	
 	
 	/// Unity Functions
 	void Awake () {
-		motor = GetComponent<UnetFpsController>();
+		motor = GetComponent<FpsController>();
 	}
 	
 	void LateUpdate () {

@@ -20,7 +20,7 @@ public class UnetFpsSniperAnimation : MonoBehaviour {
 	Animation mAnimation; 
 	string PlayThis;
 	
-	UnetFpsController motor;
+	FpsController motor;
 	GameObject player;
 	
 	

@@ -13,7 +13,7 @@ public class UnetFpsWeaponAnimation : MonoBehaviour {
 	
 	string PlayThis;
 	
-	UnetFpsController motor;
+	FpsController motor;
 	GameObject player;
 	
 	void Awake () {

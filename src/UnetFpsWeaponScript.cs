@@ -30,10 +30,10 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 	[HideInInspector]
 	public bool isInit = false;
 	
-	UnetFpsController motor;
+	FpsController motor;
 	public GameObject player;
 	CharacterController controller;
-	UnetFpsWalkSway walkSway;
+	FpsWalkSway walkSway;
 	float defaultBobbingAmount;
 	public GameObject managerObject;
 	
@@ -258,7 +258,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
         // null.
         player = gameObject.GetComponent<UnetFpsWeaponObject>().player;
         gunBattleScp = player.GetComponent<GunBattlePlayerSetup>();
-        motor =  player.GetComponent<UnetFpsController>();
+        motor =  player.GetComponent<FpsController>();
 		controller = player.GetComponent<CharacterController>();
         mBufferPoolContorller = GameMgr.Instance.GetPoolController();
 	}
@@ -266,7 +266,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 	// Use this for initialization
 	void Start () {
 		managerObject =  gameObject.GetComponent<UnetFpsWeaponObject>().managerObject;
-		walkSway = managerObject.GetComponent<UnetFpsWalkSway>();
+		walkSway = managerObject.GetComponent<FpsWalkSway>();
 		defaultBobbingAmount = walkSway.bobbingAmount;
 		// The camera's rest rotation and field of view are captured once. Recoil and aiming return
 		// to these values.

@@ -12,7 +12,7 @@ public class WeaponAnimation : MonoBehaviour {
     public float TakeInOutSpeed =1.0f;
 
     string PlayThis;
-    FPSController motor;
+    FpsController motor;
     GameObject player;
 
     void Awake() {

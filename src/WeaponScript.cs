@@ -50,8 +50,8 @@ public class WeaponScript : MonoBehaviour
     private FpsController motor;
     private GameObject player;
     private CharacterController controller;
-    private FPSMouseLook mouseLook;
-    private WalkSway walkSway;
+    private UnetFpsMouseLook mouseLook;
+    private FpsWalkSway walkSway;
     private float defaultBobbingAmount;
     private GameObject managerObject;
     public GunType gunType;
@@ -194,14 +194,14 @@ public class WeaponScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs an object tagged WeaponManager with WalkSway. The camera rotation, FOV, weapon
+    /// Needs an object tagged WeaponManager with FpsWalkSway. The camera rotation, FOV, weapon
     /// position and bobbing captured here are what aiming and recoil return to.
     /// </summary>
     void Start()
     {
         //Find manager object for using with special methods
         managerObject = GameObject.FindWithTag("WeaponManager");
-        walkSway = managerObject.GetComponent<WalkSway>();
+        walkSway = managerObject.GetComponent<FpsWalkSway>();
         defaultBobbingAmount = walkSway.bobbingAmount;
         //Get main camera for with rotation recoil
         camDefaultRotation = Camera.main.transform.localRotation;
