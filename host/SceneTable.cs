@@ -98,7 +98,7 @@ public static class SceneTable
 
     public static Type GameType(string className)
     {
-        Type t = typeof(GameMgr).Assembly.GetType(className);
+        Type t = Type.GetType(className + ", Game");
         if (t == null) throw new ArgumentException("no class " + className + " in the game");
         return t;
     }
