@@ -49,6 +49,9 @@ public enum CommonTips
 	/// NONE is declared last, so its value is 8.
 	/// </summary>
 	NONE,
+    DEFEAT = DEFEATED,
+    OVER = DEFEATED,
+    GAMEOVER = DEFEATED,
 }
 public enum FileType
 {
@@ -70,6 +73,7 @@ public enum FSTips
 {
     DEFRATED = 0,
     VICTORY,
+    DEFEATED = DEFRATED,
 }
 /// <summary>
 /// Values are implicit from 0, so inserting a member renumbers every later game.
@@ -127,6 +131,8 @@ public enum GunBattleTips
 {
 	GameOver = 0,
 	TIMELESS,
+	None,
+	Congratulations,
 }
 public enum GunType
 {
@@ -177,6 +183,15 @@ public interface IUIView
     void Update();
     void FixedUpdate();
 }
+public enum LanguageType
+{
+    EN = 1,
+    English = EN,
+}
+public enum Language_Type
+{
+    ENGLISH = 1,
+}
 public enum LetterTips
 {
     DEFRATED = 0,
@@ -195,6 +210,7 @@ public enum OBTips
 {
     DEFRATED = 0,
     VICTORY,
+    FAIL = DEFRATED,
 }
 public enum OnBoardGameState
 {

@@ -598,6 +598,11 @@ public class HallProxy : Proxyx
         Free = 0,
         Level = 1
     }
+    public enum Language
+    {
+        Ch = 0,
+        En = 1
+    }
 
     /// <summary>
     /// Until it is assigned, this holds default(GameMode), which is Free because Free is 0.

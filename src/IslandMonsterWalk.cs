@@ -14,7 +14,7 @@ public class IslandMonsterWalk : IState
 	/// 得到状态ID
 	/// </summary>
 	public uint GetStateID() {
-		return (uint)StateEnum.Walk;
+		return (uint)IslandMonster.StateType.Walk;
 	}
 	/// <summary>
 	/// 进入状态
@@ -66,11 +66,11 @@ public class IslandMonsterWalk : IState
 			// included, switches to Attack.
 			if(Vector3.Distance(monster.GetTarget().position,  monster.transform.position)> monster.GetMonsterDisTank())
 			{
-				monster.ComeState((uint)StateEnum.Walk);
+				monster.ComeState((uint)IslandMonster.StateType.Walk);
 			}
 			else if(Vector3.Distance(monster.GetTarget().position,  monster.transform.position)<= monster.GetMonsterDisTank())
 			{
-				monster.ComeState((uint)StateEnum.Attack);
+				monster.ComeState((uint)IslandMonster.StateType.Attack);
 			}
 		}
 		

@@ -71,7 +71,7 @@ public class PB_AttackState : IState
             }
             else
             {
-                mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Move);
+                mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Patrol);
             }
         }
     }

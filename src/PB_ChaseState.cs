@@ -67,7 +67,7 @@ public class PB_ChaseState : IState
             {
                 if (!DetectPlayer())
                 {
-                    mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Move);
+                    mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Patrol);
                     return;
                 }
             }

@@ -10,7 +10,7 @@ public class TitanMonsterStand : IState
     #region IState
     public uint GetStateID()
     {
-        return (uint)TitanMonsterStateID.Stand;
+        return (uint)TitanMonster.StateType.Stand;
     }
 
     /// <summary>
@@ -47,13 +47,13 @@ public class TitanMonsterStand : IState
             if (Vector3.Distance(monster.GetTarget().position, monster.transform.position) > monster.GetMonsterDisTank()
                 && monster.GetTargetBlood() > 0 && monster.isCanEnter)
             {
-                monster.ComeState((uint)TitanMonsterStateID.Walk);
+                monster.ComeState((uint)TitanMonster.StateType.Walk);
                 return;
             }
             if (Vector3.Distance(monster.GetTarget().position, monster.transform.position) <= monster.GetMonsterDisTank()
                 && monster.GetTargetBlood() > 0 && monster.isCanEnter)
             {
-                monster.ComeState((uint)TitanMonsterStateID.Attack);
+                monster.ComeState((uint)TitanMonster.StateType.Attack);
                 return;
             }
         }

@@ -10,7 +10,7 @@ public class TitanMonsterWalk : IState
     #region IState
     public uint GetStateID()
     {
-        return (uint)TitanMonsterStateID.Walk;
+        return (uint)TitanMonster.StateType.Walk;
     }
 
     public void OnEnter(StateMachine machine, IState preState, object param1, object param2)
@@ -52,12 +52,12 @@ public class TitanMonsterWalk : IState
 
             if (Vector3.Distance(monster.GetTarget().position, monster.transform.position) > monster.GetMonsterDisTank())
             {
-                monster.ComeState((uint)TitanMonsterStateID.Walk);
+                monster.ComeState((uint)TitanMonster.StateType.Walk);
                 return;
             }
             if (Vector3.Distance(monster.GetTarget().position, monster.transform.position) <= monster.GetMonsterDisTank())
             {
-                monster.ComeState((uint)TitanMonsterStateID.Attack);
+                monster.ComeState((uint)TitanMonster.StateType.Attack);
                 return;
             }
         }

@@ -16,7 +16,7 @@ public class WarriorShoot : IState
     }
     public uint GetStateID()
     {
-        return (uint)StateEnum.Shoot;
+        return (uint)KO_Enemy.StateType.Attack;
     }
     public void OnEnter(StateMachine machine, IState preState, object param1, object param2)
     {
@@ -50,7 +50,7 @@ public class WarriorShoot : IState
             // that frame.
             if (dis > mEnemy.AttackDis)
             {
-                mEnemy.ComeState((uint)StateEnum.Seek);
+                mEnemy.ComeState((uint)KO_Enemy.StateType.Idle);
                 return;
             }
             //射击
