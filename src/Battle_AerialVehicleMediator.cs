@@ -54,8 +54,8 @@ public class Battle_AerialVehicleMediator : Mediatorx
     public Battle_AerialVehicleMediator(string mediatorName, object obj) : base(mediatorName, obj)
     {
         mView = obj as Battle_AerialVehicleView;
-        mAerialVehicleProxy = Facadex.Instance.RetrieveProxy(WARDS.AERIALVEHICLE_PROXY) as AerialVehicleProxy;
-        mHallProxy = Facadex.Instance.RetrieveProxy(WARDS.HALL_PROXY) as HallProxy;
+        mAerialVehicleProxy = Facadex.Instance.RetrieveProxy(Proxys.AERIALVEHICLE_PROXY) as AerialVehicleProxy;
+        mHallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
         InitPF();
     }
 
@@ -109,42 +109,42 @@ public class Battle_AerialVehicleMediator : Mediatorx
     public override IList<string> ListNotificationInterests()
     {
         IList<string> mylist = new List<string>();
-        mylist.Add(WARDS.SHOWTIPS);
-        mylist.Add(WARDS.TRIGGER_PRESSED);
-        mylist.Add(WARDS.Guild_OK);
-        mylist.Add(WARDS.Guild_CLOSE);
-        mylist.Add(WARDS.GET_STAR);
-        mylist.Add(WARDS.IN_EDGE);
+        mylist.Add(NotificationConstant.SHOWTIPS);
+        mylist.Add(NotificationConstant.TRIGGER_PRESSED);
+        mylist.Add(NotificationConstant.Guild_OK);
+        mylist.Add(NotificationConstant.Guild_CLOSE);
+        mylist.Add(NotificationConstant.GET_STAR);
+        mylist.Add(NotificationConstant.IN_EDGE);
 
-        mylist.Add(WARDS.ON_UP);
-        mylist.Add(WARDS.ON_DOWN);
-        mylist.Add(WARDS.ON_LEFT);
-        mylist.Add(WARDS.ON_RIGHT);
-        mylist.Add(WARDS.ON_UP_B);
-        mylist.Add(WARDS.ON_DOWN_B);
-        mylist.Add(WARDS.ON_LEFT_B);
-        mylist.Add(WARDS.ON_RIGHT_B);
-        mylist.Add(WARDS.ON_JUMP);
+        mylist.Add(NotificationConstant.ON_UP);
+        mylist.Add(NotificationConstant.ON_DOWN);
+        mylist.Add(NotificationConstant.ON_LEFT);
+        mylist.Add(NotificationConstant.ON_RIGHT);
+        mylist.Add(NotificationConstant.ON_UP_B);
+        mylist.Add(NotificationConstant.ON_DOWN_B);
+        mylist.Add(NotificationConstant.ON_LEFT_B);
+        mylist.Add(NotificationConstant.ON_RIGHT_B);
+        mylist.Add(NotificationConstant.ON_JUMP);
 
-        mylist.Add(WARDS.TRIGGER_PRESSED_UP);
-        mylist.Add(WARDS.ON_UP_UP);
-        mylist.Add(WARDS.ON_DOWN_UP);
-        mylist.Add(WARDS.ON_LEFT_UP);
-        mylist.Add(WARDS.ON_RIGHT_UP);
-        mylist.Add(WARDS.ON_UPB_UP);
-        mylist.Add(WARDS.ON_DOWNB_UP);
-        mylist.Add(WARDS.ON_LEFTB_UP);
-        mylist.Add(WARDS.ON_RIGHTB_UP);
-        mylist.Add(WARDS.ON_JUMP_UP);
+        mylist.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        mylist.Add(NotificationConstant.ON_UP_UP);
+        mylist.Add(NotificationConstant.ON_DOWN_UP);
+        mylist.Add(NotificationConstant.ON_LEFT_UP);
+        mylist.Add(NotificationConstant.ON_RIGHT_UP);
+        mylist.Add(NotificationConstant.ON_UPB_UP);
+        mylist.Add(NotificationConstant.ON_DOWNB_UP);
+        mylist.Add(NotificationConstant.ON_LEFTB_UP);
+        mylist.Add(NotificationConstant.ON_RIGHTB_UP);
+        mylist.Add(NotificationConstant.ON_JUMP_UP);
 
-        mylist.Add(WARDS.ON_SQUAT);
-        mylist.Add(WARDS.ON_SQUAT_UP);
-        mylist.Add(WARDS.CHANGE_WEAPON);
-        mylist.Add(WARDS.CHANGE_WEAPON_UP);
-        mylist.Add(WARDS.ON_CHANGE_VIEW);
-        mylist.Add(WARDS.ON_CHANGE_VIEW_UP);
-        mylist.Add(WARDS.ON_CHANGE_BULLET);
-        mylist.Add(WARDS.ON_CHANGE_BULLET_UP);
+        mylist.Add(NotificationConstant.ON_SQUAT);
+        mylist.Add(NotificationConstant.ON_SQUAT_UP);
+        mylist.Add(NotificationConstant.CHANGE_WEAPON);
+        mylist.Add(NotificationConstant.CHANGE_WEAPON_UP);
+        mylist.Add(NotificationConstant.ON_CHANGE_VIEW);
+        mylist.Add(NotificationConstant.ON_CHANGE_VIEW_UP);
+        mylist.Add(NotificationConstant.ON_CHANGE_BULLET);
+        mylist.Add(NotificationConstant.ON_CHANGE_BULLET_UP);
 
         return mylist;
     }
@@ -153,7 +153,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case WARDS.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
                 if ((CommonTips)notification.Body == CommonTips.VICTORY)
                 {
                     // Control and the round timer stop before scoring, so the defeat callback
@@ -250,7 +250,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
                 // Runs for every CommonTips body, not only victory and defeat.
                 mView.ShowTips((CommonTips)notification.Body);
                 break;
-            case WARDS.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 if (mAerialVehicleProxy.IsTAS || mAerialVehicleProxy.IsVictory)
                 {
                     if (isNotOpen)
@@ -268,104 +268,104 @@ public class Battle_AerialVehicleMediator : Mediatorx
                 // Checked after the result branches, so the same press can also close the guide.
                 if (isGuildOn)
                 {
-                    Facadex.Instance.SendNotification(WARDS.Guild_CLOSE);
+                    Facadex.Instance.SendNotification(NotificationConstant.Guild_CLOSE);
                 }
                 break;
-            case WARDS.Guild_OK:
+            case NotificationConstant.Guild_OK:
                 isGuildOn = true;
                 break;
-            case WARDS.Guild_CLOSE:
+            case NotificationConstant.Guild_CLOSE:
                 GuildClose();
                 break;
             // A star and an edge point are each worth 1 point. They differ only in popup and
             // sound.
-            case WARDS.GET_STAR:
+            case NotificationConstant.GET_STAR:
                 mScore++;
                 ShowScore("Perfect");
                 FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("JUMPBIRD_STAR"));
                 break;
-            case WARDS.IN_EDGE:
+            case NotificationConstant.IN_EDGE:
                 mScore++;
                 ShowScore("Good");
                 FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("BASKETBALL_HITFRAME"));
                 break;
-            case WARDS.ON_UP:
+            case NotificationConstant.ON_UP:
                 MoveRockerYL(MONUP);
                 break;
-            case WARDS.ON_DOWN:
+            case NotificationConstant.ON_DOWN:
                 MoveRockerYL(MONDOWN);
                 break;
-            case WARDS.ON_LEFT:
+            case NotificationConstant.ON_LEFT:
                 MoveRockerXL(MONLEFT);
                 break;
-            case WARDS.ON_RIGHT:
+            case NotificationConstant.ON_RIGHT:
                 MoveRockerXL(MONRIGHT);
                 break;
-            case WARDS.ON_UP_B:
+            case NotificationConstant.ON_UP_B:
                 MoveRockerYR(-1);
                 break;
-            case WARDS.ON_DOWN_B:
+            case NotificationConstant.ON_DOWN_B:
                 MoveRockerYR(1);
                 break;
-            case WARDS.ON_LEFT_B:
+            case NotificationConstant.ON_LEFT_B:
                 MoveRockerXR(-1);
                 break;
-            case WARDS.ON_RIGHT_B:
+            case NotificationConstant.ON_RIGHT_B:
                 MoveRockerXR(1);
                 break;
             // ON_CHANGE_VIEW and CHANGE_WEAPON act as right-stick left and right. ON_JUMP and
             // ON_SQUAT act as right-stick up and down.
-            case WARDS.ON_CHANGE_VIEW:
+            case NotificationConstant.ON_CHANGE_VIEW:
                 MoveRockerXR(-1);
                 break;
-            case WARDS.CHANGE_WEAPON:
+            case NotificationConstant.CHANGE_WEAPON:
                 MoveRockerXR(1);
                 break;
-            case WARDS.ON_CHANGE_VIEW_UP:
+            case NotificationConstant.ON_CHANGE_VIEW_UP:
                 MoveUpXRockerB(0);
                 break;
-            case WARDS.CHANGE_WEAPON_UP:
+            case NotificationConstant.CHANGE_WEAPON_UP:
                 MoveUpXRockerB(0);
                 break;
-            case WARDS.ON_JUMP:
+            case NotificationConstant.ON_JUMP:
                 MoveRockerYR(-1);
                 break;
             // Subscribed, but it has no effect.
-            case WARDS.TRIGGER_PRESSED_UP:
+            case NotificationConstant.TRIGGER_PRESSED_UP:
                 break;
             // A release zeroes the whole axis, so releasing one direction while the opposite is
             // held also clears it.
-            case WARDS.ON_UP_UP:
+            case NotificationConstant.ON_UP_UP:
                 MoveUpYRocker(0);
                 break;
-            case WARDS.ON_DOWN_UP:
+            case NotificationConstant.ON_DOWN_UP:
                 MoveUpYRocker(0);
                 break;
-            case WARDS.ON_LEFT_UP:
+            case NotificationConstant.ON_LEFT_UP:
                 MoveUpXRocker(0);
                 break;
-            case WARDS.ON_RIGHT_UP:
+            case NotificationConstant.ON_RIGHT_UP:
                 MoveUpXRocker(0);
                 break;
-            case WARDS.ON_UPB_UP:
+            case NotificationConstant.ON_UPB_UP:
                 MoveUpYRockerB(0);
                 break;
-            case WARDS.ON_DOWNB_UP:
+            case NotificationConstant.ON_DOWNB_UP:
                 MoveUpYRockerB(0);
                 break;
-            case WARDS.ON_LEFTB_UP:
+            case NotificationConstant.ON_LEFTB_UP:
                 MoveUpXRockerB(0);
                 break;
-            case WARDS.ON_RIGHTB_UP:
+            case NotificationConstant.ON_RIGHTB_UP:
                 MoveUpXRockerB(0);
                 break;
-            case WARDS.ON_JUMP_UP:
+            case NotificationConstant.ON_JUMP_UP:
                 MoveUpYRockerB(0);
                 break;
-            case WARDS.ON_SQUAT:
+            case NotificationConstant.ON_SQUAT:
                 MoveRockerYR(1);
                 break;
-            case WARDS.ON_SQUAT_UP:
+            case NotificationConstant.ON_SQUAT_UP:
                 MoveUpYRockerB(0);
                 break;
         }
@@ -417,11 +417,11 @@ public class Battle_AerialVehicleMediator : Mediatorx
     }
     void TriggerDwon()
     {
-        Facadex.Instance.SendNotification(WARDS.TRIGGER_PRESSED);
+        Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED);
     }
     void TriggerUp()
     {
-        Facadex.Instance.SendNotification(WARDS.TRIGGER_PRESSED_UP);
+        Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
     }
     void JumpDown()
     {
@@ -512,7 +512,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
         // cancel it.
         _tick = Timer.Instance.AddScaleTimer(0, 1, passTime, (int id) =>
         {
-            Facadex.Instance.SendNotification(WARDS.SHOWTIPS, CommonTips.DEFEATED);
+            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
         });
         timerTickID = _tick.Tid;
     }
@@ -599,7 +599,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
         {
             if (Input.GetMouseButtonDown(0))
             {
-                Facadex.Instance.SendNotification(WARDS.Guild_CLOSE);
+                Facadex.Instance.SendNotification(NotificationConstant.Guild_CLOSE);
             }
         }
     }
@@ -714,7 +714,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
         Timer.Instance.CancelTimer(timerTickID);
         base.OnRemove();
         // base.OnRemove runs before the mediator is unregistered and its view destroyed.
-        Facadex.Instance.RemoveMediator(WARDS.AERIALVEHICLE_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorModel.AERIALVEHICLE_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.AERIALVEHICLE_VIEW);
     }
 }

@@ -10,8 +10,8 @@ public class Battle_AerialVehicleMgr : MonoBehaviour
     {
         SceneMgr.Instance.SceneNow = scene;
         // 销毁Hall场景可能产生的残存
-        Facadex.Instance.RemoveMediator(WARDS.HALL_MEDIATOR);
-        Facadex.Instance.RemoveMediator(WARDS.SCP_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.HALL_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.SCP_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.HALL_VIEW);
         UIManager.Instance.DestroyUI(UIViewID.SCP_VIEW);
         // 加入Battle_AerialVehicle场景必须的UI界面和Mediator
@@ -22,6 +22,6 @@ public class Battle_AerialVehicleMgr : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        Facadex.Instance.RemoveMediator(WARDS.AERIALVEHICLE_MEDIATORS);
+        Facadex.Instance.RemoveMediator(MediatorsUI.AERIALVEHICLE_MEDIATOR);
     }
 }

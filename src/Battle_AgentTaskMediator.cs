@@ -73,12 +73,12 @@ public class Battle_AgentTaskMediator : Mediatorx
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = new List<string>();
-        list.Add(NotiConst.SHOWTIPS);
-        list.Add(NotiConst.TRIGGER_PRESSED);
-        list.Add(NotiConst.TRIGGER_PRESSED_UP);
-        list.Add(NotiConst.DESTROY_BULLET);
-        list.Add(NotiConst.CAMERA_TRACK);
-        list.Add(NotiConst.KILL);
+        list.Add(NotificationConstant.SHOWTIPS);
+        list.Add(NotificationConstant.TRIGGER_PRESSED);
+        list.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        list.Add(NotificationConstant.DESTROY_BULLET);
+        list.Add(NotificationConstant.CAMERA_TRACK);
+        list.Add(NotificationConstant.KILL);
         list.Add("ON_CHANGE_VIEW");
         return list;
     }
@@ -88,7 +88,7 @@ public class Battle_AgentTaskMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case NotiConst.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
 
                 CommonTips tips = (CommonTips)notification.Body;
                 // Levels below 6 advance by one and the scene reloads into the next level. Level 6
@@ -103,11 +103,11 @@ public class Battle_AgentTaskMediator : Mediatorx
                         _atProxy.NowLevel = _atProxy.NowLevel + 1;
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
-                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileConst.TIP_VICTORYIMG);
+                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG);
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
-                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileConst.TIP_VICTORYIMG_ENGLISH);
+                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG_ENGLISH);
                         }
                     }
                     else
@@ -115,11 +115,11 @@ public class Battle_AgentTaskMediator : Mediatorx
                         _atProxy.IsTAS = true;
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
-                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileConst.TIP_CLEAR);
+                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR);
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
-                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileConst.TIP_CLEAR_ENGLISH);
+                            _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR_ENGLISH);
                         }
 
                     }
@@ -149,7 +149,7 @@ public class Battle_AgentTaskMediator : Mediatorx
                 }
 
                 break;
-            case NotiConst.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 // After a result, a press never fires. It only arms isGo, and only if it is a
                 // fresh press and isNotOpen is set.
                 if (_atProxy.IsTAS || _atProxy.IsVictory || _atProxy.IsDefeat)
@@ -175,7 +175,7 @@ public class Battle_AgentTaskMediator : Mediatorx
                 if (isTriggerUp)
                     isTriggerUp = false;
                 break;
-            case NotiConst.TRIGGER_PRESSED_UP:
+            case NotificationConstant.TRIGGER_PRESSED_UP:
 
                 // Leaving happens on release, so one full press and release after the result is
                 // needed. Defeat goes to login in tourist mode, otherwise to the hall.
@@ -194,22 +194,22 @@ public class Battle_AgentTaskMediator : Mediatorx
                     {
                         if (ExternalConnectionScripts.Instance.isTouristModel)
                         {
-                            SceneMgr.Instance.ChangeScene(SceneConst.LOGIN);
+                            SceneMgr.Instance.ChangeScene(Scenes.LOGIN);
                         }
                         else
                         {
-                            SceneMgr.Instance.ChangeScene(SceneConst.HALL);
+                            SceneMgr.Instance.ChangeScene(Scenes.HALL);
                         }
 
                     }
                 }
                 break;
-            case NotiConst.DESTROY_BULLET:
+            case NotificationConstant.DESTROY_BULLET:
                 break;
             // Body must be a Transform. Play and countdown stop first, so a timeout cannot post
             // DEFEATED during the shot. A pending reload may set isLoaded again, but isGaming
             // still blocks firing.
-            case NotiConst.CAMERA_TRACK:
+            case NotificationConstant.CAMERA_TRACK:
                 isGaming = false;
                 Timer.Instance.CancelTimer(timerTickID);
                 cameraFocus = notification.Body as Transform;
@@ -255,7 +255,7 @@ public class Battle_AgentTaskMediator : Mediatorx
         _view.TimeLimit.text = _atProxy.LevelBoard.timeLimit.ToString();
         ExternalConnectionScripts.Instance.canTrigger = true;
 
-        FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>(FileConst.AGENTTASK_BG), true);
+        FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>(AudioID.AGENTTASK_BG), true);
 
         #region v1.9.3
 
@@ -342,11 +342,11 @@ public class Battle_AgentTaskMediator : Mediatorx
         {
             if (ExternalConnectionScripts.Instance.isTouristModel)
             {
-                SceneMgr.Instance.ChangeScene(SceneConst.LOGIN);
+                SceneMgr.Instance.ChangeScene(Scenes.LOGIN);
             }
             else
             {
-                SceneMgr.Instance.ChangeScene(SceneConst.HALL);
+                SceneMgr.Instance.ChangeScene(Scenes.HALL);
             }
         });
         _view.TipsVictoryBackBtn.onClick.AddListener(VictoryGameOver);
@@ -361,11 +361,11 @@ public class Battle_AgentTaskMediator : Mediatorx
         Timer.Instance.CancelTimer(timerTickID);
         if (ExternalConnectionScripts.Instance.isTouristModel)
         {
-            SceneMgr.Instance.ChangeScene(SceneConst.LOGIN);
+            SceneMgr.Instance.ChangeScene(Scenes.LOGIN);
         }
         else
         {
-            SceneMgr.Instance.ChangeScene(SceneConst.HALL);
+            SceneMgr.Instance.ChangeScene(Scenes.HALL);
         }
     }
 
@@ -389,7 +389,7 @@ public class Battle_AgentTaskMediator : Mediatorx
     IEnumerator ShowTips()
     {
         yield return new WaitForSeconds(1f);
-        Facadex.Instance.SendNotification(NotiConst.SHOWTIPS, CommonTips.BEGIN);
+        Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.BEGIN);
         yield return new WaitForSeconds(3f);
 
         GameStart();
@@ -398,7 +398,7 @@ public class Battle_AgentTaskMediator : Mediatorx
         // VICTORY, CAMERA_TRACK, a balloon hit and leaving cancel it by timerTickID.
         timerTickID = Timer.Instance.AddScaleTimer(0, 1, _atProxy.LevelBoard.timeLimit, (id) =>
         {
-            Facadex.Instance.SendNotification(NotiConst.SHOWTIPS, CommonTips.DEFEATED);
+            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
         }).Tid;
     }
 
@@ -434,17 +434,17 @@ public class Battle_AgentTaskMediator : Mediatorx
             {
                 if (ExternalConnectionScripts.Instance.isTouristModel)
                 {
-                    SceneMgr.Instance.ChangeScene(SceneConst.LOGIN);
+                    SceneMgr.Instance.ChangeScene(Scenes.LOGIN);
                 }
                 else
                 {
-                    SceneMgr.Instance.ChangeScene(SceneConst.HALL);
+                    SceneMgr.Instance.ChangeScene(Scenes.HALL);
                 }
 
                 return;
             }
 
-            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(FileConst.UI_TOUCHBTN));
+            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.UI_TOUCHBTN));
             _view.ShowBack();
             ExternalConnectionScripts.Instance.canTrigger = false;
         }
@@ -455,7 +455,7 @@ public class Battle_AgentTaskMediator : Mediatorx
     /// </summary>
     void VictoryGameOver()
     {
-        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(FileConst.UI_TOUCHBTN));
+        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.UI_TOUCHBTN));
 
         // After clearing the last level, leave and clear IsTAS. Otherwise reload this scene, which
         // plays NowLevel as already advanced in HandleNotification.
@@ -463,11 +463,11 @@ public class Battle_AgentTaskMediator : Mediatorx
         {
             if (ExternalConnectionScripts.Instance.isTouristModel)
             {
-                SceneMgr.Instance.ChangeScene(SceneConst.LOGIN);
+                SceneMgr.Instance.ChangeScene(Scenes.LOGIN);
             }
             else
             {
-                SceneMgr.Instance.ChangeScene(SceneConst.HALL);
+                SceneMgr.Instance.ChangeScene(Scenes.HALL);
             }
             _atProxy.IsTAS = false;
         }
@@ -535,7 +535,7 @@ public class Battle_AgentTaskMediator : Mediatorx
             if (Physics.Raycast(arCamera.position, arCamera.forward, out hit))
             {
                 //bullet对象的子弹需要不需要销毁，因为就一个，没有容错机制，只是隐藏了取消激活的状态
-                GameObject bullet = ResourceManager.Instance.Pop(PoolConst.REAL_BULLET);
+                GameObject bullet = ResourceManager.Instance.Pop(BulletID.REAL_BULLET);
                 //用对象池动态的生成子弹，设置一些属性：比例、出生点位、方向点位
                 bullet.transform.localScale = Vector3.one;
                 bullet.transform.position = firePoint.position;
@@ -583,7 +583,7 @@ public class Battle_AgentTaskMediator : Mediatorx
             }
             GameMgr.Instance.SetGameCoroutine(LoadBullet());
 
-            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(FileConst.FX_MFIRE));
+            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.FX_MFIRE));
         }
     }
 
@@ -705,7 +705,7 @@ public class Battle_AgentTaskMediator : Mediatorx
         base.OnRemove();
         GameMgr.Instance.StopGameCoroutine(ShowIsNotOpenStar());
         GameMgr.Instance.StopGameCoroutine(ShowTips());
-        Facadex.Instance.RemoveMediator(MediatorConst.AGENTTASK_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorModel.AGENTTASK_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.AGENTTASK_VIEW);
         //把相机的信息，容错的充值到初值
         arCamera.transform.position = Vector3.zero;
@@ -713,4 +713,8 @@ public class Battle_AgentTaskMediator : Mediatorx
         arCamera.GetComponent<ARCameraController>().enabled = true;
         DestroyAll();//取消计时并释放对象池
     }
+}
+public class Tags
+{
+    public const string Balloon = "Balloon";
 }

@@ -34,6 +34,6 @@ public class Battle_AgentTaskMgr : MonoBehaviour
 
     private void OnDestroy()
     {
-        Facadex.Instance.RemoveMediator(MediatorConst.BATTLE_AGENT_TASK_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.BATTLE_AGENT_TASK_MEDIATOR);
     }
 }

@@ -100,34 +100,34 @@ public class Battle_BearRunMediator : Mediatorx
     public Battle_BearRunMediator(string mediatorName, object obj) : base(mediatorName, obj)
     {
         _view = obj as Battle_BearRunView;
-        _proxy = Facadex.Instance.RetrieveProxy(ApplicationConst.BEARRUN_PROXY) as BearRunProxy;
-        _hallProxy = Facadex.Instance.RetrieveProxy(ApplicationConst.HALL_PROXY) as HallProxy;
+        _proxy = Facadex.Instance.RetrieveProxy(Proxys.BEARRUN_PROXY) as BearRunProxy;
+        _hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
         Init();
     }
 
     public override IList<string> ListNotificationInterests()
     {
         IList<string> _list = new List<string>();
-        _list.Add(ApplicationConst.SHOWTIPS);
-        _list.Add(ApplicationConst.TRIGGER_PRESSED);
-        _list.Add(ApplicationConst.TRIGGER_PRESSED_UP);
-        _list.Add(ApplicationConst.DESTROY_ENEMY);
-        _list.Add(ApplicationConst.SHOW_HP);
-        _list.Add(ApplicationConst.SHOW_EXP);
-        _list.Add(ApplicationConst.LEVEL_UP);
-        _list.Add(ApplicationConst.Guild_OK);
-        _list.Add(ApplicationConst.ON_UP);
-        _list.Add(ApplicationConst.ON_DOWN);
-        _list.Add(ApplicationConst.ON_LEFT);
-        _list.Add(ApplicationConst.ON_RIGHT);
-        _list.Add(ApplicationConst.KEY_UP);
-        _list.Add(ApplicationConst.ON_UP_UP);
-        _list.Add(ApplicationConst.ON_DOWN_UP);
-        _list.Add(ApplicationConst.ON_LEFT_UP);
-        _list.Add(ApplicationConst.ON_RIGHT_UP);
-        _list.Add(ApplicationConst.PLAYER_DEAD);
-        _list.Add(ApplicationConst.SHOW_SCORE);
-        _list.Add(ApplicationConst.TRANSITION_OVER);
+        _list.Add(NotificationConstant.SHOWTIPS);
+        _list.Add(NotificationConstant.TRIGGER_PRESSED);
+        _list.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        _list.Add(NotificationConstant.DESTROY_ENEMY);
+        _list.Add(NotificationConstant.SHOW_HP);
+        _list.Add(NotificationConstant.SHOW_EXP);
+        _list.Add(NotificationConstant.LEVEL_UP);
+        _list.Add(NotificationConstant.Guild_OK);
+        _list.Add(NotificationConstant.ON_UP);
+        _list.Add(NotificationConstant.ON_DOWN);
+        _list.Add(NotificationConstant.ON_LEFT);
+        _list.Add(NotificationConstant.ON_RIGHT);
+        _list.Add(NotificationConstant.KEY_UP);
+        _list.Add(NotificationConstant.ON_UP_UP);
+        _list.Add(NotificationConstant.ON_DOWN_UP);
+        _list.Add(NotificationConstant.ON_LEFT_UP);
+        _list.Add(NotificationConstant.ON_RIGHT_UP);
+        _list.Add(NotificationConstant.PLAYER_DEAD);
+        _list.Add(NotificationConstant.SHOW_SCORE);
+        _list.Add(NotificationConstant.TRANSITION_OVER);
         return _list;
     }
 
@@ -135,7 +135,7 @@ public class Battle_BearRunMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case ApplicationConst.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
                 if ((CommonTips)notification.Body == CommonTips.VICTORY)
                 {
                     // Advance only while a higher level exists. At the last level IsTAS is set
@@ -177,11 +177,11 @@ public class Battle_BearRunMediator : Mediatorx
                     }
                 }
                 break;
-            case ApplicationConst.Guild_OK:
+            case NotificationConstant.Guild_OK:
                 bool a = (bool)notification.Body;
                 this.isGuildOpen = a;                
                 break;
-            case ApplicationConst.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 //更改开始画面                
                 if (_proxy.IsTAS || _proxy.IsVictory || _proxy.IsDefeat)
                 {
@@ -220,7 +220,7 @@ public class Battle_BearRunMediator : Mediatorx
                     isTriggerUp = false;
                 }
                 break;
-            case ApplicationConst.TRIGGER_PRESSED_UP:
+            case NotificationConstant.TRIGGER_PRESSED_UP:
                 isTriggerUp = true;
                 if (_proxy.IsTAS || _proxy.IsVictory)
                 {
@@ -236,43 +236,43 @@ public class Battle_BearRunMediator : Mediatorx
                 {
                     if (isNotOpen && isGo)
                     {
-                        SceneMgr.Instance.ChangeScene(ApplicationConst.HALL_SCENE);
+                        SceneMgr.Instance.ChangeScene(Scenes.HALL);
                     }
                 }
                 break;
-            case ApplicationConst.ON_UP:
+            case NotificationConstant.ON_UP:
                 MoveUpYRocker(MONUP);
                 break;
-            case ApplicationConst.ON_DOWN:
+            case NotificationConstant.ON_DOWN:
                 MoveUpYRocker(MONDOWN);
                 break;
-            case ApplicationConst.ON_LEFT:
+            case NotificationConstant.ON_LEFT:
                 MoveUpXRocker(MONLEFT);
                 break;
-            case ApplicationConst.ON_RIGHT:
+            case NotificationConstant.ON_RIGHT:
                 MoveUpXRocker(MONRIGHT);
                 break;
-            case ApplicationConst.KEY_UP:
+            case NotificationConstant.KEY_UP:
                 MoveUpYRocker(MONUP);
                 break;
-            case ApplicationConst.ON_UP_UP:
+            case NotificationConstant.ON_UP_UP:
                 MoveUpYRocker(MONORIGIN);
                 break;
-            case ApplicationConst.ON_DOWN_UP:
+            case NotificationConstant.ON_DOWN_UP:
                 MoveUpYRocker(MONORIGIN);
                 break;
-            case ApplicationConst.ON_LEFT_UP:
+            case NotificationConstant.ON_LEFT_UP:
                 MoveUpXRocker(MONORIGIN);
                 break;
-            case ApplicationConst.ON_RIGHT_UP:
+            case NotificationConstant.ON_RIGHT_UP:
                 MoveUpXRocker(MONORIGIN);
                 break;
-            case ApplicationConst.SHOW_SCORE:
+            case NotificationConstant.SHOW_SCORE:
                 GameObject xx = notification.Body as GameObject;
                 Vector3 positon = Camera.main.WorldToScreenPoint(xx.transform.position);
 
                 break;
-            case ApplicationConst.DESTROY_ENEMY:
+            case NotificationConstant.DESTROY_ENEMY:
                 //获取GameObject名字判断是否与currword一致
                 GameObject go = notification.Body as GameObject;
                 // A sign's text decides whether the hit creature was the target.
@@ -345,7 +345,7 @@ public class Battle_BearRunMediator : Mediatorx
             yield return null;
         }
         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("FS_BOMB"));
-        Facadex.Instance.SendNotification(ApplicationConst.SHOWTIPS, CommonTips.VICTORY);
+        Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.VICTORY);
     }
 
     /// <summary>
@@ -518,7 +518,7 @@ public class Battle_BearRunMediator : Mediatorx
                 }
             }
         }
-        GuildProxy guildProxy = Facadex.Instance.RetrieveProxy(ApplicationConst.GUILD_PROXY) as GuildProxy;
+        GuildProxy guildProxy = Facadex.Instance.RetrieveProxy(Proxys.GUILD_PROXY) as GuildProxy;
         ButtonAddClik();
         _view.ShowGuild(guildIndex);
     }
@@ -539,7 +539,7 @@ public class Battle_BearRunMediator : Mediatorx
     private void BackConfirm()
     {
         isGaming = false;
-        SceneMgr.Instance.ChangeScene(ApplicationConst.HALL_SCENE);
+        SceneMgr.Instance.ChangeScene(Scenes.HALL);
     }
 
     /// <summary>
@@ -558,12 +558,12 @@ public class Battle_BearRunMediator : Mediatorx
 
     private void TriggerDwon()
     {
-        Facadex.Instance.SendNotification(ApplicationConst.TRIGGER_PRESSED);
+        Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED);
     }
 
     private void TriggerUp()
     {
-        Facadex.Instance.SendNotification(ApplicationConst.TRIGGER_PRESSED_UP);
+        Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
     }
 
 
@@ -745,7 +745,7 @@ public class Battle_BearRunMediator : Mediatorx
         }
         _bear.DOPause();
         _bear.GetComponent<Animator>().Play("idle");
-        Facadex.Instance.SendNotification(ApplicationConst.SHOWTIPS, CommonTips.DEFEATED);
+        Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
     }
 
 
@@ -776,7 +776,7 @@ public class Battle_BearRunMediator : Mediatorx
             {
 
                 isGaming = false;
-                SceneMgr.Instance.ChangeScene(ApplicationConst.HALL_SCENE);
+                SceneMgr.Instance.ChangeScene(Scenes.HALL);
             }
             else
             {
@@ -796,18 +796,18 @@ public class Battle_BearRunMediator : Mediatorx
         if (_proxy.IsTAS)
         {
             isGaming = false;
-            SceneMgr.Instance.ChangeScene(ApplicationConst.HALL_SCENE);
+            SceneMgr.Instance.ChangeScene(Scenes.HALL);
             _proxy.IsTAS = false;
         }
         else if (_proxy.IsDefeat)
         {
             isGaming = false;
-            SceneMgr.Instance.ChangeScene(ApplicationConst.HALL_SCENE);
+            SceneMgr.Instance.ChangeScene(Scenes.HALL);
             _proxy.IsDefeat = false;
         }
         else
         {
-            SceneMgr.Instance.ChangeScene(ApplicationConst.BEARRUN_SCENE);
+            SceneMgr.Instance.ChangeScene(Scenes.BATTLE_BEARRUN);
         }
     }
     public override void Update()
@@ -927,7 +927,11 @@ public class Battle_BearRunMediator : Mediatorx
         }
         // Restores the AR camera object disabled in Init.
         ARCameraController.Instance.gameObject.SetActive(true);
-        Facadex.Instance.RemoveMediator(ApplicationConst.BEARRUN_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorModel.BEARRUN_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.BEARRUN_VIEW);
     }
+}
+public class StrConst
+{
+    public const string CLONE = "(Clone)";
 }

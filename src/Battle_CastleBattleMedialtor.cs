@@ -85,14 +85,14 @@ public class Battle_CastleBattleMedialtor : Mediatorx
     public override IList<string> ListNotificationInterests ()
     {
         IList<string> list = new List<string>();
-        list.Add(ConstValue.SHOWTIPS);
-        list.Add(ConstValue.TRIGGER_PRESSED);
-        list.Add(ConstValue.TRIGGER_PRESSED_UP);
-        list.Add(ConstValue.DESTROY_GOLD);
-        list.Add(ConstValue.DESTROY_ENEMY);
-        list.Add(ConstValue.SHOW_SCORE);
-        list.Add(ConstValue.DESTROY_BULLET);
-        list.Add(ConstValue.SHOWENEMYPLANE_HP);
+        list.Add(NotificationConstant.SHOWTIPS);
+        list.Add(NotificationConstant.TRIGGER_PRESSED);
+        list.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        list.Add(NotificationConstant.DESTROY_GOLD);
+        list.Add(NotificationConstant.DESTROY_ENEMY);
+        list.Add(NotificationConstant.SHOW_SCORE);
+        list.Add(NotificationConstant.DESTROY_BULLET);
+        list.Add(NotificationConstant.SHOWENEMYPLANE_HP);
         return list;
     }
 
@@ -100,7 +100,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
     {
         switch (notification.Name)
         {
-            case ConstValue.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
                 if ((CommonTips)notification.Body == CommonTips.VICTORY)
                 {
                     _view.CrossHair.gameObject.SetActive(false);
@@ -111,11 +111,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                         _cbProxy.NowLevel++;
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
-                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_VICTORYIMG);
+                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG);
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
-                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_VICTORYIMG_ENGLISH);
+                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG_ENGLISH);
                         }
                     }
                     else
@@ -123,11 +123,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                         _cbProxy.IsTAS = true;
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
-                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_CLEAR);
+                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR);
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
-                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_CLEAR_ENGLISH);
+                            _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR_ENGLISH);
                         }
                     }
                     // This only ever raises the unlocked level. After the last level NowLevel
@@ -154,11 +154,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                     _cbProxy.IsDefeat = true;
                     if (GameMgr.Instance.GetLanguageInt() == 0)
                     {
-                        _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_DEFI);
+                        _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_DEFI);
                     }
                     else if (GameMgr.Instance.GetLanguageInt() == 1)
                     {
-                        _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(ConstValue.TIP_DEFI_ENGLISH);
+                        _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_DEFI_ENGLISH);
                     }
                     if (!isNotOpenStar)
                     {
@@ -169,7 +169,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                 }
                 _view.ShowTips((CommonTips)notification.Body);
                 break;
-            case ConstValue.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
 
                 // IsTAS is checked before IsDefeat. Victory always wins here because both flags
                 // can never be cleared during the level.
@@ -196,25 +196,25 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                 }
 
                 break;
-            case ConstValue.TRIGGER_PRESSED_UP:
+            case NotificationConstant.TRIGGER_PRESSED_UP:
 
                 OnTriggerUp();
 
                 break;
-            case ConstValue.DESTROY_ENEMY:
+            case NotificationConstant.DESTROY_ENEMY:
                 
                 DestroyEnemy((GameObject)notification.Body);
 
                 break;
-            case ConstValue.DESTROY_BULLET:
+            case NotificationConstant.DESTROY_BULLET:
 
                 DestroyWeapon((GameObject)notification.Body);
 
                 break;
-            case ConstValue.SHOWENEMYPLANE_HP:
+            case NotificationConstant.SHOWENEMYPLANE_HP:
                 _view.ShowEnemyHp((float)notification.Body);
                 break;
-            case ConstValue.SHOW_SCORE:
+            case NotificationConstant.SHOW_SCORE:
                 int hitNum = ((GameObject)notification.Body).GetComponent<GoldTrigger>().HitNum;
                 ShowScore(hitNum);
                 break;
@@ -287,7 +287,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         // These names must match the enemy prefabs registered above.
         EnemyNames = new string[] { "Enemy01", "Enemy02", "Enemy03", "Enemy04" };
 
-        FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>(ConstValue.CASTLEBATTLEBG), true);
+        FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>(AudioID.CASTLEBATTLEBG), true);
 
         ResourceManager.Instance.PopObjSync("SCENE");
 
@@ -370,7 +370,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
     {
         // The BEGIN tip shows after 1 s. Play and enemy spawning start 1.5 s after that.
         yield return new WaitForSeconds(1f);
-        Facadex.Instance.SendNotification(ConstValue.SHOWTIPS, CommonTips.BEGIN);
+        Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.BEGIN);
 
         yield return new WaitForSeconds(1.5f);
         isGaming = true;
@@ -505,7 +505,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         _view.TipsEnemyNumText.text = (InstaniteEnemies.Count + levelEnemyNum).ToString();
         if (InstaniteEnemies.Count == 0 && levelEnemyNum == 0)
         {
-            Facadex.Instance.SendNotification(ConstValue.SHOWTIPS, CommonTips.VICTORY);
+            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.VICTORY);
         }
         if (levelEnemyNum > 0)
         {
@@ -523,7 +523,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         // on the field, defeat is declared.
         if (WeaponName2Num.Count == 0 && InstaniteEnemies.Count>0)
         {
-            Facadex.Instance.SendNotification(ConstValue.SHOWTIPS, CommonTips.DEFEATED);
+            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
         }
     }
 
@@ -586,7 +586,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         }
         else
         {
-            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(ConstValue.UI_TOUCHBTN));
+            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.UI_TOUCHBTN));
             _view.ShowBack();
             // While the confirm dialog is open, trigger input is off. BackCancel turns it on
             // again, but only if no result has been reached.
@@ -597,7 +597,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
 
     void VictoryGameOver()
     {
-        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(ConstValue.UI_TOUCHBTN));
+        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.UI_TOUCHBTN));
         if (_cbProxy.IsTAS)
         {
             SceneMgr.Instance.ChangeScene("Hall");
@@ -709,7 +709,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
             _view.ShowWeapon(WeaponName2Sprite[weaponName]);
             _view.Text_LastWeapon.text = WeaponName2Num[weaponName].ToString();
             
-            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(ConstValue.CHANGEWEAPON));
+            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.CHANGEWEAPON));
             _view.Finger.gameObject.SetActive(false);
         }
         else if (weaponName == "Null")
@@ -773,7 +773,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                 // Damage comes from the weapon type, taken from the level board.
                 weapon.GetComponent<CBWeapon>().Damage = WeaponName2Damage[curWeaponName];
                 weapon.GetComponent<Radar>().Shoot();
-                FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(ConstValue.WEAPONTHROW));
+                FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>(AudioID.WEAPONTHROW));
                 WeaponName2Num[curWeaponName]--;
                 _view.Text_LastWeapon.text = WeaponName2Num[curWeaponName].ToString();
                 // When a type runs out, its ground models are recycled and its key removed. After
@@ -816,7 +816,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         yield return new WaitForSeconds(2.5f);
         if (InstaniteEnemies.Count > 0 && !_cbProxy.IsDefeat && !_cbProxy.IsVictory)
         {
-            Facadex.Instance.SendNotification(ConstValue.SHOWTIPS, CommonTips.DEFEATED);
+            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
         }
     }
     Dictionary<string, Sprite> WeaponName2Sprite = new Dictionary<string, Sprite>();

@@ -67,8 +67,8 @@ public class Battle_FruitShootMediator : Mediatorx
     {
         // The proxies are fetched before InitFruitShoot because it reads and resets their fields.
         _view = obj as Battle_FruitShootView;
-        _fruitShootProxy = Facadex.Instance.RetrieveProxy(ApplicationFACADE.FRUITSHOOT_PROXY) as FruitShootProxy;
-        _hallProxy = Facadex.Instance.RetrieveProxy(ApplicationFACADE.HALL_PROXY) as HallProxy;
+        _fruitShootProxy = Facadex.Instance.RetrieveProxy(Proxys.FRUITSHOOT_PROXY) as FruitShootProxy;
+        _hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
 
         InitFruitShoot();
     }
@@ -80,11 +80,11 @@ public class Battle_FruitShootMediator : Mediatorx
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = new List<string>();
-        list.Add(ApplicationFACADE.SHOWTIPS);
-        list.Add(ApplicationFACADE.TRIGGER_PRESSED);
-        list.Add(ApplicationFACADE.TRIGGER_PRESSED_UP);
-        list.Add(ApplicationFACADE.DESTROY_FRUIT);
-        list.Add(ApplicationFACADE.SHOW_BUFF);
+        list.Add(NotificationConstant.SHOWTIPS);
+        list.Add(NotificationConstant.TRIGGER_PRESSED);
+        list.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        list.Add(NotificationConstant.DESTROY_FRUIT);
+        list.Add(NotificationConstant.SHOW_BUFF);
         return list;
     }
 
@@ -96,7 +96,7 @@ public class Battle_FruitShootMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case ApplicationFACADE.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
                 if ((CommonTips)notification.Body == CommonTips.VICTORY)
                 {
                     //胜利
@@ -161,7 +161,7 @@ public class Battle_FruitShootMediator : Mediatorx
                 {
                     //过关失败
                     Timer.Instance.CancelTimer(timerTickID);
-                    Facadex.Instance.SendNotification(ApplicationFACADE.TRIGGER_PRESSED_UP);
+                    Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
                     _view.CrossHair.gameObject.SetActive(false);
                     _fruitShootProxy.IsDefeate = true;
                     isGameing = false;
@@ -192,7 +192,7 @@ public class Battle_FruitShootMediator : Mediatorx
                 _view.ShowTips((CommonTips)notification.Body);
                 break;
 
-            case ApplicationFACADE.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 // Result states are checked before firing, so no throw happens once a result is
                 // set. IsTAs and IsVictory take priority over IsDefeate.
                 if (_fruitShootProxy.IsTAs || _fruitShootProxy.IsVictory)//通关or失败退出
@@ -215,7 +215,7 @@ public class Battle_FruitShootMediator : Mediatorx
                 }
                 break;
 
-            case ApplicationFACADE.DESTROY_FRUIT:
+            case NotificationConstant.DESTROY_FRUIT:
                 // CurrentScore text must always hold an integer, since int.Parse throws otherwise.
                 if (int.Parse(_view.CurrentScore.text) != _fruitShootProxy.NowScore)
                 {
@@ -225,7 +225,7 @@ public class Battle_FruitShootMediator : Mediatorx
 
                 break;
 
-            case ApplicationFACADE.SHOW_BUFF:
+            case NotificationConstant.SHOW_BUFF:
                 FruitTrigger ft = (FruitTrigger)notification.Body;
                 PlayParticle(ft.transform.position, ft.BombColor);
                 break;
@@ -523,7 +523,7 @@ public class Battle_FruitShootMediator : Mediatorx
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("FRUITBOOM"));
                     FxAudioSystem.Instance.PlayBoomEffect("FRUITBOOM", shootHit.transform.position);
                 }
-                Facadex.Instance.SendNotification(ApplicationFACADE.DESTROY_FRUIT, shootHit.collider.gameObject);
+                Facadex.Instance.SendNotification(NotificationConstant.DESTROY_FRUIT, shootHit.collider.gameObject);
             }
             //激光射击方向
             gunLine.SetPosition(1, _view.FireTarget.position);   
@@ -586,11 +586,11 @@ public class Battle_FruitShootMediator : Mediatorx
         {
             if (_fruitShootProxy.NowScore >= _fruitShootProxy.LevelBoard.CustomsScore)
             {
-                Facadex.Instance.SendNotification(ApplicationFACADE.SHOWTIPS, CommonTips.VICTORY);
+                Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.VICTORY);
             }
             else
             {
-                Facadex.Instance.SendNotification(ApplicationFACADE.SHOWTIPS, CommonTips.DEFEATED);
+                Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
             }
             yield break;
         }
@@ -603,7 +603,7 @@ public class Battle_FruitShootMediator : Mediatorx
         // 3 s after LoadParameters.
         yield return new WaitForSeconds(1f);
 
-        Facadex.Instance.SendNotification(ApplicationFACADE.SHOWTIPS, CommonTips.START);
+        Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.START);
 
         yield return new WaitForSeconds(2f);
 
@@ -816,7 +816,7 @@ public class Battle_FruitShootMediator : Mediatorx
     {
         base.OnRemove();
         DestroyAll();
-        Facadex.Instance.RemoveMediator(ApplicationFACADE.FRUITSHOOT_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorModel.FRUITSHOOT_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.FRUIT_SHOOT_VIEW);
         ARCameraController.Instance.SetWebCamActive(false);
     }

@@ -37,6 +37,6 @@ public class Battle_FruitShootMgr : MonoBehaviour
     {
         // Destroying the scene object also unregisters the mediator, so it does not outlive its
         // scene.
-        Facadex.Instance.RemoveMediator(ApplicationFACADE.FRUITSHOOT_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.FRUITSHOOT_MEDIATOR);
     }
 }

@@ -64,9 +64,9 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 		public override IList<string> ListNotificationInterests()
 		{
 				IList<string> notificationList = new List<string>();
-				notificationList.Add(NotificationList.SHOWTIPS);
-				notificationList.Add(NotificationList.TRIGGER_PRESSED);
-				notificationList.Add(NotificationList.BOTTLEFLOW);
+				notificationList.Add(NotificationConstant.SHOWTIPS);
+				notificationList.Add(NotificationConstant.TRIGGER_PRESSED);
+				notificationList.Add(NotificationConstant.BOTTLEFLOW);
 				return notificationList;
 		}
 
@@ -78,10 +78,10 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 				{
 						switch (notification.Name)
 						{
-								case NotificationList.SHOWTIPS:
+								case NotificationConstant.SHOWTIPS:
 										if ((BOTips)notification.Body == BOTips.VICTORY)
 										{
-												Facadex.Instance.SendNotification(NotificationList.TRIGGER_PRESSED_UP);
+												Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
 												// Bottles and the level timer are cleared first, so
 												// the timer cannot also send a defeat after this
 												// victory.
@@ -120,13 +120,13 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 												{
 														_hallProxy.GameMaxAllowableLevel[_hallProxy.gameType] = _boProxy.NowLevel;
 														_hallProxy.RecordPlayerPrefs(_hallProxy.gameType);
-														_hallProxy.SavePlayerPrefs(DataKey.PLAY_BOTTLE_LU_LEVEL);
+														_hallProxy.SavePlayerPrefs(PlayerPrefsKey.PLAY_BOTTLE_LU_LEVEL);
 												}
 												FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_VICTORY"));
 										}
 										else if ((BOTips)notification.Body == BOTips.DEFRATED)
 										{
-												Facadex.Instance.SendNotification(NotificationList.TRIGGER_PRESSED_UP);
+												Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
 												DestroyAll();
 												Timer.Instance.CancelTimer(timerTickID);
 												_view.TipsDefeateNowkillEnemyNumValue = _boProxy.GetNowLevelBoards.bottleNumber - _boProxy.NowBottleNum;
@@ -148,7 +148,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 												GameMgr.Instance.SetGameCoroutine(ShowIsNotOpenStar());
 										}
 										break;
-								case NotificationList.TRIGGER_PRESSED:
+								case NotificationConstant.TRIGGER_PRESSED:
 										// After a result the trigger acts as the result button;
 										// only during play does it throw.
 										if (_boProxy.IsTAS || _boProxy.IsVictory)
@@ -170,7 +170,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 												OnFire();
 										}
 										break;
-								case NotificationList.BOTTLEFLOW:
+								case NotificationConstant.BOTTLEFLOW:
 										BottleFlow((int)notification.Body);
 										break;
 						}
@@ -341,7 +341,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 				// id is kept for cancelling it and for the countdown shown in Update.
 				timerTickID = Timer.Instance.AddScaleTimer(0f,1, _boProxy.LevelBoard.CrossingTime, (int id) =>
 					 {
-							 Facadex.Instance.SendNotification(NotificationList.SHOWTIPS, BOTips.DEFRATED);
+							 Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, BOTips.DEFRATED);
 					 }).Tid;
 				ButtonAddClik();
 				BallBirth();
@@ -463,7 +463,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 		IEnumerator BallNull()
 		{
 				yield return new WaitForSeconds(1.5f);
-				Facadex.Instance.SendNotification(NotificationList.SHOWTIPS, BOTips.DEFRATED);
+				Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, BOTips.DEFRATED);
 		}
 
 		/// <summary>
@@ -520,7 +520,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 
 				if (_boProxy.NowBottleNum == 0)
 				{
-						Facadex.Instance.SendNotification(NotificationList.SHOWTIPS, BOTips.VICTORY);
+						Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, BOTips.VICTORY);
 				}
 		}
 
@@ -611,7 +611,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 						}
 						ResourceManager.Instance.Push(mBallNew);
 				}
-				Facadex.Instance.RemoveMediator(MediatorList.PLAY_BOTTLE_PLAY_MEDIATOR);
+				Facadex.Instance.RemoveMediator(MediatorModel.PLAY_BOTTLE_PLAY_MEDIATOR);
 				UIManager.Instance.DestroyUI(UIViewID.PLAY_BOTTLE_VIEW);
 				DestroyAll();
 		}

@@ -10,8 +10,8 @@ public class Battle_PlayBottleMgr : MonoBehaviour
 				// to find the terrain.
 				SceneMgr.Instance.SceneNow = scene;
 		
-				Facadex.Instance.RemoveMediator(MediatorList.HALL_MEDIATOR);
-				Facadex.Instance.RemoveMediator(MediatorList.SCP_MEDIATOR);
+				Facadex.Instance.RemoveMediator(MediatorsUI.HALL_MEDIATOR);
+				Facadex.Instance.RemoveMediator(MediatorsUI.SCP_MEDIATOR);
 				UIManager.Instance.DestroyUI(UIViewID.HALL_VIEW);
 				UIManager.Instance.DestroyUI(UIViewID.SCP_VIEW);
 				UIManager.Instance.ShowUI(UIViewID.PLAY_BOTTLE_VIEW, null);
@@ -19,6 +19,6 @@ public class Battle_PlayBottleMgr : MonoBehaviour
 
 		void OnDestroy()
 		{
-				Facadex.Instance.RemoveMediator(MediatorList.BATTLE_PLAY_BOTTLE_MEDIATOR);
+				Facadex.Instance.RemoveMediator(MediatorsUI.BATTLE_PLAY_BOTTLE_MEDIATOR);
 		}
 }

@@ -360,31 +360,31 @@ public class Battle_PolarVehicleMediator : Mediatorx
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = new List<string>();
-        list.Add(GameCommand.SHOWTIPS);
-        list.Add(GameCommand.TRIGGER_PRESSED);
-        list.Add(GameCommand.Guild_CLOSE);
-        list.Add(GameCommand.ON_UP);
-        list.Add(GameCommand.ON_DOWN);
-        list.Add(GameCommand.ON_LEFT);
-        list.Add(GameCommand.ON_RIGHT);
-        list.Add(GameCommand.TRIGGER_PRESSED_UP);
-        list.Add(GameCommand.ON_UP_UP);
-        list.Add(GameCommand.ON_DOWN_UP);
-        list.Add(GameCommand.ON_LEFT_UP);
-        list.Add(GameCommand.ON_RIGHT_UP);
-        list.Add(GameCommand.SHOOT_ON);
-        list.Add(GameCommand.ATTACK_TANK);
-        list.Add(GameCommand.SHOOT_ON_FLOOR);
-        list.Add(GameCommand.SHOP_TRIGGER);
-        list.Add(GameCommand.GOLD_EFFECT);
-        list.Add(GameCommand.ON_LEFT_UP_DOWN);
-        list.Add(GameCommand.ON_LEFT_UP_UP);
-        list.Add(GameCommand.ON_LEFT_UNDER_DOWN);
-        list.Add(GameCommand.ON_LEFT_UNDER_UP);
-        list.Add(GameCommand.ON_RIGHT_UP_DOWN);
-        list.Add(GameCommand.ON_RIGHT_UP_UP);
-        list.Add(GameCommand.ON_RIGHT_UNDER_DOWN);
-        list.Add(GameCommand.ON_RIGHT_UNDER_UP);
+        list.Add(NotificationConstant.SHOWTIPS);
+        list.Add(NotificationConstant.TRIGGER_PRESSED);
+        list.Add(NotificationConstant.Guild_CLOSE);
+        list.Add(NotificationConstant.ON_UP);
+        list.Add(NotificationConstant.ON_DOWN);
+        list.Add(NotificationConstant.ON_LEFT);
+        list.Add(NotificationConstant.ON_RIGHT);
+        list.Add(NotificationConstant.TRIGGER_PRESSED_UP);
+        list.Add(NotificationConstant.ON_UP_UP);
+        list.Add(NotificationConstant.ON_DOWN_UP);
+        list.Add(NotificationConstant.ON_LEFT_UP);
+        list.Add(NotificationConstant.ON_RIGHT_UP);
+        list.Add(NotificationConstant.SHOOT_ON);
+        list.Add(NotificationConstant.ATTACK_TANK);
+        list.Add(NotificationConstant.SHOOT_ON_FLOOR);
+        list.Add(NotificationConstant.SHOP_TRIGGER);
+        list.Add(NotificationConstant.GOLD_EFFECT);
+        list.Add(NotificationConstant.ON_LEFT_UP_DOWN);
+        list.Add(NotificationConstant.ON_LEFT_UP_UP);
+        list.Add(NotificationConstant.ON_LEFT_UNDER_DOWN);
+        list.Add(NotificationConstant.ON_LEFT_UNDER_UP);
+        list.Add(NotificationConstant.ON_RIGHT_UP_DOWN);
+        list.Add(NotificationConstant.ON_RIGHT_UP_UP);
+        list.Add(NotificationConstant.ON_RIGHT_UNDER_DOWN);
+        list.Add(NotificationConstant.ON_RIGHT_UNDER_UP);
         return list;
     }
 
@@ -392,10 +392,10 @@ public class Battle_PolarVehicleMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case GameCommand.SHOWTIPS:
+            case NotificationConstant.SHOWTIPS:
                 if ((BOTips)notification.Body == BOTips.VICTORY)
                 {
-                    Facadex.Instance.SendNotification(GameCommand.TRIGGER_PRESSED_UP);
+                    Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
 
                     mPolarVehicleProxy.IsVictory = true;
                     // NowLevel only moves forward while it is below the level count. Winning the
@@ -426,7 +426,7 @@ public class Battle_PolarVehicleMediator : Mediatorx
                 }
                 else if ((BOTips)notification.Body == BOTips.DEFRATED)
                 {
-                    Facadex.Instance.SendNotification(GameCommand.TRIGGER_PRESSED_UP);
+                    Facadex.Instance.SendNotification(NotificationConstant.TRIGGER_PRESSED_UP);
 
                     mPolarVehicleProxy.IsDefeat = true;
 
@@ -440,7 +440,7 @@ public class Battle_PolarVehicleMediator : Mediatorx
                 }
                 mView.ShowTips((BOTips)notification.Body);
                 break;
-            case GameCommand.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 {
                     // Once a result is set, the trigger stops firing and instead leaves the level,
                     // but only after the 0.65 s delay.
@@ -464,75 +464,75 @@ public class Battle_PolarVehicleMediator : Mediatorx
                     }
                 }
                 break;
-            case GameCommand.Guild_CLOSE:
+            case NotificationConstant.Guild_CLOSE:
                 GuildClose();
                 break;
-            case GameCommand.ON_UP:
+            case NotificationConstant.ON_UP:
                 MoveUpYRocker(MONUP);
                 break;
-            case GameCommand.ON_DOWN:
+            case NotificationConstant.ON_DOWN:
                 MoveUpYRocker(MONDOWN);
                 break;
-            case GameCommand.ON_LEFT:
+            case NotificationConstant.ON_LEFT:
                 MoveUpXRocker(MONLEFT);
                 break;
-            case GameCommand.ON_RIGHT:
+            case NotificationConstant.ON_RIGHT:
                 MoveUpXRocker(MONRIGHT);
                 break;
-            case GameCommand.TRIGGER_PRESSED_UP:
+            case NotificationConstant.TRIGGER_PRESSED_UP:
                 break;
             // Releasing one direction clears only its own axis, so the other axis keeps its value.
-            case GameCommand.ON_UP_UP:
+            case NotificationConstant.ON_UP_UP:
                 MoveUpYRocker(0);
                 break;
-            case GameCommand.ON_DOWN_UP:
+            case NotificationConstant.ON_DOWN_UP:
                 MoveUpYRocker(0);
                 break;
-            case GameCommand.ON_LEFT_UP:
+            case NotificationConstant.ON_LEFT_UP:
                 MoveUpXRocker(0);
                 break;
-            case GameCommand.ON_RIGHT_UP:
+            case NotificationConstant.ON_RIGHT_UP:
                 MoveUpXRocker(0);
                 break;
-            case GameCommand.SHOOT_ON:
+            case NotificationConstant.SHOOT_ON:
                 ShootOnMonster((GameObject)notification.Body);
                 break;
-            case GameCommand.ATTACK_TANK:
+            case NotificationConstant.ATTACK_TANK:
                 AttackTank((float)notification.Body);
                 break;
-            case GameCommand.SHOOT_ON_FLOOR:
+            case NotificationConstant.SHOOT_ON_FLOOR:
                 AttackFloor((Vector3)notification.Body);
                 break;
-            case GameCommand.SHOP_TRIGGER:
+            case NotificationConstant.SHOP_TRIGGER:
                 MoveSkill((bool)notification.Body);
                 break;
-            case GameCommand.GOLD_EFFECT:
+            case NotificationConstant.GOLD_EFFECT:
                 GoldEffect((GameObject)notification.Body);
                 break;
-            case GameCommand.ON_LEFT_UP_DOWN:
+            case NotificationConstant.ON_LEFT_UP_DOWN:
                 // 0.7 on both axes gives a diagonal of length about 1 (0.7² + 0.7² = 0.98). The
                 // order is (steering, throttle).
                 MoveLeftRightUpDown(LeftHalf, RightHalf);
                 break;
-            case GameCommand.ON_LEFT_UP_UP:
+            case NotificationConstant.ON_LEFT_UP_UP:
                 MoveLeftRightUpDown(0,0);
                 break;
-            case GameCommand.ON_LEFT_UNDER_DOWN:
+            case NotificationConstant.ON_LEFT_UNDER_DOWN:
                 MoveLeftRightUpDown(LeftHalf, LeftHalf);
                 break;
-            case GameCommand.ON_LEFT_UNDER_UP:
+            case NotificationConstant.ON_LEFT_UNDER_UP:
                 MoveLeftRightUpDown(0, 0);
                 break;
-            case GameCommand.ON_RIGHT_UP_DOWN:
+            case NotificationConstant.ON_RIGHT_UP_DOWN:
                 MoveLeftRightUpDown(RightHalf, RightHalf);
                 break;
-            case GameCommand.ON_RIGHT_UP_UP:
+            case NotificationConstant.ON_RIGHT_UP_UP:
                 MoveLeftRightUpDown(0, 0);
                 break;
-            case GameCommand.ON_RIGHT_UNDER_DOWN:
+            case NotificationConstant.ON_RIGHT_UNDER_DOWN:
                 MoveLeftRightUpDown(RightHalf, LeftHalf);
                 break;
-            case GameCommand.ON_RIGHT_UNDER_UP:
+            case NotificationConstant.ON_RIGHT_UNDER_UP:
                 MoveLeftRightUpDown(0, 0);
                 break; 
         }
@@ -1008,7 +1008,7 @@ public class Battle_PolarVehicleMediator : Mediatorx
             {
                 // The defeat notice is sent only once, because the SHOWTIPS handler sets IsDefeat.
                 if (!mPolarVehicleProxy.IsDefeat)
-                Facadex.Instance.SendNotification(GameCommand.SHOWTIPS, BOTips.DEFRATED);
+                Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, BOTips.DEFRATED);
             }
         }
     }

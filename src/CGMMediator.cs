@@ -18,7 +18,7 @@ public class CGMMediator : Mediatorx
     public CGMMediator(string mediatorName, object obj) : base(mediatorName, obj)
     {
         _cgmView = obj as CGMView;
-        _hallProxy = Facadex.Instance.RetrieveProxy(ProxyCmd.HALL_PROXY) as HallProxy;
+        _hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
 
         ButtonAddClik();
     }
@@ -28,7 +28,7 @@ public class CGMMediator : Mediatorx
     {
         IList<string> notifList = new List<string>
         {
-            NotificationCmd.TRIGGER_PRESSED
+            NotificationConstant.TRIGGER_PRESSED
         };
         return notifList;
     }
@@ -37,7 +37,7 @@ public class CGMMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case NotificationCmd.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 break;
         }
     }
@@ -62,7 +62,7 @@ public class CGMMediator : Mediatorx
             UIManager.Instance.HideUI(UIViewID.CGM_VIEW);
             UIManager.Instance.ShowUI(UIViewID.HALL_VIEW);
             // Back alone removes this mediator. Its OnRemove then destroys the hidden CGM view.
-            Facadex.Instance.RemoveMediator(MediatorCmd.CGM_MEDIATOR);
+            Facadex.Instance.RemoveMediator(MediatorsUI.CGM_MEDIATOR);
           
         });
         //自由模式按钮

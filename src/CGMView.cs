@@ -53,7 +53,7 @@ public class CGMView : UIView
     public CGMView()
     {
         // HALL_PROXY must already be registered when this view is constructed.
-        _hallProxy = Facadex.Instance.RetrieveProxy(ProxyCmd.HALL_PROXY) as HallProxy;
+        _hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
     }
     /// <summary>
     /// 注册界面信息
@@ -79,7 +79,7 @@ public class CGMView : UIView
 
         // The buttons are found first because the mediator's constructor adds their click
         // listeners.
-        ThisMediator = new CGMMediator(MediatorCmd.CGM_MEDIATOR, this);
+        ThisMediator = new CGMMediator(MediatorsUI.CGM_MEDIATOR, this);
         Facadex.Instance.RegisterMediator(ThisMediator);
     }
     public override void OnDestroy()

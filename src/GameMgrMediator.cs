@@ -18,8 +18,8 @@ public class GameMgrMediator : Mediatorx
     {
         IList<string> notifList = new List<string>
         {
-            NotificationCmd.INIT_GAME,
-            NotificationCmd.EXIT_GAME
+            NotificationConstant.INIT_GAME,
+            NotificationConstant.EXIT_GAME
         };
         return notifList;
     }
@@ -28,12 +28,12 @@ public class GameMgrMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case NotificationCmd.INIT_GAME:
+            case NotificationConstant.INIT_GAME:
                 // The mediator is not a MonoBehaviour, so GameMgr hosts the coroutine. It ends
                 // with yield break and never waits, so it finishes inside this call.
                 GameMgr.Instance.StartCoroutine(HardwareDetection());
                 break;
-            case NotificationCmd.EXIT_GAME:
+            case NotificationConstant.EXIT_GAME:
                 QuitApp();
                 break;
         }
@@ -83,7 +83,7 @@ public class GameMgrMediator : Mediatorx
     {
         // False is sent while the exit dialog is open. The cancel path sends true, so both paths
         // of this dialog send the pair.
-        Facadex.Instance.SendNotification(NotificationCmd.CANEL_DIALOG, false);
+        Facadex.Instance.SendNotification(NotificationConstant.CANEL_DIALOG, false);
 
         DialogView view = UIManager.Instance.ShowUI(UIViewID.DIALOG_WINDOW) as DialogView;
         DialogVO vo = new DialogVO
@@ -103,7 +103,7 @@ public class GameMgrMediator : Mediatorx
             },
             cancelCallBack = () =>
             {
-                Facadex.Instance.SendNotification(NotificationCmd.CANEL_DIALOG, true);
+                Facadex.Instance.SendNotification(NotificationConstant.CANEL_DIALOG, true);
             }
         };
         view.VO = vo;

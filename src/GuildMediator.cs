@@ -18,7 +18,7 @@ public class GuildMediator : Mediatorx
     public GuildMediator(string mediatorName, object guildView) : base(mediatorName, guildView)
     {
         mGuildView = guildView as GuildView;
-        mGuildProxy = Facadex.Instance.RetrieveProxy(ProxyCmd.GUILD_PROXY) as GuildProxy;
+        mGuildProxy = Facadex.Instance.RetrieveProxy(Proxys.GUILD_PROXY) as GuildProxy;
         InitGuild();
     }
 
@@ -55,8 +55,8 @@ public class GuildMediator : Mediatorx
     {
         IList<string> notifList = new List<string>
         {
-            NotificationCmd.TRIGGER_PRESSED,
-            NotificationCmd.Guild_OK
+            NotificationConstant.TRIGGER_PRESSED,
+            NotificationConstant.Guild_OK
         };
         return notifList;
     }
@@ -65,10 +65,10 @@ public class GuildMediator : Mediatorx
     {
         switch (notification.Name)
         {
-            case NotificationCmd.Guild_OK:
+            case NotificationConstant.Guild_OK:
                 ShowCloseGuildView();
                 break;
-            case NotificationCmd.TRIGGER_PRESSED:
+            case NotificationConstant.TRIGGER_PRESSED:
                 break;
         }
     }
@@ -98,7 +98,7 @@ public class GuildMediator : Mediatorx
         yield return new WaitForSeconds(0.1f);
         if (mGuildIsCanClose)
         {
-            Facadex.Instance.SendNotification(NotificationCmd.Guild_CLOSE);
+            Facadex.Instance.SendNotification(NotificationConstant.Guild_CLOSE);
             UIManager.Instance.DestroyUI(UIViewID.GUILD_VIEW);
             // Triggering is re-enabled only after Guild_CLOSE is sent and the view is destroyed.
             ExternalConnectionScripts.Instance.canTrigger = true;

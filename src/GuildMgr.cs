@@ -12,7 +12,7 @@ public class GuildMgr : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        Facadex.Instance.RemoveMediator(MediatorCmd.GUILD_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.GUILD_MEDIATOR);
         UIManager.Instance.DestroyUI(UIViewID.GUILD_VIEW);
     }
 }

@@ -77,16 +77,16 @@ public class GuildView : UIView
         {
             // This layout has its own text and no skip button, so the guide here closes only
             // through Guild_OK.
-            case ConstData.Station.Battle_DangerousAmbush://危险埋伏
+            case Scenes.BATTLE_DANGEROUSAMBUSH://危险埋伏
                 mDangerousAmbush.SetActive(true);
                 mGuildContent = viewRoot.transform.Find("DangerousAmbush/GuildBotton/GuildText").GetComponent<Text>();
                 closeBtn.gameObject.SetActive(false);
                 break;
-            case ConstData.Station.Battle_TurnBlock://拐弯截击靶
+            case Scenes.BATTLE_TURNBLOCK://拐弯截击靶
                 mGuildBotton.SetActive(true);
                 mGuildContent = viewRoot.transform.Find("GuildBotton/GuildText").GetComponent<Text>();
                 break;
-            case ConstData.Station.Battle_ZombieEncircling://僵尸包围
+            case Scenes.BATTLE_ZOMBIEENCIRCLING://僵尸包围
                 // isGuildBotton marks the GuildNotBottom layout. GuildMediator then sets the speed
                 // on CharacterSlideEffect instead of TypewriterEffect.
                 isGuildBotton = true;
@@ -94,19 +94,19 @@ public class GuildView : UIView
                 mGuildContent = viewRoot.transform.Find("GuildNotBottom/GuildText").GetComponent<Text>();
                 closeBtn.gameObject.SetActive(true);
                 break;
-            case ConstData.Station.Battle_HuntingTitan://猎杀泰坦
+            case Scenes.BATTLE_HUNTINGTITAN://猎杀泰坦
                 isGuildBotton = true;
                 mGuildNotBottom.SetActive(true);
                 mGuildContent = viewRoot.transform.Find("GuildNotBottom/GuildText").GetComponent<Text>();
                 closeBtn.gameObject.SetActive(true);
                 break;
-            case ConstData.Station.Battle_PolarVehicle://极地战车
+            case Scenes.BATTLE_POLARVEHICLE://极地战车
                 isGuildBotton = true;
                 mGuildNotBottom.SetActive(true);
                 mGuildContent = viewRoot.transform.Find("GuildNotBottom/GuildText").GetComponent<Text>();
                 closeBtn.gameObject.SetActive(true);
                 break;
-            case ConstData.Station.Battle_IslandHunting://深岛追猎
+            case Scenes.BATTLE_ISLANDHUNTING://深岛追猎
                 isGuildBotton = true;
                 mGuildNotBottom.SetActive(true);
                 mGuildContent = viewRoot.transform.Find("GuildNotBottom/GuildText").GetComponent<Text>();
@@ -116,7 +116,7 @@ public class GuildView : UIView
 
         // The mediator must be made after GuildContent and the skip button are found. Its
         // constructor reads both and sets the text.
-        ThisMediator = new GuildMediator(MediatorCmd.GUILD_MEDIATOR, this);
+        ThisMediator = new GuildMediator(MediatorsUI.GUILD_MEDIATOR, this);
         Facadex.Instance.RegisterMediator(ThisMediator);
     }
 
@@ -129,6 +129,6 @@ public class GuildView : UIView
     {
         base.OnDestroy();
         // GuildMgr.OnDestroy also removes this mediator.
-        Facadex.Instance.RemoveMediator(MediatorCmd.GUILD_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.GUILD_MEDIATOR);
     }
 }

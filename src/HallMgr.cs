@@ -27,7 +27,7 @@ public class HallMgr : MonoBehaviour
         // later load of this scene.
         if (hallProxy == null)
         {
-            hallProxy = Facadex.Instance.RetrieveProxy(ProxyName.HALL_PROXY) as HallProxy;
+            hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
         }
 
         // GunBattle opens the networked review view instead of the local one. Either way the hall
@@ -48,8 +48,8 @@ public class HallMgr : MonoBehaviour
 
     private void OnDestroy()
     {
-        Facadex.Instance.RemoveMediator(MediatorName.HALL_MEDIATOR);
-        Facadex.Instance.RemoveMediator(MediatorName.SCP_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.HALL_MEDIATOR);
+        Facadex.Instance.RemoveMediator(MediatorsUI.SCP_MEDIATOR);
 
         UIManager.Instance.DestroyUI(UIViewID.HALL_VIEW);
         UIManager.Instance.DestroyUI(UIViewID.SCP_VIEW);

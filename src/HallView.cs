@@ -141,7 +141,7 @@ public class HallView : UIView
     public override void OnInit()
     {
         base.OnInit();
-        mHallProxy = Facadex.Instance.RetrieveProxy(ProxyName.HALL_PROXY) as HallProxy;
+        mHallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
 
         // Transform.Find returns null on a wrong path, and the chained GetComponent then throws a
         // NullReferenceException.
@@ -264,7 +264,7 @@ public class HallView : UIView
         showUpdatePanelBtn.transform.parent.gameObject.SetActive(false);
 
         //基础选项
-        ThisMediator = new HallMediator(MediatorName.HALL_MEDIATOR, this);
+        ThisMediator = new HallMediator(MediatorsUI.HALL_MEDIATOR, this);
         Facadex.Instance.RegisterMediator(ThisMediator);
     }
 
@@ -307,7 +307,7 @@ public class HotPanel : MonoBehaviour
     /// </summary>
     public void SetHotPanel(int num)
     {
-        mHallProxy = Facadex.Instance.RetrieveProxy(ProxyName.HALL_PROXY) as HallProxy;
+        mHallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
         mNum = num;
         SetItem();
     }
@@ -421,6 +421,6 @@ public class HotPanel : MonoBehaviour
     private void ChooseGame(string chooseTfName)
     {
         // The payload is the tile name, which is the game name from ListLevelBoard.
-        Facadex.Instance.SendNotification(NotiName.CHOSE_GAME_HALL, chooseTfName);
+        Facadex.Instance.SendNotification(NotificationConstant.CHOSE_GAME_HALL, chooseTfName);
     }
 }

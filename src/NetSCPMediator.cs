@@ -19,7 +19,7 @@ public class NetSCPMediator : Mediatorx
     public NetSCPMediator(string mediatorName, object obj) : base(mediatorName, obj)
     {
         _View = obj as NetSCPView;
-        _hallProxy = Facadex.Instance.RetrieveProxy(ProxyName.HALL_PROXY) as HallProxy;
+        _hallProxy = Facadex.Instance.RetrieveProxy(Proxys.HALL_PROXY) as HallProxy;
 
     }
 

@@ -12,7 +12,7 @@ public class StarTrigger : MonoBehaviour
         // stops it from scoring twice.
         if (other.transform.root.tag == "Player")
         {
-            Facadex.Instance.SendNotification(WARDS.GET_STAR);
+            Facadex.Instance.SendNotification(NotificationConstant.GET_STAR);
             gameObject.SetActive(false);
         }
     }
