@@ -485,7 +485,7 @@ public class Battle_BearRunMediator : Mediatorx
         levelWord.RemoveAt(levelWord.Count - 1);        
         ARCameraController.Instance.SetWebCamActive(false);
         ARCameraController.Instance.gameObject.SetActive(false);
-        ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+        ExternalConnectionScripts.Instance.OpenTestVirtual(false, true);
         _proxy.IsVictory = false;
         _proxy.IsTAS = false;
         _proxy.IsDefeat = false;

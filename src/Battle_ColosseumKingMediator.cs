@@ -383,7 +383,7 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
                 break;
             case "SHOW_BUFF":
                 BaseBuff.BUFFType buffType = (BaseBuff.BUFFType)notification.Body;
-                _view.ShowBuff(buffType);
+                _view.ShowBuff((BUFFType)buffType);
                 break;
 		}
 	}

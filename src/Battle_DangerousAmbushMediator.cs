@@ -472,7 +472,7 @@ public class Battle_DangerousAmbushMediator : Mediatorx, IMediator
 
             //子弹发射
 
-            FxAudioSystem.Instance.PlayEffect("MACHINEGUNEMITTER", firePoint.position, firePoint.rotation);
+            FxAudioSystem.Instance.PlayEffect("MACHINEGUNEMITTER", firePoint.position, firePoint.rotation, 1f, 1f);
 
             GameObject bullet = bufferPool.GetObject("PistolBullet");
             bullet.transform.localScale = Vector3.one;

@@ -147,7 +147,7 @@ public class Battle_GolfPlayMediator : Mediatorx
 	/// </summary>
 	private void GuildClose()
 	{
-		ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+		ExternalConnectionScripts.Instance.OpenTestVirtual(false, true);
 
 		ButtonAddClik();
 
@@ -226,10 +226,10 @@ public class Battle_GolfPlayMediator : Mediatorx
 
 					// NowLevel is already the next level here, so the unlocked maximum is raised
 					// to it and saved only when it grows.
-					if(mGolfPlayProxy.NowLevel > mHallProxy.GameMaxAllowableLevel[(int)mHallProxy.gameType])
+					if(mGolfPlayProxy.NowLevel > mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType])
 					{
-						mHallProxy.GameMaxAllowableLevel[(int)mHallProxy.gameType] = mGolfPlayProxy.NowLevel;
-						mHallProxy.RecordPlayerPrefs((int)mHallProxy.gameType);
+						mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType] = mGolfPlayProxy.NowLevel;
+						mHallProxy.RecordPlayerPrefs(mHallProxy.gameType);
 						
 						mHallProxy.SavePlayerPrefs("GOLFPLAY_LU_LEVEL");
 					}

@@ -229,7 +229,7 @@ public class Battle_IslandHuntingMediator : Mediatorx, PureMVC.Interfaces.IMedia
     {
 	    mFpsWeaponManager.isShowCrosshair = true;
 		
-		ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+		ExternalConnectionScripts.Instance.OpenTestVirtual(false, false);
 
 
 		ButtonAddClik();

@@ -119,7 +119,7 @@ public class Battle_OBMediator : Mediatorx
         ARCameraController.Instance.SetWebCamActive(false);
 
         //将模块模式切换为虚拟射击，并禁用模拟射击
-        ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+        ExternalConnectionScripts.Instance.OpenTestVirtual(false, false);
         if (!ExternalConnectionScripts.Instance.GetIsOpenTestVirtual())
         {
         }

@@ -293,7 +293,7 @@ public class Battle_OceanFishingMediator : Mediatorx
     {
         ARCameraController.Instance.SetWebCamActive(false);
         ARCameraController.Instance.gameObject.SetActive(false);
-        ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+        ExternalConnectionScripts.Instance.OpenTestVirtual(false, true);
         _proxy.DataRefresh();
         _proxy.IsVictory = false;
         _proxy.IsTAS = false;
@@ -328,7 +328,7 @@ public class Battle_OceanFishingMediator : Mediatorx
         }
 
         allFishes = new List<GameObject>();
-        parBufferPool = new BufferPool(Resources.Load<GameObject>("Prefab/Model/OceanFishing/Effects/Bubble"), Battle_OceanFishingMgr.Instance.transform);
+        parBufferPool = new BufferPool(Resources.Load<GameObject>("Prefab/Model/OceanFishing/Effects/Bubble"), Battle_OceanFishingMgr.Instance.transform, 1);
         fishSwimRoute = new FishSwimRoute(Battle_OceanFishingMgr.Instance.transform);
     }
 
@@ -630,7 +630,7 @@ public class Battle_OceanFishingMediator : Mediatorx
 
         // The pool is rebuilt on every GameStart; cheqiyu is its default prefab, and the names
         // below are registered for GetObject(name).
-        mBufferPool = new BufferPool(Resources.Load<GameObject>(cheqiyu), Battle_OceanFishingMgr.Instance.transform);
+        mBufferPool = new BufferPool(Resources.Load<GameObject>(cheqiyu), Battle_OceanFishingMgr.Instance.transform, 1);
 
         string[] fishs = { "denglongyu", "dianmanyu", "dinianyu", "fangyu", "haigui", "hetun",
         "jianyu", "jinqiangyu", "shayu", "shiziyu", "tianshiyu", "xiaochouyu", "xiaohuangyu" };

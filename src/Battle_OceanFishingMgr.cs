@@ -33,7 +33,7 @@ public class Battle_OceanFishingMgr : MonoBehaviour
     {
         const string path = "Prefab/Model/OceanFishing/";
         string cheqiyu = path + "cheqiyu";
-        buffer = new BufferPool(Resources.Load<GameObject>(cheqiyu),this.transform);
+        buffer = new BufferPool(Resources.Load<GameObject>(cheqiyu),this.transform, 1);
 
         string[] fishNames = { "denglongyu", "dianmanyu", "dinianyu", "fangyu", "haigui", "hetun",
         "jianyu", "jinqiangyu", "shayu", "shiziyu", "tianshiyu", "xiaochouyu", "xiaohuangyu" };

@@ -215,7 +215,7 @@ public class Battle_PolarVehicleMediator : Mediatorx
 
         // The GetScore text is the template for the floating damage numbers. Its local position is
         // saved below so recycled texts go back to it.
-        mBufferPool = new BufferPool(mView.GetScore.gameObject, mView.GetScore.transform.parent);
+        mBufferPool = new BufferPool(mView.GetScore.gameObject, mView.GetScore.transform.parent, 3);
 
         mGoldBufferPoolContorller = new BufferPoolContorller(mView.GetGold.transform.parent);
         mGoldBufferPoolContorller.Register(mView.GetGold.gameObject);

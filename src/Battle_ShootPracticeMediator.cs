@@ -115,7 +115,7 @@ public class Battle_ShootPracticeMediator : Mediatorx
     /// </summary>
     private void GuildClose()
     {
-        ExternalConnectionScripts.Instance.OpenTestVirtual(false);
+        ExternalConnectionScripts.Instance.OpenTestVirtual(false, true);
         ButtonAddClik();
         StartPractice();
     }
@@ -153,10 +153,10 @@ public class Battle_ShootPracticeMediator : Mediatorx
                     }
                     // Raises and saves the unlocked level only when the player passes the stored
                     // maximum, so replaying an earlier level never lowers it.
-                    if (mShootPracticeProxy.NowLevel > mHallProxy.GameMaxAllowableLevel[(int)mHallProxy.gameType])
+                    if (mShootPracticeProxy.NowLevel > mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType])
                     {
                     
-                        mHallProxy.GameMaxAllowableLevel[(int)mHallProxy.gameType] = mShootPracticeProxy.NowLevel;                         
+                        mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType] = mShootPracticeProxy.NowLevel;                         
                         mHallProxy.RecordPlayerPrefs(mHallProxy.gameType);
 
                         mHallProxy. SavePlayerPrefs("TURNBLOCK_LU_LEVEL");
