@@ -21,6 +21,15 @@ public class TypewriterEffect : MonoBehaviour
         isStarting = true;
     }
 
+    // Stopped part way, the whole line is put back, so enabling again types it from the start.
+    void OnDisable()
+    {
+        if (mText != null && !isStarting)
+        {
+            mText.text = words;
+        }
+    }
+
     void Update()
     {
         if (mText == null)
