@@ -114,7 +114,7 @@ public class PB_GuardEnemy : PB_Enemy
         // Added on every shot. RecycleBullet removes it so handlers do not pile up on a reused
         // bullet.
         bullet.GetComponent<Bullet>().RecycleEvent += RecycleBullet;
-        bullet.GetComponent<Bullet>().tickId = Timer.Instance.AddScaleTimer(0, 1, 2, (id) =>
+        bullet.GetComponent<Bullet>().tickId = global::Timer.Instance.AddScaleTimer(0, 1, 2, (id) =>
         {
             bufferPool.Recycle(bullet, false);
         }).Tid;

@@ -152,7 +152,7 @@ public class PB_StandEnemy : PB_Enemy
         // reused through that path.
         bullet.GetComponent<Bullet>().RecycleEvent += RecycleBullet;
         // The timer id is stored on the bullet, and the timer also recycles it.
-        bullet.GetComponent<Bullet>().tickId = Timer.Instance.AddScaleTimer(0, 1,2, delegate (int id)
+        bullet.GetComponent<Bullet>().tickId = global::Timer.Instance.AddScaleTimer(0, 1,2, delegate (int id)
         {
             bufferPool.Recycle(bullet, false);
         }).Tid;

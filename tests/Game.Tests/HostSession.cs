@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Game.Tests
+{
+    // Starts the program as README does (the host, its scene table and boot scene), in a process of
+    // its own since the game keeps static singletons, feeds it typed commands and returns what it
+    // printed.
+    public sealed class HostSession : IDisposable
+    {
+        public string Persistent { get; }
+
+        public HostSession()
+        {
+            Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Persistent);
+        }
+
+        public string Run(string commands, params string[] options)
+        {
+            string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+            var psi = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            psi.ArgumentList.Add(host);
+            foreach (string a in new[] { "--persistent", Persistent, "--data", DataFolder(), "--echo" }.Concat(options)) psi.ArgumentList.Add(a);
+            using (Process p = Process.Start(psi))
+            {
+                var stderr = p.StandardError.ReadToEndAsync();
+                p.StandardInput.Write(commands.Replace("\r", ""));
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(600000)) { p.Kill(); throw new TimeoutException(output); }
+                return output + stderr.Result;
+            }
+        }
+
+        static string DataFolder()
+        {
+            for (string d = AppContext.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+            {
+                string candidate = Path.Combine(d, "src", "Resources");
+                if (Directory.Exists(Path.Combine(candidate, "Configuration"))) return candidate;
+            }
+            throw new DirectoryNotFoundException("src/Resources");
+        }
+
+        public string PlayerPref(string key)
+        {
+            string file = Path.Combine(Persistent, "PlayerPrefs.txt");
+            if (!File.Exists(file)) return null;
+            foreach (string line in File.ReadAllLines(file))
+                if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1);
+            return null;
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Persistent, true); } catch (IOException) { }
+        }
+    }
+}
