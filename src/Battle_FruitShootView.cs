@@ -273,7 +273,7 @@ public class Battle_FruitShootView : UIView
     }
     public override void OnDestroy()
     {
-        Destroy(rayOriginal.gameObject);
+        GameObject.Destroy(rayOriginal.gameObject);
         // Resets the stored tip type so a later ShowTip does not reuse it.
         nowTipType = CommonTips.NONE;
         GameMgr.Instance.StopGameCoroutine(ShowTip());

@@ -764,4 +764,162 @@ private void Awake()
     int m_GameTimeSecond = 50;
 
     private List<Vector3> m_SpawnPointNowAll = new List<Vector3>();
+
+    // ---- what the engine's weaver generates for the ClientRpc methods above ----
+
+    void UNetVersion() { }
+
+    private static int kRpcRpcPlayerPoint = -145457947;
+    private static int kRpcRpcPlayerPointTwo = -881861335;
+    private static int kRpcRpcRemovePlayerTip = -2049741666;
+    private static int kRpcRpcRoundStarting = -1014708192;
+    private static int kRpcRpcRoundPlaying = 1501272066;
+    private static int kRpcRpcIsGame = 584394390;
+    private static int kRpcRpcRoundEnding = -880301305;
+    private static int kRpcRpcUpdateMessage = 1590637268;
+    private static int kRpcRpcPlayerDead = -1308520413;
+    private static int kRpcRpcPlayerShoot = 1312049924;
+    private static int kRpcRpcGameOver = 573877092;
+    private static int kRpcRpcSetName = -1605817225;
+    private static int kRpcRpcPlayerComeBackLife = -708754624;
+    private static int kRpcRpcGameTime = -1501160169;
+
+    static GameManager()
+    {
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcPlayerPoint, (obj, reader) => ((GameManager)obj).RpcPlayerPoint((int)reader.ReadPackedUInt32()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcPlayerPointTwo, (obj, reader) => ((GameManager)obj).RpcPlayerPointTwo(reader.ReadBoolean()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcRemovePlayerTip, (obj, reader) => ((GameManager)obj).RpcRemovePlayerTip(reader.ReadString()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcRoundStarting, (obj, reader) => ((GameManager)obj).RpcRoundStarting());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcRoundPlaying, (obj, reader) => ((GameManager)obj).RpcRoundPlaying());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcIsGame, (obj, reader) => ((GameManager)obj).RpcIsGame());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcRoundEnding, (obj, reader) => ((GameManager)obj).RpcRoundEnding());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcUpdateMessage, (obj, reader) => ((GameManager)obj).RpcUpdateMessage(reader.ReadString()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcPlayerDead, (obj, reader) => ((GameManager)obj).RpcPlayerDead(reader.ReadGameObject(), reader.ReadGameObject()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcPlayerShoot, (obj, reader) => ((GameManager)obj).RpcPlayerShoot(reader.ReadGameObject()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcGameOver, (obj, reader) => ((GameManager)obj).RpcGameOver());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcSetName, (obj, reader) => ((GameManager)obj).RpcSetName());
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcPlayerComeBackLife, (obj, reader) => ((GameManager)obj).RpcPlayerComeBackLife(reader.ReadGameObject()));
+        RegisterRpcDelegate(typeof(GameManager), kRpcRpcGameTime, (obj, reader) => ((GameManager)obj).RpcGameTime((int)reader.ReadPackedUInt32()));
+        NetworkCRC.RegisterBehaviour("GameManager", 0);
+    }
+
+    // The server sends size, MsgType.Rpc, id, netId and the arguments; every client (here the
+    // host's own) runs the RPC on its copy of this object.
+    NetworkWriter RpcWriter(string rpcName, int rpcHash)
+    {
+        if (!NetworkServer.active) { Debug.LogError("RPC Function " + rpcName + " called on client."); return null; }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write((short)2);
+        writer.WritePackedUInt32((uint)rpcHash);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        return writer;
+    }
+
+    public void CallRpcPlayerPoint(int point)
+    {
+        NetworkWriter w = RpcWriter("RpcPlayerPoint", kRpcRpcPlayerPoint);
+        if (w == null) return;
+        w.WritePackedUInt32((uint)point);
+        SendRPCInternal(w, 0, "RpcPlayerPoint");
+    }
+
+    public void CallRpcPlayerPointTwo(bool isOk)
+    {
+        NetworkWriter w = RpcWriter("RpcPlayerPointTwo", kRpcRpcPlayerPointTwo);
+        if (w == null) return;
+        w.Write(isOk);
+        SendRPCInternal(w, 0, "RpcPlayerPointTwo");
+    }
+
+    public void CallRpcRemovePlayerTip(string name)
+    {
+        NetworkWriter w = RpcWriter("RpcRemovePlayerTip", kRpcRpcRemovePlayerTip);
+        if (w == null) return;
+        w.Write(name);
+        SendRPCInternal(w, 0, "RpcRemovePlayerTip");
+    }
+
+    public void CallRpcRoundStarting()
+    {
+        NetworkWriter w = RpcWriter("RpcRoundStarting", kRpcRpcRoundStarting);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcRoundStarting");
+    }
+
+    public void CallRpcRoundPlaying()
+    {
+        NetworkWriter w = RpcWriter("RpcRoundPlaying", kRpcRpcRoundPlaying);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcRoundPlaying");
+    }
+
+    public void CallRpcIsGame()
+    {
+        NetworkWriter w = RpcWriter("RpcIsGame", kRpcRpcIsGame);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcIsGame");
+    }
+
+    public void CallRpcRoundEnding()
+    {
+        NetworkWriter w = RpcWriter("RpcRoundEnding", kRpcRpcRoundEnding);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcRoundEnding");
+    }
+
+    public void CallRpcUpdateMessage(string msg)
+    {
+        NetworkWriter w = RpcWriter("RpcUpdateMessage", kRpcRpcUpdateMessage);
+        if (w == null) return;
+        w.Write(msg);
+        SendRPCInternal(w, 0, "RpcUpdateMessage");
+    }
+
+    public void CallRpcPlayerDead(GameObject objMy, GameObject objEmeny)
+    {
+        NetworkWriter w = RpcWriter("RpcPlayerDead", kRpcRpcPlayerDead);
+        if (w == null) return;
+        w.Write(objMy);
+        w.Write(objEmeny);
+        SendRPCInternal(w, 0, "RpcPlayerDead");
+    }
+
+    public void CallRpcPlayerShoot(GameObject objMy)
+    {
+        NetworkWriter w = RpcWriter("RpcPlayerShoot", kRpcRpcPlayerShoot);
+        if (w == null) return;
+        w.Write(objMy);
+        SendRPCInternal(w, 0, "RpcPlayerShoot");
+    }
+
+    public void CallRpcGameOver()
+    {
+        NetworkWriter w = RpcWriter("RpcGameOver", kRpcRpcGameOver);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcGameOver");
+    }
+
+    public void CallRpcSetName()
+    {
+        NetworkWriter w = RpcWriter("RpcSetName", kRpcRpcSetName);
+        if (w == null) return;
+        SendRPCInternal(w, 0, "RpcSetName");
+    }
+
+    public void CallRpcPlayerComeBackLife(GameObject player)
+    {
+        NetworkWriter w = RpcWriter("RpcPlayerComeBackLife", kRpcRpcPlayerComeBackLife);
+        if (w == null) return;
+        w.Write(player);
+        SendRPCInternal(w, 0, "RpcPlayerComeBackLife");
+    }
+
+    public void CallRpcGameTime(int time)
+    {
+        NetworkWriter w = RpcWriter("RpcGameTime", kRpcRpcGameTime);
+        if (w == null) return;
+        w.WritePackedUInt32((uint)time);
+        SendRPCInternal(w, 0, "RpcGameTime");
+    }
 }

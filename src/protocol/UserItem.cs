@@ -1,0 +1,13 @@
+using ProtoBuf;
+
+namespace protocol
+{
+    // Element type of a reply nothing reads: no fields.
+    [ProtoContract(Name = @"UserItem")]
+    public class UserItem : IExtensible
+    {
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}
