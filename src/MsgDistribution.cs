@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using Net;
 using UnityEngine;
 
-// Datagrams queued by the socket thread (msgList, with the sender in msgIpList at the same index)
-// are handed out in Update, on the main thread: each frame (ushort length, int type id, body) goes
-// to the listeners of its type id as (sender ip, body).
 public class MsgDistribution
 {
+    // Datagrams queued by the socket thread (msgList, the sender in msgIpList at the same index)
+    // are handed out in Update, on the main thread: each frame (ushort length, int type id, body)
+    // goes to the listeners of its type id as (sender ip, body).
     public delegate void Delegate(string ip, byte[] data);
 
     // The socket thread only adds; Add and the reads in Update take the list's lock.

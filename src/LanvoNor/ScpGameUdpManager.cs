@@ -32,6 +32,9 @@ namespace LanvoNor
         [Header("目标端口")]
         private int receivePort = 8888;
 
+        // Where rooms are announced. Sent to a loopback address, both sockets bind to loopback too.
+        public string sendAddress = "255.255.255.255";
+
         /// <summary>
         /// One buffer is shared by every receive. Each datagram is copied out before
         /// BeginReceiveFrom reuses it.
@@ -72,7 +75,7 @@ namespace LanvoNor
         {
             serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
-            serverSocket.Bind(new IPEndPoint(IPAddress.Any, receivePort));
+            serverSocket.Bind(new IPEndPoint(BindAddress(), receivePort));
             // BeginReceiveFrom overwrites epSender with each datagram's source address. The
             // starting value only fixes the address family.
             epSender = new IPEndPoint(IPAddress.Parse("255.255.255.255"), sendPort);
@@ -82,8 +85,13 @@ namespace LanvoNor
         //开启发送端口
         public void OpenSendSocket()
         {
-            client = new UdpClient(new IPEndPoint(IPAddress.Any, sendPort));
-            endpoint = new IPEndPoint(IPAddress.Parse("255.255.255.255"), receivePort);
+            client = new UdpClient(new IPEndPoint(BindAddress(), sendPort));
+            endpoint = new IPEndPoint(IPAddress.Parse(sendAddress), receivePort);
+        }
+
+        IPAddress BindAddress()
+        {
+            return IPAddress.IsLoopback(IPAddress.Parse(sendAddress)) ? IPAddress.Loopback : IPAddress.Any;
         }
 
         IPEndPoint epSenderaa;
@@ -94,7 +102,8 @@ namespace LanvoNor
         void ReceiveFromClients(IAsyncResult iar)
         {
 
-            if (serverSocket.Connected)
+            // A UDP socket is never Connected: receiving goes on until OnDestroy closes the socket.
+            try
             {
 
                 int receivedLength = serverSocket.EndReceiveFrom(iar, ref epSender);
@@ -109,6 +118,12 @@ namespace LanvoNor
                 
                 // Re-arms the receive. Without this, no later datagram is read.
                 serverSocket.BeginReceiveFrom(ReceiveData, 0, ReceiveData.Length, SocketFlags.None, ref epSender, new AsyncCallback(ReceiveFromClients), epSender);
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (SocketException)
+            {
             }
         }
 
