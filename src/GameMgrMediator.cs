@@ -60,6 +60,7 @@ public class GameMgrMediator : Mediatorx
                 confirmCallBack = () =>
                 {
                     ARCameraController.Instance.AddCameraObj();
+                    SceneMgr.Instance.ChangeScene("Login");
                 },
                 cancelCallBack = () =>
                 {
@@ -72,6 +73,7 @@ public class GameMgrMediator : Mediatorx
         else
         {
             ARCameraController.Instance.AddCameraObj();//添加ARCamera对象
+            SceneMgr.Instance.ChangeScene("Login");
         }
         yield break;
     }

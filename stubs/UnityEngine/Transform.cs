@@ -51,7 +51,13 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
-        public Transform GetChild(int index) { return children[index]; }
+        // Under a placeholder a child asked for by index is made too, like one asked for by name.
+        public Transform GetChild(int index)
+        {
+            if (index >= children.Count && index >= 0 && gameObject.PlaceholderTree && !destroyed)
+                for (int i = children.Count; i <= index; i++) CreatePath("Child" + i);
+            return children[index];
+        }
         public int GetSiblingIndex() { return parentTf == null ? 0 : parentTf.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
