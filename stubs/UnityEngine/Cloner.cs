@@ -89,8 +89,15 @@ namespace UnityEngine
                 bool engine = t.Assembly == engineAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType))
+                    {
+                        var from = (Events.UnityEventBase)f.GetValue(src);
+                        var to = (Events.UnityEventBase)f.GetValue(dst);
+                        if (from != null && to != null)
+                            foreach (var p in from.persistent) to.persistent.Add(((Object)CopyValue(p.target, map, 0), p.method));
+                        continue;
+                    }
                     if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!engine && !Serializable(f.FieldType)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));

@@ -39,6 +39,12 @@ namespace UnityEngine
         // Set by the host: the folder that holds the project's Resources data (src/Resources).
         public static string DataFolder { get; set; } = "Resources";
 
+        // Host side: what a missing prefab held beyond what its placeholder makes on demand (the
+        // builder fills the blank prefab when it is first loaded; the prefab is not in a scene, so
+        // nothing in it wakes until it is instantiated).
+        static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
+        public static void RegisterPrefab(string path, Action<GameObject> build) { prefabBuilders[path] = build; }
+
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
@@ -75,6 +81,7 @@ namespace UnityEngine
                     go.MakeAsset();
                     prefab = go;
                     cache[key] = go;
+                    if (prefabBuilders.TryGetValue(path, out Action<GameObject> build)) build(go);
                 }
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return ((GameObject)prefab).GetComponent(type);
