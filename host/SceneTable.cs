@@ -85,6 +85,8 @@ public static class SceneTable
                 Holder(entry.mgr);
             });
         }
+        LanScenes.Register();
+        ColorMasterScene.Register();
     }
 
     // A scene root holding one of the game's MonoBehaviours, found by its class name.

@@ -1,0 +1,7 @@
+// What the missing scene and prefab files held for ColorMaster.
+public static class ColorMasterScene
+{
+    public static void Register()
+    {
+    }
+}
