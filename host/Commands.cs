@@ -18,6 +18,7 @@ public class Commands
     {
         this.output = output;
         Host.Problem += e => output.WriteLine("! " + e.type + ": " + FirstLine(e.message));
+        Application.UrlOpened += url => output.WriteLine("url " + url);
     }
 
     static string FirstLine(string s)
@@ -165,7 +166,12 @@ public class Commands
     void FindCmd(string path)
     {
         GameObject go = Objects.Find(path);
-        Say(go == null ? "? no active object " + path : "found " + Objects.PathOf(go));
+        if (go == null) { Say("? no active object " + path); return; }
+        Graphic g = go.GetComponents<Graphic>().FirstOrDefault();
+        Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
+        Say("found " + Objects.PathOf(go)
+            + (g != null ? " color " + g.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (toggle != null ? " on=" + toggle.isOn : ""));
     }
 
     void Tree(string rest)

@@ -4,6 +4,7 @@
 // indices keep the code's rule: boot, Loading, Login and Hall are 0-3, every battle is above 3.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -85,6 +86,7 @@ public static class SceneTable
                 Holder(entry.mgr);
             });
         }
+        Prefabs.Register();
         LanScenes.Register();
         ColorMasterScene.Register();
     }
@@ -94,8 +96,22 @@ public static class SceneTable
     {
         Type t = GameType(className);
         GameObject go = EngineRuntime.NewPlaceholder(className);
-        go.AddComponent(t);
+        FillSceneFields(go.AddComponent(t));
         return go;
+    }
+
+    // The objects a scene file would have set in a script's public or serialized fields: each
+    // one left empty gets a placeholder object of the scene, named after the field.
+    public static void FillSceneFields(Component script)
+    {
+        for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                if (f.GetValue(script) is UnityEngine.Object o && o) continue;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name));
+                else if (f.FieldType == typeof(Transform)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name).transform);
+            }
     }
 
     public static Type GameType(string className)
@@ -134,21 +150,5 @@ public static class SceneTable
         root.AddComponent(GameType("GameMgr"));
     }
 
-    static GameObject Child(GameObject parent, string path)
-    {
-        Transform t = parent.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform next = null;
-            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == part) next = t.GetChild(i);
-            if (next == null)
-            {
-                var go = new GameObject(part);
-                go.transform.SetParent(t, false);
-                next = go.transform;
-            }
-            t = next;
-        }
-        return t.gameObject;
-    }
+    static GameObject Child(GameObject parent, string path) { return Prefabs.Child(parent, path); }
 }

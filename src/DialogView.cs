@@ -180,16 +180,16 @@ public class DialogView : UIView
         switch (stateCode)
         {
             case CONFIRMCALLBACK:
-                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.confirmCallBack == null ? vo.confirmCallBack : null);
+                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.confirmCallBack);
                 break;
             case CANCELCALLBACK:
-                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.confirmCallBack == null ? vo.cancelCallBack : null);
+                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.cancelCallBack);
                 break;
             case IKNOWCALLBACK:
-                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.confirmCallBack == null ? vo.iKnowCallBack : null);
+                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.iKnowCallBack);
                 break;
             case CLOSECALLBACK:
-                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.closeCallBack == null ? vo.closeCallBack : null);
+                UIManager.Instance.HideUI(UIViewID.DIALOG_WINDOW, vo.closeCallBack);
                 break;
         }
     }

@@ -1,0 +1,64 @@
+// What the missing prefabs of the common screens held beyond what their placeholders make on
+// demand: the level select's three level panels, each a group of level toggles; the guide's
+// texts with the effects that type them.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Prefabs
+{
+    public const int LevelsShown = 3;
+
+    public static void Register()
+    {
+        Resources.RegisterPrefab("Prefab/UI/Hall/SCP/SCPView", view =>
+        {
+            foreach (string panel in new[] { "Plane0", "Plane1", "Plane2" })
+            {
+                GameObject plane = Child(view, "SelectLevelPlane/Plane/" + panel);
+                var group = plane.AddComponent<ToggleGroup>();
+                for (int i = 1; i <= LevelsShown; i++)
+                {
+                    GameObject level = Child(plane, "Level" + i);
+                    Child(level, "Num").AddComponent<Text>();
+                    level.AddComponent<Image>();
+                    level.AddComponent<Toggle>().group = group;
+                }
+                plane.SetActive(panel != "Plane2");
+            }
+        });
+        Resources.RegisterPrefab("Prefab/UI/Guild/GuildView", view =>
+        {
+            foreach (string typed in new[] { "GuildBotton/GuildText", "DangerousAmbush/GuildBotton/GuildText" })
+            {
+                GameObject text = Child(view, typed);
+                text.AddComponent<Text>();
+                text.AddComponent(SceneTable.GameType("TypewriterEffect"));
+            }
+            GameObject template = Child(view, "GuildNotBottom/GuildTextC");
+            template.AddComponent<Text>();
+            template.SetActive(false);
+            GameObject slide = Child(view, "GuildNotBottom/GuildText");
+            slide.AddComponent<Text>();
+            slide.AddComponent(SceneTable.GameType("CharacterSlideEffect"));
+        });
+    }
+
+    // A child made inside a prefab before any component, so nothing in the prefab wakes.
+    public static GameObject Child(GameObject parent, string path)
+    {
+        Transform t = parent.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = null;
+            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == part) next = t.GetChild(i);
+            if (next == null)
+            {
+                var go = new GameObject(part);
+                go.transform.SetParent(t, false);
+                next = go.transform;
+            }
+            t = next;
+        }
+        return t.gameObject;
+    }
+}
