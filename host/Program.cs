@@ -21,6 +21,7 @@ public static class Program
         {
             if (!commands.Run(line)) break;
         }
+        if (EngineRuntime.QuitRequested) Console.WriteLine("application quit");
         Host.Stop();
         Console.Out.Flush();
         return 0;
