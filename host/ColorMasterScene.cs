@@ -1,7 +1,213 @@
-// What the missing scene and prefab files held for ColorMaster.
+// What the missing scene and prefab files held for ColorMaster: the battle scene (its camera, and
+// the player turned by the gyroscope with the paint tube in hand), the dolls of ColorMaster.xml, the
+// spray, the battle view's colour wheels and guide, and the level select's level toggles.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static class ColorMasterScene
 {
+    const string Model = "Prefab/Model/ColorMaster/";
+
+    // Level mode's wheel (ColorBolcks2): the dolls are painted in these colours.
+    static readonly Color Red = new Color(0.9f, 0.1f, 0.1f), Orange = new Color(1f, 0.55f, 0f),
+        Yellow = new Color(1f, 0.9f, 0.1f), Green = new Color(0.2f, 0.7f, 0.2f),
+        Blue = new Color(0.1f, 0.4f, 0.9f), Purple = new Color(0.5f, 0.2f, 0.7f),
+        Pink = new Color(1f, 0.6f, 0.75f), Brown = new Color(0.55f, 0.3f, 0.1f);
+    static readonly Color[] LevelColors = { Red, Orange, Yellow, Green, Blue, Purple, Pink, Brown };
+
+    // Each doll's parts: name, colour, local position, size (the doll stands 5 m ahead of the player).
+    static readonly Dictionary<string, (string part, Color color, Vector3 pos, Vector3 size)[]> Dolls =
+        new Dictionary<string, (string, Color, Vector3, Vector3)[]>
+    {
+        ["Bear"] = new[]
+        {
+            ("Head", Brown, new Vector3(0f, 1.6f, 0f), new Vector3(0.6f, 0.6f, 0.6f)),
+            ("Belly", Orange, new Vector3(0f, 0.9f, 0f), new Vector3(0.7f, 0.8f, 0.5f)),
+            ("Legs", Brown, new Vector3(0f, 0.25f, 0f), new Vector3(0.6f, 0.5f, 0.5f)),
+        },
+        ["Rabbit"] = new[]
+        {
+            ("Head", Pink, new Vector3(0f, 1.6f, 0f), new Vector3(0.6f, 0.6f, 0.6f)),
+            ("Belly", Yellow, new Vector3(0f, 0.9f, 0f), new Vector3(0.7f, 0.8f, 0.5f)),
+            ("Legs", Pink, new Vector3(0f, 0.25f, 0f), new Vector3(0.6f, 0.5f, 0.5f)),
+        },
+        ["Cat"] = new[]
+        {
+            ("Head", Orange, new Vector3(0f, 1.6f, 0f), new Vector3(0.6f, 0.6f, 0.6f)),
+            ("Belly", Yellow, new Vector3(0f, 0.9f, 0f), new Vector3(0.7f, 0.8f, 0.5f)),
+            ("Legs", Blue, new Vector3(0f, 0.25f, 0f), new Vector3(0.6f, 0.5f, 0.5f)),
+            ("Tail", Orange, new Vector3(0.6f, 0.5f, 0f), new Vector3(0.3f, 0.3f, 0.3f)),
+        },
+    };
+
     public static void Register()
     {
+        SceneTable.SceneObjects["Battle_ColorMaster"] = BuildScene;
+        foreach (var doll in Dolls)
+        {
+            var parts = doll.Value;
+            Resources.RegisterPrefab(Model + doll.Key, go => BuildDoll(go, parts));
+        }
+        Resources.RegisterPrefab(Model + "WaterShower", BuildWaterShower);
+        Resources.RegisterPrefab("Prefab/UI/Battle/ColorMaster/Battle_ColorMasterView", BuildView);
+        Resources.RegisterPrefab("Prefab/UI/Hall/SCP/SCPView", BuildLevelSelect);
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // The object at the path under parent, made where missing.
+    static GameObject Path(GameObject parent, string path)
+    {
+        GameObject at = parent;
+        foreach (string name in path.Split('/'))
+        {
+            GameObject next = null;
+            for (int i = 0; i < at.transform.childCount; i++)
+                if (at.transform.GetChild(i).name == name) next = at.transform.GetChild(i).gameObject;
+            at = next != null ? next : Child(at, name, Vector3.zero);
+        }
+        return at;
+    }
+
+    // The scene's own camera (the AR camera is switched off in this game), and the player: the
+    // gyroscope turns it, CM_PlayerController pitches CameraFollowX and makes the camera follow
+    // it, and the paint tube sits on CameraFollowX, so it sprays where the camera looks.
+    static void BuildScene()
+    {
+        var cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0f, 1.1f, -0.65f);
+        cam.AddComponent<Camera>();
+
+        var player = new GameObject("Player");
+        player.transform.position = new Vector3(0f, 1f, 0f);
+        GameObject follow = Child(player, "CameraFollowX", Vector3.zero);
+        GameObject tube = Child(follow, "PaintTube", Vector3.zero);
+        tube.AddComponent<MeshRenderer>();
+        tube.AddComponent(SceneTable.GameType("PaintTubeController"));
+        player.AddComponent(SceneTable.GameType("GyroPlayerNewController"));
+        player.AddComponent(SceneTable.GameType("CM_PlayerController"));
+    }
+
+    // A doll: tagged Boss, its colourable parts tagged Body, each with its colour and a collider
+    // the spray hits.
+    static void BuildDoll(GameObject go, (string part, Color color, Vector3 pos, Vector3 size)[] parts)
+    {
+        go.tag = "Boss";
+        go.transform.position = new Vector3(0f, 0f, 5f);
+        var made = new List<GameObject>();
+        foreach (var p in parts)
+        {
+            GameObject part = Child(go, p.part, p.pos);
+            part.tag = "Body";
+            part.transform.localScale = p.size;
+            made.Add(part);
+        }
+        for (int i = 0; i < parts.Length; i++)
+        {
+            made[i].AddComponent<MeshRenderer>().material.color = parts[i].color;
+            made[i].AddComponent<BoxCollider>();
+        }
+        go.AddComponent(SceneTable.GameType("ColoringObject"));
+    }
+
+    static void BuildWaterShower(GameObject go)
+    {
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<Renderer>();
+        go.AddComponent(SceneTable.GameType("PSTrigger"));
+        go.AddComponent<SprayCollisions>();
+    }
+
+    // The battle view: two colour wheels on the inner circle (free mode's ColorBolcks, level mode's
+    // ColorBolcks2), their blocks round the rim with block 0 at the top under the pick point, and
+    // the guide, hidden until ShowGuild pops it in, with one page.
+    static void BuildView(GameObject go)
+    {
+        const float radius = 100f;
+        GameObject board = Child(go, "ColorBoard", new Vector3(-400f, -200f, 0f));
+        GameObject inner = Child(board, "InnerCircle", Vector3.zero);
+        Child(board, "PickColorPoint", new Vector3(0f, radius, 0f));
+        var blocks = new List<(GameObject, Color)>();
+        foreach (var wheel in new[] { ("ColorBolcks", FreeColors()), ("ColorBolcks2", LevelColors) })
+        {
+            GameObject set = Child(inner, wheel.Item1, Vector3.zero);
+            Color[] colors = wheel.Item2;
+            for (int i = 0; i < colors.Length; i++)
+            {
+                float a = i * 2f * Mathf.PI / colors.Length;
+                blocks.Add((Child(set, "Block" + i, new Vector3(radius * Mathf.Sin(a), radius * Mathf.Cos(a), 0f)), colors[i]));
+            }
+        }
+        GameObject guild = Child(go, "guild", Vector3.zero);
+        GameObject pages = Child(guild, "GuildImage", Vector3.zero);
+        GameObject page = Child(pages, "Image0", Vector3.zero);
+        page.SetActive(false);
+        guild.SetActive(false);
+        foreach (var b in blocks) b.Item1.AddComponent<Image>().color = b.Item2;
+        page.AddComponent<Image>();
+    }
+
+    // Free mode's wheel: twelve hues round the circle.
+    static Color[] FreeColors()
+    {
+        return new[]
+        {
+            new Color(1f, 0f, 0f), new Color(1f, 0.5f, 0f), new Color(1f, 1f, 0f), new Color(0.5f, 1f, 0f),
+            new Color(0f, 1f, 0f), new Color(0f, 1f, 0.5f), new Color(0f, 1f, 1f), new Color(0f, 0.5f, 1f),
+            new Color(0f, 0f, 1f), new Color(0.5f, 0f, 1f), new Color(1f, 0f, 1f), new Color(1f, 0f, 0.5f),
+        };
+    }
+
+    // The hall's level select (SCPView): each plane holds level toggles in a toggle group, each
+    // toggle with its number, lock marks and icon. Six, the most levels a game's config holds.
+    static void BuildLevelSelect(GameObject go)
+    {
+        const int levels = 6;
+        var toggles = new List<(GameObject toggle, GameObject plane)>();
+        foreach (string plane in new[] { "Plane0", "Plane1", "Plane2" })
+        {
+            GameObject p = Path(go, "SelectLevelPlane/Plane/" + plane);
+            for (int i = 0; i < levels; i++)
+            {
+                GameObject t = Child(p, "Level" + (i + 1), new Vector3(-250f + 100f * i, 0f, 0f));
+                Child(t, "Num", Vector3.zero);
+                Child(t, "Lock", Vector3.zero);
+                Child(t, "Lock1", Vector3.zero);
+                Child(t, "tag", Vector3.zero);
+                Child(Child(t, "Selected", Vector3.zero), "tag", Vector3.zero);
+                toggles.Add((t, p));
+            }
+        }
+        foreach (var t in toggles)
+        {
+            ToggleGroup group = t.plane.GetComponent<ToggleGroup>();
+            if (group == null) group = t.plane.AddComponent<ToggleGroup>();
+            t.toggle.AddComponent<Image>();
+            t.toggle.AddComponent<Toggle>().group = group;
+        }
+    }
+}
+
+// The spray's particles as the engine moves them: while the particle system plays, each physics
+// step a particle flies along the spray and, on meeting a collider, the engine sends
+// OnParticleCollision(the object hit) to the spray's scripts (PSTrigger).
+public class SprayCollisions : MonoBehaviour
+{
+    const float Reach = 10f;
+
+    void FixedUpdate()
+    {
+        ParticleSystem ps = GetComponent<ParticleSystem>();
+        if (ps == null || !ps.isPlaying) return;
+        if (Physics.Raycast(transform.position, transform.forward, out RaycastHit hit, Reach))
+            SendMessage("OnParticleCollision", hit.collider.gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -4,11 +4,12 @@ using PureMVC.Interfaces;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The colour game: the level's doll is shown in its own colours during the guide, then turned
-// white; the player aims the paint tube with the gyroscope, sprays with the trigger and picks the
-// spray colour by turning the colour wheel with left/right (or the stick). The camera button takes
-// a photo of the doll. In level mode the photo is judged: the doll's colours against its own, a
-// match wins the level, anything else loses it. Free mode only takes photos.
+// The colour game: the level's doll is loaded, its colours saved and the doll turned white; the
+// player aims the paint tube with the gyroscope, sprays with the trigger and picks the spray colour
+// by turning the colour wheel's inner circle (the block under the pick point is the colour) with
+// the controller's direction buttons or the stick. The camera button takes a photo of the doll. In
+// level mode the photo is judged: the doll back in its own colours wins the level ("Great"),
+// anything else is "Wrong" and play goes on. Free mode only takes photos; it is left with Back.
 public class Battle_ColorMasterMediator : Mediatorx
 {
     private readonly Battle_ColorMasterView _view;
@@ -27,13 +28,14 @@ public class Battle_ColorMasterMediator : Mediatorx
     private const float MONORIGIN = 0;
     private const float MONLEFT = -1;
     private const float MONRIGHT = 1;
+    // The controller's diagonal buttons, read for x as ColorMatching reads them.
+    private const float MONMIDDLE = 0.7f;
+    private const float MONMINUSMIDDLE = -0.7f;
     private float xInput;
     private RockCircle mRocker;
 
     // Degrees per second the colour wheel turns at full left/right.
     private const float WHEEL_SPEED = 90f;
-    // CompareColor is 0 for an exact match; one 8-bit step in each channel is still a match.
-    private const float MATCH_DIFF = 3f / 255f;
 
     private ColoringObject doll;
     private PaintTubeController paintTube;
@@ -58,6 +60,14 @@ public class Battle_ColorMasterMediator : Mediatorx
         list.Add("ON_RIGHT");
         list.Add("ON_LEFT_UP");
         list.Add("ON_RIGHT_UP");
+        list.Add("ON_LEFT_UP_DOWN");
+        list.Add("ON_LEFT_UNDER_DOWN");
+        list.Add("ON_RIGHT_UP_DOWN");
+        list.Add("ON_RIGHT_UNDER_DOWN");
+        list.Add("ON_LEFT_UP_UP");
+        list.Add("ON_LEFT_UNDER_UP");
+        list.Add("ON_RIGHT_UP_UP");
+        list.Add("ON_RIGHT_UNDER_UP");
         return list;
     }
 
@@ -68,7 +78,6 @@ public class Battle_ColorMasterMediator : Mediatorx
             case "SHOWTIPS":
                 if ((CommonTips)notification.Body == CommonTips.VICTORY)
                 {
-                    if (_proxy.IsDefeat) return;
                     GameStop();
                     // Below the last level the next one is played on Next; the last level is
                     // marked cleared instead, which the view shows as the clear panel.
@@ -95,17 +104,6 @@ public class Battle_ColorMasterMediator : Mediatorx
                     }
                     _view.ShowTips(CommonTips.VICTORY);
                 }
-                else if ((CommonTips)notification.Body == CommonTips.DEFEATED)
-                {
-                    GameStop();
-                    _proxy.IsDefeat = true;
-                    _view.ShowTips(CommonTips.DEFEATED);
-                    if (!isNotOpenStar)
-                    {
-                        isNotOpenStar = true;
-                        GameMgr.Instance.SetGameCoroutine(ShowIsNotOpenStar());
-                    }
-                }
                 break;
             case "Guild_OK":
                 // The view sends it after the guide has popped in and again after it has shrunk
@@ -118,7 +116,7 @@ public class Battle_ColorMasterMediator : Mediatorx
             case "TRIGGER_PRESSED":
                 // After a result a press only arms the exit, and only if it started with the
                 // trigger up and after the 0.65 s delay.
-                if (_proxy.IsTAS || _proxy.IsVictory || _proxy.IsDefeat)
+                if (_proxy.IsTAS || _proxy.IsVictory)
                 {
                     if (isTriggerUp && isNotOpen)
                     {
@@ -157,13 +155,6 @@ public class Battle_ColorMasterMediator : Mediatorx
                         GameOver();
                     }
                 }
-                else if (_proxy.IsDefeat)
-                {
-                    if (isNotOpen && isGo)
-                    {
-                        SceneMgr.Instance.ChangeScene("Hall");
-                    }
-                }
                 else if (isGaming)
                 {
                     paintTube.StopShooting();
@@ -175,8 +166,20 @@ public class Battle_ColorMasterMediator : Mediatorx
             case "ON_RIGHT":
                 xInput = MONRIGHT;
                 break;
+            case "ON_LEFT_UP_DOWN":
+            case "ON_LEFT_UNDER_DOWN":
+                xInput = MONMINUSMIDDLE;
+                break;
+            case "ON_RIGHT_UP_DOWN":
+            case "ON_RIGHT_UNDER_DOWN":
+                xInput = MONMIDDLE;
+                break;
             case "ON_LEFT_UP":
             case "ON_RIGHT_UP":
+            case "ON_LEFT_UP_UP":
+            case "ON_LEFT_UNDER_UP":
+            case "ON_RIGHT_UP_UP":
+            case "ON_RIGHT_UNDER_UP":
                 xInput = MONORIGIN;
                 break;
         }
@@ -191,7 +194,6 @@ public class Battle_ColorMasterMediator : Mediatorx
 
         _proxy.IsVictory = false;
         _proxy.IsTAS = false;
-        _proxy.IsDefeat = false;
         _view.LevelText = _proxy.NowLevel;
 
         mRocker = _view.MRocker.GetComponent<RockCircle>();
@@ -207,12 +209,12 @@ public class Battle_ColorMasterMediator : Mediatorx
         // Free mode (0) keeps the first block set, level mode (1) the second.
         _view.SetColorBoard((int)_hallProxy.mGameMode);
 
-        // The doll keeps its colours until the game starts, so they can be seen during the guide.
-        // They must be saved before the spray is readied, because PSTrigger reads the doll's part
-        // names then.
+        // The doll's colours are saved (the photo is judged against them) before it is turned
+        // white, and before the spray is readied, because PSTrigger reads the doll's part names.
         GameObject dollPrefab = Resources.Load<GameObject>("Prefab/Model/ColorMaster/" + _proxy.LevelBoard.dollName);
         doll = Object.Instantiate(dollPrefab).GetComponent<ColoringObject>();
         doll.SaveOriginColor();
+        doll.ClearColor();
 
         paintTube = Object.FindObjectOfType<PaintTubeController>();
         paintTube.Ready();
@@ -246,7 +248,6 @@ public class Battle_ColorMasterMediator : Mediatorx
     private void GameStart()
     {
         isGaming = true;
-        doll.ClearColor();
     }
 
     private void GameStop()
@@ -305,10 +306,14 @@ public class Battle_ColorMasterMediator : Mediatorx
         {
             return;
         }
-        // The mean colour distance of the doll's parts from their own colours (0 to 3).
-        bool isMatch = doll.CompareColor() <= MATCH_DIFF;
+        // CompareColor is 0 when every part has its own colour again (the spray gives a part the
+        // picked block's colour exactly); a doll with no parts gives NaN, never a match.
+        bool isMatch = doll.CompareColor() == 0f;
         _view.ShowTip(isMatch);
-        Facadex.Instance.SendNotification("SHOWTIPS", isMatch ? CommonTips.VICTORY : CommonTips.DEFEATED);
+        if (isMatch)
+        {
+            Facadex.Instance.SendNotification("SHOWTIPS", CommonTips.VICTORY);
+        }
     }
 
     private IEnumerator ShowIsNotOpenStar()
@@ -320,7 +325,7 @@ public class Battle_ColorMasterMediator : Mediatorx
     private void BackHall()
     {
         // After a result Back leaves at once; during play it asks first and blocks the trigger.
-        if (_proxy.IsVictory || _proxy.IsDefeat || _proxy.IsTAS)
+        if (_proxy.IsVictory || _proxy.IsTAS)
         {
             isGaming = false;
             SceneMgr.Instance.ChangeScene("Hall");
@@ -340,7 +345,7 @@ public class Battle_ColorMasterMediator : Mediatorx
     private void BackCancel()
     {
         _view.Hideback();
-        if (_proxy.IsVictory || _proxy.IsDefeat)
+        if (_proxy.IsVictory || _proxy.IsTAS)
         {
             return;
         }
@@ -350,16 +355,11 @@ public class Battle_ColorMasterMediator : Mediatorx
     private void GameOver()
     {
         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
-        // All levels cleared or lost: back to the hall. Won: this scene again, at the next level.
+        // All levels cleared: back to the hall. Won: this scene again, at the next level.
         if (_proxy.IsTAS)
         {
             SceneMgr.Instance.ChangeScene("Hall");
             _proxy.IsTAS = false;
-        }
-        else if (_proxy.IsDefeat)
-        {
-            SceneMgr.Instance.ChangeScene("Hall");
-            _proxy.IsDefeat = false;
         }
         else
         {
@@ -374,7 +374,7 @@ public class Battle_ColorMasterMediator : Mediatorx
         {
             return;
         }
-        // The controller's left/right win over the stick.
+        // The direction buttons win over the stick.
         float x = xInput != 0 ? xInput : mRocker.GetOutput().x;
         if (x != 0)
         {
