@@ -43,6 +43,7 @@ public class Commands
             {
                 case "frames": EngineRuntime.RunFrames(Int(rest, 1)); break;
                 case "wait": EngineRuntime.RunSeconds(Float(rest, 1f)); break;
+                case "wait-real": WaitReal(Float(rest, 1f)); break;
                 case "wait-scene": WaitScene(rest); break;
                 case "wait-text": WaitText(rest); break;
                 case "press": Input.PressKey(Key(rest)); EngineRuntime.RunFrames(1); break;
@@ -92,6 +93,20 @@ public class Commands
         float max = p.Length > 1 ? Float(p[1], 60f) : 60f;
         bool ok = EngineRuntime.RunUntil(() => SceneManager.GetActiveScene().name == p[0], max);
         Say(ok ? "scene " + p[0] : "? scene is still " + SceneManager.GetActiveScene().name);
+    }
+
+    // wait-real SECONDS: runs frames at the pace of real time (one frame step each), so that what
+    // reaches the game from outside the program meanwhile, such as a datagram on loopback, is taken.
+    void WaitReal(float seconds)
+    {
+        output.Flush();
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int frames = 0; clock.Elapsed.TotalSeconds < seconds && !EngineRuntime.QuitRequested; frames++)
+        {
+            EngineRuntime.RunFrames(1);
+            double ahead = (frames + 1) * EngineRuntime.FrameStep - clock.Elapsed.TotalSeconds;
+            if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+        }
     }
 
     // wait-text TEXT [seconds]: runs until a shown text contains TEXT.

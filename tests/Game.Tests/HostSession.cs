@@ -18,7 +18,11 @@ namespace Game.Tests
             Directory.CreateDirectory(Persistent);
         }
 
-        public string Run(string commands, params string[] options)
+        public string Run(string commands, params string[] options) { return Run(commands, null, options); }
+
+        // As Run; each line the program prints is also handed to onLine as soon as it is printed,
+        // while the program goes on (to act from outside when a marker line appears).
+        public string Run(string commands, Action<string> onLine, params string[] options)
         {
             string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
             var psi = new ProcessStartInfo("dotnet")
@@ -35,10 +39,22 @@ namespace Game.Tests
                 var stderr = p.StandardError.ReadToEndAsync();
                 p.StandardInput.Write(commands.Replace("\r", ""));
                 p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
+                string output = onLine == null ? p.StandardOutput.ReadToEnd() : ReadLines(p.StandardOutput, onLine);
                 if (!p.WaitForExit(600000)) { p.Kill(); throw new TimeoutException(output); }
                 return output + stderr.Result;
             }
+        }
+
+        static string ReadLines(StreamReader reader, Action<string> onLine)
+        {
+            var all = new System.Text.StringBuilder();
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                onLine(line);
+                all.Append(line).Append('\n');
+            }
+            return all.ToString();
         }
 
         static string DataFolder()
