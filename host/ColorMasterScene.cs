@@ -1,6 +1,6 @@
 // What the missing scene and prefab files held for ColorMaster: the battle scene (its camera, and
 // the player turned by the gyroscope with the paint tube in hand), the dolls of ColorMaster.xml, the
-// spray, the battle view's colour wheels and guide, and the level select's level toggles.
+// spray, the battle view's colour wheels and guide.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,7 +51,6 @@ public static class ColorMasterScene
         }
         Resources.RegisterPrefab(Model + "WaterShower", BuildWaterShower);
         Resources.RegisterPrefab("Prefab/UI/Battle/ColorMaster/Battle_ColorMasterView", BuildView);
-        Resources.RegisterPrefab("Prefab/UI/Hall/SCP/SCPView", BuildLevelSelect);
     }
 
     static GameObject Child(GameObject parent, string name, Vector3 localPosition)
@@ -60,20 +59,6 @@ public static class ColorMasterScene
         go.transform.SetParent(parent.transform, false);
         go.transform.localPosition = localPosition;
         return go;
-    }
-
-    // The object at the path under parent, made where missing.
-    static GameObject Path(GameObject parent, string path)
-    {
-        GameObject at = parent;
-        foreach (string name in path.Split('/'))
-        {
-            GameObject next = null;
-            for (int i = 0; i < at.transform.childCount; i++)
-                if (at.transform.GetChild(i).name == name) next = at.transform.GetChild(i).gameObject;
-            at = next != null ? next : Child(at, name, Vector3.zero);
-        }
-        return at;
     }
 
     // The scene's own camera (the AR camera is switched off in this game), and the player: the
@@ -123,7 +108,6 @@ public static class ColorMasterScene
         go.AddComponent<ParticleSystem>();
         go.AddComponent<Renderer>();
         go.AddComponent(SceneTable.GameType("PSTrigger"));
-        go.AddComponent<SprayCollisions>();
     }
 
     // The battle view: two colour wheels on the inner circle (free mode's ColorBolcks, level mode's
@@ -164,50 +148,5 @@ public static class ColorMasterScene
             new Color(0f, 1f, 0f), new Color(0f, 1f, 0.5f), new Color(0f, 1f, 1f), new Color(0f, 0.5f, 1f),
             new Color(0f, 0f, 1f), new Color(0.5f, 0f, 1f), new Color(1f, 0f, 1f), new Color(1f, 0f, 0.5f),
         };
-    }
-
-    // The hall's level select (SCPView): each plane holds level toggles in a toggle group, each
-    // toggle with its number, lock marks and icon. Six, the most levels a game's config holds.
-    static void BuildLevelSelect(GameObject go)
-    {
-        const int levels = 6;
-        var toggles = new List<(GameObject toggle, GameObject plane)>();
-        foreach (string plane in new[] { "Plane0", "Plane1", "Plane2" })
-        {
-            GameObject p = Path(go, "SelectLevelPlane/Plane/" + plane);
-            for (int i = 0; i < levels; i++)
-            {
-                GameObject t = Child(p, "Level" + (i + 1), new Vector3(-250f + 100f * i, 0f, 0f));
-                Child(t, "Num", Vector3.zero);
-                Child(t, "Lock", Vector3.zero);
-                Child(t, "Lock1", Vector3.zero);
-                Child(t, "tag", Vector3.zero);
-                Child(Child(t, "Selected", Vector3.zero), "tag", Vector3.zero);
-                toggles.Add((t, p));
-            }
-        }
-        foreach (var t in toggles)
-        {
-            ToggleGroup group = t.plane.GetComponent<ToggleGroup>();
-            if (group == null) group = t.plane.AddComponent<ToggleGroup>();
-            t.toggle.AddComponent<Image>();
-            t.toggle.AddComponent<Toggle>().group = group;
-        }
-    }
-}
-
-// The spray's particles as the engine moves them: while the particle system plays, each physics
-// step a particle flies along the spray and, on meeting a collider, the engine sends
-// OnParticleCollision(the object hit) to the spray's scripts (PSTrigger).
-public class SprayCollisions : MonoBehaviour
-{
-    const float Reach = 10f;
-
-    void FixedUpdate()
-    {
-        ParticleSystem ps = GetComponent<ParticleSystem>();
-        if (ps == null || !ps.isPlaying) return;
-        if (Physics.Raycast(transform.position, transform.forward, out RaycastHit hit, Reach))
-            SendMessage("OnParticleCollision", hit.collider.gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }

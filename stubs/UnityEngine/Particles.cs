@@ -1,5 +1,7 @@
 // Stand-in for the game engine's particle systems, written from the calls in src/: no particles
 // exist; a system keeps its settings and whether it plays (until its duration passes, unless it loops).
+// Collisions are kept plain: while a system plays, each physics step its particles fly along its
+// forward and the first collider they meet gets OnParticleCollision, as does the system's object.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -81,6 +83,34 @@ namespace UnityEngine
             paused = true;
             playing = false;
             if (withChildren) foreach (ParticleSystem c in Children()) c.Simulate(t, false, restart);
+        }
+
+        const float Reach = 10f;
+        static readonly System.Collections.Generic.List<ParticleSystem> live = new System.Collections.Generic.List<ParticleSystem>();
+
+        public ParticleSystem()
+        {
+            if (live.Count == 0) EngineRuntime.AfterFixedUpdate += Collide;
+            live.Add(this);
+        }
+
+        internal override void OnComponentDestroyed() { live.Remove(this); }
+
+        static void Collide()
+        {
+            foreach (ParticleSystem ps in live.ToArray())
+            {
+                if (ps.destroyed || ps.gameObject == null || !ps.gameObject.activeInHierarchy || !ps.isPlaying) continue;
+                Transform t = ps.transform;
+                if (!Physics.Raycast(t.position, t.forward, out RaycastHit hit, Reach)) continue;
+                Send(ps.gameObject, hit.collider.gameObject);
+                Send(hit.collider.gameObject, ps.gameObject);
+            }
+        }
+
+        static void Send(GameObject to, GameObject other)
+        {
+            foreach (MonoBehaviour mb in to.GetComponents<MonoBehaviour>()) EngineRuntime.CallMessage(mb, "OnParticleCollision", other);
         }
 
         System.Collections.Generic.IEnumerable<ParticleSystem> Children()
