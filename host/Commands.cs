@@ -32,8 +32,10 @@ public class Commands
     // Runs one command line; false ends the session.
     public bool Run(string line)
     {
+        int comment = line.IndexOf('#');
+        if (comment >= 0) line = line.Substring(0, comment);
         line = line.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return true;
+        if (line.Length == 0) return true;
         if (Host.Options != null && Host.Options.Echo) Say("> " + line);
         string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         string cmd = parts[0].ToLowerInvariant();
