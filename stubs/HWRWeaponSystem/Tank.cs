@@ -65,23 +65,7 @@ public class Tank : MonoBehaviour
         float dt = Time.deltaTime;
         Quaternion turned = Quaternion.Euler(0f, Mathf.Clamp(input.x, -1f, 1f) * TurnSpeed * dt, 0f) * transform.rotation;
         Vector3 step = turned * Vector3.forward * (Mathf.Clamp(input.y, -1f, 1f) * Speed * dt);
-        var cc = (CharacterController)gameObject.GetComponentNoCreate(typeof(CharacterController));
-        var rb = (Rigidbody)gameObject.GetComponentNoCreate(typeof(Rigidbody));
-        if (cc != null)
-        {
-            transform.rotation = turned;
-            cc.Move(step + Physics.gravity * dt * dt);
-        }
-        else if (rb != null)
-        {
-            rb.MoveRotation(turned);
-            rb.MovePosition(rb.position + step);
-        }
-        else
-        {
-            transform.rotation = turned;
-            transform.position += step;
-        }
+        Bodies.Drive(gameObject, turned, step);
     }
 
     public void AimGroy(Vector2 aimAngles)

@@ -34,23 +34,7 @@ namespace UnityStandardAssets.Vehicles.Car
             float rolling = MaxSpeed > 0f ? Mathf.Clamp(speed / (0.1f * MaxSpeed), -1f, 1f) : 0f;
             Quaternion turned = Quaternion.Euler(0f, steering * MaxSteerAngle * rolling * dt, 0f) * transform.rotation;
             Vector3 step = turned * Vector3.forward * (speed * dt);
-            var cc = (CharacterController)gameObject.GetComponentNoCreate(typeof(CharacterController));
-            var rb = (Rigidbody)gameObject.GetComponentNoCreate(typeof(Rigidbody));
-            if (cc != null)
-            {
-                transform.rotation = turned;
-                cc.Move(step + Physics.gravity * dt * dt);
-            }
-            else if (rb != null)
-            {
-                rb.MoveRotation(turned);
-                rb.MovePosition(rb.position + step);
-            }
-            else
-            {
-                transform.rotation = turned;
-                transform.position += step;
-            }
+            Bodies.Drive(gameObject, turned, step);
         }
     }
 }

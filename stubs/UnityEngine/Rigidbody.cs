@@ -171,4 +171,31 @@ namespace UnityEngine
 
         internal override void OnComponentDestroyed() { PhysicsWorld.Remove(this); }
     }
+
+    // For the kits' vehicles: turns and moves an object the way its body moves, through its
+    // CharacterController (with gravity), its Rigidbody, or else its transform.
+    internal static class Bodies
+    {
+        internal static void Drive(GameObject go, Quaternion turned, Vector3 step)
+        {
+            float dt = Time.deltaTime;
+            var cc = (CharacterController)go.GetComponentNoCreate(typeof(CharacterController));
+            var rb = (Rigidbody)go.GetComponentNoCreate(typeof(Rigidbody));
+            if (cc != null)
+            {
+                go.transform.rotation = turned;
+                cc.Move(step + Physics.gravity * dt * dt);
+            }
+            else if (rb != null)
+            {
+                rb.MoveRotation(turned);
+                rb.MovePosition(rb.position + step);
+            }
+            else
+            {
+                go.transform.rotation = turned;
+                go.transform.position += step;
+            }
+        }
+    }
 }
