@@ -312,24 +312,7 @@ public static class LanScenes
 
     // ---- helpers ----
 
-    // The object at path under parent, made (without components) where missing.
-    static GameObject Child(GameObject parent, string path)
-    {
-        Transform t = parent.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform next = null;
-            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == part) { next = t.GetChild(i); break; }
-            if (next == null)
-            {
-                var go = new GameObject(part);
-                go.transform.SetParent(t, false);
-                next = go.transform;
-            }
-            t = next;
-        }
-        return t.gameObject;
-    }
+    static GameObject Child(GameObject parent, string path) { return Prefabs.Child(parent, path); }
 
     static T Add<T>(GameObject go) where T : Component
     {

@@ -50,7 +50,7 @@ public static class Prefabs
         foreach (string part in path.Split('/'))
         {
             Transform next = null;
-            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == part) next = t.GetChild(i);
+            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == part) { next = t.GetChild(i); break; }
             if (next == null)
             {
                 var go = new GameObject(part);
