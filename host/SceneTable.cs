@@ -89,6 +89,13 @@ public static class SceneTable
         Prefabs.Register();
         LanScenes.Register();
         ColorMasterScene.Register();
+        ShootingScenes.Register();
+        SportsScenes.Register();
+        PuzzleScenes.Register();
+        AdventureScenes.Register();
+        HuntingScenes.Register();
+        VehicleScenes.Register();
+        GiftScenes.Register();
     }
 
     // A scene root holding one of the game's MonoBehaviours, found by its class name.
