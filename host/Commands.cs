@@ -188,7 +188,8 @@ public class Commands
         Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
         Say("found " + Objects.PathOf(go)
             + (g != null ? " color " + g.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
-            + (toggle != null ? " on=" + toggle.isOn : ""));
+            + (toggle != null ? " on=" + toggle.isOn : "")
+            + (g is Image im && im.fillAmount < 1f ? " fill " + im.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
     }
 
     void Tree(string rest)

@@ -134,6 +134,7 @@ namespace UnityEngine
         internal void MakeAsset()
         {
             isAsset = true;
+            sceneRef = default;
             EngineRuntime.RemoveRoot(this);
         }
 
@@ -184,7 +185,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return tf;
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = NewComponent(type);
             c.name = name;
             AttachComponent(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -192,6 +193,19 @@ namespace UnityEngine
                     if (r != null && GetComponentNoCreate(r) == null && !r.IsAbstract) AddComponent(r);
             EngineRuntime.ComponentAdded(c);
             return c;
+        }
+
+        // A script with no parameterless constructor is made without one of its own, as the
+        // engine makes it; the engine's part of it is still set up.
+        static Component NewComponent(Type type)
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(any, null, Type.EmptyTypes, null) != null) return (Component)Activator.CreateInstance(type, true);
+            object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type t = type.BaseType;
+            while (t.GetConstructor(any, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+            t.GetConstructor(any, null, Type.EmptyTypes, null).Invoke(c, null);
+            return (Component)c;
         }
 
         internal Component GetComponentNoCreate(Type type)
