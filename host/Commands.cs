@@ -153,11 +153,19 @@ public class Commands
         EngineRuntime.RunFrames(1);
     }
 
+    // aim PATH [X Y Z]: at the object, or at the point X Y Z metres from it along the world axes.
     void Aim(string path)
     {
+        string[] p = path.Split(' ');
+        Vector3 offset = Vector3.zero;
+        if (p.Length > 3 && float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
+        {
+            offset = new Vector3(Float(p[p.Length - 3], 0f), Float(p[p.Length - 2], 0f), z);
+            path = string.Join(" ", p, 0, p.Length - 3);
+        }
         GameObject go = Objects.Find(path);
         if (go == null) { Say("? no active object " + path); return; }
-        Devices.AimAt(go.transform.position);
+        Devices.AimAt(go.transform.position + offset);
         EngineRuntime.RunFrames(2);
         Say("aimed at " + Objects.PathOf(go));
     }

@@ -11,6 +11,9 @@ public static class GiftScenes
 
     public static void Register()
     {
+        SceneTable.SceneObjects["Battle_ColorMatching"] = BuildMatching;
+        Resources.RegisterPrefab("Prefab/UI/Battle/ColorMatching/Battle_ColorMatchingView", go => Prefabs.Child(go, "guild").SetActive(false));
+
         SceneTable.SceneObjects["Battle_InfernalAffairs"] = BuildInfernal;
         Resources.RegisterPrefab(Infernal + "TagBad", go => Mark(go, "Enemy"));
         Resources.RegisterPrefab(Infernal + "TagBadAddTime", go => Mark(go, "Enemy"));
@@ -38,12 +41,65 @@ public static class GiftScenes
     }
 
     // The scene's own camera (the AR camera is switched off in these games).
-    static GameObject MainCamera()
+    static GameObject MainCamera(bool placeholder = true)
     {
-        GameObject cam = EngineRuntime.NewPlaceholder("Main Camera");
+        GameObject cam = placeholder ? EngineRuntime.NewPlaceholder("Main Camera") : new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         return cam;
+    }
+
+    // The third-person player (walked by ThirdPersonUserControl, turned by the gyroscope, the camera
+    // following CameraFollowX at head height, kept on the ground), three boards 6 m ahead, 3 m apart,
+    // each facing the player with its screen (tagged Mole) at head height and the wheel's place just
+    // in front of it; the wheel and the 3D canvas on the first board (the mediator moves them).
+    static void BuildMatching()
+    {
+        MainCamera(false).transform.position = new Vector3(0f, 1.6f, -0.65f);
+        GameObject player = new GameObject("Player");
+        player.tag = "Player";
+        Prefabs.Child(player, "CameraFollowX").transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        Prefabs.Child(player, "Model");
+        player.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+        player.AddComponent<BoxCollider>();
+        player.AddComponent<Animator>();
+        foreach (string script in new[] { "UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl", "GyroPlayerNewController", "CM_PlayerController" })
+            player.AddComponent(SceneTable.GameType(script));
+        new GameObject("Confetti - Star PS").AddComponent<ParticleSystem>();
+        new GameObject("CameraOverPos").transform.position = new Vector3(0f, 4f, -4f);
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject board = EngineRuntime.NewPlaceholder("Board_" + i);
+            board.transform.position = new Vector3(3f * i, 0f, 6f);
+            board.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            GameObject screen = Prefabs.Child(board, "Screen");
+            screen.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+            screen.tag = "Mole";
+            screen.AddComponent<BoxCollider>().size = new Vector3(2.2f, 2.2f, 0.1f);
+            Prefabs.Child(board, "Box002").transform.localPosition = new Vector3(0f, 1.5f, 0.1f);
+            Prefabs.Child(board, "Box002/HighestScore/Score").AddComponent<TextMesh>().text = "0";
+        }
+        Transform box = GameObject.Find("Board_0/Box002").transform;
+        EngineRuntime.NewPlaceholder("3DCanvas").transform.SetParent(box, false);
+        GameObject wheel = Prefabs.Child(box.gameObject, "ColorCircle");
+        wheel.transform.localScale = new Vector3(2f, 2f, 0.01f);
+        wheel.AddComponent<MeshRenderer>().material.mainTexture = Wheel(64);
+        wheel.AddComponent<MeshCollider>();
+    }
+
+    // The colour wheel: the colour turns round the circle (red to the right, green up-left, blue
+    // down-left), clear outside it.
+    static Texture2D Wheel(int size)
+    {
+        var tex = new Texture2D(size, size);
+        for (int y = 0; y < size; y++)
+            for (int x = 0; x < size; x++)
+            {
+                float dx = x + 0.5f - size / 2f, dy = y + 0.5f - size / 2f, a = (float)System.Math.Atan2(dy, dx);
+                tex.SetPixel(x, y, dx * dx + dy * dy > size * size / 4f ? new Color(0f, 0f, 0f, 0f) : new Color(
+                    0.5f + 0.5f * Mathf.Cos(a), 0.5f + 0.5f * Mathf.Cos(a - 2.0944f), 0.5f + 0.5f * Mathf.Cos(a + 2.0944f)));
+            }
+        return tex;
     }
 
     // The camera at the origin (turned by the gyroscope, the gift gun in hand); the player with
