@@ -18,7 +18,7 @@ public static class GiftScenes
         Resources.RegisterPrefab(Infernal + "TagBad", go => Mark(go, "Enemy"));
         Resources.RegisterPrefab(Infernal + "TagBadAddTime", go => Mark(go, "Enemy"));
         Resources.RegisterPrefab(Infernal + "TagGood", go => Mark(go, "Finish"));
-        Resources.RegisterPrefab("Prefab/UI/Battle/InfernalAffairs/Battle_InfernalAffairsView", go => Guide(go, "guild/GuildImage", 1));
+        Resources.RegisterPrefab("Prefab/UI/Battle/InfernalAffairs/Battle_InfernalAffairsView", Guide);
 
         SceneTable.SceneObjects["Battle_ChristmasGift"] = BuildChristmas;
         foreach (string passer in Passers) Resources.RegisterPrefab(Christmas + passer, go => Walker(go));
@@ -27,7 +27,7 @@ public static class GiftScenes
         Resources.RegisterPrefab(Christmas + "ChristmasGift", BuildGift);
         Resources.RegisterPrefab("Prefab/UI/Battle/ChristmasGift/Battle_ChristmasGiftView", go =>
         {
-            Guide(go, "guild/GuildImage", 1);
+            Guide(go);
             Prefabs.Child(go, "Heart/heart/Image").AddComponent<Image>().fillAmount = 0f;
         });
     }
@@ -141,17 +141,17 @@ public static class GiftScenes
         go.AddComponent<ConstantForce>();
     }
 
+    // A mark on the ball: a thief's (Enemy) or an honest one's (Finish), with the body the aim's ray hits.
     static void Mark(GameObject go, string tag)
     {
         go.tag = tag;
         go.AddComponent<BoxCollider>();
     }
 
-    // A guide, hidden until the view pops it in, with its pages.
-    static void Guide(GameObject view, string images, int pages)
+    // The guide, hidden until the view pops it in, with its one page.
+    static void Guide(GameObject view)
     {
-        GameObject parent = Prefabs.Child(view, images);
-        for (int i = 0; i < pages; i++) Prefabs.Child(parent, "Image" + i).AddComponent<Image>();
-        parent.transform.parent.gameObject.SetActive(false);
+        Prefabs.Child(view, "guild/GuildImage/Image0").AddComponent<Image>();
+        Prefabs.Child(view, "guild").SetActive(false);
     }
 }
