@@ -179,7 +179,7 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
                     {
                         mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType] = mCatchZoonProxy.NowLevel;
                         mHallProxy.RecordPlayerPrefs(mHallProxy.gameType);
-                        mHallProxy.SavePlayerPrefs("TURNBLOCK_LU_LEVEL");
+                        mHallProxy.SavePlayerPrefs("CATCHZOON_LU_LEVEL");
                     }
                     if (!isNotOpenStar)
                     {
@@ -315,7 +315,7 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
         }
         else
         {
-            SceneMgr.Instance.ChangeScene("Battle_ShootPractice", null);
+            SceneMgr.Instance.ChangeScene("Battle_CatchZoon", null);
         }
     }
     /// <summary>
@@ -453,13 +453,13 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
                 if (obj.transform.parent.name == "RightPreab")
                 {
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("RIGHT_PRACTICE_HIT"));
-                    if (obj.name == "Outertarget")
+                    if (obj.name == "Innertarget")
                     {
                         mPracticeScore += mCatchZoonProxy.LevelBoard.innerRingScore;
                         mView.NowScoreText.text = mPracticeScore.ToString();
                         ShowScore(mCatchZoonProxy.LevelBoard.innerRingScore);
                     }
-                    else if (obj.name == "Innertarget")
+                    else if (obj.name == "Outertarget")
                     {
                         mPracticeScore += mCatchZoonProxy.LevelBoard.outerRingScore;
                         mView.NowScoreText.text = mPracticeScore.ToString();
@@ -542,7 +542,7 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
 
         Facadex.Instance.RemoveMediator("SHOOTPRACTICE_MEDIATOR");
 
-        UIManager.Instance.DestroyUI(UIViewID.SHOOT_PRACTICE_VIEW);
+        UIManager.Instance.DestroyUI(UIViewID.CATCH_ZOON_VIEW);
         DestroyAll();
     }
 }

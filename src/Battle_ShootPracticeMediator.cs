@@ -159,7 +159,7 @@ public class Battle_ShootPracticeMediator : Mediatorx
                         mHallProxy.GameMaxAllowableLevel[mHallProxy.gameType] = mShootPracticeProxy.NowLevel;                         
                         mHallProxy.RecordPlayerPrefs(mHallProxy.gameType);
 
-                        mHallProxy. SavePlayerPrefs("TURNBLOCK_LU_LEVEL");
+                        mHallProxy. SavePlayerPrefs("SHOOTPRACTICE_LU_LEVEL");
                     }
                     // The guard starts the 0.65 second delay once, even if SHOOTPRACTICE fires
                     // more than once.
@@ -407,13 +407,13 @@ public class Battle_ShootPracticeMediator : Mediatorx
                 if (game.transform.parent.name == "RightPreab")
                 {
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("RIGHT_PRACTICE_HIT"));
-                    if (game.name == "Outertarget")
+                    if (game.name == "Innertarget")
                     {
                         mPracticeScore += mShootPracticeProxy.LevelBoard.innerRingScore;
                         mView.NowScoreText.text = mPracticeScore.ToString();
                         ShowScore(mShootPracticeProxy.LevelBoard.innerRingScore);
                     }
-                    else if (game.name == "Innertarget")
+                    else if (game.name == "Outertarget")
                     {
                         mPracticeScore += mShootPracticeProxy.LevelBoard.outerRingScore;
                         mView.NowScoreText.text = mPracticeScore.ToString();

@@ -852,6 +852,10 @@ public class GameMgr : MonoBehaviour
                 mBattle_ShootPracticeView = new Battle_ShootPracticeView();
                 mBattle_ShootPracticeView.OnRegisterType(UIViewType.NormalUI, UIType.ARCameraUI);
                 return mBattle_ShootPracticeView;
+            case UIViewID.CATCH_ZOON_VIEW:
+                Battle_CatchZoonView catchZoonView = new Battle_CatchZoonView();
+                catchZoonView.OnRegisterType(UIViewType.NormalUI, UIType.ARCameraUI);
+                return catchZoonView;
             case UIViewID.SHOOT_MUSHROOM_VIEW:
                 mBattle_ShootMushroomView = new Battle_ShootMushroomView();
                 mBattle_ShootMushroomView.OnRegisterType(UIViewType.NormalUI, UIType.OverlayUI);

@@ -51,7 +51,7 @@ public class HallProxy : Proxyx
         {GameType.ColosseumKing, 1}, {GameType.KillOrcs, 1}, {GameType.PrisonBreak, 1}, {GameType.ColorMatching, 1},
         {GameType.AerialVehicle, 1}, {GameType.BearRun, 1}, {GameType.DoArithmetic, 1}, {GameType.ColorMaster, 1},
         {GameType.RememberWord, 1}, {GameType.ChristmasGift, 1}, {GameType.IdiomEliminate, 1}, {GameType.TankBattle, 1},
-       {GameType.OceanFishing,1},{GameType.GuessRiddle,1},{GameType.InfernalAffairs,1}
+       {GameType.OceanFishing,1},{GameType.GuessRiddle,1},{GameType.InfernalAffairs,1},{GameType.CatchZoon,1}
     };
 
     /// <summary>
@@ -190,6 +190,11 @@ public class HallProxy : Proxyx
         if (PlayerPrefs.HasKey("SHOOTPRACTICE_LU_LEVEL"))
         {
             GameMaxAllowableLevel[GameType.ShootPractice] = PlayerPrefs.GetInt("SHOOTPRACTICE_LU_LEVEL");
+        }
+
+        if (PlayerPrefs.HasKey("CATCHZOON_LU_LEVEL"))
+        {
+            GameMaxAllowableLevel[GameType.CatchZoon] = PlayerPrefs.GetInt("CATCHZOON_LU_LEVEL");
         }
 
         if (PlayerPrefs.HasKey("SHOOTMUSHROOM_LU_LEVEL"))
@@ -376,6 +381,7 @@ public class HallProxy : Proxyx
         PlayerPrefs.SetInt("TURNBLOCK_LU_LEVEL", GameMaxAllowableLevel[GameType.TurnBlock]);
         PlayerPrefs.SetInt("FRUITSHOOT_LU_LEVEL", GameMaxAllowableLevel[GameType.FruitShoot]);
         PlayerPrefs.SetInt("SHOOTPRACTICE_LU_LEVEL", GameMaxAllowableLevel[GameType.ShootPractice]);
+        PlayerPrefs.SetInt("CATCHZOON_LU_LEVEL", GameMaxAllowableLevel[GameType.CatchZoon]);
         PlayerPrefs.SetInt("SHOOTMUSHROOM_LU_LEVEL", GameMaxAllowableLevel[GameType.ShootMushroom]);
         PlayerPrefs.SetInt("SPACESHOOTER_LU_LEVEL", GameMaxAllowableLevel[GameType.SpaceShooter]);
         PlayerPrefs.SetInt("STICKPIN_LU_LEVEL", GameMaxAllowableLevel[GameType.StickPin]);
@@ -460,6 +466,9 @@ public class HallProxy : Proxyx
                 break;
             case "SHOOTPRACTICE_LU_LEVEL":
                 PlayerPrefs.SetInt("SHOOTPRACTICE_LU_LEVEL", GameMaxAllowableLevel[GameType.ShootPractice]);
+                break;
+            case "CATCHZOON_LU_LEVEL":
+                PlayerPrefs.SetInt("CATCHZOON_LU_LEVEL", GameMaxAllowableLevel[GameType.CatchZoon]);
                 break;
             case "SHOOTMUSHROOM_LU_LEVEL":
                 PlayerPrefs.SetInt("SHOOTMUSHROOM_LU_LEVEL", GameMaxAllowableLevel[GameType.ShootMushroom]);
