@@ -12,6 +12,8 @@ public static class SportsScenes
         SceneTable.SceneObjects["Battle_CatchZoon"] = BuildPractice;
         View("ShootPractice/ShootPracticeView", "DialogView", "StartLoad1");
         View("CatchZoon/CatchZoonView", "TipsPanle/defeated", "TipsPanle/victory");
+        SceneTable.SceneObjects["Battle_StickPin"] = BuildStickPin;
+        View("StickPin/StickPinView", "DialogView", "StartLoad1");
     }
 
     // A battle view's prefab with the panels that start hidden.
@@ -54,5 +56,40 @@ public static class SportsScenes
             wrong.SetActive(false);
         }
         Box(terrain, "Snowman", new Vector3(0f, -2.5f, 10f), new Vector3(1f, 2f, 1f), "Practice");
+    }
+
+    // StickPin: the washer 6 m below the player, turning round him; its rim (inner face 16 m out)
+    // in segments the pins stick in; the twelve slots of the pins already in it, and the pin the
+    // player fires, a body with no gravity that flies along its facing.
+    static void BuildStickPin()
+    {
+        GameObject terrain = EngineRuntime.NewPlaceholder("scene");
+        GameObject washer = Child(terrain, "StickPin/HousingWasher");
+        washer.transform.localPosition = new Vector3(0f, -6f, 0f);
+        GameObject rim = Child(washer, "HousingWasher");
+        for (int i = 0; i < 24; i++)
+            Box(rim, "Rim" + i, Quaternion.Euler(0f, i * 15f, 0f) * new Vector3(0f, 0f, 17f), new Vector3(4.6f, 1f, 2f), "StickPinHousing")
+                .transform.localRotation = Quaternion.Euler(0f, i * 15f, 0f);
+        rim.AddComponent<MeshRenderer>();
+        Child(washer, "HousingPin");
+        for (int i = 1; i <= 12; i++)
+        {
+            GameObject slot = Child(washer, "HousingPinOriginal/" + i);
+            slot.transform.localRotation = Quaternion.Euler(0f, (i - 1) * 30f, 0f);
+            Pin(Child(slot, "PinPreOriginal"));
+            slot.SetActive(false);
+        }
+        Child(terrain, "StickPin/Pin");
+        GameObject pin = Child(terrain, "StickPin/PinObj/PinPre");
+        pin.SetActive(false);
+        Pin(pin).AddComponent<Rigidbody>().useGravity = false;
+        pin.AddComponent(SceneTable.GameType("PinsTrigger"));
+    }
+
+    static GameObject Pin(GameObject go)
+    {
+        go.tag = "StickPinPin";
+        go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 4f);
+        return go;
     }
 }
