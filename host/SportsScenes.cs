@@ -14,6 +14,8 @@ public static class SportsScenes
         View("CatchZoon/CatchZoonView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_StickPin"] = BuildStickPin;
         View("StickPin/StickPinView", "DialogView", "StartLoad1");
+        SceneTable.SceneObjects["Battle_RingToss"] = BuildRingToss;
+        View("RingToss/RingTossView", "DialogView", "StartLoad1");
     }
 
     // A battle view's prefab with the panels that start hidden.
@@ -91,5 +93,35 @@ public static class SportsScenes
         go.tag = "StickPinPin";
         go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 4f);
         return go;
+    }
+
+    // RingToss: three rows of target places 6, 8 and 10 m ahead on the ground 1.5 m below the
+    // player, the ten figures a level puts there (each with its catching post, a trigger as tall as
+    // a thrown ring may pass it), the ring (a body the posts feel) and the effect a catch shows.
+    static void BuildRingToss()
+    {
+        GameObject terrain = EngineRuntime.NewPlaceholder("scene");
+        for (int i = 1; i <= 9; i++)
+            Child(terrain, "Scene/Role/" + i).transform.localPosition = new Vector3(0f, -1.5f, 4f + 2f * ((i + 2) / 3));
+        for (int i = 1; i <= 10; i++)
+        {
+            GameObject figure = Child(terrain, "Scene/RolePre/" + i);
+            Box(figure, "Post", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 3f, 0.6f), "RingTossToss").GetComponent<BoxCollider>().isTrigger = true;
+            figure.SetActive(false);
+            figure.AddComponent<MeshRenderer>();
+            figure.AddComponent<DG.Tweening.DOTweenAnimation>();
+            figure.transform.Find("Post").gameObject.AddComponent(SceneTable.GameType("TossOnTrigger"));
+        }
+        GameObject ring = Child(terrain, "RingObj/RingPre");
+        Child(ring, "RingOnTrigger");
+        ring.tag = "RingTossRing";
+        ring.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.2f);
+        ring.AddComponent<MeshRenderer>();
+        ring.AddComponent<Rigidbody>();
+        ring.AddComponent(SceneTable.GameType("RingController"));
+        ring.transform.Find("RingOnTrigger").gameObject.AddComponent(SceneTable.GameType("RingOnTrigger"));
+        GameObject effect = Child(terrain, "EffectPre/TossDisarrearEffect");
+        effect.AddComponent<ParticleSystem>();
+        effect.AddComponent(SceneTable.GameType("TossEffect"));
     }
 }
