@@ -16,6 +16,9 @@ public static class SportsScenes
         View("StickPin/StickPinView", "DialogView", "StartLoad1");
         SceneTable.SceneObjects["Battle_RingToss"] = BuildRingToss;
         View("RingToss/RingTossView", "DialogView", "StartLoad1");
+        SceneTable.SceneObjects["Battle_GolfPlay"] = BuildGolf;
+        for (int i = 1; i <= 3; i++) Resources.RegisterPrefab("Prefab/Model/GolfPlay/GolfScene" + i, BuildGolfCourse);
+        View("GolfPlay/GolfPlayView", "DialogView", "StartLoad1");
     }
 
     // A battle view's prefab with the panels that start hidden.
@@ -123,5 +126,29 @@ public static class SportsScenes
         GameObject effect = Child(terrain, "EffectPre/TossDisarrearEffect");
         effect.AddComponent<ParticleSystem>();
         effect.AddComponent(SceneTable.GameType("TossEffect"));
+    }
+
+    // GolfPlay: the ball, held still until it is hit (as the code holds it between shots).
+    static void BuildGolf()
+    {
+        GameObject ball = Child(EngineRuntime.NewPlaceholder("scene"), "GolfPlay/GolfBall");
+        ball.SetActive(false);
+        ball.tag = "GolfBall";
+        ball.AddComponent<SphereCollider>().radius = 0.2f;
+        ball.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+        ball.AddComponent(SceneTable.GameType("GolfBallTrigger"));
+    }
+
+    // A level's course: the tee 2 m ahead of the player on the ground 1.5 m below him, the cup
+    // 8 m ahead (a trigger from the ground down), and below the ground the box that catches a
+    // ball gone astray.
+    static void BuildGolfCourse(GameObject course)
+    {
+        Child(course, "GolfBotton").transform.localPosition = new Vector3(0f, -2.18f, 2f);
+        Box(course, "Cavity", new Vector3(0f, -2.25f, 8f), new Vector3(1.5f, 1.5f, 1.5f), "Untagged").GetComponent<BoxCollider>().isTrigger = true;
+        Box(course, "BottonBox", new Vector3(0f, -8f, 0f), new Vector3(200f, 1f, 200f), "Untagged").GetComponent<BoxCollider>().isTrigger = true;
+        Child(course, "Cavity/FlagPar");
+        course.transform.Find("Cavity").gameObject.AddComponent(SceneTable.GameType("GolfCavityTrigger"));
+        course.transform.Find("BottonBox").gameObject.AddComponent(SceneTable.GameType("GolfBottonTrigger"));
     }
 }
