@@ -19,6 +19,9 @@ public static class SportsScenes
         SceneTable.SceneObjects["Battle_GolfPlay"] = BuildGolf;
         for (int i = 1; i <= 3; i++) Resources.RegisterPrefab("Prefab/Model/GolfPlay/GolfScene" + i, BuildGolfCourse);
         View("GolfPlay/GolfPlayView", "DialogView", "StartLoad1");
+        SceneTable.SceneObjects["Battle_PlayDart"] = BuildDartBoard;
+        foreach (string dart in new[] { "DartOne", "DartTwo", "DartThree" }) Resources.RegisterPrefab("Prefab/Model/PlayDart/" + dart, BuildDart);
+        View("PlayDart/PlayDartView", "DialogView", "StartLoad1");
     }
 
     // A battle view's prefab with the panels that start hidden.
@@ -150,5 +153,28 @@ public static class SportsScenes
         Child(course, "Cavity/FlagPar");
         course.transform.Find("Cavity").gameObject.AddComponent(SceneTable.GameType("GolfCavityTrigger"));
         course.transform.Find("BottonBox").gameObject.AddComponent(SceneTable.GameType("GolfBottonTrigger"));
+    }
+
+    // PlayDart: the board 2.5 m ahead, its zones named by their number (20 and 5 single, 10
+    // double) side by side in front of the backboard that scores nothing.
+    static void BuildDartBoard()
+    {
+        GameObject place = Child(EngineRuntime.NewPlaceholder("scene"), "LawnScene/birthplace/birthplace1");
+        place.transform.localPosition = new Vector3(0f, 0f, 2.5f);
+        GameObject board = Child(place, "DartTarget");
+        Child(board, "DartTargetPool");
+        Box(board, "20", Vector3.zero, new Vector3(0.8f, 2.4f, 0.3f), "DartOne");
+        Box(board, "5", new Vector3(-0.9f, 0f, 0f), new Vector3(0.8f, 2.4f, 0.3f), "DartOne");
+        Box(board, "10", new Vector3(0.9f, 0f, 0f), new Vector3(0.8f, 2.4f, 0.3f), "DartDouble");
+        Box(board, "Board", new Vector3(0f, 0f, 0.5f), new Vector3(4f, 4f, 0.3f), "DartOut");
+    }
+
+    // A dart: a body that flies nose first.
+    static void BuildDart(GameObject dart)
+    {
+        dart.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 0.4f);
+        dart.AddComponent<MeshRenderer>();
+        dart.AddComponent<Rigidbody>();
+        dart.AddComponent(SceneTable.GameType("DartTrigger"));
     }
 }
