@@ -6,6 +6,8 @@ using UnityEngine;
 
 public static class SportsScenes
 {
+    const string DoubleGold = "Prefab/Model/DoubleGold/";
+
     public static void Register()
     {
         SceneTable.SceneObjects["Battle_ShootPractice"] = BuildPractice;
@@ -22,6 +24,10 @@ public static class SportsScenes
         SceneTable.SceneObjects["Battle_PlayDart"] = BuildDartBoard;
         foreach (string dart in new[] { "DartOne", "DartTwo", "DartThree" }) Resources.RegisterPrefab("Prefab/Model/PlayDart/" + dart, BuildDart);
         View("PlayDart/PlayDartView", "DialogView", "StartLoad1");
+        SceneTable.SceneObjects["Battle_DoubleGold"] = BuildDoubleGold;
+        foreach (string gold in new[] { "GoldBig", "GoldMiddle", "GoldSmall" }) Resources.RegisterPrefab(DoubleGold + gold, BuildGold);
+        Resources.RegisterPrefab(DoubleGold + "Arrow", BuildArrow);
+        Resources.RegisterPrefab(DoubleGold + "HotBalloon", BuildBalloon);
     }
 
     // A battle view's prefab with the panels that start hidden.
@@ -176,5 +182,49 @@ public static class SportsScenes
         dart.AddComponent<MeshRenderer>();
         dart.AddComponent<Rigidbody>();
         dart.AddComponent(SceneTable.GameType("DartTrigger"));
+    }
+
+    // DoubleGold: the scene root holding the Mgr; the two balloon paths 5 m up crossing in front
+    // of the player (one each way), the place on the first where a balloon drops its gold, and the
+    // ground 3 m below it that takes the golds.
+    static void BuildDoubleGold()
+    {
+        GameObject root = EngineRuntime.NewPlaceholder("Battle_DoubleGoldMgr");
+        for (int i = 0; i < 2; i++)
+        {
+            var spline = Child(root, "HotBalloonSpline" + i).AddComponent<FluffyUnderware.Curvy.CurvySpline>();
+            float side = i == 0 ? -10f : 10f, z = 6f + 2f * i;
+            spline.Add(new Vector3(side, 5f, z), new Vector3(-side, 5f, z));
+        }
+        Box(root, "GoldPoint", new Vector3(0f, 5f, 6f), new Vector3(0.1f, 2f, 1f), "Balloon").GetComponent<BoxCollider>().isTrigger = true;
+        Box(root, "Ground", new Vector3(0f, 1.5f, 0f), new Vector3(100f, 1f, 100f), "BasketballFloor").GetComponent<BoxCollider>().isTrigger = true;
+    }
+
+    // A gold: a body the code moves itself, a trigger the arrows and the ground meet.
+    static void BuildGold(GameObject gold)
+    {
+        var box = gold.AddComponent<BoxCollider>();
+        box.size = new Vector3(2f, 2f, 2f);
+        box.isTrigger = true;
+        gold.AddComponent<Rigidbody>().useGravity = false;
+        gold.AddComponent(SceneTable.GameType("GoldTrigger"));
+    }
+
+    static void BuildArrow(GameObject arrow)
+    {
+        arrow.tag = "Bullet";
+        arrow.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 1f);
+        arrow.AddComponent<Rigidbody>().useGravity = false;
+        arrow.AddComponent(SceneTable.GameType("ArrowTrigger"));
+    }
+
+    // A balloon: it drifts along its path at 2 m/s and, at the path's end, reports itself gone.
+    static void BuildBalloon(GameObject balloon)
+    {
+        balloon.AddComponent<BoxCollider>().size = new Vector3(0.5f, 2f, 0.5f);
+        balloon.AddComponent<Rigidbody>().isKinematic = true;
+        var mover = (FluffyUnderware.Curvy.Controllers.SplineController)balloon.AddComponent(SceneTable.GameType("HotBalloonController"));
+        mover.Speed = 2f;
+        mover.OnEndReached.AddPersistentListener(mover, "RouteOver");
     }
 }
