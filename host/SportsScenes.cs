@@ -41,14 +41,14 @@ public static class SportsScenes
 
     static GameObject Child(GameObject parent, string path) { return Prefabs.Child(parent, path); }
 
-    // A child with a box collider of the given size, tagged as the code tells it apart.
-    static GameObject Box(GameObject parent, string path, Vector3 localPosition, Vector3 size, string tag)
+    // A child with a box collider (or trigger) of the given size, tagged as the code tells it apart.
+    static GameObject Box(GameObject parent, string path, Vector3 localPosition, Vector3 size, string tag, bool trigger = false)
     {
         GameObject go = Child(parent, path);
         go.transform.localPosition = localPosition;
         go.transform.localScale = size;
         go.tag = tag;
-        go.AddComponent<BoxCollider>();
+        go.AddComponent<BoxCollider>().isTrigger = trigger;
         return go;
     }
 
@@ -84,7 +84,6 @@ public static class SportsScenes
         for (int i = 0; i < 24; i++)
             Box(rim, "Rim" + i, Quaternion.Euler(0f, i * 15f, 0f) * new Vector3(0f, 0f, 17f), new Vector3(4.6f, 1f, 2f), "StickPinHousing")
                 .transform.localRotation = Quaternion.Euler(0f, i * 15f, 0f);
-        rim.AddComponent<MeshRenderer>();
         Child(washer, "HousingPin");
         for (int i = 1; i <= 12; i++)
         {
@@ -118,23 +117,13 @@ public static class SportsScenes
         for (int i = 1; i <= 10; i++)
         {
             GameObject figure = Child(terrain, "Scene/RolePre/" + i);
-            Box(figure, "Post", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 3f, 0.6f), "RingTossToss").GetComponent<BoxCollider>().isTrigger = true;
+            GameObject post = Box(figure, "Post", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 3f, 0.6f), "RingTossToss", true);
             figure.SetActive(false);
-            figure.AddComponent<MeshRenderer>();
-            figure.AddComponent<DG.Tweening.DOTweenAnimation>();
-            figure.transform.Find("Post").gameObject.AddComponent(SceneTable.GameType("TossOnTrigger"));
+            post.AddComponent(SceneTable.GameType("TossOnTrigger"));
         }
         GameObject ring = Child(terrain, "RingObj/RingPre");
-        Child(ring, "RingOnTrigger");
         ring.tag = "RingTossRing";
         ring.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.2f);
-        ring.AddComponent<MeshRenderer>();
-        ring.AddComponent<Rigidbody>();
-        ring.AddComponent(SceneTable.GameType("RingController"));
-        ring.transform.Find("RingOnTrigger").gameObject.AddComponent(SceneTable.GameType("RingOnTrigger"));
-        GameObject effect = Child(terrain, "EffectPre/TossDisarrearEffect");
-        effect.AddComponent<ParticleSystem>();
-        effect.AddComponent(SceneTable.GameType("TossEffect"));
     }
 
     // GolfPlay: the ball, held still until it is hit (as the code holds it between shots).
@@ -145,7 +134,6 @@ public static class SportsScenes
         ball.tag = "GolfBall";
         ball.AddComponent<SphereCollider>().radius = 0.2f;
         ball.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-        ball.AddComponent(SceneTable.GameType("GolfBallTrigger"));
     }
 
     // A level's course: the tee 2 m ahead of the player on the ground 1.5 m below him, the cup
@@ -154,11 +142,10 @@ public static class SportsScenes
     static void BuildGolfCourse(GameObject course)
     {
         Child(course, "GolfBotton").transform.localPosition = new Vector3(0f, -2.18f, 2f);
-        Box(course, "Cavity", new Vector3(0f, -2.25f, 8f), new Vector3(1.5f, 1.5f, 1.5f), "Untagged").GetComponent<BoxCollider>().isTrigger = true;
-        Box(course, "BottonBox", new Vector3(0f, -8f, 0f), new Vector3(200f, 1f, 200f), "Untagged").GetComponent<BoxCollider>().isTrigger = true;
-        Child(course, "Cavity/FlagPar");
-        course.transform.Find("Cavity").gameObject.AddComponent(SceneTable.GameType("GolfCavityTrigger"));
-        course.transform.Find("BottonBox").gameObject.AddComponent(SceneTable.GameType("GolfBottonTrigger"));
+        Box(course, "Cavity", new Vector3(0f, -2.25f, 8f), new Vector3(1.5f, 1.5f, 1.5f), "Untagged", true)
+            .AddComponent(SceneTable.GameType("GolfCavityTrigger"));
+        Box(course, "BottonBox", new Vector3(0f, -8f, 0f), new Vector3(200f, 1f, 200f), "Untagged", true)
+            .AddComponent(SceneTable.GameType("GolfBottonTrigger"));
     }
 
     // PlayDart: the board 2.5 m ahead, its zones named by their number (20 and 5 single, 10
@@ -179,9 +166,6 @@ public static class SportsScenes
     static void BuildDart(GameObject dart)
     {
         dart.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 0.4f);
-        dart.AddComponent<MeshRenderer>();
-        dart.AddComponent<Rigidbody>();
-        dart.AddComponent(SceneTable.GameType("DartTrigger"));
     }
 
     // DoubleGold: the scene root holding the Mgr; the two balloon paths 5 m up crossing in front
@@ -196,8 +180,8 @@ public static class SportsScenes
             float side = i == 0 ? -10f : 10f, z = 6f + 2f * i;
             spline.Add(new Vector3(side, 5f, z), new Vector3(-side, 5f, z));
         }
-        Box(root, "GoldPoint", new Vector3(0f, 5f, 6f), new Vector3(0.1f, 2f, 1f), "Balloon").GetComponent<BoxCollider>().isTrigger = true;
-        Box(root, "Ground", new Vector3(0f, 1.5f, 0f), new Vector3(100f, 1f, 100f), "BasketballFloor").GetComponent<BoxCollider>().isTrigger = true;
+        Box(root, "GoldPoint", new Vector3(0f, 5f, 6f), new Vector3(0.1f, 2f, 1f), "Balloon", true);
+        Box(root, "Ground", new Vector3(0f, 1.5f, 0f), new Vector3(100f, 1f, 100f), "BasketballFloor", true);
     }
 
     // A gold: a body the code moves itself, a trigger the arrows and the ground meet.
@@ -215,7 +199,6 @@ public static class SportsScenes
         arrow.tag = "Bullet";
         arrow.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 1f);
         arrow.AddComponent<Rigidbody>().useGravity = false;
-        arrow.AddComponent(SceneTable.GameType("ArrowTrigger"));
     }
 
     // A balloon: it drifts along its path at 2 m/s and, at the path's end, reports itself gone.
