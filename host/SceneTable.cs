@@ -154,6 +154,12 @@ public static class SceneTable
         ar.tag = "MainCamera";
         ar.AddComponent<Camera>();
         ar.AddComponent(GameType("ARCameraController"));
+        // The point ahead the views read as the AR camera's FireTarget, and ARCameraUI drawn by that camera.
+        Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 20f);
+        var arUi = Child(root, "2DRoot/ARCameraUI").AddComponent<Canvas>();
+        arUi.renderMode = RenderMode.ScreenSpaceCamera;
+        arUi.worldCamera = ar.GetComponent<Camera>();
+        arUi.planeDistance = 1f;
         foreach (string cam in new[] { "PlayerCamera", "UICamera", "MiniMapCamera" })
             Child(root, cam).AddComponent<Camera>();
         GameObject audio = Child(root, "FxAudioSystem");
