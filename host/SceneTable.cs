@@ -66,7 +66,7 @@ public static class SceneTable
 
     public static IEnumerable<string> BattleScenes { get { foreach (var b in battles) yield return b.scene; } }
 
-    // Extra objects a battle scene held beside its Mgr, filled in per game.
+    // Extra objects a battle scene held beside and under its Mgr, filled in per game (after the Mgr is made).
     public static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>();
 
     public static void Register()
@@ -81,9 +81,9 @@ public static class SceneTable
             var entry = b;
             SceneManager.RegisterScene(entry.scene, index++, () =>
             {
-                if (SceneObjects.TryGetValue(entry.scene, out Action extra)) extra();
                 if (entry.guide) Holder("GuildMgr");
                 Holder(entry.mgr);
+                if (SceneObjects.TryGetValue(entry.scene, out Action extra)) extra();
             });
         }
         Prefabs.Register();

@@ -58,6 +58,7 @@ namespace UnityEngine
             go.tag = src.tag;
             go.layer = src.layer;
             go.isPlaceholder = src.isPlaceholder;
+            go.isWhole = src.isWhole;
             go.activeSelfFlag = src.activeSelfFlag;
             map[src] = go;
             go.transform.CopyLocalFrom(src.transform);

@@ -56,6 +56,10 @@ namespace UnityEngine
             return go;
         }
 
+        // Host side: a prefab whose children and components the host gives in full, so a look-up
+        // of any other finds none, as in the missing prefab, even under a placeholder.
+        public static void MakeWhole(GameObject go) { go.isPlaceholder = false; go.isWhole = true; }
+
         internal static void AddRoot(GameObject go) { if (!go.isAsset && !roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
 

@@ -110,6 +110,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool isAsset;
         internal bool isPlaceholder;
+        internal bool isWhole;
         internal Scene sceneRef;
         Transform tf;
         public HideFlags hideFlags;
@@ -134,6 +135,7 @@ namespace UnityEngine
         internal void MakeAsset()
         {
             isAsset = true;
+            sceneRef = default(Scene);
             EngineRuntime.RemoveRoot(this);
         }
 
@@ -160,7 +162,7 @@ namespace UnityEngine
         }
         internal bool PlaceholderTree
         {
-            get { for (Transform t = tf; t != null; t = t.parent) if (t.gameObject.isPlaceholder) return true; return false; }
+            get { for (Transform t = tf; t != null && !t.gameObject.isWhole; t = t.parent) if (t.gameObject.isPlaceholder) return true; return false; }
         }
 
         public bool CompareTag(string t) { return tag == t; }
