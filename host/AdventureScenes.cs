@@ -4,6 +4,7 @@ using UnityEngine;
 public static class AdventureScenes
 {
     const string Castle = "Prefab/Model/CastleBattle/";
+    const string Skiing = "Prefab/Model/SkillingAdventure/";
 
     public static void Register()
     {
@@ -13,6 +14,15 @@ public static class AdventureScenes
         Resources.RegisterPrefab(Castle + "Hand", BuildHand);
         for (int i = 1; i <= 4; i++)
             Resources.RegisterPrefab(Castle + "Enemy0" + i, go => Body(go, "Enemy", new Vector3(1.2f, 2f, 1f), true));
+
+        SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
+        Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
+        Resources.RegisterPrefab(Skiing + "duanshu", go =>
+        {
+            Body(Prefabs.Child(go, "ShootCollider"), "Untagged", new Vector3(1f, 2f, 1f), true).AddComponent<ShootCollider>();
+            Body(go, "Enemy", new Vector3(1f, 2f, 1f), true);
+        });
+        Resources.RegisterPrefab(Skiing + "SA_BULLET", go => Body(go, "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false).AddComponent<Rigidbody>().useGravity = false);
     }
 
     // The scene root of the running game: the object holding its Mgr.
@@ -41,6 +51,28 @@ public static class AdventureScenes
         EngineRuntime.MakeWhole(hand);
         foreach (string pose in new[] { "Sword", "Spear", "Hammer", "Arrow", "quan" })
             Prefabs.Child(hand, pose).SetActive(pose == "quan");
+    }
+
+    // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
+    // points (a snowman stands on the middle line, a tree 1.53 left of its point: both on the
+    // track); the camera behind the skier, with
+    // the far point the snowballs fly towards, and the skier with its body the obstacles run into.
+    static void BuildSkiing()
+    {
+        GameObject root = Mgr("Battle_SkiingAdventureMgr");
+        GameObject runways = At(root, "SkiRunways", new Vector3(0f, 1.5f, 0f));
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject runway = At(runways, "Runway" + i, new Vector3(0f, 0f, 45f * i));
+            for (int j = 0; j < 3; j++) At(runway, "SpawnPoint/" + j, new Vector3(1.53f, 0f, 10f + 15f * j));
+        }
+        GameObject cam = At(root, "MainCamera", new Vector3(0f, 3f, -3f));
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        At(cam, "FireTarget", new Vector3(0f, 0f, 100f));
+        GameObject skier = Body(At(cam, "huaxuewawa", new Vector3(0f, -1.5f, 3f)), "Player", new Vector3(1f, 2f, 1f), true);
+        skier.AddComponent<Rigidbody>().isKinematic = true;
+        skier.AddComponent<SkiPlayer>();
     }
 
     // CastleBattle: the ground (a missed weapon lands on it), the weapons' places on it in front of

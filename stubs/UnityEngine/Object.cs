@@ -349,10 +349,14 @@ namespace UnityEngine
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
+        // The newest roots first: the engine finds the most recently activated tagged object first,
+        // a loaded scene's before one kept from the boot scene.
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();
-            foreach (GameObject root in EngineRuntime.Roots()) CollectTag(root, tag, list);
+            var roots = new List<GameObject>(EngineRuntime.Roots());
+            roots.Reverse();
+            foreach (GameObject root in roots) CollectTag(root, tag, list);
             return list.ToArray();
         }
         static void CollectTag(GameObject go, string tag, List<GameObject> list)
