@@ -15,6 +15,8 @@ public static class AdventureScenes
         for (int i = 1; i <= 4; i++)
             Resources.RegisterPrefab(Castle + "Enemy0" + i, go => Body(go, "Enemy", new Vector3(1.2f, 2f, 1f), true));
 
+        SceneTable.SceneObjects["Battle_PolarVehicle"] = BuildPolar;
+        Resources.RegisterPrefab("Prefab/UI/Battle/PolarVehicle/PolarVehicleView", Hidden("DialogView"));
         SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
         Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
         Resources.RegisterPrefab(Skiing + "duanshu", go =>
@@ -24,6 +26,9 @@ public static class AdventureScenes
         });
         Resources.RegisterPrefab(Skiing + "SA_BULLET", go => Body(go, "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false).AddComponent<Rigidbody>().useGravity = false);
     }
+
+    // A view whose dialog is hidden until the code shows it.
+    static System.Action<GameObject> Hidden(string dialog) { return view => Prefabs.Child(view, dialog).SetActive(false); }
 
     // The scene root of the running game: the object holding its Mgr.
     static GameObject Mgr(string name) { return GameObject.Find(name); }
@@ -52,6 +57,30 @@ public static class AdventureScenes
         foreach (string pose in new[] { "Sword", "Spear", "Hammer", "Arrow", "quan" })
             Prefabs.Child(hand, pose).SetActive(pose == "quan");
     }
+
+    // PolarVehicle, in the Mgr's scene object: the tank bullet, the effects, the ground, the tank at
+    // its birth place with its turret and gun, the shop behind it, the monsters' spawn point ahead,
+    // and the monster whose copies come: its hit box, health bar and clip lengths.
+    static void BuildPolar()
+    {
+        GameObject scene = Mgr("Battle_PolarVehicleMgr").GetComponent<Battle_PolarVehicleMgr>().scene;
+        GameObject bullet = Body(Prefabs.Child(scene, "Bullet/TankBullet"), "Untagged", new Vector3(0.3f, 0.3f, 0.3f), true);
+        bullet.AddComponent<Rigidbody>().useGravity = false;
+        bullet.AddComponent<TankBulletController>();
+        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
+        GameObject tank = At(scene, "LawnScene/Tank/tank", Vector3.zero);
+        At(tank, "tankHead/tankGun/tankBulletPos", new Vector3(0f, 0f, 1.5f)).transform.parent.parent.localPosition = Vector3.up;
+        Prefabs.Child(scene, "LawnScene/BirthPlace/Tank/BirthPlace0");
+        At(scene, "LawnScene/BirthPlace/Moster/Monster0/Monster0", new Vector3(0f, 0f, 20f));
+        At(scene, "LawnScene/Shop", new Vector3(0f, 0f, -4.5f)).AddComponent<PolarShop>().mTank = tank;
+        GameObject monster = Prefabs.Child(scene, "Monster/Monster0001");
+        Body(At(monster, "Body", Vector3.up), "JumpBird", new Vector3(1.5f, 2f, 1.5f), true);
+        monster.AddComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Attack", 1f), Clip("BeAttack", 0.5f) };
+        monster.AddComponent<MonsterBlood>().bloodBar = Prefabs.Child(monster, "BloodBar").transform;
+        monster.AddComponent<Monster>();
+    }
+
+    static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }
 
     // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
     // points (a snowman stands on the middle line, a tree 1.53 left of its point: both on the
