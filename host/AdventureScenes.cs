@@ -59,7 +59,7 @@ public static class AdventureScenes
     }
 
     // PolarVehicle, in the Mgr's scene object: the tank bullet, the effects, the ground, the tank at
-    // its birth place with its turret and gun, the shop behind it, the monsters' spawn point ahead,
+    // its birth place with its turret and gun, the shop behind it, the monsters' spawn grid ahead,
     // and the monster whose copies come: its hit box, health bar and clip lengths.
     static void BuildPolar()
     {
@@ -71,7 +71,8 @@ public static class AdventureScenes
         GameObject tank = At(scene, "LawnScene/Tank/tank", Vector3.zero);
         At(tank, "tankHead/tankGun/tankBulletPos", new Vector3(0f, 0f, 1.5f)).transform.parent.parent.localPosition = Vector3.up;
         Prefabs.Child(scene, "LawnScene/BirthPlace/Tank/BirthPlace0");
-        At(scene, "LawnScene/BirthPlace/Moster/Monster0/Monster0", new Vector3(0f, 0f, 20f));
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
         At(scene, "LawnScene/Shop", new Vector3(0f, 0f, -4.5f)).AddComponent<PolarShop>().mTank = tank;
         GameObject monster = Prefabs.Child(scene, "Monster/Monster0001");
         Body(At(monster, "Body", Vector3.up), "JumpBird", new Vector3(1.5f, 2f, 1.5f), true);

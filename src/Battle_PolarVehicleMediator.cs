@@ -801,7 +801,7 @@ public class Battle_PolarVehicleMediator : Mediatorx
                     // the monster lands on the spawn point's origin.
                     monsterTra.transform.localPosition = Vector3.zero;
                     monsterTra.name = mMonsterObj[mPolarVehicleProxy.LevelBoard.monsterKind[mosterNum]].name;
-                    monsterTra.SetParent(mMonsterPar[m, n],false);
+                    monsterTra.SetParent(mMonsterPar[waveMonsterRow, waveMonsterColumn],false);
                     monsterTra.gameObject.SetActive(true);
                     monsterTra.GetComponent<Monster>().SetTarget(mTank);
                     monsterTra.GetComponent<Monster>().SetAttribute(mPolarVehicleProxy.LevelBoard.monsterDisTank, mPolarVehicleProxy.LevelBoard.tankDisTank,
