@@ -5,6 +5,16 @@ public static class AdventureScenes
 {
     const string Castle = "Prefab/Model/CastleBattle/";
     const string Skiing = "Prefab/Model/SkillingAdventure/";
+    const string Ambush = "Prefab/Model/DangerousAmbush/";
+
+    // DangerousAmbush's routes (nodes in order, the first where the mover appears): two crossing in
+    // front of the player from either side at 12 and 16 m, and a straight one at 20 m.
+    static readonly Vector3[][] Routes =
+    {
+        new[] { new Vector3(-10f, -0.5f, 14f), new Vector3(-3f, -0.5f, 12f), new Vector3(3f, -0.5f, 12f), new Vector3(10f, -0.5f, 14f) },
+        new[] { new Vector3(10f, -0.5f, 18f), new Vector3(3f, -0.5f, 16f), new Vector3(-3f, -0.5f, 16f), new Vector3(-10f, -0.5f, 18f) },
+        new[] { new Vector3(-12f, -0.5f, 20f), new Vector3(12f, -0.5f, 20f) },
+    };
 
     public static void Register()
     {
@@ -17,6 +27,17 @@ public static class AdventureScenes
 
         SceneTable.SceneObjects["Battle_PolarVehicle"] = BuildPolar;
         Resources.RegisterPrefab("Prefab/UI/Battle/PolarVehicle/PolarVehicleView", Hidden("DialogView"));
+        SceneTable.SceneObjects["Battle_DangerousAmbush"] = BuildAmbush;
+        for (int level = 0; level < 3; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
+        Resources.RegisterPrefab(Ambush + "Man", go => Body(go, "Untagged", new Vector3(1f, 2f, 1f), false).AddComponent<Robber>());
+        Resources.RegisterPrefab(Ambush + "Motorbike", go => Body(go, "Untagged", new Vector3(1f, 1.5f, 2f), false).AddComponent<MotorbikerRobber>());
+        Resources.RegisterPrefab(Ambush + "Minibus", go => Body(go, "Untagged", new Vector3(2.5f, 2.5f, 5f), false).AddComponent<Minibus>().manPrefabPaths = new System.Collections.Generic.List<string> { "Man", "Man" });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/PistolBullet", go =>
+        {
+            var body = Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false).AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+        });
         SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
         Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
         Resources.RegisterPrefab(Skiing + "duanshu", go =>
@@ -82,6 +103,25 @@ public static class AdventureScenes
     }
 
     static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }
+
+    // DangerousAmbush: the routes' parent, and the points the men from a blown-up minibus run along
+    // on either side of the road.
+    static void BuildAmbush()
+    {
+        GameObject root = Mgr("Battle_DangerousAmbushMgr");
+        Prefabs.Child(root, "NavPoint");
+        for (int i = 0; i < 3; i++)
+        {
+            At(root, "LeftPoints/" + i, new Vector3(-4f * i, -0.5f, 24f));
+            At(root, "RightPoints/" + i, new Vector3(4f * i, -0.5f, 24f));
+        }
+    }
+
+    static void BuildRoutes(GameObject level)
+    {
+        for (int r = 0; r < Routes.Length; r++)
+            for (int n = 0; n < Routes[r].Length; n++) At(level, "Route0" + (r + 1) + "/" + n, Routes[r][n]);
+    }
 
     // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
     // points (a snowman stands on the middle line, a tree 1.53 left of its point: both on the

@@ -403,9 +403,11 @@ public class Battle_DangerousAmbushMediator : Mediatorx, IMediator
 
     void DestroyAll()
     {
+        // Bullets and movers under the scene's pool may already be destroyed with the scene.
         //将所有的子弹对象取消计时，关闭协程
         for (int i = 0; i < allBullets.Count; i++)
-            Timer.Instance.CancelTimer(allBullets[i].GetComponent<Bullet>().tickId);
+            if (allBullets[i])
+                Timer.Instance.CancelTimer(allBullets[i].GetComponent<Bullet>().tickId);
 
         for (int i = 0; i < allTimerId.Count; i++)
             Timer.Instance.CancelTimer(allTimerId[i]);
@@ -413,6 +415,8 @@ public class Battle_DangerousAmbushMediator : Mediatorx, IMediator
         //将敌方小飞机取消计时
         for (int i = 0; i < moveObjects.Count; i++)
         {
+            if (!moveObjects[i])
+                continue;
             Timer.Instance.CancelTimer(moveObjects[i].GetComponent<MoveObject>().TimerId);
             moveObjects[i].GetComponent<MoveObject>().StopAllCoroutines();
             bufferPool.Recycle(moveObjects[i]);

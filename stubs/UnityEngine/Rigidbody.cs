@@ -118,8 +118,12 @@ namespace UnityEngine
 
         internal bool Simulated { get { return !destroyed && go != null && !isKinematic && go.activeInHierarchy; } }
 
+        // The last fixed step's move, which a continuous body's contacts sweep over.
+        internal Vector3 lastStep;
+
         internal void Integrate(float dt)
         {
+            lastStep = Vector3.zero;
             if (!Simulated || sleeping) return;
             Transform t = transform;
             Vector3 p = t.position;
@@ -138,6 +142,7 @@ namespace UnityEngine
             force = torque = velocityChange = spinChange = Vector3.zero;
             linearVelocity = v;
             spin = w;
+            lastStep = v * dt;
             if (v.sqrMagnitude > 0f) t.position = p + v * dt;
             float rate = w.magnitude;
             if (rate > 0f) t.rotation = Quaternion.AngleAxis(rate * dt * 57.29578f, w / rate) * t.rotation;
