@@ -6,6 +6,7 @@ public static class AdventureScenes
     const string Castle = "Prefab/Model/CastleBattle/";
     const string Skiing = "Prefab/Model/SkillingAdventure/";
     const string Ambush = "Prefab/Model/DangerousAmbush/";
+    const string Zombie = "Prefab/Model/ZombieEncircling/";
 
     // DangerousAmbush's routes (nodes in order, the first where the mover appears): two crossing in
     // front of the player from either side at 12 and 16 m, and a straight one at 20 m.
@@ -32,12 +33,16 @@ public static class AdventureScenes
         Resources.RegisterPrefab(Ambush + "Man", go => Body(go, "Untagged", new Vector3(1f, 2f, 1f), false).AddComponent<Robber>());
         Resources.RegisterPrefab(Ambush + "Motorbike", go => Body(go, "Untagged", new Vector3(1f, 1.5f, 2f), false).AddComponent<MotorbikerRobber>());
         Resources.RegisterPrefab(Ambush + "Minibus", go => Body(go, "Untagged", new Vector3(2.5f, 2.5f, 5f), false).AddComponent<Minibus>().manPrefabPaths = new System.Collections.Generic.List<string> { "Man", "Man" });
-        Resources.RegisterPrefab("Prefab/Model/Bullet/PistolBullet", go =>
-        {
-            var body = Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false).AddComponent<Rigidbody>();
-            body.useGravity = false;
-            body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
-        });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/PistolBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)));
+        SceneTable.SceneObjects["Battle_ZombieEncircling"] = BuildZombie;
+        foreach (string zombie in new[] { "Jill", "Mortimer", "RockstarZombie", "WhiteClown", "Yaku", "ZombieGirl" })
+            Resources.RegisterPrefab(Zombie + zombie, go =>
+            {
+                Body(go, "Enemy", new Vector3(1f, 2f, 1f), false).AddComponent<ZombieController>();
+                go.GetComponent<BoxCollider>().center = Vector3.up;
+                go.GetComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Dead", 1f), Clip("hit", 0.3f), Clip("attack", 1f) };
+            });
+        Resources.RegisterPrefab(Zombie + "ZEBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)).AddComponent<ZEBullet>());
         SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
         Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
         Resources.RegisterPrefab(Skiing + "duanshu", go =>
@@ -50,6 +55,15 @@ public static class AdventureScenes
 
     // A view whose dialog is hidden until the code shows it.
     static System.Action<GameObject> Hidden(string dialog) { return view => Prefabs.Child(view, dialog).SetActive(false); }
+
+    // A fast bullet: a body without gravity whose contacts cover its whole flight.
+    static GameObject Continuous(GameObject bullet)
+    {
+        var body = bullet.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+        return bullet;
+    }
 
     // The scene root of the running game: the object holding its Mgr.
     static GameObject Mgr(string name) { return GameObject.Find(name); }
@@ -121,6 +135,47 @@ public static class AdventureScenes
     {
         for (int r = 0; r < Routes.Length; r++)
             for (int n = 0; n < Routes[r].Length; n++) At(level, "Route0" + (r + 1) + "/" + n, Routes[r][n]);
+    }
+
+    // ZombieEncircling: the zombies' spawn points ahead and to the left, the player (the gyroscope
+    // turns it) with its camera and the weapon manager's two machine guns (firing ZEBullet, their
+    // animation taking the draw and fire messages), the lights the dawn brightens, and an oil drum
+    // beside the way from ahead.
+    static void BuildZombie()
+    {
+        GameObject root = Mgr("Battle_ZombieEncirclingMgr");
+        At(root, "EnemySpawn/0", new Vector3(0f, 0f, 14f));
+        At(root, "EnemySpawn/1", new Vector3(-14f, 0f, 0f));
+        var player = new GameObject("ZombieKiller") { tag = "Player" };
+        GameObject cam = At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
+        cam.tag = "MainCamera";
+        GameObject manager = Prefabs.Child(cam, "WeaponManager");
+        manager.tag = "WeaponManager";
+        Transform bullet = Resources.Load<GameObject>(Zombie + "ZEBullet").transform;
+        foreach (string gun in new[] { "Delate", "Mp5k" })
+        {
+            GameObject weapon = Prefabs.Child(manager, gun);
+            var script = weapon.AddComponent<WeaponScript>();
+            script.weaponName = gun;
+            script.machineGun.bullet = bullet;
+            script.firePoint = Prefabs.Child(weapon, "firePoint").transform;
+            weapon.AddComponent<Animation>();
+            weapon.AddComponent<FpsWeaponAnimation>();
+        }
+        cam.AddComponent<Camera>();
+        manager.AddComponent<FpsWalkSway>();
+        manager.AddComponent<WeaponCrosshair>();
+        manager.AddComponent<WeaponManager>();
+        var body = player.AddComponent<CharacterController>();
+        body.center = Vector3.up;
+        player.AddComponent<FpsController>();
+        player.AddComponent<zsPlayerController>();
+        player.AddComponent<GyroPlayerNewController>();
+        new GameObject("Point Light").AddComponent<Light>();
+        new GameObject("Directional light").AddComponent<Light>();
+        var drum = Body(new GameObject("OilDrum"), "Battery", new Vector3(1f, 1.2f, 1f), true);
+        drum.transform.position = new Vector3(-3f, 0.6f, 9f);
+        drum.AddComponent<OilDrum>();
     }
 
     // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn

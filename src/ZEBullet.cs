@@ -24,7 +24,7 @@ public class ZEBullet : Bullet
         // 伤害处理
         if (collision.transform.CompareTag("Enemy"))
         {
-            collision.transform.SendMessage("Hurt", attackValue);
+            collision.transform.SendMessage("Hurt", (int)attackValue);
 
             // 设置血迹
             ContactPoint contact = collision.contacts[0];
@@ -60,7 +60,7 @@ public class ZEBullet : Bullet
         // 伤害处理
         if (collision.transform.CompareTag("Enemy"))
         {
-            collision.transform.SendMessage("Hurt", attackValue);
+            collision.transform.SendMessage("Hurt", (int)attackValue);
         }
         // 玩家和子弹无碰撞
         if (!collision.transform.CompareTag("Player"))

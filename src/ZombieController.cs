@@ -127,7 +127,7 @@ public class ZombieController : MonoBehaviour
             StartCoroutine(SetAnimTrigger(Anim, "attack", "Attack"));
             // 给予玩家伤害,可以在攻击动画特定的次序给予伤害
             yield return new WaitForSeconds(1.1f);    // 感觉有点延迟，实际上是播放动画没播放动画的几率小，为了玩家感受，还是延迟为好
-            player.SendMessage("Hurt", attackValue);
+            player.SendMessage("Hurt", (float)attackValue);
 
             yield return new WaitForSeconds(3f);
         }
