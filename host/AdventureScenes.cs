@@ -43,6 +43,8 @@ public static class AdventureScenes
                 go.GetComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Dead", 1f), Clip("hit", 0.3f), Clip("attack", 1f) };
             });
         Resources.RegisterPrefab(Zombie + "ZEBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)).AddComponent<ZEBullet>());
+        SceneTable.SceneObjects["Battle_HuntingTitan"] = BuildTitan;
+        Resources.RegisterPrefab("Prefab/UI/Battle/HuntingTitan/HuntingTitanView", Hidden("DialogView"));
         SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
         Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
         Resources.RegisterPrefab(Skiing + "duanshu", go =>
@@ -176,6 +178,84 @@ public static class AdventureScenes
         var drum = Body(new GameObject("OilDrum"), "Battery", new Vector3(1f, 1.2f, 1f), true);
         drum.transform.position = new Vector3(-3f, 0.6f, 9f);
         drum.AddComponent<OilDrum>();
+    }
+
+    // HuntingTitan, in the Mgr's scene object: the shots and the boss's stone, the ground, the
+    // player at its birth place with its camera and five weapons (three machine guns, the RPG and
+    // the M67), the monsters' spawn grid ahead, the boss's birth places and the two points it
+    // patrols between close to the player, and the monster and boss whose copies come.
+    static void BuildTitan()
+    {
+        GameObject scene = Mgr("Battle_HuntingTitanMgr").GetComponent<Battle_HuntingTitanMgr>().scene;
+        GameObject shot = Continuous(Body(Prefabs.Child(scene, "Weapon/ShootBullet"), "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false));
+        shot.AddComponent<ShootBullet>();
+        shot.AddComponent<FpsFire>();
+        GameObject rocket = Continuous(Body(Prefabs.Child(scene, "Weapon/RocketMissile"), "Bullet", new Vector3(0.3f, 0.3f, 0.6f), false));
+        rocket.AddComponent<RpgBullet>().mEffect = Prefabs.Child(rocket, "Effect");
+        rocket.AddComponent<FpsFire>();
+        GameObject grenade = Body(Prefabs.Child(scene, "Weapon/Grenade"), "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false);
+        grenade.AddComponent<Rigidbody>();
+        grenade.AddComponent<GrenadeBullet>().mEffect = Prefabs.Child(grenade, "Effect");
+        grenade.AddComponent<FpsFire>();
+        GameObject stone = Body(Prefabs.Child(scene, "Weapon/Stone"), "Untagged", new Vector3(0.6f, 0.6f, 0.6f), true);
+        stone.AddComponent<Rigidbody>();
+        stone.AddComponent<StoneBullet>();
+        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
+        GameObject tank = Prefabs.Child(scene, "LawnScene/BirthPlace/Tank");
+        Prefabs.Child(tank, "BirthPlace0");
+        At(tank, "BossBirth0", new Vector3(-6f, 0f, 12f));
+        At(tank, "BossBirth1", new Vector3(6f, 0f, 12f));
+        At(scene, "LawnScene/BirthPlace/Moster/BossState0", new Vector3(-2f, 0f, 3f));
+        At(scene, "LawnScene/BirthPlace/Moster/BossState1", new Vector3(2f, 0f, 3f));
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
+        BuildTitanPlayer(Prefabs.Child(scene, "Controller"), shot.transform, rocket.transform, grenade.transform);
+        Titan(Prefabs.Child(scene, "Monster/TitanMonster10001"));
+        GameObject boss = Titan(Prefabs.Child(scene, "Monster/TitanMonster10002"));
+        var titan = boss.GetComponent<TitanMonster>();
+        titan.isBoss = true;
+        titan.bossWeaponBirthPlace = At(boss, "StonePoint", new Vector3(0f, 3f, 1f)).transform;
+    }
+
+    static void BuildTitanPlayer(GameObject player, Transform shot, Transform rocket, Transform grenade)
+    {
+        EngineRuntime.MakeWhole(player);
+        player.tag = "Player";
+        GameObject cam = At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
+        cam.tag = "MainCamera";
+        GameObject manager = Prefabs.Child(cam, "Camera/WeaponManager");
+        var weapons = new System.Collections.Generic.List<FpsWeaponScript>();
+        foreach (string gun in new[] { "AK47", "M4A1", "MP5", "RPG", "M67" })
+        {
+            GameObject weapon = Prefabs.Child(manager, gun);
+            var script = weapon.AddComponent<FpsWeaponScript>();
+            script.weaponName = gun;
+            script.firePoint = Prefabs.Child(weapon, "firePoint").transform;
+            script.machineGun.bullet = shot;
+            if (weapons.Count > 2)
+            {
+                script.gunType = GunType.GRENADE_LAUNCHER;
+                script.grenadeLauncher.projectile = gun == "RPG" ? rocket : grenade;
+            }
+            weapon.AddComponent<Animation>();
+            weapon.AddComponent<FpsWeaponAnimation>();
+            weapons.Add(script);
+        }
+        cam.AddComponent<Camera>();
+        manager.AddComponent<FpsWalkSway>();
+        manager.AddComponent<FpsWeaponManager>().allWeapons = weapons;
+        player.AddComponent<CharacterController>().center = Vector3.up;
+        player.AddComponent<FpsController>();
+        player.AddComponent<GyroPlayerNewController>();
+    }
+
+    // A titan: its hit box, and the lengths of the clips its attacks, hurt and death wait for.
+    static GameObject Titan(GameObject monster)
+    {
+        Body(At(monster, "BoxCollider", Vector3.up * 1.5f), "Enemy", new Vector3(1.5f, 3f, 1.5f), false);
+        monster.AddComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Attack", 1f), Clip("BeAttack", 0.3f), Clip("Dead", 1f) };
+        monster.AddComponent<TitanMonster>();
+        return monster;
     }
 
     // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
