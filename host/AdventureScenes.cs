@@ -1,4 +1,5 @@
 // What the missing scene and prefab files held for CastleBattle, SkiingAdventure, PolarVehicle, DangerousAmbush, ZombieEncircling, HuntingTitan.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class AdventureScenes
@@ -21,30 +22,11 @@ public static class AdventureScenes
     {
         SceneTable.SceneObjects["Battle_CastleBattle"] = BuildCastle;
         foreach (string weapon in new[] { "Sword", "Spear", "Hammer", "Arrow" })
-            Resources.RegisterPrefab(Castle + weapon, go => Body(go, "Bullet", new Vector3(0.3f, 0.3f, 1f), false).AddComponent<Rigidbody>().useGravity = false);
+            Resources.RegisterPrefab(Castle + weapon, go => Weightless(Body(go, "Bullet", new Vector3(0.3f, 0.3f, 1f), false)));
         Resources.RegisterPrefab(Castle + "Hand", BuildHand);
         for (int i = 1; i <= 4; i++)
             Resources.RegisterPrefab(Castle + "Enemy0" + i, go => Body(go, "Enemy", new Vector3(1.2f, 2f, 1f), true));
 
-        SceneTable.SceneObjects["Battle_PolarVehicle"] = BuildPolar;
-        Resources.RegisterPrefab("Prefab/UI/Battle/PolarVehicle/PolarVehicleView", Hidden("DialogView"));
-        SceneTable.SceneObjects["Battle_DangerousAmbush"] = BuildAmbush;
-        for (int level = 0; level < 3; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
-        Resources.RegisterPrefab(Ambush + "Man", go => Body(go, "Untagged", new Vector3(1f, 2f, 1f), false).AddComponent<Robber>());
-        Resources.RegisterPrefab(Ambush + "Motorbike", go => Body(go, "Untagged", new Vector3(1f, 1.5f, 2f), false).AddComponent<MotorbikerRobber>());
-        Resources.RegisterPrefab(Ambush + "Minibus", go => Body(go, "Untagged", new Vector3(2.5f, 2.5f, 5f), false).AddComponent<Minibus>().manPrefabPaths = new System.Collections.Generic.List<string> { "Man", "Man" });
-        Resources.RegisterPrefab("Prefab/Model/Bullet/PistolBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)));
-        SceneTable.SceneObjects["Battle_ZombieEncircling"] = BuildZombie;
-        foreach (string zombie in new[] { "Jill", "Mortimer", "RockstarZombie", "WhiteClown", "Yaku", "ZombieGirl" })
-            Resources.RegisterPrefab(Zombie + zombie, go =>
-            {
-                Body(go, "Enemy", new Vector3(1f, 2f, 1f), false).AddComponent<ZombieController>();
-                go.GetComponent<BoxCollider>().center = Vector3.up;
-                go.GetComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Dead", 1f), Clip("hit", 0.3f), Clip("attack", 1f) };
-            });
-        Resources.RegisterPrefab(Zombie + "ZEBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)).AddComponent<ZEBullet>());
-        SceneTable.SceneObjects["Battle_HuntingTitan"] = BuildTitan;
-        Resources.RegisterPrefab("Prefab/UI/Battle/HuntingTitan/HuntingTitanView", Hidden("DialogView"));
         SceneTable.SceneObjects["Battle_SkiingAdventure"] = BuildSkiing;
         Resources.RegisterPrefab(Skiing + "SkiSnowmann", go => Body(go, "Enemy", new Vector3(1f, 2f, 1f), true));
         Resources.RegisterPrefab(Skiing + "duanshu", go =>
@@ -52,18 +34,48 @@ public static class AdventureScenes
             Body(Prefabs.Child(go, "ShootCollider"), "Untagged", new Vector3(1f, 2f, 1f), true).AddComponent<ShootCollider>();
             Body(go, "Enemy", new Vector3(1f, 2f, 1f), true);
         });
-        Resources.RegisterPrefab(Skiing + "SA_BULLET", go => Body(go, "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false).AddComponent<Rigidbody>().useGravity = false);
+        Resources.RegisterPrefab(Skiing + "SA_BULLET", go => Weightless(Body(go, "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false)));
+
+        SceneTable.SceneObjects["Battle_PolarVehicle"] = BuildPolar;
+        Resources.RegisterPrefab("Prefab/UI/Battle/PolarVehicle/PolarVehicleView", Hidden("DialogView"));
+
+        SceneTable.SceneObjects["Battle_DangerousAmbush"] = BuildAmbush;
+        for (int level = 0; level < 3; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
+        Resources.RegisterPrefab(Ambush + "Man", go => Body(go, "Untagged", new Vector3(1f, 2f, 1f), false).AddComponent<Robber>());
+        Resources.RegisterPrefab(Ambush + "Motorbike", go => Body(go, "Untagged", new Vector3(1f, 1.5f, 2f), false).AddComponent<MotorbikerRobber>());
+        Resources.RegisterPrefab(Ambush + "Minibus", go =>
+            Body(go, "Untagged", new Vector3(2.5f, 2.5f, 5f), false).AddComponent<Minibus>().manPrefabPaths = new List<string> { "Man", "Man" });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/PistolBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)));
+
+        SceneTable.SceneObjects["Battle_ZombieEncircling"] = BuildZombie;
+        foreach (string zombie in new[] { "Jill", "Mortimer", "RockstarZombie", "WhiteClown", "Yaku", "ZombieGirl" })
+            Resources.RegisterPrefab(Zombie + zombie, go =>
+            {
+                Body(go, "Enemy", new Vector3(1f, 2f, 1f), false).AddComponent<ZombieController>();
+                go.GetComponent<BoxCollider>().center = Vector3.up;
+                Clips(go, "Dead", "hit", "attack");
+            });
+        Resources.RegisterPrefab(Zombie + "ZEBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)).AddComponent<ZEBullet>());
+
+        SceneTable.SceneObjects["Battle_HuntingTitan"] = BuildTitan;
+        Resources.RegisterPrefab("Prefab/UI/Battle/HuntingTitan/HuntingTitanView", Hidden("DialogView"));
     }
 
     // A view whose dialog is hidden until the code shows it.
     static System.Action<GameObject> Hidden(string dialog) { return view => Prefabs.Child(view, dialog).SetActive(false); }
 
-    // A fast bullet: a body without gravity whose contacts cover its whole flight.
+    // A body moved by its velocity or by the code, not by gravity.
+    static Rigidbody Weightless(GameObject go)
+    {
+        var body = go.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        return body;
+    }
+
+    // A fast bullet: its contacts cover its whole flight.
     static GameObject Continuous(GameObject bullet)
     {
-        var body = bullet.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+        Weightless(bullet).collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
         return bullet;
     }
 
@@ -87,6 +99,21 @@ public static class AdventureScenes
         return go;
     }
 
+    // CastleBattle: the ground (a missed weapon lands on it), the weapons' places on it in front of
+    // the player, and the enemies' spawn points within a throw's reach, facing the player; all
+    // under the scene root, which the mediator turns to the player's heading.
+    static void BuildCastle()
+    {
+        GameObject root = Mgr("Battle_CastleBattleMgr");
+        GameObject ground = Body(At(root, "Terrain", new Vector3(0f, -2.1f, 0f)), "Floor", new Vector3(40f, 1f, 40f), false);
+        for (int i = 0; i < 3; i++)
+        {
+            At(ground, "WeaponSpawnPos/" + i, new Vector3(1.5f * (i - 1), 0.7f, 1.2f));
+            Transform spawn = At(root, "SpawnPoss/" + i, new Vector3(1.8f * (i - 1), 0f, i == 1 ? 3.2f : 2.4f)).transform;
+            spawn.localRotation = Quaternion.LookRotation(-spawn.localPosition);
+        }
+    }
+
     // The hand in view: one pose a weapon and the empty fist (quan), and no other.
     static void BuildHand(GameObject hand)
     {
@@ -95,30 +122,62 @@ public static class AdventureScenes
             Prefabs.Child(hand, pose).SetActive(pose == "quan");
     }
 
-    // PolarVehicle, in the Mgr's scene object: the tank bullet, the effects, the ground, the tank at
-    // its birth place with its turret and gun, the shop behind it, the monsters' spawn grid ahead,
-    // and the monster whose copies come: its hit box, health bar and clip lengths.
+    // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
+    // points (a snowman stands on the middle line, a tree 1.53 left of its point: both on the
+    // track); the camera behind the skier, with the far point the snowballs fly towards, and the
+    // skier with its body the obstacles run into.
+    static void BuildSkiing()
+    {
+        GameObject root = Mgr("Battle_SkiingAdventureMgr");
+        GameObject runways = At(root, "SkiRunways", new Vector3(0f, 1.5f, 0f));
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject runway = At(runways, "Runway" + i, new Vector3(0f, 0f, 45f * i));
+            for (int j = 0; j < 3; j++) At(runway, "SpawnPoint/" + j, new Vector3(1.53f, 0f, 10f + 15f * j));
+        }
+        GameObject cam = At(root, "MainCamera", new Vector3(0f, 3f, -3f));
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        At(cam, "FireTarget", new Vector3(0f, 0f, 100f));
+        GameObject skier = Body(At(cam, "huaxuewawa", new Vector3(0f, -1.5f, 3f)), "Player", new Vector3(1f, 2f, 1f), true);
+        skier.AddComponent<Rigidbody>().isKinematic = true;
+        skier.AddComponent<SkiPlayer>();
+    }
+
+    // PolarVehicle, in the Mgr's scene object: the tank bullet, the tank at its birth place with its
+    // turret and gun, the shop behind it, the monsters' spawn grid, and the monster whose copies
+    // come: its hit box, health bar and clip lengths.
     static void BuildPolar()
     {
         GameObject scene = Mgr("Battle_PolarVehicleMgr").GetComponent<Battle_PolarVehicleMgr>().scene;
         GameObject bullet = Body(Prefabs.Child(scene, "Bullet/TankBullet"), "Untagged", new Vector3(0.3f, 0.3f, 0.3f), true);
-        bullet.AddComponent<Rigidbody>().useGravity = false;
-        bullet.AddComponent<TankBulletController>();
-        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
+        Weightless(bullet).gameObject.AddComponent<TankBulletController>();
         GameObject tank = At(scene, "LawnScene/Tank/tank", Vector3.zero);
         At(tank, "tankHead/tankGun/tankBulletPos", new Vector3(0f, 0f, 1.5f)).transform.parent.parent.localPosition = Vector3.up;
         Prefabs.Child(scene, "LawnScene/BirthPlace/Tank/BirthPlace0");
-        for (int i = 0; i < 4; i++)
-            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
+        SpawnGrid(scene);
         At(scene, "LawnScene/Shop", new Vector3(0f, 0f, -4.5f)).AddComponent<PolarShop>().mTank = tank;
         GameObject monster = Prefabs.Child(scene, "Monster/Monster0001");
         Body(At(monster, "Body", Vector3.up), "JumpBird", new Vector3(1.5f, 2f, 1.5f), true);
-        monster.AddComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Attack", 1f), Clip("BeAttack", 0.5f) };
+        Clips(monster, "Attack", "BeAttack");
         monster.AddComponent<MonsterBlood>().bloodBar = Prefabs.Child(monster, "BloodBar").transform;
         monster.AddComponent<Monster>();
     }
 
-    static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }
+    // The 4 x 7 spawn points of the monster waves, ahead of the player, and the ground under them
+    // (a shot that misses lands on it).
+    static void SpawnGrid(GameObject scene)
+    {
+        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
+        for (int i = 0; i < 4; i++)
+            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
+    }
+
+    // The animator's clips whose length (a second each) the code waits for.
+    static void Clips(GameObject go, params string[] names)
+    {
+        go.GetComponent<Animator>().runtimeAnimatorController.animationClips = System.Array.ConvertAll(names, n => new AnimationClip { name = n, length = 1f });
+    }
 
     // DangerousAmbush: the routes' parent, and the points the men from a blown-up minibus run along
     // on either side of the road.
@@ -180,10 +239,10 @@ public static class AdventureScenes
         drum.AddComponent<OilDrum>();
     }
 
-    // HuntingTitan, in the Mgr's scene object: the shots and the boss's stone, the ground, the
-    // player at its birth place with its camera and five weapons (three machine guns, the RPG and
-    // the M67), the monsters' spawn grid ahead, the boss's birth places and the two points it
-    // patrols between close to the player, and the monster and boss whose copies come.
+    // HuntingTitan, in the Mgr's scene object: the shots and the boss's stone, the player at its
+    // birth place with its camera and five weapons (three machine guns, the RPG and the M67), the
+    // monsters' spawn grid, the boss's birth places and the two points it patrols between close to
+    // the player, and the monster and boss whose copies come.
     static void BuildTitan()
     {
         GameObject scene = Mgr("Battle_HuntingTitanMgr").GetComponent<Battle_HuntingTitanMgr>().scene;
@@ -200,15 +259,13 @@ public static class AdventureScenes
         GameObject stone = Body(Prefabs.Child(scene, "Weapon/Stone"), "Untagged", new Vector3(0.6f, 0.6f, 0.6f), true);
         stone.AddComponent<Rigidbody>();
         stone.AddComponent<StoneBullet>();
-        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
         GameObject tank = Prefabs.Child(scene, "LawnScene/BirthPlace/Tank");
         Prefabs.Child(tank, "BirthPlace0");
         At(tank, "BossBirth0", new Vector3(-6f, 0f, 12f));
         At(tank, "BossBirth1", new Vector3(6f, 0f, 12f));
         At(scene, "LawnScene/BirthPlace/Moster/BossState0", new Vector3(-2f, 0f, 3f));
         At(scene, "LawnScene/BirthPlace/Moster/BossState1", new Vector3(2f, 0f, 3f));
-        for (int i = 0; i < 4; i++)
-            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
+        SpawnGrid(scene);
         BuildTitanPlayer(Prefabs.Child(scene, "Controller"), shot.transform, rocket.transform, grenade.transform);
         Titan(Prefabs.Child(scene, "Monster/TitanMonster10001"));
         GameObject boss = Titan(Prefabs.Child(scene, "Monster/TitanMonster10002"));
@@ -224,7 +281,7 @@ public static class AdventureScenes
         GameObject cam = At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
         cam.tag = "MainCamera";
         GameObject manager = Prefabs.Child(cam, "Camera/WeaponManager");
-        var weapons = new System.Collections.Generic.List<FpsWeaponScript>();
+        var weapons = new List<FpsWeaponScript>();
         foreach (string gun in new[] { "AK47", "M4A1", "MP5", "RPG", "M67" })
         {
             GameObject weapon = Prefabs.Child(manager, gun);
@@ -253,45 +310,8 @@ public static class AdventureScenes
     static GameObject Titan(GameObject monster)
     {
         Body(At(monster, "BoxCollider", Vector3.up * 1.5f), "Enemy", new Vector3(1.5f, 3f, 1.5f), false);
-        monster.AddComponent<Animator>().runtimeAnimatorController.animationClips = new[] { Clip("Attack", 1f), Clip("BeAttack", 0.3f), Clip("Dead", 1f) };
+        Clips(monster, "Attack", "BeAttack", "Dead");
         monster.AddComponent<TitanMonster>();
         return monster;
-    }
-
-    // SkiingAdventure: three runways 45 long, in a row from the player on, their obstacles' spawn
-    // points (a snowman stands on the middle line, a tree 1.53 left of its point: both on the
-    // track); the camera behind the skier, with
-    // the far point the snowballs fly towards, and the skier with its body the obstacles run into.
-    static void BuildSkiing()
-    {
-        GameObject root = Mgr("Battle_SkiingAdventureMgr");
-        GameObject runways = At(root, "SkiRunways", new Vector3(0f, 1.5f, 0f));
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject runway = At(runways, "Runway" + i, new Vector3(0f, 0f, 45f * i));
-            for (int j = 0; j < 3; j++) At(runway, "SpawnPoint/" + j, new Vector3(1.53f, 0f, 10f + 15f * j));
-        }
-        GameObject cam = At(root, "MainCamera", new Vector3(0f, 3f, -3f));
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        At(cam, "FireTarget", new Vector3(0f, 0f, 100f));
-        GameObject skier = Body(At(cam, "huaxuewawa", new Vector3(0f, -1.5f, 3f)), "Player", new Vector3(1f, 2f, 1f), true);
-        skier.AddComponent<Rigidbody>().isKinematic = true;
-        skier.AddComponent<SkiPlayer>();
-    }
-
-    // CastleBattle: the ground (a missed weapon lands on it), the weapons' places on it in front of
-    // the player, and the enemies' spawn points within a throw's reach, facing the player; all
-    // under the scene root, which the mediator turns to the player's heading.
-    static void BuildCastle()
-    {
-        GameObject root = Mgr("Battle_CastleBattleMgr");
-        GameObject ground = Body(At(root, "Terrain", new Vector3(0f, -2.1f, 0f)), "Floor", new Vector3(40f, 1f, 40f), false);
-        for (int i = 0; i < 3; i++)
-        {
-            At(ground, "WeaponSpawnPos/" + i, new Vector3(1.5f * (i - 1), 0.7f, 1.2f));
-            Transform spawn = At(root, "SpawnPoss/" + i, new Vector3(1.8f * (i - 1), 0f, i == 1 ? 3.2f : 2.4f)).transform;
-            spawn.localRotation = Quaternion.LookRotation(-spawn.localPosition);
-        }
     }
 }

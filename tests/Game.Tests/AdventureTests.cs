@@ -1,0 +1,99 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The adventure games of issue 13, each from its hall tile: level 1 won (saved, and still
+    // unlocked when the program starts again), level 2 started by the trigger and lost, back to the
+    // hall.
+    public class AdventureTests
+    {
+        static string Times(int n, string commands) { return string.Concat(Enumerable.Repeat(commands, n)); }
+
+        // Plays the game from the start with the commands and checks what it printed, then starts the
+        // program again on the same phone and opens the game's level select.
+        static void Play(string category, string tile, string scene, string key, string commands, params string[] printed)
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\n" +
+                    "click HallView/Sort/Viewport/Content/" + category + "\nclick " + tile + "\nclick SCPView/StartGame\n" +
+                    "wait-scene " + scene + " 20\n" + commands + "wait 1\nbutton trigger\nwait-scene Hall 10\n", "--lang", "en");
+                string again = host.Run("wait-scene Hall 20\nclick HallView/Sort/Viewport/Content/" + category +
+                    "\nclick " + tile + "\nwait 1\nfind Level2/Lock\n", "--lang", "en");
+                Assert.DoesNotContain("! Exception", output);
+                Assert.Equal("i:2", host.PlayerPref(key));
+                Assert.EndsWith("scene Hall\n", output);
+                Assert.Contains("? no active object Level2/Lock", again);
+                foreach (string p in printed) Assert.Contains(p, output);
+            }
+        }
+
+        [Fact]
+        public void CastleBattleWeaponsPickedUpAndThrownKillTheEnemiesAndTheLastOneThrownAwayLoses()
+        {
+            Play("Adventure", "CastleBattle", "Battle_CastleBattle", "CASTLEBATTLE_LU_LEVEL", "wait 3\n" +
+                "aim ObjPool/Sword\nbutton-down trigger\nwait 0.2\naim SpawnPoss/0\nbutton-up trigger\nwait 1\n" +
+                "aim ObjPool/Spear\nbutton-down trigger\nwait 0.2\naim ObjPool/Sword\nbutton-up trigger\nwait 2\n" +
+                "texts Battle_CastleBattleView/GoalAndScore\ntexts Battle_CastleBattleView/Weapon\n" +
+                "aim SpawnPoss/1\nbutton trigger\nwait 1\naim SpawnPoss/2\nbutton trigger\nwait-text Level cleared 5\n" +
+                "wait 1\nbutton trigger\nwait 3\ntexts Battle_CastleBattleView/Level\n" +
+                Times(10, "aim ObjPool/Sword\nbutton trigger\nwait 0.7\n") + Times(10, "aim ObjPool/Spear\nbutton trigger\nwait 0.7\n") +
+                Times(5, "aim ObjPool/Hammer\nbutton trigger\nwait 0.7\n") + "wait-text failed 5\n",
+                "EnemyNumber: 2\n", "LastWeapons: 9\n", "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
+        }
+
+        [Fact]
+        public void SkiingAdventureSnowballsClearTheObstaclesAndAnObstacleRunIntoLoses()
+        {
+            Play("Shooting", "SkiingAdventure", "Battle_SkiingAdventure", "SKIINGADVENTURE_LU_LEVEL",
+                "wait 1\naim Runway1\nbutton trigger 60\nwait-text Level cleared 1\n" +
+                "wait 1\nbutton trigger\nwait 2\ntexts Battle_SkiingAdventureView/Level\naim Runway1\nwait-text failed 60\n",
+                "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
+        }
+
+        [Fact]
+        public void DangerousAmbushShotMoversWinAndOneReachingTheEndOfItsRouteLoses()
+        {
+            Play("Shooting", "DangerousAmbush", "Battle_DangerousAmbush", "DANGEROUSAMBUSH_LU_LEVEL", "wait 14\n" +
+                Times(2, "aim Man(Clone)\nbutton trigger\nwait 0.4\n") + "wait 3\n" +
+                Times(2, "aim Motorbike(Clone)\nbutton trigger\nwait 0.4\n") + "wait-text Level cleared 5\n" +
+                "wait 1\nbutton trigger\nwait 2\ntexts Battle_DangerousAmbushView/Level\nwait 14\n" +
+                "aim RightPoints/2\nbutton trigger\nwait 1\ntexts Battle_DangerousAmbushView/PoliceBar\nwait-text failed 40\n",
+                "shown: Level cleared", "Level/Content: 2\n", "bulletNum: 29\n", "shown: failed");
+        }
+
+        [Fact]
+        public void PolarVehicleTankShootsTheWavesBuysAtTheShopAndLosesWhenItsLifeIsGone()
+        {
+            const string Skills = "click PolarVehicleView/Right/Skill/SkillAll/Skill";
+            Play("Adventure", "PolarVehicle", "Battle_PolarVehicle", "POLARVEHICLE_LU_LEVEL", "wait 12\n" +
+                "aim Monster0001/Body\n" + Times(4, "button trigger\nwait 0.6\n") + "texts PolarVehicleView/Right/Skill/Gold\n" +
+                Skills + "3\ntexts FlyMsg\npress s\nwait 0.5\nrelease s\nwait 1\n" + Skills + "1\n" + Skills + "1\ntexts FlyMsg\nwait 6\n" +
+                Times(4, "aim Monster0001/Body\nbutton trigger\nwait 0.6\n") + "find PolarVehicleView/DialogView/DefBtn/DefBtn\n" +
+                "wait 1\nbutton trigger\nwait 2\ntexts PolarVehicleView/GameLevel_Image\nwait 60\nfind PolarVehicleView/DialogView/DefBtn/DefBtn\n",
+                "GoldText: 20\n", "MsgContent: Not enough gold\n", "MsgContent: Bought\n", "? no active object PolarVehicleView/DialogView/DefBtn",
+                "GameLevel_Text: 2\n", "found GameMgr/2DRoot/OverlayUI/UIRoot/PolarVehicleView/DialogView/DefBtn");
+        }
+
+        [Fact]
+        public void ZombieEncirclingSurvivedTillDawnWinsAndZombiesBitingLose()
+        {
+            Play("Adventure", "ZombieEncircling", "Battle_ZombieEncircling", "ZOMBIEENCIRCLING_LU_LEVEL", "wait 12\n" +
+                Times(10, "aim EnemySpawn/0\nbutton trigger\nwait 0.7\naim EnemySpawn/1\nbutton trigger\nwait 0.7\n") +
+                "key n\nwait-text Level cleared 70\nwait 1\nbutton trigger\nwait 2\ntexts Battle_ZombieEncirlingView/Level\nwait-text failed 120\n",
+                "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
+        }
+
+        [Fact]
+        public void HuntingTitanMonstersAndBossShotDownWinAndTheirBlowsLose()
+        {
+            Play("Adventure", "HuntingTitan", "Battle_HuntingTitan", "HUNTINGTITAN_LU_LEVEL", "wait 12\nkey n\nwait 1\n" +
+                Times(6, "aim TitanMonster10001/BoxCollider\nbutton trigger\nwait 0.3\n") +
+                Times(8, "aim TitanMonster10002/BoxCollider\nbutton trigger\nwait 0.3\n") + "wait 2\ntexts HuntingTitanView/GameLevel_Image\n" +
+                Times(3, "key n\nwait 1\n") + "aim Ground\nbutton trigger\nwait 1\ntexts HuntingTitanView/Botton/Gun1\n" +
+                "wait 40\nfind HuntingTitanView/DialogView/DefBtn/DefBtn\nlog\n",
+                "胜利", "GameLevel_Text: 2\n", "Gun1/GunNum: 19\n", "found GameMgr/2DRoot/OverlayUI/UIRoot/HuntingTitanView/DialogView/DefBtn");
+        }
+    }
+}
