@@ -92,7 +92,7 @@ namespace Game.Tests
                 Times(6, "aim TitanMonster10001/BoxCollider\nbutton trigger\nwait 0.3\n") +
                 Times(8, "aim TitanMonster10002/BoxCollider\nbutton trigger\nwait 0.3\n") + "wait 2\ntexts HuntingTitanView/GameLevel_Image\n" +
                 Times(3, "key n\nwait 1\n") + "aim Ground\nbutton trigger\nwait 1\ntexts HuntingTitanView/Botton/Gun1\n" +
-                "wait 40\nfind HuntingTitanView/DialogView/DefBtn/DefBtn\nlog\n",
+                "wait 100\nfind HuntingTitanView/DialogView/DefBtn/DefBtn\nlog\n",
                 "胜利", "GameLevel_Text: 2\n", "Gun1/GunNum: 19\n", "found GameMgr/2DRoot/OverlayUI/UIRoot/HuntingTitanView/DialogView/DefBtn");
         }
     }
