@@ -111,7 +111,7 @@ public static class GiftScenes
         player.tag = "Player";
         player.AddComponent(SceneTable.GameType("CGPlayer"));
         player.AddComponent(SceneTable.GameType("GyroPlayerNewController"));
-        GameObject mgr = EngineRuntime.NewPlaceholder("Battle_ChristmasGiftMgr");
+        GameObject mgr = GameObject.Find("Battle_ChristmasGiftMgr");
         Spline(mgr, "Paths/Path0/Spline0", 8f, -12f);
         Spline(mgr, "PathsVillain/Path0/Spline0", 10f, 12f);
     }

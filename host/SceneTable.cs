@@ -66,7 +66,7 @@ public static class SceneTable
 
     public static IEnumerable<string> BattleScenes { get { foreach (var b in battles) yield return b.scene; } }
 
-    // Extra objects a battle scene held beside its Mgr, filled in per game.
+    // Extra objects a battle scene held beside and under its Mgr's object, filled in per game.
     public static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>();
 
     public static void Register()
@@ -81,9 +81,12 @@ public static class SceneTable
             var entry = b;
             SceneManager.RegisterScene(entry.scene, index++, () =>
             {
+                // The Mgr comes first: it wakes first and is destroyed first, the scene's contents
+                // may sit under its object, and its fields take the roots built for them.
+                Component mgr = EngineRuntime.NewPlaceholder(entry.mgr).AddComponent(GameType(entry.mgr));
                 if (SceneObjects.TryGetValue(entry.scene, out Action extra)) extra();
                 if (entry.guide) Holder("GuildMgr");
-                Holder(entry.mgr);
+                FillSceneFields(mgr);
             });
         }
         Prefabs.Register();

@@ -173,7 +173,7 @@ public static class SportsScenes
     // ground 3 m below it that takes the golds.
     static void BuildDoubleGold()
     {
-        GameObject root = EngineRuntime.NewPlaceholder("Battle_DoubleGoldMgr");
+        GameObject root = GameObject.Find("Battle_DoubleGoldMgr");
         for (int i = 0; i < 2; i++)
         {
             var spline = Child(root, "HotBalloonSpline" + i).AddComponent<FluffyUnderware.Curvy.CurvySpline>();

@@ -56,6 +56,10 @@ namespace UnityEngine
             return go;
         }
 
+        // Host side: a prefab whose children and components the host gives in full, so a look-up
+        // of any other finds none, as in the missing prefab, even under a placeholder.
+        public static void MakeWhole(GameObject go) { go.isPlaceholder = false; go.isWhole = true; }
+
         internal static void AddRoot(GameObject go) { if (!go.isAsset && !roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
 
@@ -71,7 +75,9 @@ namespace UnityEngine
             if (--deferDepth > 0) return;
             Component[] list = deferred.ToArray();
             deferred.Clear();
-            foreach (Component c in list) if (!c.destroyed) WakeAdded(c);
+            // The engine's own components are on before any script wakes.
+            foreach (Component c in list) if (!c.destroyed && !(c is MonoBehaviour)) WakeAdded(c);
+            foreach (Component c in list) if (!c.destroyed && c is MonoBehaviour) WakeAdded(c);
         }
 
         internal static void ComponentAdded(Component c)
