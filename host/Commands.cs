@@ -185,9 +185,11 @@ public class Commands
         GameObject go = Objects.Find(path);
         if (go == null) { Say("? no active object " + path); return; }
         Graphic g = go.GetComponents<Graphic>().FirstOrDefault();
+        Color? c = g != null ? g.color : go.GetComponents<Renderer>().FirstOrDefault()?.sharedMaterial?.color;
         Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
         Say("found " + Objects.PathOf(go)
-            + (g != null ? " color " + g.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (c != null ? " color " + c.Value.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.Value.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.Value.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (g is Image im && im.sprite != null ? " sprite " + im.sprite.name : "")
             + (toggle != null ? " on=" + toggle.isOn : ""));
     }
 
@@ -252,10 +254,13 @@ public static class Objects
     static Transform Walk(Transform t, string[] parts, int from)
     {
         if (from == parts.Length) return t.gameObject.activeInHierarchy ? t : null;
+        // "name[N]" is the Nth (from 1) active child of that name.
+        string[] nth = parts[from].EndsWith("]") ? parts[from].TrimEnd(']').Split('[') : new[] { parts[from] };
+        int skip = nth.Length == 2 ? int.Parse(nth[1], CultureInfo.InvariantCulture) - 1 : 0;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform c = t.GetChild(i);
-            if (c.name != parts[from] || !c.gameObject.activeInHierarchy) continue;
+            if (c.name != nth[0] || !c.gameObject.activeInHierarchy || skip-- > 0) continue;
             Transform found = Walk(c, parts, from + 1);
             if (found != null) return found;
         }

@@ -102,13 +102,13 @@ public static class SceneTable
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
-        GameObject go = EngineRuntime.NewPlaceholder(className);
+        GameObject go = SceneRoot(className);
         FillSceneFields(go.AddComponent(t));
         return go;
     }
 
     // The objects a scene file would have set in a script's public or serialized fields: each
-    // one left empty gets a placeholder object of the scene, named after the field.
+    // one left empty gets the scene's object named after the field (or a placeholder).
     public static void FillSceneFields(Component script)
     {
         for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
@@ -116,9 +116,16 @@ public static class SceneTable
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetValue(script) is UnityEngine.Object o && o) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name));
-                else if (f.FieldType == typeof(Transform)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name).transform);
+                if (f.FieldType == typeof(GameObject)) f.SetValue(script, SceneRoot(f.Name));
+                else if (f.FieldType == typeof(Transform)) f.SetValue(script, SceneRoot(f.Name).transform);
             }
+    }
+
+    // A root a group's scene file already built under that name, or else a placeholder.
+    static GameObject SceneRoot(string name)
+    {
+        foreach (GameObject r in EngineRuntime.RootObjects()) if (r.name == name && r.scene.name != "DontDestroyOnLoad") return r;
+        return EngineRuntime.NewPlaceholder(name);
     }
 
     public static Type GameType(string className)
@@ -148,6 +155,11 @@ public static class SceneTable
         ar.tag = "MainCamera";
         ar.AddComponent<Camera>();
         ar.AddComponent(GameType("ARCameraController"));
+        Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 20f);
+        var arUi = Child(root, "2DRoot/ARCameraUI").AddComponent<Canvas>();
+        arUi.renderMode = RenderMode.ScreenSpaceCamera;
+        arUi.worldCamera = ar.GetComponent<Camera>();
+        arUi.planeDistance = 1f;
         foreach (string cam in new[] { "PlayerCamera", "UICamera", "MiniMapCamera" })
             Child(root, cam).AddComponent<Camera>();
         GameObject audio = Child(root, "FxAudioSystem");

@@ -194,17 +194,16 @@ public class SceneMgr
                     ResourceManager.Instance.mNowLevel = fsProxy.NowLevel;
                 }
                 break;
-            // This upper-case key reads boProxy, while Battle_PlayBottle reads obPROXY.
             case "BATTLE_OB":
-                if (boProxy != null)
-                {
-                    ResourceManager.Instance.mNowLevel = boProxy.NowLevel;
-                }
-                break;
-            case "Battle_PlayBottle":
                 if (obPROXY != null)
                 {
                     ResourceManager.Instance.mNowLevel = obPROXY.NowLevel;
+                }
+                break;
+            case "Battle_PlayBottle":
+                if (boProxy != null)
+                {
+                    ResourceManager.Instance.mNowLevel = boProxy.NowLevel;
                 }
                 break;
             case "Battle_ShootBalloon":
