@@ -14,6 +14,7 @@ public static class ShootingScenes
             go.AddComponent<Rigidbody>().isKinematic = true;
             go.AddComponent<BoxCollider>().isTrigger = true;
         });
+        SceneTable.SceneObjects["Battle_TurnBlock"] = BuildTurnBlock;
     }
 
     // A body the code sets moving by its velocity alone, with the box it hits or is hit by.
@@ -21,5 +22,30 @@ public static class ShootingScenes
     {
         go.AddComponent<Rigidbody>().useGravity = false;
         go.AddComponent<BoxCollider>().isTrigger = trigger;
+    }
+
+    // The museum: six paintings round the player, 60° apart (painting N is turned to the front on
+    // level N), each a square of tiles; tile k turns on its pivot tuN/k and is hit at tuN/k/k.
+    static void BuildTurnBlock()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        int[] sides = { 3, 4, 4, 4, 5, 6 };
+        for (int p = 1; p <= 6; p++)
+        {
+            GameObject painting = Prefabs.Child(scene, "bowuguan/bihua/bihua" + p);
+            painting.transform.localRotation = Quaternion.Euler(0f, 60f * (p - 1), 0f);
+            GameObject tu = Prefabs.Child(painting, "tu" + p);
+            tu.transform.localPosition = new Vector3(0f, 0f, 5f);
+            int n = sides[p - 1];
+            for (int k = 1; k <= n * n; k++)
+            {
+                GameObject tile = Prefabs.Child(tu, k.ToString());
+                tile.transform.localPosition = new Vector3(((k - 1) % n - (n - 1) / 2f) * 0.5f, ((n - 1) / 2f - (k - 1) / n) * 0.5f, 0f);
+                GameObject face = Prefabs.Child(tile, k.ToString());
+                face.tag = "TurnBlock";
+                face.transform.localScale = new Vector3(0.5f, 0.5f, 0.05f);
+                face.AddComponent<MeshCollider>();
+            }
+        }
     }
 }

@@ -438,7 +438,6 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
                     (Facadex.Instance as INotifier).SendNotification("TRIGGER_PRESSED_UP");
                     mBlockProxy.IsVictory = true;
 
-                    mBlockProxy.SavePlayerPrefs(mBlockProxy.NowLevel);
                  
                     // BlockMaxClick keeps the fewest flips per level, and 0 means no record yet.
                     // With 12 stored, a win in 9 stores 9 and a win in 15 leaves 12. It is indexed
@@ -447,6 +446,7 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
                     {
                         mBlockProxy.BlockMaxClick[mBlockProxy.NowLevel] = mHitNum;
                     }
+                    mBlockProxy.SavePlayerPrefs(mBlockProxy.NowLevel);
                 
                     mView.TipsVictoryNowkillEnemyNumValue = mBlockProxy.BlockMaxClick[mBlockProxy.NowLevel];
 
