@@ -15,6 +15,15 @@ public static class ShootingScenes
             go.AddComponent<BoxCollider>().isTrigger = true;
         });
         SceneTable.SceneObjects["Battle_TurnBlock"] = BuildTurnBlock;
+        // Moles pop 3 m above their holes, two rows of three 8 and 11 m ahead; Mole06 is the bad one.
+        SceneTable.SceneObjects["Battle_MoleAttack"] = () =>
+        {
+            var holes = new GameObject("MoleHoles");
+            for (int i = 0; i < 6; i++) Prefabs.Child(holes, "Hole" + i).transform.position = new Vector3(i % 3 * 3f - 3f, -3f, 8f + i / 3 * 3f);
+        };
+        for (int m = 1; m <= 8; m++)
+            Resources.RegisterPrefab("Prefab/Model/MoleAttack/Mole0" + m, go => { go.tag = "Mole"; go.AddComponent<BoxCollider>().isTrigger = true; });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/Pine", go => { go.AddComponent<Rigidbody>(); go.AddComponent<BoxCollider>(); });
     }
 
     // A body the code sets moving by its velocity alone, with the box it hits or is hit by.
