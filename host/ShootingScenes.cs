@@ -1,5 +1,6 @@
 // What the missing scene and prefab files held for ShootBalloon, PlayBottle, Basketball, MoleAttack, TurnBlock, FruitShoot, ShootMushroom.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class ShootingScenes
 {
@@ -24,6 +25,42 @@ public static class ShootingScenes
         for (int m = 1; m <= 8; m++)
             Resources.RegisterPrefab("Prefab/Model/MoleAttack/Mole0" + m, go => { go.tag = "Mole"; go.AddComponent<BoxCollider>().isTrigger = true; });
         Resources.RegisterPrefab("Prefab/Model/Bullet/Pine", go => { go.AddComponent<Rigidbody>(); go.AddComponent<BoxCollider>(); });
+        // FruitShoot and ShootMushroom: targets thrown from three pots. FruitShoot's view starts
+        // with a score of 0 and its start banner hidden.
+        SceneTable.SceneObjects["Battle_FruitShoot"] = () => ThrowField("Battle_FruitShootMgr");
+        SceneTable.SceneObjects["Battle_ShootMushroom"] = () => ThrowField("Battle_ShootMushroomMgr");
+        Resources.RegisterPrefab("Prefab/UI/Battle/FruitShoot/Battle_FruitShootView", go =>
+        {
+            Prefabs.Child(go, "ProgressTips/Text_CurrentKillNum").AddComponent<Text>().text = "0";
+            Prefabs.Child(go, "TipsPanle/start").SetActive(false);
+        });
+        foreach (string target in new[] { "Apple", "Pineapple", "Pear", "Watermelon", "Banana", "Bomb" })
+        {
+            // Masses such that each launch (an impulse or a one-step force) sends a target about 10 m/s up.
+            Resources.RegisterPrefab("Prefab/Model/FruitShoot/" + target, go => Thrown(go, target == "Bomb" ? 0.2f : 1f));
+            Resources.RegisterPrefab("Prefab/Model/ShootMushroom/" + target, go => Thrown(go, 0.15f));
+        }
+        Resources.RegisterPrefab("Prefab/Model/FruitShoot/FEIBIAO", go => { go.tag = "Bullet"; Body(go, true); });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/CommonBullet", go => { go.tag = "Bullet"; Body(go, true); });
+    }
+
+    // Three pots 6 m ahead and 2 m down, throwing upward; a throw leans about the pot's up, toward
+    // the player.
+    static void ThrowField(string mgr)
+    {
+        GameObject field = EngineRuntime.NewPlaceholder(mgr);
+        for (int i = 1; i <= 3; i++)
+        {
+            Transform pot = Prefabs.Child(field, "SpawnPot0" + i).transform;
+            pot.localPosition = new Vector3(i * 2f - 4f, -2f, 6f);
+            pot.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+        }
+    }
+
+    static void Thrown(GameObject go, float mass)
+    {
+        go.AddComponent<Rigidbody>().mass = mass;
+        go.AddComponent<BoxCollider>();
     }
 
     // A body the code sets moving by its velocity alone, with the box it hits or is hit by.

@@ -144,6 +144,7 @@ public class Battle_FruitShootMediator : Mediatorx
                     {  
                             _hallProxy.GameMaxAllowableLevel[_hallProxy.gameType] = _fruitShootProxy.NowLevel;
                             _hallProxy.RecordPlayerPrefs(_hallProxy.gameType);  
+                            _hallProxy.SavePlayerPrefs("FRUITSHOOT_LU_LEVEL");
 
                     }
                     

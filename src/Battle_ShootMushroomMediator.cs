@@ -132,6 +132,7 @@ public class Battle_ShootMushroomMediator : Mediatorx
                         {
                             _hallProxy.GameMaxAllowableLevel[_hallProxy.gameType] = _fruitShootProxy.NowLevel;
                             _hallProxy.RecordPlayerPrefs(_hallProxy.gameType);
+                            _hallProxy.SavePlayerPrefs("SHOOTMUSHROOM_LU_LEVEL");
                         }
 
                         if (!isNotOpenStar)
