@@ -190,7 +190,8 @@ public class Commands
         Say("found " + Objects.PathOf(go)
             + (c != null ? " color " + c.Value.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.Value.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.Value.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
             + (g is Image im && im.sprite != null ? " sprite " + im.sprite.name : "")
-            + (toggle != null ? " on=" + toggle.isOn : ""));
+            + (toggle != null ? " on=" + toggle.isOn : "")
+            + (go.GetComponents<Slider>().FirstOrDefault() is Slider sl ? " value " + sl.value.ToString("0.#", CultureInfo.InvariantCulture) : ""));
     }
 
     void Tree(string rest)

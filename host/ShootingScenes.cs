@@ -42,6 +42,64 @@ public static class ShootingScenes
         }
         Resources.RegisterPrefab("Prefab/Model/FruitShoot/FEIBIAO", go => { go.tag = "Bullet"; Body(go, true); });
         Resources.RegisterPrefab("Prefab/Model/Bullet/CommonBullet", go => { go.tag = "Bullet"; Body(go, true); });
+        // The result dialogs of these views are shown by the code only while they are hidden.
+        foreach (string view in new[] { "TurnBlock/TurnBlockView", "PlayBottle/PlayBottleView", "Basketball/Battle_BasketballView" })
+            Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => Prefabs.Child(go, "DialogView").SetActive(false));
+        SceneTable.SceneObjects["Battle_PlayBottle"] = BuildPlayBottle;
+        for (int g = 1; g <= 3; g++) Resources.RegisterPrefab("Prefab/Model/PlayBottle/BottleBirthPre" + g, BuildBottles);
+        // The ball waits in front of the player's eyes and, thrown, flies straight (it falls by no
+        // gravity, as held it would gather speed downward).
+        Resources.RegisterPrefab("Prefab/Model/PlayBottle/BottleBall", go => { go.transform.localScale = Vector3.one * 0.25f; Body(go, false); });
+        SceneTable.SceneObjects["Battle_Basketball"] = BuildBasketball;
+        Resources.RegisterPrefab("Prefab/Model/Basketball/Basketball", go =>
+        {
+            go.transform.localScale = Vector3.one * 0.3f;
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<SphereCollider>();
+        });
+    }
+
+    // The stall: three shelves of bottles 2.5 m ahead at eye height, and the floor below that a
+    // falling bottle (or a ball thrown low) lands on.
+    static void BuildPlayBottle()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        for (int i = 1; i <= 3; i++)
+            Prefabs.Child(scene, "youleyuan/BottleBirthplace/BottleBirthplace" + i).transform.position = new Vector3(i == 1 ? 0f : i == 2 ? -1f : 1f, 0f, 2.5f);
+        GameObject floor = Prefabs.Child(scene, "youleyuan/Floor");
+        floor.tag = "BottleFloor";
+        floor.transform.position = new Vector3(0f, -1.5f, 2.5f);
+        floor.transform.localScale = new Vector3(20f, 0.2f, 20f);
+        floor.AddComponent<BoxCollider>();
+    }
+
+    // A row of three bottles, standing asleep until a ball or another bottle knocks them down.
+    static void BuildBottles(GameObject go)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject bottle = Prefabs.Child(go, "Bottle" + (i + 1));
+            bottle.tag = "Bottle";
+            bottle.transform.localPosition = new Vector3(i * 0.3f - 0.3f, 0f, 0f);
+            bottle.transform.localScale = new Vector3(0.2f, 0.3f, 0.2f);
+            bottle.AddComponent<Rigidbody>().Sleep();
+            bottle.AddComponent<BoxCollider>();
+            bottle.AddComponent(SceneTable.GameType("BottleTrigger"));
+        }
+    }
+
+    // The court: the ball's place below and ahead of the player and the hoop 4 m ahead, 2.5 m up,
+    // whose ring counts a ball passing through.
+    static void BuildBasketball()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        Prefabs.Child(scene, "Parent/BasketBirthPlace").transform.position = new Vector3(0f, -0.7f, 1f);
+        GameObject hoop = Prefabs.Child(scene, "Parent/Hoop01");
+        hoop.transform.position = new Vector3(0f, 2.5f, 4f);
+        GameObject ring = Prefabs.Child(hoop, "Ring");
+        ring.transform.localScale = new Vector3(0.5f, 0.4f, 0.5f);
+        ring.AddComponent<BoxCollider>().isTrigger = true;
+        ring.AddComponent(SceneTable.GameType("BasketHoopTrigger"));
     }
 
     // Three pots 6 m ahead and 2 m down, throwing upward; a throw leans about the pot's up, toward

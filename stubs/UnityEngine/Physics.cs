@@ -1,4 +1,4 @@
-// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes), written from the calls in src/.
+// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes; two moving bodies meeting share their speed along the contact), written from the calls in src/.
 using System;
 using System.Collections.Generic;
 
@@ -262,8 +262,22 @@ namespace UnityEngine
             {
                 bool stay = before.TryGetValue(pair.Key, out Contact c) && c.trigger == pair.Value.trigger;
                 string name = pair.Value.trigger ? (stay ? "OnTriggerStay" : "OnTriggerEnter") : (stay ? "OnCollisionStay" : "OnCollisionEnter");
+                if (!stay && !pair.Value.trigger) Push(pair.Value.a, pair.Value.b);
                 Send(pair.Value, name);
             }
+        }
+
+        // Two bodies the engine moves meeting: their speeds along the contact normal become one,
+        // shared by mass so the momentum is kept (no bounce), and a sleeping one wakes.
+        static void Push(Collider a, Collider b)
+        {
+            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+            if (!Dynamic(ra) || !Dynamic(rb)) return;
+            Vector3 n = Describe(a, b).m_Contacts[0].m_Normal;
+            float closing = Vector3.Dot(ra.velocity - rb.velocity, n), ma = ra.Mass, mb = rb.Mass;
+            if (closing >= 0f) return;
+            ra.velocity -= n * (closing * mb / (ma + mb));
+            rb.velocity += n * (closing * ma / (ma + mb));
         }
 
         static void Send(Contact c, string name)

@@ -114,7 +114,7 @@ namespace UnityEngine
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
         public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 
-        float Mass { get { return mass > 0f ? mass : 1f; } }
+        internal float Mass { get { return mass > 0f ? mass : 1f; } }
 
         internal bool Simulated { get { return !destroyed && go != null && !isKinematic && go.activeInHierarchy; } }
 
