@@ -47,8 +47,8 @@ public static class ShootingScenes
             Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => Prefabs.Child(go, "DialogView").SetActive(false));
         SceneTable.SceneObjects["Battle_PlayBottle"] = BuildPlayBottle;
         for (int g = 1; g <= 3; g++) Resources.RegisterPrefab("Prefab/Model/PlayBottle/BottleBirthPre" + g, BuildBottles);
-        // The ball waits in front of the player's eyes and, thrown, flies straight (it falls by no
-        // gravity, as held it would gather speed downward).
+        // The ball flies straight, without gravity: the code holds it in front of the player by
+        // its position each frame, where gravity would build up its speed downward until thrown.
         Resources.RegisterPrefab("Prefab/Model/PlayBottle/BottleBall", go => { go.transform.localScale = Vector3.one * 0.25f; Body(go, false); });
         SceneTable.SceneObjects["Battle_Basketball"] = BuildBasketball;
         Resources.RegisterPrefab("Prefab/Model/Basketball/Basketball", go =>
@@ -102,7 +102,7 @@ public static class ShootingScenes
         ring.AddComponent(SceneTable.GameType("BasketHoopTrigger"));
     }
 
-    // Three pots 6 m ahead and 2 m down, throwing upward; a throw leans about the pot's up, toward
+    // Three pots 4 m ahead and 2 m down, throwing upward; a throw leans about the pot's up, toward
     // the player.
     static void ThrowField(string mgr)
     {
@@ -110,7 +110,7 @@ public static class ShootingScenes
         for (int i = 1; i <= 3; i++)
         {
             Transform pot = Prefabs.Child(field, "SpawnPot0" + i).transform;
-            pot.localPosition = new Vector3(i * 2f - 4f, -2f, 6f);
+            pot.localPosition = new Vector3(i * 2f - 4f, -2f, 4f);
             pot.localRotation = Quaternion.Euler(-90f, 0f, 0f);
         }
     }

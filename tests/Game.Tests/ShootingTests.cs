@@ -130,7 +130,7 @@ namespace Game.Tests
             {
                 string output = PlayUntilResult(host, Start(tile, "Battle_" + game) + "wait 3\n",
                     "tree ObjectPool 1\nfind VictoryOrDefeate/TitleImg\n",
-                    turn => ShootAt(Shown(turn, "Apple|Pear|Pineapple|Banana|Watermelon"), 0.4f),
+                    turn => ShootAt(Shown(turn, "Apple|Pear|Pineapple|Banana|Watermelon"), 0.1f),
                     "find VictoryOrDefeate/TitleImg\nclick VictoryOrDefeate/BackOrNextBtn/Btn\nwait-scene Battle_" + game + " 5\nwait 50\n" +
                     "find VictoryOrDefeate/TitleImg\nclick VictoryOrDefeate/BackOrNextBtn/Btn\nwait-scene Hall 5\n");
 
