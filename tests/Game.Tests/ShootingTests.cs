@@ -18,10 +18,13 @@ namespace Game.Tests
             return "wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick " + tile + "\nclick SCPView/StartGame\nwait-scene " + scene + " 20\n";
         }
 
-        // The program started again with the same persistent folder shows level 2 unlocked.
+        // The program started again with the same persistent folder shows level 2 unlocked, level
+        // 3 locked.
         static void AssertLevelTwoOpenAfterRestart(HostSession host, string tile)
         {
-            Assert.Contains("? no active object Plane0/Level2/Lock", host.Run("wait-scene Hall 20\nclick " + tile + "\nfind Plane0/Level2/Lock\n", "--lang", "en"));
+            string output = host.Run("wait-scene Hall 20\nclick " + tile + "\nfind Plane0/Level2/Lock\nfind Plane0/Level3/Lock\n", "--lang", "en");
+            Assert.Contains("? no active object Plane0/Level2/Lock", output);
+            Assert.Contains("found GameMgr/2DRoot/UICameraUI/UIRoot/SCPView/SelectLevelPlane/Plane/Plane0/Level3/Lock", output);
         }
 
         // Plays turn by turn: after the commands typed so far have run, look is typed and aim reads
