@@ -81,9 +81,11 @@ public static class SceneTable
             var entry = b;
             SceneManager.RegisterScene(entry.scene, index++, () =>
             {
+                // The Mgr's object comes first, so it is the first destroyed when the scene unloads.
+                GameObject mgr = EngineRuntime.NewPlaceholder(entry.mgr);
                 if (SceneObjects.TryGetValue(entry.scene, out Action extra)) extra();
                 if (entry.guide) Holder("GuildMgr");
-                Holder(entry.mgr);
+                FillSceneFields(mgr.AddComponent(GameType(entry.mgr)));
             });
         }
         Prefabs.Register();
@@ -108,7 +110,8 @@ public static class SceneTable
     }
 
     // The objects a scene file would have set in a script's public or serialized fields: each
-    // one left empty gets a placeholder object of the scene, named after the field.
+    // one left empty gets the scene's root of that name if the host built one, else a
+    // placeholder object of the scene named after the field.
     public static void FillSceneFields(Component script)
     {
         for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
@@ -116,8 +119,10 @@ public static class SceneTable
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetValue(script) is UnityEngine.Object o && o) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name));
-                else if (f.FieldType == typeof(Transform)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name).transform);
+                GameObject built = null;
+                foreach (GameObject r in EngineRuntime.RootObjects()) if (r.name == f.Name && r.scene == script.gameObject.scene) built = r;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(script, built ?? EngineRuntime.NewPlaceholder(f.Name));
+                else if (f.FieldType == typeof(Transform)) f.SetValue(script, (built ?? EngineRuntime.NewPlaceholder(f.Name)).transform);
             }
     }
 

@@ -203,11 +203,28 @@ namespace UnityEngine
             constantForces.RemoveAll(f => f.destroyed);
             foreach (ConstantForce f in constantForces.ToArray()) f.Apply();
             bodies.RemoveAll(r => r.destroyed);
-            foreach (Rigidbody r in bodies.ToArray()) r.Integrate(dt);
+            swept.Clear();
+            foreach (Rigidbody r in bodies.ToArray())
+            {
+                Vector3 from = r.transform.position;
+                r.Integrate(dt);
+                if (r.collisionDetectionMode != CollisionDetectionMode.Discrete) swept[r] = r.transform.position - from;
+            }
             FindContacts();
         }
 
         static bool Dynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
+
+        // Continuous detection: a body's box meets another anywhere along the step it moved.
+        static readonly Dictionary<Rigidbody, Vector3> swept = new Dictionary<Rigidbody, Vector3>();
+
+        static bool Meet(Bounds a, Rigidbody rb, Bounds b)
+        {
+            if (a.Intersects(b)) return true;
+            if (rb == null || !swept.TryGetValue(rb, out Vector3 step) || step.sqrMagnitude < 1e-12f) return false;
+            b.Expand(a.size);
+            return b.IntersectRay(new Ray(a.center - step, step), out float d) && d <= step.magnitude;
+        }
 
         static void FindContacts()
         {
@@ -242,7 +259,7 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     // Solid contacts need a body the engine moves: a Rigidbody that is not kinematic.
                     if (!trigger && !Dynamic(rbs[i]) && !Dynamic(rbs[j])) continue;
-                    if (!boxes[i].Intersects(boxes[j])) continue;
+                    if (!Meet(boxes[i], rbs[i], boxes[j]) && !Meet(boxes[j], rbs[j], boxes[i])) continue;
                     var key = Key(a, b);
                     if (ignored.Contains(key)) continue;
                     now[key] = new Contact { a = a, b = b, trigger = trigger };
