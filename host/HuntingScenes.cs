@@ -1,6 +1,7 @@
 // What the missing scene and prefab files held for IslandHunting, CityHunter, ColosseumKing, KillOrcs, PrisonBreak, BearRun.
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.UI;
 
 public static class HuntingScenes
 {
@@ -8,6 +9,91 @@ public static class HuntingScenes
     {
         SceneTable.SceneObjects["Battle_IslandHunting"] = BuildIsland;
         Resources.RegisterPrefab("Prefab/UI/Battle/IslandHunting/IslandHuntingView", view => Hide(view, "DialogView", "StartLoad1"));
+
+        SceneTable.SceneObjects["Battle_CityHunter"] = BuildCity;
+        Resources.RegisterPrefab(City + "Hunter", BuildHunter);
+        Resources.RegisterPrefab(City + "CH_PBullet", go => { Bullet(go); go.AddComponent<CH_PBullet>(); });
+        Resources.RegisterPrefab(City + "CH_EBullet", go => { Bullet(go); go.AddComponent<CH_Bullet>(); });
+        Resources.RegisterPrefab(City + "Enemy01", BuildCityEnemy);
+        Resources.RegisterPrefab(City + "Enemy02", BuildCityEnemy);
+        Resources.RegisterPrefab("Prefab/UI/Battle/CityHunter/Battle_CityHunterView", view =>
+        {
+            Child(view, "Joystick/Rocker");
+            Hide(view, "TipsPanle/defeated", "TipsPanle/victory");
+            Child(view, "BottomBar/Clip/Num").AddComponent<Text>().text = "12";
+            Child(view, "BottomBar/Total/Num").AddComponent<Text>().text = "120";
+        });
+    }
+
+    // ---- CityHunter: in the Mgr's own object the levels' spawn points, the enemies' routes and
+    // the gateways; the hunter, his bullet, the enemies and theirs ----
+
+    const string City = "Prefab/Model/CityHunter/";
+
+    static void BuildCity()
+    {
+        GameObject mgr = GameObject.Find("Battle_CityHunterMgr");
+        Child(mgr, "ObjPool");
+        foreach (string spawn in new[] { "SpawnPoint01", "SpawnPoint02", "SpawnPoint03" }) Child(mgr, "SpawnPoints/" + spawn);
+        Route(mgr, "Route01", new Vector3(-4f, 0f, 12f), new Vector3(4f, 0f, 12f));
+        Route(mgr, "Route02", new Vector3(5f, 0f, 15f), new Vector3(-5f, 0f, 15f), new Vector3(0f, 0f, 18f));
+        Route(mgr, "Route03", new Vector3(-6f, 0f, 16f), new Vector3(6f, 0f, 16f));
+        for (int i = 1; i <= 3; i++)
+        {
+            // A gateway is passed from behind its forward side: this way out lies behind the player.
+            GameObject gate = Child(mgr, "Gateways/Gateway0" + i);
+            gate.transform.position = new Vector3(-6f + 6f * (i - 1), 1f, -6f);
+            gate.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            var box = gate.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(3f, 2f, 0.5f);
+            gate.AddComponent<Gateway>();
+        }
+    }
+
+    static void Route(GameObject mgr, string name, params Vector3[] points)
+    {
+        for (int i = 0; i < points.Length; i++) Child(mgr, "Routes/" + name + "/" + i).transform.position = points[i];
+    }
+
+    static void BuildHunter(GameObject go)
+    {
+        go.tag = "Player";
+        GameObject cam = Child(go, "MainCamera");
+        cam.tag = "MainCamera";
+        cam.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        GameObject manager = Child(cam, "WeaponManager");
+        manager.tag = "WeaponManager";
+        GameObject model = Child(go, "Model");
+        model.SetActive(false);
+        var gun = Gun<WeaponScript>(manager, "Gun");
+        gun.gunType = WeaponScript.GunType.MACHINE_GUN;
+        gun.firePoint = gun.transform.Find("FirePoint");
+        gun.machineGun.bullet = Resources.Load<GameObject>(City + "CH_PBullet").transform;
+        gun.machineGun.bulletsPerClip = 12;
+        gun.machineGun.clips = 120;
+        cam.AddComponent<Camera>();
+        go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<FpsController>();
+        go.AddComponent<GyroPlayerNewController>();
+        go.AddComponent<HunterController>().model = model;
+        manager.AddComponent<WeaponManager>();
+        manager.AddComponent<FpsWalkSway>();
+        manager.AddComponent<WeaponCrosshair>();
+    }
+
+    // An enemy of the city: shot where it is tagged, walking its route, firing from before it.
+    static void BuildCityEnemy(GameObject go)
+    {
+        go.tag = "Enemy";
+        Transform firePoint = Child(go, "FirePoint").transform;
+        firePoint.localPosition = new Vector3(0f, 1.5f, 0.8f);
+        var box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1f, 2f, 1f);
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<CH_DMEnemy>().firePoint = firePoint;
     }
 
     // ---- IslandHunting: the island with the player, his gun and its bullet, the meat, the
@@ -89,16 +175,22 @@ public static class HuntingScenes
     // A machine gun of the FPS kit firing the given bullet from its fire point.
     static FpsWeaponScript FpsGun(GameObject manager, string name, GameObject bullet)
     {
-        GameObject go = Child(manager, name);
-        Transform firePoint = Child(go, "FirePoint").transform;
-        go.AddComponent<Animation>();
-        go.AddComponent<FpsWeaponAnimation>();
-        var gun = go.AddComponent<FpsWeaponScript>();
+        var gun = Gun<FpsWeaponScript>(manager, name);
         gun.weaponName = name;
         gun.gunType = GunType.MACHINE_GUN;
-        gun.firePoint = firePoint;
+        gun.firePoint = gun.transform.Find("FirePoint");
         gun.machineGun.bullet = bullet.transform;
         return gun;
+    }
+
+    // A weapon with its fire point and the animations it takes in and out with.
+    static T Gun<T>(GameObject manager, string name) where T : Component
+    {
+        GameObject go = Child(manager, name);
+        Child(go, "FirePoint");
+        go.AddComponent<Animation>();
+        go.AddComponent<FpsWeaponAnimation>();
+        return go.AddComponent<T>();
     }
 
     // A fast bullet: its body flies without gravity and meets what it passes on the way.

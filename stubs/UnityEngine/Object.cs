@@ -134,6 +134,7 @@ namespace UnityEngine
         internal void MakeAsset()
         {
             isAsset = true;
+            sceneRef = default(Scene);
             EngineRuntime.RemoveRoot(this);
         }
 
