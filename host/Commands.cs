@@ -153,11 +153,13 @@ public class Commands
         EngineRuntime.RunFrames(1);
     }
 
+    // Looks at the middle of the object's body (its collider) where it has one.
     void Aim(string path)
     {
         GameObject go = Objects.Find(path);
         if (go == null) { Say("? no active object " + path); return; }
-        Devices.AimAt(go.transform.position);
+        Collider body = go.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+        Devices.AimAt(body != null ? body.bounds.center : go.transform.position);
         EngineRuntime.RunFrames(2);
         Say("aimed at " + Objects.PathOf(go));
     }

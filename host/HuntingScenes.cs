@@ -23,6 +23,74 @@ public static class HuntingScenes
             Child(view, "BottomBar/Clip/Num").AddComponent<Text>().text = "12";
             Child(view, "BottomBar/Total/Num").AddComponent<Text>().text = "120";
         });
+
+        SceneTable.SceneObjects["Battle_ColosseumKing"] = BuildColosseum;
+        foreach (string enemy in new[] { "WK_archer_e", "WK_cavalry", "WK_heavy_infantry", "WK_light_infantry" })
+        {
+            string hit = enemy == "WK_archer_e" ? "PutArrow" : "ApplyDamage";
+            Resources.RegisterPrefab(Colosseum + enemy, go => BuildWarrior(go, hit));
+        }
+        Resources.RegisterPrefab(Colosseum + "Arrow01", go => { Bullet(go); go.AddComponent<CK_Arrow01>(); });
+        Resources.RegisterPrefab(Colosseum + "AccelerateBuff", go =>
+        {
+            Child(go, "Glow").AddComponent<ParticleSystem>();
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<AccelerateBuff>();
+        });
+        Resources.RegisterPrefab("Prefab/UI/Battle/ColosseumKing/Battle_ColosseumKingView", view =>
+        {
+            foreach (string first in new[] { "Joystick/Rocker", "EnemyHPBG/Image/Frame", "Dialog/DefeatOrVictory/backBtn/Button/Image" }) Child(view, first);
+        });
+    }
+
+    // ---- ColosseumKing: the archer with the camera that follows him, the buff's spawn place, the
+    // warriors (each hits by its attack clip's event) and the arrows ----
+
+    const string Colosseum = "Prefab/Model/ColosseumKing/";
+
+    static void BuildColosseum()
+    {
+        Child(GameObject.Find("Battle_ColosseumKingMgr"), "ObjPool");
+        Archer<CK_PlayerController>();
+        Child(new GameObject("PropSpawnPoints"), "0").transform.position = new Vector3(4f, 0f, 6f);
+        new GameObject("BuffSystem").AddComponent<BuffSystem>();
+    }
+
+    // The third-person archer: tagged Player, walked by the character controls, turned by the
+    // gyroscope; his held arrow (tagged WeaponManager) before him, the point the camera follows,
+    // the level-up light; his bow clip lets the arrow go. The main camera looks at a point far
+    // ahead, where the arrows fly.
+    static void Archer<T>() where T : Component
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        Child(cam, "LookTarget").transform.localPosition = new Vector3(0f, 0f, 40f);
+        cam.AddComponent<Camera>();
+
+        GameObject player = new GameObject("Archer");
+        player.tag = "Player";
+        GameObject arrow = Child(player, "Arrow");
+        arrow.tag = "WeaponManager";
+        arrow.transform.localPosition = new Vector3(0f, 1.4f, 1.2f);
+        Child(player, "CameraFollowX").transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        Child(player, "Magic Lights - Blue").AddComponent<ParticleSystem>();
+        player.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        player.AddComponent<Animator>().runtimeAnimatorController = Clips(("archer_attack", 0.6f, "PutArrow"));
+        player.AddComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>();
+        player.AddComponent<GyroPlayerNewController>();
+        player.AddComponent<T>();
+    }
+
+    static void BuildWarrior(GameObject go, string hit)
+    {
+        go.tag = "Enemy";
+        Transform arrow = Child(go, "Arrow").transform;
+        arrow.localPosition = new Vector3(0f, 1.5f, 1.2f);
+        var box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1f, 2f, 1f);
+        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("attack_A", 1f, hit));
+        go.AddComponent<ArcherWarrior>().showArrow = arrow;
     }
 
     // ---- CityHunter: in the Mgr's own object the levels' spawn points, the enemies' routes and
@@ -143,7 +211,7 @@ public static class HuntingScenes
         body.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1.5f);
         body.AddComponent<IslandMonsterBoxColloder>().monster = go;
         bar.AddComponent<MeshRenderer>();
-        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("Attack", 1f), ("BeAttack", 0.5f), ("Dead", 1f));
+        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("Attack", 1f, null), ("BeAttack", 0.5f, null), ("Dead", 1f, null));
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<IslandMonsterBlood>().bloodBar = bar.transform;
         var monster = go.AddComponent<IslandMonster>();
@@ -202,10 +270,16 @@ public static class HuntingScenes
         go.AddComponent<SphereCollider>().radius = 0.05f;
     }
 
-    static RuntimeAnimatorController Clips(params (string name, float length)[] clips)
+    // Clips of the given lengths, each calling the named function (if any) half way through.
+    static RuntimeAnimatorController Clips(params (string name, float length, string call)[] clips)
     {
         var controller = new RuntimeAnimatorController();
-        controller.animationClips = System.Array.ConvertAll(clips, c => new AnimationClip { name = c.name, length = c.length });
+        controller.animationClips = System.Array.ConvertAll(clips, c => new AnimationClip
+        {
+            name = c.name,
+            length = c.length,
+            events = c.call == null ? new AnimationEvent[0] : new[] { new AnimationEvent { functionName = c.call, time = c.length / 2f } },
+        });
         return controller;
     }
 

@@ -133,6 +133,8 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
 
 		list.Add("SHOW_BUFF");
 
+		list.Add("PLAYERGTEHURT");
+
 		return list;
 	}
 
@@ -628,6 +630,7 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
 			_warrior.AttackRate = _enemy.fireRate;
 
 			Vector3 enemyRandomPosition = GetEnemyRandomPosition(i, totalNum);
+			_enemyObj.transform.position = enemyRandomPosition;
 
 			// This list decides victory: when it empties, SHOWTIPS VICTORY is sent.
 			enemies.Add(_enemyObj);

@@ -1,7 +1,7 @@
 // Stand-in for the game engine's animation components (legacy Animation and Animator), written
-// from the calls in src/: nothing moves; they keep which state plays and for how long. A state
-// the code names is made on demand with a placeholder clip of one second, as the missing prefab
-// would have held it.
+// from the calls in src/: nothing moves; they keep which state plays and for how long, and the
+// Animator calls the events of the playing clip. A state the code names is made on demand with
+// a placeholder clip of one second, as the missing prefab would have held it.
 using System;
 using System.Collections.Generic;
 
@@ -194,6 +194,28 @@ namespace UnityEngine
         [NonSerialized] float[] ikWeights;
         string stateName = "";
         float stateStart;
+        float eventsDone;
+
+        static readonly List<Animator> animators = new List<Animator>();
+        static Animator() { EngineRuntime.AfterUpdate += FireEvents; }
+        public Animator() { animators.Add(this); }
+        internal override void OnComponentDestroyed() { animators.Remove(this); }
+
+        // The playing state's clip (the controller's clip of that name) calls the functions of the
+        // events it has played past since the last frame.
+        static void FireEvents()
+        {
+            foreach (Animator a in animators.ToArray())
+            {
+                if (a.destroyed || a.go == null || !a.enabled || !a.go.activeInHierarchy) continue;
+                float t = (Time.time - a.stateStart) * a.speed, from = a.eventsDone;
+                a.eventsDone = t;
+                foreach (AnimationClip clip in a.runtimeAnimatorController.animationClips)
+                    if (clip.name == a.stateName)
+                        foreach (AnimationEvent e in clip.events)
+                            if (e.time > from && e.time <= t) a.go.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
+            }
+        }
 
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
@@ -211,6 +233,7 @@ namespace UnityEngine
             if (float.IsNegativeInfinity(normalizedTime) && stateName == this.stateName) return;
             this.stateName = stateName ?? "";
             stateStart = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+            eventsDone = -1f;
         }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
