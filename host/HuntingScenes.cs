@@ -41,6 +41,7 @@ public static class HuntingScenes
         {
             foreach (string first in new[] { "Joystick/Rocker", "EnemyHPBG/Image/Frame", "Dialog/DefeatOrVictory/backBtn/Button/Image" }) Child(view, first);
         });
+        RegisterOrcs();
     }
 
     // ---- ColosseumKing: the archer with the camera that follows him, the buff's spawn place, the
@@ -75,7 +76,7 @@ public static class HuntingScenes
         Child(player, "CameraFollowX").transform.localPosition = new Vector3(0f, 1.5f, 0f);
         Child(player, "Magic Lights - Blue").AddComponent<ParticleSystem>();
         player.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
-        player.AddComponent<Animator>().runtimeAnimatorController = Clips(("archer_attack", 0.6f, "PutArrow"));
+        player.AddComponent<Animator>().runtimeAnimatorController = Clips(("archer_attack", 0.6f, new[] { "PutArrow" }));
         player.AddComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>();
         player.AddComponent<GyroPlayerNewController>();
         player.AddComponent<T>();
@@ -83,13 +84,8 @@ public static class HuntingScenes
 
     static void BuildWarrior(GameObject go, string hit)
     {
-        go.tag = "Enemy";
-        Transform arrow = Child(go, "Arrow").transform;
-        arrow.localPosition = new Vector3(0f, 1.5f, 1.2f);
-        var box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 1f, 0f);
-        box.size = new Vector3(1f, 2f, 1f);
-        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("attack_A", 1f, hit));
+        Transform arrow = Enemy(go, "Arrow");
+        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("attack_A", 1f, new[] { hit }));
         go.AddComponent<ArcherWarrior>().showArrow = arrow;
     }
 
@@ -154,12 +150,7 @@ public static class HuntingScenes
     // An enemy of the city: shot where it is tagged, walking its route, firing from before it.
     static void BuildCityEnemy(GameObject go)
     {
-        go.tag = "Enemy";
-        Transform firePoint = Child(go, "FirePoint").transform;
-        firePoint.localPosition = new Vector3(0f, 1.5f, 0.8f);
-        var box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 1f, 0f);
-        box.size = new Vector3(1f, 2f, 1f);
+        Transform firePoint = Enemy(go, "FirePoint");
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<CH_DMEnemy>().firePoint = firePoint;
     }
@@ -219,6 +210,83 @@ public static class HuntingScenes
         monster.BoxCollider = new[] { body };
     }
 
+    // ---- KillOrcs: the archer, the orcs' spawn points by kind and the boss's door; the orcs
+    // (ordinary ones on the old animation, the elites and the boss hitting by their clips) ----
+
+    const string Orcs = "Prefab/Model/KillOrcs/";
+
+    static void BuildOrcs()
+    {
+        Child(GameObject.Find("Battle_KillOrcsMgr"), "ObjPool");
+        Archer<KO_PlayerController>();
+        GameObject points = new GameObject("OrcsSpawnPoints");
+        var at = new (string kind, float x, float z)[]
+        {
+            ("Ordinary", -13f, 12f), ("Ordinary", 13f, 12f), ("Warrior", -3f, 16f), ("Warrior", 3f, 16f),
+            ("Assassin", -8f, 20f), ("Assassin", 8f, 20f), ("Archer", 0f, 22f), ("Boss", 0f, 26f),
+        };
+        foreach (var p in at)
+        {
+            var point = new GameObject(p.kind);
+            point.transform.SetParent(points.transform, false);
+            point.transform.position = new Vector3(p.x, 0f, p.z);
+            point.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        }
+        new GameObject("men").AddComponent<Animation>();
+    }
+
+    static void RegisterOrcs()
+    {
+        SceneTable.SceneObjects["Battle_KillOrcs"] = BuildOrcs;
+        var idle = (KO_Enemy.StateType.Idle, "idle");
+        var dead = (KO_Enemy.StateType.Dead, "dead");
+        foreach (string ordinary in new[] { "mon_goblinWizard", "mon_orcWarrior", "mon_trolCurer" })
+            Resources.RegisterPrefab(Orcs + ordinary, go =>
+            {
+                go.AddComponent<Animation>();
+                Orc<KO_Monster>(go, null, idle, dead, (KO_Enemy.StateType.Attack, "attack"),
+                    (KO_Enemy.StateType.Run, "run"), (KO_Enemy.StateType.Damage, "damage"));
+            }, false);
+        var melee = new[] { idle, dead, (KO_Enemy.StateType.Attack, "attack"), (KO_Enemy.StateType.Run, "run") };
+        Resources.RegisterPrefab(Orcs + "Undead_Warrior", go => Orc<KO_Warrior>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee), false);
+        Resources.RegisterPrefab(Orcs + "Undead_Necro", go => Orc<KO_Necro>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee), false);
+        Resources.RegisterPrefab(Orcs + "Undead_Archer", go => Orc<KO_Archer>(go, Clips(("shoot", 1f, new[] { "ShowArrow", "SpawnArrow" })),
+            idle, dead, (KO_Enemy.StateType.Shoot, "shoot")), false);
+        Resources.RegisterPrefab(Orcs + "mon_orgeHitter", go => Orc<KO_Boss>(go, Clips(), dead, (KO_Enemy.StateType.Appear, "appear"),
+            (KO_Enemy.StateType.BossIdle, "bossIdle"), (KO_Enemy.StateType.BossRun, "bossRun"),
+            (KO_Enemy.StateType.BossAttack, "bossAttack"), (KO_Enemy.StateType.BossDamage, "bossDamage")), false);
+        Resources.RegisterPrefab(Orcs + "Undead_Arrow", go => { Bullet(go); go.AddComponent<KO_ArrowTrigger>(); }, false);
+        Resources.RegisterPrefab("Prefab/UI/Battle/KillOrcs/Battle_KillOrcsView", view =>
+        {
+            foreach (string first in new[] { "Joystick/Rocker", "Dialog/Tag/Text", "Dialog/NextBtnIma/NextBtn/Text" }) Child(view, first);
+        });
+    }
+
+    // An orc: its body, blood bar, walk and the names of its animations by state (the archer
+    // holds the arrow it shoots, found by its name).
+    static void Orc<T>(GameObject go, RuntimeAnimatorController clips, params (KO_Enemy.StateType state, string anim)[] anims) where T : KO_Enemy
+    {
+        Enemy(go, typeof(T) == typeof(KO_Archer) ? "Undead_Arrow" : "Blood");
+        GameObject bar = Child(go, "Blood");
+        bar.AddComponent<MeshRenderer>();
+        if (clips != null) go.AddComponent<Animator>().runtimeAnimatorController = clips;
+        go.AddComponent<MonsterBlood>().bloodBar = bar.transform;
+        var orc = go.AddComponent<T>();
+        foreach (var a in anims) orc.stateAnimname.Add(new KO_Enemy.StateAnimname { stateType = a.state, animName = a.anim });
+    }
+
+    // An enemy's body (tagged Enemy, a man's size) and a point before it, where it shoots from.
+    static Transform Enemy(GameObject go, string point)
+    {
+        go.tag = "Enemy";
+        Transform t = Child(go, point).transform;
+        t.localPosition = new Vector3(0f, 1.5f, 1.2f);
+        var box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1f, 2f, 1f);
+        return t;
+    }
+
     // ---- shared by the first-person games ----
 
     // The player: tagged Player, walked by the FPS motor on a character controller, turned by the
@@ -270,15 +338,19 @@ public static class HuntingScenes
         go.AddComponent<SphereCollider>().radius = 0.05f;
     }
 
-    // Clips of the given lengths, each calling the named function (if any) half way through.
-    static RuntimeAnimatorController Clips(params (string name, float length, string call)[] clips)
+    // Clips of the given lengths, each calling the named functions spread over its length.
+    static RuntimeAnimatorController Clips(params (string name, float length, string[] calls)[] clips)
     {
         var controller = new RuntimeAnimatorController();
         controller.animationClips = System.Array.ConvertAll(clips, c => new AnimationClip
         {
             name = c.name,
             length = c.length,
-            events = c.call == null ? new AnimationEvent[0] : new[] { new AnimationEvent { functionName = c.call, time = c.length / 2f } },
+            events = System.Array.ConvertAll(c.calls ?? new string[0], f => new AnimationEvent
+            {
+                functionName = f,
+                time = c.length * (System.Array.IndexOf(c.calls, f) + 1) / (c.calls.Length + 1),
+            }),
         });
         return controller;
     }

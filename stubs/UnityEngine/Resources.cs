@@ -41,9 +41,15 @@ namespace UnityEngine
 
         // Host side: what a missing prefab held beyond what its placeholder makes on demand (the
         // builder fills the blank prefab when it is first loaded; the prefab is not in a scene, so
-        // nothing in it wakes until it is instantiated).
+        // nothing in it wakes until it is instantiated). A prefab built whole (placeholder false)
+        // makes nothing on demand.
         static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
-        public static void RegisterPrefab(string path, Action<GameObject> build) { prefabBuilders[path] = build; }
+        static readonly HashSet<string> wholePrefabs = new HashSet<string>();
+        public static void RegisterPrefab(string path, Action<GameObject> build, bool placeholder = true)
+        {
+            prefabBuilders[path] = build;
+            if (!placeholder) wholePrefabs.Add(path);
+        }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
@@ -77,7 +83,7 @@ namespace UnityEngine
                 if (!cache.TryGetValue(key, out Object prefab) || !prefab)
                 {
                     var go = new GameObject(name);
-                    go.isPlaceholder = true;
+                    go.isPlaceholder = !wholePrefabs.Contains(path);
                     go.MakeAsset();
                     prefab = go;
                     cache[key] = go;
