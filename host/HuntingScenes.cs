@@ -42,6 +42,7 @@ public static class HuntingScenes
             foreach (string first in new[] { "Joystick/Rocker", "EnemyHPBG/Image/Frame", "Dialog/DefeatOrVictory/backBtn/Button/Image" }) Child(view, first);
         });
         RegisterOrcs();
+        RegisterPrison();
     }
 
     // ---- ColosseumKing: the archer with the camera that follows him, the buff's spawn place, the
@@ -51,7 +52,6 @@ public static class HuntingScenes
 
     static void BuildColosseum()
     {
-        Child(GameObject.Find("Battle_ColosseumKingMgr"), "ObjPool");
         Archer<CK_PlayerController>();
         Child(new GameObject("PropSpawnPoints"), "0").transform.position = new Vector3(4f, 0f, 6f);
         new GameObject("BuffSystem").AddComponent<BuffSystem>();
@@ -97,8 +97,6 @@ public static class HuntingScenes
     static void BuildCity()
     {
         GameObject mgr = GameObject.Find("Battle_CityHunterMgr");
-        Child(mgr, "ObjPool");
-        foreach (string spawn in new[] { "SpawnPoint01", "SpawnPoint02", "SpawnPoint03" }) Child(mgr, "SpawnPoints/" + spawn);
         Route(mgr, "Route01", new Vector3(-4f, 0f, 12f), new Vector3(4f, 0f, 12f));
         Route(mgr, "Route02", new Vector3(5f, 0f, 15f), new Vector3(-5f, 0f, 15f), new Vector3(0f, 0f, 18f));
         Route(mgr, "Route03", new Vector3(-6f, 0f, 16f), new Vector3(6f, 0f, 16f));
@@ -108,10 +106,7 @@ public static class HuntingScenes
             GameObject gate = Child(mgr, "Gateways/Gateway0" + i);
             gate.transform.position = new Vector3(-6f + 6f * (i - 1), 1f, -6f);
             gate.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-            var box = gate.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(3f, 2f, 0.5f);
-            gate.AddComponent<Gateway>();
+            Trigger(gate, gate.transform.position).AddComponent<Gateway>();
         }
     }
 
@@ -122,29 +117,26 @@ public static class HuntingScenes
 
     static void BuildHunter(GameObject go)
     {
-        go.tag = "Player";
-        GameObject cam = Child(go, "MainCamera");
-        cam.tag = "MainCamera";
-        cam.transform.localPosition = new Vector3(0f, 1.6f, 0f);
-        GameObject manager = Child(cam, "WeaponManager");
-        manager.tag = "WeaponManager";
+        GameObject manager = FpsPlayer<WeaponManager>(go, "MainCamera/WeaponManager");
         GameObject model = Child(go, "Model");
         model.SetActive(false);
-        var gun = Gun<WeaponScript>(manager, "Gun");
+        CityGun(manager, "Gun", 12, 120, Resources.Load<GameObject>(City + "CH_PBullet"));
+        go.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<HunterController>().model = model;
+        manager.AddComponent<WeaponCrosshair>();
+    }
+
+    // A gun of the city's weapon script: its magazine, spare rounds and bullet.
+    static WeaponScript CityGun(GameObject manager, string name, int clip, int spare, GameObject bullet)
+    {
+        var gun = Gun<WeaponScript>(manager, name);
+        gun.weaponName = name;
         gun.gunType = WeaponScript.GunType.MACHINE_GUN;
         gun.firePoint = gun.transform.Find("FirePoint");
-        gun.machineGun.bullet = Resources.Load<GameObject>(City + "CH_PBullet").transform;
-        gun.machineGun.bulletsPerClip = 12;
-        gun.machineGun.clips = 120;
-        cam.AddComponent<Camera>();
-        go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
-        go.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-        go.AddComponent<FpsController>();
-        go.AddComponent<GyroPlayerNewController>();
-        go.AddComponent<HunterController>().model = model;
-        manager.AddComponent<WeaponManager>();
-        manager.AddComponent<FpsWalkSway>();
-        manager.AddComponent<WeaponCrosshair>();
+        gun.machineGun.bullet = bullet.transform;
+        gun.machineGun.bulletsPerClip = clip;
+        gun.machineGun.clips = spare;
+        return gun;
     }
 
     // An enemy of the city: shot where it is tagged, walking its route, firing from before it.
@@ -169,15 +161,19 @@ public static class HuntingScenes
         for (int i = 0; i < 4; i++)
             Child(scene, "LawnScene/BirthPlace/MonsterWalk/WalkStation" + i).transform.position = new Vector3(i % 2 == 0 ? -8f : 8f, 0f, i < 2 ? 9f : 14f);
 
-        GameObject player = FpsPlayer(scene, "Controller", "MainCamera/Camera/WeaponManager");
+        GameObject player = Child(scene, "Controller");
+        GameObject manager = FpsPlayer<FpsWeaponManager>(player, "MainCamera/Camera/WeaponManager");
         player.SetActive(false);
         GameObject bullet = Child(scene, "Weapon/ShootBullet");
         Bullet(bullet);
         bullet.AddComponent<IslandShootBullet>();
         bullet.AddComponent<FpsFire>();
-        var gun = FpsGun(player.transform.Find("MainCamera/Camera/WeaponManager").gameObject, "Gun", bullet);
+        var gun = Gun<FpsWeaponScript>(manager, "Gun");
+        gun.gunType = GunType.MACHINE_GUN;
+        gun.firePoint = gun.transform.Find("FirePoint");
+        gun.machineGun.bullet = bullet.transform;
         gun.machineGun.clips = 160;
-        player.transform.Find("MainCamera/Camera/WeaponManager").GetComponent<FpsWeaponManager>().allWeapons = new System.Collections.Generic.List<FpsWeaponScript> { gun };
+        manager.GetComponent<FpsWeaponManager>().allWeapons = new System.Collections.Generic.List<FpsWeaponScript> { gun };
 
         GameObject meat = Child(scene, "Weapon/Meat");
         meat.SetActive(false);
@@ -217,7 +213,6 @@ public static class HuntingScenes
 
     static void BuildOrcs()
     {
-        Child(GameObject.Find("Battle_KillOrcsMgr"), "ObjPool");
         Archer<KO_PlayerController>();
         GameObject points = new GameObject("OrcsSpawnPoints");
         var at = new (string kind, float x, float z)[]
@@ -275,6 +270,103 @@ public static class HuntingScenes
         foreach (var a in anims) orc.stateAnimname.Add(new KO_Enemy.StateAnimname { stateType = a.state, animName = a.anim });
     }
 
+    // ---- PrisonBreak: the prisoner with his knife, pistol and rifle; the things to pick up, the
+    // guards' posts and rounds, the boss, the locked door and the way out behind it ----
+
+    const string Prison = "Prefab/Model/PrisonBreak/";
+
+    static void BuildPrison()
+    {
+        GameObject player = new GameObject("PrisonBreaker");
+        GameObject manager = FpsPlayer<WeaponManager>(player, "MainCamera/WeaponManager");
+        GameObject bullet = Resources.Load<GameObject>(Prison + "PlayerBullet");
+        CityGun(manager, "BallistickKnife", 1, 0, bullet).gunType = WeaponScript.GunType.KNIFE;
+        CityGun(manager, "Deagle", 12, 0, bullet).singleFire = true;
+        CityGun(manager, "Blaser R93", 8, 0, bullet).singleFire = true;
+        foreach (WeaponScript gun in manager.GetComponentsInChildren<WeaponScript>(true)) gun.knife.bullet = bullet.transform;
+        player.AddComponent<PB_PlayerController>();
+
+        Equipment(new GameObject("Deagle"), "Deagle", new Vector3(0f, 0f, 3f));
+        foreach (var e in new[] { ("pistolBullet", 0f), ("medicalKit", 2f), ("rifleBullet", -2f) }) Equipment(new GameObject(e.Item1), null, new Vector3(e.Item2, 0f, 5f));
+        GameObject routes = new GameObject("Routes");
+        Child(routes, "ResidentRoute04/0").transform.position = new Vector3(5f, 0f, 18f);
+        Child(routes, "ResidentRoute02/0").transform.position = new Vector3(-8f, 0f, 16f);
+        Child(routes, "ResidentRoute02/1").transform.position = new Vector3(8f, 0f, 16f);
+        Child(routes, "Route01/0").transform.position = new Vector3(-8f, 0f, 22f);
+        Child(routes, "Route01/1").transform.position = new Vector3(8f, 0f, 22f);
+        foreach (Transform route in routes.transform)
+            foreach (Transform point in route) point.rotation = Quaternion.Euler(0f, 180f, 0f);
+        GameObject boss = new GameObject("BossPoint");
+        boss.transform.position = new Vector3(0f, 0f, 30f);
+        boss.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        GameObject door = Trigger(new GameObject("men"), new Vector3(0f, 1f, 36f));
+        door.AddComponent<Animation>();
+        door.AddComponent<PB_Door>();
+        Trigger(new GameObject("Exit"), new Vector3(0f, 1f, 40f)).AddComponent<PB_DoorOut>();
+    }
+
+    static void RegisterPrison()
+    {
+        SceneTable.SceneObjects["Battle_PrisonBreak"] = BuildPrison;
+        Resources.RegisterPrefab(Prison + "PlayerBullet", go => { Bullet(go); go.AddComponent<CH_PBullet>(); });
+        Resources.RegisterPrefab(Prison + "PB_EBullet", go => { Bullet(go); go.AddComponent<PB_EBullet>(); });
+        Resources.RegisterPrefab(Prison + "Blaser", go => Equipment(go, "Blaser R93", Vector3.zero));
+        foreach (string stand in new[] { "TS_MilitiasUnderground01", "Boss" })
+            Resources.RegisterPrefab(Prison + stand, go =>
+            {
+                var guard = Guard<PB_StandEnemy>(go);
+                guard.firePoint = go.transform.Find("FirePoint");
+                foreach (PB_StandEnemy.StateType state in System.Enum.GetValues(typeof(PB_StandEnemy.StateType)))
+                    guard.stateAnimname.Add(new PB_StandEnemy.StateAnimname { stateType = state, animName = state.ToString() });
+            });
+        foreach (string patrol in new[] { "TS_DesertMilitias01", "TS_MilitiasJungle01", "TS_MilitiasUnderground", "TS_MilitiasUnderground02", "TS_MilitiasUrban01" })
+            Resources.RegisterPrefab(Prison + patrol, go =>
+            {
+                var guard = Guard<PB_PatrolEnemy>(go);
+                guard.firePoint = go.transform.Find("FirePoint");
+                foreach (PB_PatrolEnemy.StateType state in System.Enum.GetValues(typeof(PB_PatrolEnemy.StateType)))
+                    guard.stateAnimname.Add(new PB_PatrolEnemy.StateAnimname { stateType = state, animName = state.ToString() });
+            });
+        Resources.RegisterPrefab("Prefab/UI/Battle/PrisonBreak/Battle_PrisonBreakView", view =>
+        {
+            foreach (string first in new[] { "Joystick/Rocker", "Dialog/NextBtnIma/NextBtn/Image" }) Child(view, first);
+            string[] guns = { "BallistickKnife", "Deagle", "Blaser" };
+            for (int i = 0; i < guns.Length; i++) Child(view, "Botton/Gun" + (i + 1) + "/Gun").AddComponent<Image>().sprite = new Sprite { name = guns[i] };
+        });
+    }
+
+    // A guard of the prison: its body and head, where it shoots from, its walk and the lengths of
+    // the hurt and death clips it waits on.
+    static T Guard<T>(GameObject go) where T : PB_Enemy
+    {
+        Enemy(go, "FirePoint");
+        Child(go, "Head").transform.localPosition = new Vector3(0f, 1.7f, 0f);
+        go.AddComponent<Animator>().runtimeAnimatorController = Clips(("Hurt", 0.5f, null), ("Dead", 1f, null));
+        go.AddComponent<NavMeshAgent>();
+        var guard = go.AddComponent<T>();
+        guard.head = go.transform.Find("Head");
+        return guard;
+    }
+
+    // A thing to pick up (the code names the ammunition and the medical kit itself).
+    static void Equipment(GameObject go, string name, Vector3 at)
+    {
+        Trigger(go, at, Vector3.one);
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<PB_Equipment>().EquipmentName = name;
+    }
+
+    // A trigger zone (by default a passage 3 m wide) where the player walks in; sight passes it.
+    static GameObject Trigger(GameObject go, Vector3 at, Vector3? size = null)
+    {
+        go.layer = 2;
+        go.transform.position = at;
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = size ?? new Vector3(3f, 2f, 0.5f);
+        return go;
+    }
+
     // An enemy's body (tagged Enemy, a man's size) and a point before it, where it shoots from.
     static Transform Enemy(GameObject go, string point)
     {
@@ -291,32 +383,21 @@ public static class HuntingScenes
 
     // The player: tagged Player, walked by the FPS motor on a character controller, turned by the
     // gyroscope, his camera (the main one) holding the weapon manager.
-    static GameObject FpsPlayer(GameObject parent, string name, string manager)
+    static GameObject FpsPlayer<TManager>(GameObject player, string manager) where TManager : Component
     {
-        GameObject player = Child(parent, name);
         player.tag = "Player";
         GameObject cam = Child(player, "MainCamera");
         cam.tag = "MainCamera";
         cam.transform.localPosition = new Vector3(0f, 1.6f, 0f);
         GameObject weapons = Child(player, manager);
+        weapons.tag = "WeaponManager";
         cam.AddComponent<Camera>();
         player.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         player.AddComponent<FpsController>();
         player.AddComponent<GyroPlayerNewController>();
-        weapons.AddComponent<FpsWeaponManager>();
+        weapons.AddComponent<TManager>();
         weapons.AddComponent<FpsWalkSway>();
-        return player;
-    }
-
-    // A machine gun of the FPS kit firing the given bullet from its fire point.
-    static FpsWeaponScript FpsGun(GameObject manager, string name, GameObject bullet)
-    {
-        var gun = Gun<FpsWeaponScript>(manager, name);
-        gun.weaponName = name;
-        gun.gunType = GunType.MACHINE_GUN;
-        gun.firePoint = gun.transform.Find("FirePoint");
-        gun.machineGun.bullet = bullet.transform;
-        return gun;
+        return weapons;
     }
 
     // A weapon with its fire point and the animations it takes in and out with.

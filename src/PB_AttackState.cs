@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The guard shoots while the player is in line of sight and within AttackDis of its head. It goes
-/// to Chase when farther away and to Move when sight is blocked.
+/// to Chase when farther away and to Patrol when sight is blocked.
 /// </summary>
 public class PB_AttackState : IState
 {
