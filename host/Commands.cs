@@ -172,6 +172,8 @@ public class Commands
             if (r == null) continue;
             foreach (Text t in r.GetComponentsInChildren<Text>())
                 if (t.enabled && !string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
+            foreach (TextMesh t in r.GetComponentsInChildren<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
         }
     }
 
@@ -190,7 +192,8 @@ public class Commands
         Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
         Say("found " + Objects.PathOf(go)
             + (g != null ? " color " + g.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
-            + (toggle != null ? " on=" + toggle.isOn : ""));
+            + (toggle != null ? " on=" + toggle.isOn : "")
+            + (g is Image image && image.sprite != null ? " sprite " + image.sprite.name : ""));
     }
 
     void Tree(string rest)
@@ -254,10 +257,11 @@ public static class Objects
     static Transform Walk(Transform t, string[] parts, int from)
     {
         if (from == parts.Length) return t.gameObject.activeInHierarchy ? t : null;
+        int seen = 0;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform c = t.GetChild(i);
-            if (c.name != parts[from] || !c.gameObject.activeInHierarchy) continue;
+            if (!Named(c, parts[from], ref seen)) continue;
             Transform found = Walk(c, parts, from + 1);
             if (found != null) return found;
         }
@@ -267,17 +271,25 @@ public static class Objects
     static Transform Search(Transform t, string[] parts)
     {
         if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == parts[0])
-        {
-            Transform found = Walk(t, parts, 1);
-            if (found != null) return found;
-        }
+        int seen = 0;
         for (int i = 0; i < t.childCount; i++)
         {
-            Transform found = Search(t.GetChild(i), parts);
+            Transform c = t.GetChild(i);
+            Transform found = Named(c, parts[0], ref seen) ? Walk(c, parts, 1) : null;
+            if (found == null) found = Search(c, parts);
             if (found != null) return found;
         }
         return null;
+    }
+
+    // A path part "Name[k]" is the k-th active one of the siblings so named (pooled copies share
+    // a name); seen counts those met so far.
+    static bool Named(Transform c, string part, ref int seen)
+    {
+        int k = 0, open = part.LastIndexOf('[');
+        if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out k)) part = part.Substring(0, open);
+        if (c.name != part || !c.gameObject.activeInHierarchy) return false;
+        return k == 0 || ++seen == k;
     }
 
     public static string PathOf(GameObject go)

@@ -43,6 +43,13 @@ public static class HuntingScenes
         });
         RegisterOrcs();
         RegisterPrison();
+        SceneTable.SceneObjects["Battle_BearRun"] = BuildBearRun;
+        Resources.RegisterPrefab("Prefab/UI/Battle/BearRun/Battle_BearRunView", view =>
+        {
+            Child(view, "Tip/Text").AddComponent<Text>();
+            Child(view, "guild/GuildImage/Image0");
+            Hide(view, "guild");
+        });
     }
 
     // ---- ColosseumKing: the archer with the camera that follows him, the buff's spawn place, the
@@ -365,6 +372,43 @@ public static class HuntingScenes
         box.isTrigger = true;
         box.size = size ?? new Vector3(3f, 2f, 0.5f);
         return go;
+    }
+
+    // ---- BearRun: the camera with the slingshot (turned by the gyroscope) and its pine cone, the bear and the creature (the
+    // word sign they carry), the stone, and the bear's and the creatures' routes round the camera ----
+
+    static void BuildBearRun()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0f, 1.5f, 0f);
+        cam.AddComponent<Camera>();
+        GameObject sling = new GameObject("SlingShotNew");
+        Child(sling, "SlingShot01");
+        Child(sling, "SlingShot02/Group021/PinePot");
+        sling.AddComponent<SlingShotController>();
+        sling.AddComponent<GyroPlayerNewController>();
+        GameObject cone = new GameObject("PineBullet");
+        Bullet(cone);
+        cone.AddComponent<BR_PineBullet>();
+
+        new GameObject("TeddyBear").AddComponent<Animator>();
+        GameObject orc = Child(new GameObject("Orcs"), "Orc");
+        orc.tag = "Enemy";
+        var box = orc.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1f, 2f, 2f);
+        orc.AddComponent<Animation>();
+        new GameObject("Stone");
+        Child(new GameObject("WordBrand"), "Brand/Text").AddComponent<TextMesh>();
+        // Circles round the camera; the outer one starts on the far side, so the creatures on the
+        // two circles are not in line.
+        foreach (var route in new[] { ("RouteInner", 5f, 0), ("RouteOuter", 7f, 4), ("RouteBear", 6f, 0) })
+        {
+            var path = new GameObject(route.Item1).AddComponent<DG.Tweening.DOTweenPath>();
+            for (int i = route.Item3; i < route.Item3 + 8; i++)
+                path.wps.Add(new Vector3(route.Item2 * Mathf.Sin(i * Mathf.PI / 4f), 0f, route.Item2 * Mathf.Cos(i * Mathf.PI / 4f)));
+        }
     }
 
     // An enemy's body (tagged Enemy, a man's size) and a point before it, where it shoots from.
