@@ -215,16 +215,20 @@ namespace UnityEngine
 
         static bool Dynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
 
-        // Continuous detection: a body's box meets another anywhere along the step it moved.
+        // Continuous detection: a body's box meets another anywhere along the step it moved (the
+        // other's own step taken off).
         static readonly Dictionary<Rigidbody, Vector3> swept = new Dictionary<Rigidbody, Vector3>();
 
-        static bool Meet(Bounds a, Rigidbody rb, Bounds b)
+        static bool Meet(Bounds a, Rigidbody ra, Bounds b, Rigidbody rb)
         {
             if (a.Intersects(b)) return true;
-            if (rb == null || !swept.TryGetValue(rb, out Vector3 step) || step.sqrMagnitude < 1e-12f) return false;
+            Vector3 step = Step(ra) - Step(rb);
+            if (step.sqrMagnitude < 1e-12f) return false;
             b.Expand(a.size);
             return b.IntersectRay(new Ray(a.center - step, step), out float d) && d <= step.magnitude;
         }
+
+        static Vector3 Step(Rigidbody r) { return r != null && swept.TryGetValue(r, out Vector3 s) ? s : Vector3.zero; }
 
         static void FindContacts()
         {
@@ -259,7 +263,7 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     // Solid contacts need a body the engine moves: a Rigidbody that is not kinematic.
                     if (!trigger && !Dynamic(rbs[i]) && !Dynamic(rbs[j])) continue;
-                    if (!Meet(boxes[i], rbs[i], boxes[j]) && !Meet(boxes[j], rbs[j], boxes[i])) continue;
+                    if (!Meet(boxes[i], rbs[i], boxes[j], rbs[j])) continue;
                     var key = Key(a, b);
                     if (ignored.Contains(key)) continue;
                     now[key] = new Contact { a = a, b = b, trigger = trigger };
