@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests
 {
     // Each game from its hall tile: first lost and back to the hall, then started again from the
-    // level select and won; the won level is saved and still unlocked after a restart.
+    // level select and won; the won level is saved and still unlocked after a restart. (Shots
+    // left over after a win go on into the next level.)
     public class HuntingTests
     {
         static string Start(string tile, string scene)
@@ -29,7 +30,8 @@ namespace Game.Tests
         {
             Assert.Contains(lost, output);
             Assert.Contains("found GameMgr/2DRoot/UICameraUI/UIRoot/SCPView", output);
-            Assert.Equal("i:2", host.PlayerPref(key));
+            string level = host.PlayerPref(key);
+            Assert.True(level != null && int.Parse(level.Substring(2)) >= 2, key + " = " + level);
             string again = host.Run("wait-scene Hall 20\nclick HallView/Sort/Viewport/Content/Adventure\nclick " + tile + "\nwait 1\nfind Plane0/Level2/Lock\n");
             Assert.Contains("? no active object Plane0/Level2/Lock", again);
         }
