@@ -96,8 +96,8 @@ public static class HuntingScenes
         go.AddComponent<ArcherWarrior>().showArrow = arrow;
     }
 
-    // ---- CityHunter: in the Mgr's own object the levels' spawn points, the enemies' routes and
-    // the gateways; the hunter, his bullet, the enemies and theirs ----
+    // ---- CityHunter: in the Mgr's own object the enemies' routes and the gateways; the hunter,
+    // his bullet, the enemies and theirs ----
 
     const string City = "Prefab/Model/CityHunter/";
 
@@ -374,8 +374,8 @@ public static class HuntingScenes
         return go;
     }
 
-    // ---- BearRun: the camera with the slingshot (turned by the gyroscope) and its pine cone, the bear and the creature (the
-    // word sign they carry), the stone, and the bear's and the creatures' routes round the camera ----
+    // ---- BearRun: the camera with the slingshot (turned by the gyroscope) and its pine cone, the
+    // bear and the creature (the word sign they carry), the stone, and the routes round the camera ----
 
     static void BuildBearRun()
     {
