@@ -153,11 +153,12 @@ public class Commands
         EngineRuntime.RunFrames(1);
     }
 
-    // aim PATH [X Y Z]: at the object, or at the point X Y Z metres from it along the world axes.
+    // aim PATH [X Y Z]: at the middle of the object's body (its collider) where it has one, or at
+    // the point X Y Z metres from the object along the world axes.
     void Aim(string path)
     {
         string[] p = path.Split(' ');
-        Vector3 offset = Vector3.zero;
+        Vector3? offset = null;
         if (p.Length > 3 && float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
         {
             offset = new Vector3(Float(p[p.Length - 3], 0f), Float(p[p.Length - 2], 0f), z);
@@ -165,7 +166,8 @@ public class Commands
         }
         GameObject go = Objects.Find(path);
         if (go == null) { Say("? no active object " + path); return; }
-        Devices.AimAt(go.transform.position + offset);
+        Collider body = go.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+        Devices.AimAt(offset.HasValue ? go.transform.position + offset.Value : body != null ? body.bounds.center : go.transform.position);
         EngineRuntime.RunFrames(2);
         Say("aimed at " + Objects.PathOf(go));
     }
@@ -178,6 +180,8 @@ public class Commands
             if (r == null) continue;
             foreach (Text t in r.GetComponentsInChildren<Text>())
                 if (t.enabled && !string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
+            foreach (TextMesh t in r.GetComponentsInChildren<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
         }
     }
 
@@ -264,13 +268,11 @@ public static class Objects
     static Transform Walk(Transform t, string[] parts, int from)
     {
         if (from == parts.Length) return t.gameObject.activeInHierarchy ? t : null;
-        // "name[N]" is the Nth (from 1) active child of that name.
-        string[] nth = parts[from].EndsWith("]") ? parts[from].TrimEnd(']').Split('[') : new[] { parts[from] };
-        int skip = nth.Length == 2 ? int.Parse(nth[1], CultureInfo.InvariantCulture) - 1 : 0;
+        int seen = 0;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform c = t.GetChild(i);
-            if (c.name != nth[0] || !c.gameObject.activeInHierarchy || skip-- > 0) continue;
+            if (!Named(c, parts[from], ref seen)) continue;
             Transform found = Walk(c, parts, from + 1);
             if (found != null) return found;
         }
@@ -280,17 +282,25 @@ public static class Objects
     static Transform Search(Transform t, string[] parts)
     {
         if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == parts[0])
-        {
-            Transform found = Walk(t, parts, 1);
-            if (found != null) return found;
-        }
+        int seen = 0;
         for (int i = 0; i < t.childCount; i++)
         {
-            Transform found = Search(t.GetChild(i), parts);
+            Transform c = t.GetChild(i);
+            Transform found = Named(c, parts[0], ref seen) ? Walk(c, parts, 1) : null;
+            if (found == null) found = Search(c, parts);
             if (found != null) return found;
         }
         return null;
+    }
+
+    // A path part "Name[k]" is the k-th active one of the siblings so named (pooled copies share
+    // a name); seen counts those met so far.
+    static bool Named(Transform c, string part, ref int seen)
+    {
+        int k = 0, open = part.LastIndexOf('[');
+        if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out k)) part = part.Substring(0, open);
+        if (c.name != part || !c.gameObject.activeInHierarchy) return false;
+        return k == 0 || ++seen == k;
     }
 
     public static string PathOf(GameObject go)

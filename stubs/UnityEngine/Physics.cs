@@ -1,4 +1,4 @@
-// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes; a continuous body's box spans its last step; two moving bodies meeting share their speed along the contact), written from the calls in src/.
+// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes; a continuous body meets what lies along its last step; two moving bodies meeting share their speed along the contact), written from the calls in src/.
 using System;
 using System.Collections.Generic;
 
@@ -203,11 +203,32 @@ namespace UnityEngine
             constantForces.RemoveAll(f => f.destroyed);
             foreach (ConstantForce f in constantForces.ToArray()) f.Apply();
             bodies.RemoveAll(r => r.destroyed);
-            foreach (Rigidbody r in bodies.ToArray()) r.Integrate(dt);
+            swept.Clear();
+            foreach (Rigidbody r in bodies.ToArray())
+            {
+                Vector3 from = r.transform.position;
+                r.Integrate(dt);
+                if (r.collisionDetectionMode != CollisionDetectionMode.Discrete) swept[r] = r.transform.position - from;
+            }
             FindContacts();
         }
 
         static bool Dynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
+
+        // Continuous detection: a body's box meets another anywhere along the step it moved (the
+        // other's own step taken off).
+        static readonly Dictionary<Rigidbody, Vector3> swept = new Dictionary<Rigidbody, Vector3>();
+
+        static bool Meet(Bounds a, Rigidbody ra, Bounds b, Rigidbody rb)
+        {
+            if (a.Intersects(b)) return true;
+            Vector3 step = Step(ra) - Step(rb);
+            if (step.sqrMagnitude < 1e-12f) return false;
+            b.Expand(a.size);
+            return b.IntersectRay(new Ray(a.center - step, step), out float d) && d <= step.magnitude;
+        }
+
+        static Vector3 Step(Rigidbody r) { return r != null && swept.TryGetValue(r, out Vector3 s) ? s : Vector3.zero; }
 
         static void FindContacts()
         {
@@ -227,8 +248,6 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 boxes[i] = live[i].bounds;
-                if (rbs[i] != null && rbs[i].collisionDetectionMode != CollisionDetectionMode.Discrete)
-                    boxes[i].Encapsulate(new Bounds(boxes[i].center - rbs[i].lastStep, boxes[i].size));
                 moving[i] = rbs[i] != null || live[i] is CharacterController;
             }
 
@@ -244,7 +263,7 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     // Solid contacts need a body the engine moves: a Rigidbody that is not kinematic.
                     if (!trigger && !Dynamic(rbs[i]) && !Dynamic(rbs[j])) continue;
-                    if (!boxes[i].Intersects(boxes[j])) continue;
+                    if (!Meet(boxes[i], rbs[i], boxes[j], rbs[j])) continue;
                     var key = Key(a, b);
                     if (ignored.Contains(key)) continue;
                     now[key] = new Contact { a = a, b = b, trigger = trigger };
