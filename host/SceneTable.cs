@@ -148,6 +148,7 @@ public static class SceneTable
         ar.tag = "MainCamera";
         ar.AddComponent<Camera>();
         ar.AddComponent(GameType("ARCameraController"));
+        Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 30f);
         foreach (string cam in new[] { "PlayerCamera", "UICamera", "MiniMapCamera" })
             Child(root, cam).AddComponent<Camera>();
         GameObject audio = Child(root, "FxAudioSystem");

@@ -102,6 +102,7 @@ namespace UnityEngine
                 files.Sort(StringComparer.Ordinal);
                 foreach (string f in files) list.Add(Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f))));
             }
+            else list.Add(Load<T>(path)); // a folder of missing assets: one blank asset stands for them
             return list.ToArray();
         }
 
