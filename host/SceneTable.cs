@@ -149,6 +149,10 @@ public static class SceneTable
         ar.AddComponent<Camera>();
         ar.AddComponent(GameType("ARCameraController"));
         Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 30f);
+        var canvas = Child(root, "2DRoot/ARCameraUI").AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = ar.GetComponent<Camera>();
+        canvas.planeDistance = 1f;
         foreach (string cam in new[] { "PlayerCamera", "UICamera", "MiniMapCamera" })
             Child(root, cam).AddComponent<Camera>();
         GameObject audio = Child(root, "FxAudioSystem");

@@ -1,4 +1,5 @@
 // What the missing scene and prefab files held for PF, FS, OB, SpaceShooter, AerialVehicle, OceanFishing, TankBattle.
+using FluffyUnderware.Curvy.Controllers;
 using UnityEngine;
 
 public static class VehicleScenes
@@ -15,7 +16,31 @@ public static class VehicleScenes
         });
         for (int i = 0; i < 6; i++) Resources.RegisterPrefab("Prefab/Model/Plane/Plane" + i, go => Target(go, "Enemy", 3f));
         Resources.RegisterPrefab("Prefab/Model/Bullet/BBullet", Bullet);
-        Resources.RegisterPrefab("Prefab/UI/Battle/PlayPlane/Battle_PFView", go => Child(go, "DialogView").SetActive(false));
+        Hidden("Prefab/UI/Battle/PlayPlane/Battle_PFView", "DialogView");
+
+        // FS: four lines the saucers fly across the view, the saucer that reports its line's end.
+        Resources.RegisterPrefab("Prefab/UI/Battle/FlyingSaucer/FSRoadPoints", go =>
+        {
+            for (int i = 1; i <= 4; i++)
+            {
+                GameObject line = Child(go, "RoadLine" + i);
+                line.transform.localPosition = new Vector3(-8f, i - 1f, 12f);
+                Child(line, "1").transform.localPosition = new Vector3(8f, 2f, 0f);
+                Child(line, "2").transform.localPosition = new Vector3(16f, 0f, 0f);
+            }
+        });
+        Resources.RegisterPrefab("Prefab/Model/FlyingSaucer/FSModel", go =>
+        {
+            Target(go, "FlyingSaucer", 1.5f);
+            go.AddComponent<SplineController>().OnEndReached.AddPersistentListener(go.AddComponent<FSEnd>(), "FsHasEnd");
+        });
+        Hidden("Prefab/UI/Battle/FlyingSaucer/Battle_FSView", "DialogView");
+    }
+
+    // A view whose children named start hidden.
+    static void Hidden(string view, params string[] children)
+    {
+        Resources.RegisterPrefab(view, go => { foreach (string c in children) Child(go, c).SetActive(false); });
     }
 
     // A target the bullets hit: a box of the given size under the tag the bullet checks.
