@@ -108,7 +108,8 @@ public static class SceneTable
     }
 
     // The objects a scene file would have set in a script's public or serialized fields: each
-    // one left empty gets a placeholder object of the scene, named after the field.
+    // one left empty gets the scene's root object named after the field, or else a placeholder
+    // object of the scene of that name.
     public static void FillSceneFields(Component script)
     {
         for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
@@ -116,9 +117,15 @@ public static class SceneTable
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetValue(script) is UnityEngine.Object o && o) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name));
-                else if (f.FieldType == typeof(Transform)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name).transform);
+                if (f.FieldType == typeof(GameObject)) f.SetValue(script, SceneObject(f.Name));
+                else if (f.FieldType == typeof(Transform)) f.SetValue(script, SceneObject(f.Name).transform);
             }
+    }
+
+    static GameObject SceneObject(string name)
+    {
+        foreach (GameObject go in SceneManager.GetActiveScene().GetRootGameObjects()) if (go.name == name) return go;
+        return EngineRuntime.NewPlaceholder(name);
     }
 
     public static Type GameType(string className)

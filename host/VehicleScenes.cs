@@ -35,6 +35,41 @@ public static class VehicleScenes
             go.AddComponent<SplineController>().OnEndReached.AddPersistentListener(go.AddComponent<FSEnd>(), "FsHasEnd");
         });
         Hidden("Prefab/UI/Battle/FlyingSaucer/Battle_FSView", "DialogView");
+
+        // OB: the field with the vehicles' birth places and roads ahead, the vehicles with their
+        // hulls on layer 13, the soldier on layer 12, the weapons' sounds.
+        SceneTable.SceneObjects["BATTLE_OB"] = () =>
+        {
+            GameObject scene = EngineRuntime.NewPlaceholder("scene");
+            for (int i = 0; i < 3; i++)
+            {
+                Child(scene, "BirthPlace/" + i).transform.position = new Vector3(i * 10f - 10f, 0f, 30f);
+                Child(scene, "BirthPlace_Plane/" + i).transform.position = new Vector3(i * 10f - 10f, 8f, 30f);
+                for (int p = 0; p < 2; p++)
+                {
+                    Child(scene, "OBroadMiddle/" + i + "/" + p).transform.position = new Vector3(i * 10f - 10f + p * 3f, 0f, 14f);
+                    Child(scene, "ObplaneroadMiddle/" + i + "/" + p).transform.position = new Vector3(i * 10f - 10f + p * 3f, 6f, 16f);
+                }
+            }
+            foreach (string target in new[] { "Target", "PlaneTarget", "Sphere_Target" }) Child(scene, target);
+        };
+        foreach (string vehicle in new[] { "TankParent", "PanzerParent", "ZSJParent" })
+            Resources.RegisterPrefab("Prefab/Model/Onboard/" + vehicle, go =>
+            {
+                go.layer = 16;
+                GameObject hull = Child(go, "Hull");
+                hull.layer = 13;
+                hull.AddComponent<BoxCollider>().size = Vector3.one * 3f;
+            });
+        Resources.RegisterPrefab("Prefab/Model/Onboard/em1", go =>
+        {
+            Target(go, "Enemy", 1.5f);
+            go.layer = 12;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+        });
+        Resources.RegisterFolder("Art/Audio/Effects/Onboard/ShootEffect", "0", "1", "2", "3", "4");
+        Resources.RegisterFolder("Art/Audio/Effects/PeopleTalking", "0");
+        Hidden("Prefab/UI/Battle/Onboard/OnboardView", "DialogView");
     }
 
     // A view whose children named start hidden.

@@ -45,6 +45,10 @@ namespace UnityEngine
         static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
         public static void RegisterPrefab(string path, Action<GameObject> build) { prefabBuilders[path] = build; }
 
+        // Host side: the names of the assets a missing folder held, each loaded as a placeholder by LoadAll.
+        static readonly Dictionary<string, string[]> folders = new Dictionary<string, string[]>();
+        public static void RegisterFolder(string path, params string[] names) { folders[path] = names; }
+
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
@@ -102,7 +106,7 @@ namespace UnityEngine
                 files.Sort(StringComparer.Ordinal);
                 foreach (string f in files) list.Add(Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f))));
             }
-            else list.Add(Load<T>(path)); // a folder of missing assets: one blank asset stands for them
+            else if (folders.TryGetValue(path, out string[] names)) foreach (string n in names) list.Add(Load<T>(path + "/" + n));
             return list.ToArray();
         }
 
