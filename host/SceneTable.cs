@@ -98,11 +98,12 @@ public static class SceneTable
         GiftScenes.Register();
     }
 
-    // A scene root holding one of the game's MonoBehaviours, found by its class name.
+    // A scene root holding one of the game's MonoBehaviours, found by its class name (the root of
+    // that name the scene's contents made, or a new placeholder).
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
-        GameObject go = EngineRuntime.NewPlaceholder(className);
+        GameObject go = SceneObject(className);
         FillSceneFields(go.AddComponent(t));
         return go;
     }

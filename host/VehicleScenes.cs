@@ -1,4 +1,5 @@
 // What the missing scene and prefab files held for PF, FS, OB, SpaceShooter, AerialVehicle, OceanFishing, TankBattle.
+using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
 using UnityEngine;
 
@@ -70,6 +71,62 @@ public static class VehicleScenes
         Resources.RegisterFolder("Art/Audio/Effects/Onboard/ShootEffect", "0", "1", "2", "3", "4");
         Resources.RegisterFolder("Art/Audio/Effects/PeopleTalking", "0");
         Hidden("Prefab/UI/Battle/Onboard/OnboardView", "DialogView");
+
+        // SpaceShooter: the Mgr's roads (four each side past the camera, the boss's loop ahead),
+        // the player's ship and the enemies' bullet pool; ships that leave at their road's end;
+        // the guns with their muzzles before the light; both bullets.
+        SceneTable.SceneObjects["Battle_SpaceShooter"] = () =>
+        {
+            GameObject mgr = EngineRuntime.NewPlaceholder("Battle_SpaceShooterMgr");
+            Road(mgr, "FlyRoad/RoadMiddle", new Vector3(-10f, 3f, 30f), new Vector3(0f, 6f, 34f), new Vector3(10f, 3f, 30f), new Vector3(0f, 0f, 26f)).Closed = true;
+            for (int k = 1; k <= 4; k++)
+                foreach (float side in new[] { -1f, 1f })
+                    Road(mgr, "FlyRoad/Road" + (side < 0 ? "Left0" : "Right0") + k,
+                        new Vector3(side * 20f, 4f + k, 35f), new Vector3(side * 8f, 1f + k * 0.5f, 20f), new Vector3(side * 2f, k * 0.5f - 1f, 8f), new Vector3(side * -2f, -2f, -5f));
+            GameObject player = Child(mgr, "Player");
+            player.transform.localPosition = new Vector3(0f, -1.5f, 0f);
+            player.AddComponent<BoxCollider>().size = Vector3.one * 2f;
+            player.AddComponent<SpacePlayerController>();
+            player.AddComponent<SSCrosshair>();
+            EngineRuntime.NewPlaceholder("EnemiesManager").AddComponent<EnemiesManager>();
+        };
+        for (int i = 1; i <= 4; i++) Resources.RegisterPrefab("Prefab/Model/SpaceShooter/FEIJI" + i, go =>
+        {
+            var ship = Ship<SpaceShipController>(go, "Enemy");
+            ship.firePoint = Child(go, "FirePoint").transform;
+            ship.OnEndReached.AddPersistentListener(ship, "MyDestroy");
+        });
+        Resources.RegisterPrefab("Prefab/Model/SpaceShooter/feichuan", go => Ship<BossShipController>(go, "Boss").firePoint = Child(go, "FirePoint").transform);
+        Resources.RegisterPrefab("Prefab/Model/SpaceShooter/SS_MachineGun", go =>
+        {
+            for (int i = 0; i < 2; i++) Child(go, "Muzzle" + i + "/Flash");
+            Child(go, "Point light");
+        });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/SSBullet", go =>
+        {
+            Bullet(go);
+            go.tag = "Bullet";
+            go.GetComponent<Rigidbody>().collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+            go.AddComponent<SSBullet>();
+        });
+        Resources.RegisterPrefab("Prefab/Model/Bullet/SBullet", Bullet);
+        Hidden("Prefab/UI/Battle/SpaceShooter/Battle_SpaceShooterView", "Dialog/DefeatOrVictory");
+    }
+
+    // A spline through the given points, at the path under the root.
+    static CurvySpline Road(GameObject root, string path, params Vector3[] points)
+    {
+        CurvySpline road = Child(root, path).AddComponent<CurvySpline>();
+        road.Add(points);
+        return road;
+    }
+
+    // An enemy ship: aimed at on the EnemyVehicle layer, hit by the player's bullets.
+    static T Ship<T>(GameObject go, string tag) where T : Component
+    {
+        Target(go, tag, 3f);
+        go.layer = LayerMask.NameToLayer("EnemyVehicle");
+        return go.AddComponent<T>();
     }
 
     // A view whose children named start hidden.

@@ -134,6 +134,7 @@ namespace UnityEngine
         internal void MakeAsset()
         {
             isAsset = true;
+            sceneRef = default(Scene); // an asset belongs to no scene
             EngineRuntime.RemoveRoot(this);
         }
 

@@ -227,6 +227,9 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 boxes[i] = live[i].bounds;
+                // Continuous detection: the box swept over the step, so a fast body meets what it passed.
+                if (rbs[i] != null && rbs[i].collisionDetectionMode != CollisionDetectionMode.Discrete)
+                    boxes[i].Encapsulate(new Bounds(boxes[i].center - rbs[i].lastMove, boxes[i].size));
                 moving[i] = rbs[i] != null || live[i] is CharacterController;
             }
 

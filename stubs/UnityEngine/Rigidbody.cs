@@ -118,8 +118,12 @@ namespace UnityEngine
 
         internal bool Simulated { get { return !destroyed && go != null && !isKinematic && go.activeInHierarchy; } }
 
+        // The last fixed step's move, swept for contacts when detection is continuous.
+        internal Vector3 lastMove;
+
         internal void Integrate(float dt)
         {
+            lastMove = Vector3.zero;
             if (!Simulated || sleeping) return;
             Transform t = transform;
             Vector3 p = t.position;
@@ -138,7 +142,7 @@ namespace UnityEngine
             force = torque = velocityChange = spinChange = Vector3.zero;
             linearVelocity = v;
             spin = w;
-            if (v.sqrMagnitude > 0f) t.position = p + v * dt;
+            if (v.sqrMagnitude > 0f) t.position = p + (lastMove = v * dt);
             float rate = w.magnitude;
             if (rate > 0f) t.rotation = Quaternion.AngleAxis(rate * dt * 57.29578f, w / rate) * t.rotation;
             if (v.sqrMagnitude < 1e-8f && w.sqrMagnitude < 1e-8f) sleeping = true;
