@@ -111,6 +111,43 @@ public static class VehicleScenes
         });
         Resources.RegisterPrefab("Prefab/Model/Bullet/SBullet", Bullet);
         Hidden("Prefab/UI/Battle/SpaceShooter/Battle_SpaceShooterView", "Dialog/DefeatOrVictory");
+
+        // AerialVehicle: the drone (its rotors off until the countdown ends) and the place of the
+        // routes; each route: its first point, two stars ahead and the landing pad beyond them.
+        SceneTable.SceneObjects["Battle_AerialVehicle"] = () =>
+        {
+            GameObject drone = EngineRuntime.NewPlaceholder("Drone");
+            drone.tag = "Player";
+            drone.AddComponent<Rigidbody>();
+            drone.AddComponent<BoxCollider>();
+            drone.AddComponent<DroneMovementNew>().enabled = false;
+            drone.AddComponent<DronePropelersNew>().enabled = false;
+            EngineRuntime.NewPlaceholder("RoutePoints");
+        };
+        for (int i = 0; i < 3; i++) Resources.RegisterPrefab("Prefab/Model/AerialVehicle/Route0" + i, go =>
+        {
+            Child(go, "Points/Start").transform.position = new Vector3(0f, 5f, 20f);
+            for (int s = 0; s < 3; s++)
+            {
+                GameObject star = Child(go, "Stars/" + s);
+                star.transform.position = new Vector3(0f, 5f, 30f + s * 10f);
+                Pass<StarTrigger>(star, 2f);
+            }
+            GameObject pad = Child(go, "Tarmac");
+            pad.transform.position = new Vector3(0f, 5f, 65f);
+            Pass<TarmacTrigger>(pad, 6f);
+        });
+        Hidden("Prefab/UI/Battle/AerialVehicle/AerialVehicleView", "TipsPanle/defeatedOrvictory", "TipsPanle/guild",
+            "TipsPanle/defeatedOrvictory/Stars/0/Lit", "TipsPanle/defeatedOrvictory/Stars/1/Lit", "TipsPanle/defeatedOrvictory/Stars/2/Lit");
+    }
+
+    // A place the drone passes through: a trigger box of the given size with its script.
+    static void Pass<T>(GameObject go, float size) where T : Component
+    {
+        var box = go.AddComponent<BoxCollider>();
+        box.size = Vector3.one * size;
+        box.isTrigger = true;
+        go.AddComponent<T>();
     }
 
     // A spline through the given points, at the path under the root.
