@@ -139,6 +139,35 @@ public static class VehicleScenes
         });
         Hidden("Prefab/UI/Battle/AerialVehicle/AerialVehicleView", "TipsPanle/defeatedOrvictory", "TipsPanle/guild",
             "TipsPanle/defeatedOrvictory/Stars/0/Lit", "TipsPanle/defeatedOrvictory/Stars/1/Lit", "TipsPanle/defeatedOrvictory/Stars/2/Lit");
+        OceanFishing();
+    }
+
+    // OceanFishing: the Mgr with the way points of the fish's routes ahead, the camera with the
+    // torpedo gun, the gyroscope's player; the fish, the torpedo.
+    static void OceanFishing()
+    {
+        SceneTable.SceneObjects["Battle_OceanFishing"] = () =>
+        {
+            GameObject mgr = EngineRuntime.NewPlaceholder("Battle_OceanFishingMgr");
+            string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
+            for (int l = 0; l < layers.Length; l++)
+                for (int i = 0; i < 5; i++)
+                    Child(mgr, "SwimRoutePoint/" + layers[l] + "/" + i).transform.localPosition = new Vector3(i * 4f - 8f, 3f - l * 3f, 12f + i % 2 * 3f);
+            GameObject cam = EngineRuntime.NewPlaceholder("Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            EngineRuntime.NewPlaceholder("GyroPlayer").AddComponent<GyroPlayerNewController>();
+        };
+        string[] fish = { "cheqiyu", "denglongyu", "dianmanyu", "dinianyu", "fangyu", "haigui", "hetun",
+            "jianyu", "jinqiangyu", "shayu", "shiziyu", "tianshiyu", "xiaochouyu", "xiaohuangyu" };
+        foreach (string f in fish) Resources.RegisterPrefab("Prefab/Model/OceanFishing/" + f, go => Target(go, "Fruit", 2f));
+        Resources.RegisterPrefab("Prefab/Model/OceanFishing/Torpedo", go =>
+        {
+            Bullet(go);
+            go.GetComponent<Collider>().isTrigger = false;
+            go.AddComponent<Torpedo>();
+        });
+        Hidden("Prefab/UI/Battle/OceanFishing/Battle_OceanFishingView", "guild");
     }
 
     // A place the drone passes through: a trigger box of the given size with its script.

@@ -263,6 +263,8 @@ namespace UnityEngine
             }
             foreach (var pair in now)
             {
+                // A collider a script of this step has since deactivated, disabled or destroyed gets no more messages.
+                if (!pair.Value.a.Live || !pair.Value.b.Live) continue;
                 bool stay = before.TryGetValue(pair.Key, out Contact c) && c.trigger == pair.Value.trigger;
                 string name = pair.Value.trigger ? (stay ? "OnTriggerStay" : "OnTriggerEnter") : (stay ? "OnCollisionStay" : "OnCollisionEnter");
                 Send(pair.Value, name);
