@@ -140,6 +140,20 @@ public static class VehicleScenes
         Hidden("Prefab/UI/Battle/AerialVehicle/AerialVehicleView", "TipsPanle/defeatedOrvictory", "TipsPanle/guild",
             "TipsPanle/defeatedOrvictory/Stars/0/Lit", "TipsPanle/defeatedOrvictory/Stars/1/Lit", "TipsPanle/defeatedOrvictory/Stars/2/Lit");
         OceanFishing();
+
+        // TankBattle: the field with the player's tank (its head turned by the gyroscope), its
+        // camera and birth place, the partners' spawner far on one side, the enemies' ahead.
+        SceneTable.SceneObjects["Battle_TankBattle"] = () =>
+        {
+            GameObject scene = EngineRuntime.NewPlaceholder("scene");
+            Child(scene, "LawnScene/Tank/TankBirth/0");
+            Child(scene, "LawnScene/Tank/TankCamera").AddComponent<Camera>();
+            Child(scene, "LawnScene/Tank/ShermanTank/Head").AddComponent<GyroPlayerNewController>();
+            Child(scene, "SpawnerMy").transform.position = new Vector3(150f, 0f, 0f);
+            Child(scene, "SpawnerEnemy").transform.position = new Vector3(0f, 0f, 40f);
+            EngineRuntime.NewPlaceholder("GameManager").AddComponent<TankBattleGameManager>();
+        };
+        Hidden("Prefab/UI/Battle/TankBattle/TankBattleView", "DialogView");
     }
 
     // OceanFishing: the Mgr with the way points of the fish's routes ahead, the camera with the

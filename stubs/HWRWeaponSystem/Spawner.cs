@@ -48,7 +48,7 @@ namespace HWRWeaponSystem
             if (ObjectSpawn != null) go = Instantiate(ObjectSpawn, transform.position + offset, transform.rotation);
             else
             {
-                go = new GameObject("Tank" + spawned);
+                go = new GameObject(Team + "Tank" + spawned);
                 go.transform.position = transform.position + offset;
                 go.transform.rotation = transform.rotation;
             }
