@@ -90,9 +90,9 @@ public class Battle_PFMediator : Mediatorx
 					_view.Text_CurrentKillNum.text = _view.TipsVictoryNowkillEnemyNumValue.ToString();
 				}
                 _view.ShowTips((PlaneFightingTips)notification.Body);
-				// The 0.65 s delay starts only once. Until isNotOpen is set, trigger presses on
-				// the result tip do nothing.
-				if(isNotOpenStar == false)
+				// The 0.65 s delay starts only once, with the result tip. Until isNotOpen is set,
+				// trigger presses on the result tip do nothing.
+				if(isNotOpenStar == false && (_pfProxy.IsVictory || _pfProxy.IsDefeat))
                 {
 					isNotOpenStar = true;
 					GameMgr.Instance.SetGameCoroutine(ShowIsNotOpenStar());
