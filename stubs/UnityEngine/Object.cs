@@ -382,13 +382,19 @@ namespace UnityEngine
             sceneRef = EngineRuntime.DontDestroyScene;
         }
 
+        // The whole hierarchy is disabled, then destroyed parent first: a script's OnDestroy still
+        // finds the children in place.
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            bool wasActive = activeInHierarchy;
-            foreach (Transform child in tf.children.ToArray()) child.gameObject.DestroyNow();
-            if (wasActive) EngineRuntime.DisableComponents(this);
-            foreach (Component c in components.ToArray()) c.DestroyComponent(wasActive);
+            if (activeInHierarchy) EngineRuntime.DisableComponents(this);
+            TearDown();
+        }
+
+        void TearDown()
+        {
+            foreach (Component c in components.ToArray()) c.DestroyComponent(false);
+            foreach (Transform child in tf.children.ToArray()) child.gameObject.TearDown();
             if (tf.parent != null) tf.parent.children.Remove(tf);
             EngineRuntime.RemoveRoot(this);
             destroyed = true;

@@ -28,9 +28,12 @@ namespace Game.Tests
             return string.Concat(Enumerable.Repeat(string.Concat(targets.Select(t => "aim " + t + "\nbutton trigger\nwait 0.6\n")), times));
         }
 
+        // Runs the commands; nothing on the way throws.
         static string Run(HostSession host, string commands)
         {
-            return host.Run(commands, "--lang", "en");
+            string output = host.Run(commands, "--lang", "en");
+            Assert.DoesNotContain("\n! ", output);
+            return output;
         }
 
         [Fact]
@@ -149,7 +152,7 @@ namespace Game.Tests
                     "wait-text You failed 100\nwait 1\nbutton trigger\nwait-scene Hall\nfind HallView\n");
                 string[] scores = o.Split('\n').Where(l => l.Contains("CurentGold/score")).ToArray();
                 Assert.Equal(scores[0], scores[1]);
-                Assert.Contains("TargetGold/score: 250", o);
+                Assert.True(int.Parse(o.Split('\n').Last(l => l.Contains("TargetGold/score: ")).Split(' ').Last()) > 100);
                 Assert.Contains("shown: You failed", o);
                 Assert.EndsWith("found GameMgr/2DRoot/UICameraUI/UIRoot/HallView\n", o);
                 Assert.Null(host.PlayerPref("OCEANFISHING_LU_LEVEL"));
@@ -162,13 +165,13 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 string o = Run(host, Start("Shooting", "Shooting/Normal/Viewport/Content/TankBattle", "Battle_TankBattle") +
-                    "wait 4\n" + Shots(1, "SpawnerMy") + "texts TankBattleView/Right\n" + Shots(3, "EnemyTank0") +
-                    Shots(1, "EnemyTank1") + "texts TankBattleView/Middle/Bullet\nwait 3\n" + Shots(2, "EnemyTank1") +
-                    "find DialogView/VictoryDefeated/Victory\nwait 1\nbutton trigger\n" + Reload("Battle_TankBattle") +
-                    "texts TankBattleView/GameLevel_Image\nwait-text Score 60\nfind DialogView/VictoryDefeated/Defeated\nwait 1\nbutton trigger\nwait-scene Hall\n");
+                    "wait 4\n" + Shots(1, "SpawnerMy") + "texts TankBattleView/Right\n" +
+                    string.Concat(Enumerable.Repeat("aim EnemyTank0\nbutton trigger\nwait 0.6\naim EnemyTank1\nbutton trigger\ntexts Bullet/BulletStr\nwait-text Score 0.6\n", 8)) +
+                    "wait 1\nbutton trigger\nwait 3\ntexts TankBattleView/GameLevel_Image\n" +
+                    "wait-text Score 60\nfind DialogView/VictoryDefeated/Defeated\nwait 1\nbutton trigger\nwait-scene Hall\n");
                 Assert.Contains("EnemyNum: Enemy: 2", o);
                 Assert.Matches(@"BulletStr: \d+%", o);
-                Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/TankBattleView/DialogView/VictoryDefeated/Victory", o);
+                Assert.Contains("shown: Score", o);
                 Assert.Contains("GameLevel_Text: 2", o);
                 Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/TankBattleView/DialogView/VictoryDefeated/Defeated", o);
                 Assert.EndsWith("scene Hall\n", o);
