@@ -66,7 +66,7 @@ public static class SceneTable
 
     public static IEnumerable<string> BattleScenes { get { foreach (var b in battles) yield return b.scene; } }
 
-    // Extra objects a battle scene held beside its Mgr, filled in per game.
+    // Extra objects a battle scene held beside and under its Mgr's object, filled in per game.
     public static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>();
 
     public static void Register()
@@ -81,9 +81,12 @@ public static class SceneTable
             var entry = b;
             SceneManager.RegisterScene(entry.scene, index++, () =>
             {
+                // The Mgr comes first: it wakes first and is destroyed first, the scene's contents
+                // may sit under its object, and its fields take the roots built for them.
+                Component mgr = EngineRuntime.NewPlaceholder(entry.mgr).AddComponent(GameType(entry.mgr));
                 if (SceneObjects.TryGetValue(entry.scene, out Action extra)) extra();
                 if (entry.guide) Holder("GuildMgr");
-                Holder(entry.mgr);
+                FillSceneFields(mgr);
             });
         }
         Prefabs.Register();
@@ -98,8 +101,7 @@ public static class SceneTable
         GiftScenes.Register();
     }
 
-    // A scene root holding one of the game's MonoBehaviours, found by its class name (the root of
-    // that name the scene's contents made, or a new placeholder).
+    // A scene root holding one of the game's MonoBehaviours, found by its class name.
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
@@ -109,8 +111,7 @@ public static class SceneTable
     }
 
     // The objects a scene file would have set in a script's public or serialized fields: each
-    // one left empty gets the scene's root object named after the field, or else a placeholder
-    // object of the scene of that name.
+    // one left empty gets the scene's root object named after the field, or else a placeholder.
     public static void FillSceneFields(Component script)
     {
         for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
@@ -123,10 +124,10 @@ public static class SceneTable
             }
     }
 
+    // A root object the scene's builder already made under this name, or else a placeholder.
     static GameObject SceneObject(string name)
     {
-        foreach (GameObject go in SceneManager.GetActiveScene().GetRootGameObjects()) if (go.name == name) return go;
-        return EngineRuntime.NewPlaceholder(name);
+        return Array.Find(SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == name) ?? EngineRuntime.NewPlaceholder(name);
     }
 
     public static Type GameType(string className)
@@ -156,11 +157,12 @@ public static class SceneTable
         ar.tag = "MainCamera";
         ar.AddComponent<Camera>();
         ar.AddComponent(GameType("ARCameraController"));
-        Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 30f);
-        var canvas = Child(root, "2DRoot/ARCameraUI").AddComponent<Canvas>();
-        canvas.renderMode = RenderMode.ScreenSpaceCamera;
-        canvas.worldCamera = ar.GetComponent<Camera>();
-        canvas.planeDistance = 1f;
+        // The point ahead the views read as the AR camera's FireTarget, and ARCameraUI drawn by that camera.
+        Child(ar, "FirePoint").transform.localPosition = new Vector3(0f, 0f, 20f);
+        var arUi = Child(root, "2DRoot/ARCameraUI").AddComponent<Canvas>();
+        arUi.renderMode = RenderMode.ScreenSpaceCamera;
+        arUi.worldCamera = ar.GetComponent<Camera>();
+        arUi.planeDistance = 1f;
         foreach (string cam in new[] { "PlayerCamera", "UICamera", "MiniMapCamera" })
             Child(root, cam).AddComponent<Camera>();
         GameObject audio = Child(root, "FxAudioSystem");

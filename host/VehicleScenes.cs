@@ -77,7 +77,7 @@ public static class VehicleScenes
         // the guns with their muzzles before the light; both bullets.
         SceneTable.SceneObjects["Battle_SpaceShooter"] = () =>
         {
-            GameObject mgr = EngineRuntime.NewPlaceholder("Battle_SpaceShooterMgr");
+            GameObject mgr = GameObject.Find("Battle_SpaceShooterMgr");
             Road(mgr, "FlyRoad/RoadMiddle", new Vector3(-10f, 3f, 30f), new Vector3(0f, 6f, 34f), new Vector3(10f, 3f, 30f), new Vector3(0f, 0f, 26f)).Closed = true;
             for (int k = 1; k <= 4; k++)
                 foreach (float side in new[] { -1f, 1f })
@@ -162,7 +162,7 @@ public static class VehicleScenes
     {
         SceneTable.SceneObjects["Battle_OceanFishing"] = () =>
         {
-            GameObject mgr = EngineRuntime.NewPlaceholder("Battle_OceanFishingMgr");
+            GameObject mgr = GameObject.Find("Battle_OceanFishingMgr");
             string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
             for (int l = 0; l < layers.Length; l++)
                 for (int i = 0; i < 5; i++)

@@ -134,7 +134,7 @@ namespace UnityEngine
         internal void MakeAsset()
         {
             isAsset = true;
-            sceneRef = default(Scene); // an asset belongs to no scene
+            sceneRef = default;
             EngineRuntime.RemoveRoot(this);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes), written from the calls in src/.
+// Stand-in for the game engine's physics queries and contact messages (rays, overlaps and contacts use colliders' world boxes; a continuous body's box spans its last step), written from the calls in src/.
 using System;
 using System.Collections.Generic;
 
@@ -227,9 +227,8 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 boxes[i] = live[i].bounds;
-                // Continuous detection: the box swept over the step, so a fast body meets what it passed.
                 if (rbs[i] != null && rbs[i].collisionDetectionMode != CollisionDetectionMode.Discrete)
-                    boxes[i].Encapsulate(new Bounds(boxes[i].center - rbs[i].lastMove, boxes[i].size));
+                    boxes[i].Encapsulate(new Bounds(boxes[i].center - rbs[i].lastStep, boxes[i].size));
                 moving[i] = rbs[i] != null || live[i] is CharacterController;
             }
 

@@ -118,12 +118,12 @@ namespace UnityEngine
 
         internal bool Simulated { get { return !destroyed && go != null && !isKinematic && go.activeInHierarchy; } }
 
-        // The last fixed step's move, swept for contacts when detection is continuous.
-        internal Vector3 lastMove;
+        // The last fixed step's move, which a continuous body's contacts sweep over.
+        internal Vector3 lastStep;
 
         internal void Integrate(float dt)
         {
-            lastMove = Vector3.zero;
+            lastStep = Vector3.zero;
             if (!Simulated || sleeping) return;
             Transform t = transform;
             Vector3 p = t.position;
@@ -142,7 +142,8 @@ namespace UnityEngine
             force = torque = velocityChange = spinChange = Vector3.zero;
             linearVelocity = v;
             spin = w;
-            if (v.sqrMagnitude > 0f) t.position = p + (lastMove = v * dt);
+            lastStep = v * dt;
+            if (v.sqrMagnitude > 0f) t.position = p + v * dt;
             float rate = w.magnitude;
             if (rate > 0f) t.rotation = Quaternion.AngleAxis(rate * dt * 57.29578f, w / rate) * t.rotation;
             if (v.sqrMagnitude < 1e-8f && w.sqrMagnitude < 1e-8f) sleeping = true;
