@@ -113,7 +113,7 @@ public static class VehicleScenes
         Hidden("Prefab/UI/Battle/SpaceShooter/Battle_SpaceShooterView", "Dialog/DefeatOrVictory");
 
         // AerialVehicle: the drone (its rotors off until the countdown ends) and the place of the
-        // routes; each route: its first point, two stars ahead and the landing pad beyond them.
+        // routes; each route: its first point, three stars ahead and the landing pad beyond them.
         SceneTable.SceneObjects["Battle_AerialVehicle"] = () =>
         {
             GameObject drone = EngineRuntime.NewPlaceholder("Drone");
