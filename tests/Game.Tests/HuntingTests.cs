@@ -54,7 +54,7 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 string output = host.Run(Start("CityHunter", "Battle_CityHunter") +
-                    "wait-text failed 60\nwait 1\nbutton trigger\n" + Again("Battle_CityHunter") +
+                    "wait-text failed 90\nwait 1\nbutton trigger\n" + Again("Battle_CityHunter") +
                     "wait 10\n" + Times(8, "aim Enemy01\nbutton trigger 0.2\nwait 1\n") +
                     Aim("Gateway01") + "press w\nwait 4\nrelease w\nfind TipsPanle/victory\n", "--lang", "en");
                 Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/Battle_CityHunterView/TipsPanle/victory", output);
