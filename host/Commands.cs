@@ -185,9 +185,11 @@ public class Commands
         GameObject go = Objects.Find(path);
         if (go == null) { Say("? no active object " + path); return; }
         Graphic g = go.GetComponents<Graphic>().FirstOrDefault();
+        Renderer r = go.GetComponents<Renderer>().FirstOrDefault();
+        Color? c = g != null ? g.color : r != null && r.sharedMaterial != null ? r.sharedMaterial.color : (Color?)null;
         Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
         Say("found " + Objects.PathOf(go)
-            + (g != null ? " color " + g.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + g.color.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (c is Color k ? " color " + k.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + k.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + k.b.ToString("0.##", CultureInfo.InvariantCulture) : "")
             + (toggle != null ? " on=" + toggle.isOn : ""));
     }
 

@@ -102,13 +102,13 @@ public static class SceneTable
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
-        GameObject go = EngineRuntime.NewPlaceholder(className);
+        GameObject go = SceneObject(className);
         FillSceneFields(go.AddComponent(t));
         return go;
     }
 
     // The objects a scene file would have set in a script's public or serialized fields: each
-    // one left empty gets a placeholder object of the scene, named after the field.
+    // one left empty gets the scene's root object named after the field, or else a placeholder.
     public static void FillSceneFields(Component script)
     {
         for (Type t = script.GetType(); t != null && t.Assembly == script.GetType().Assembly; t = t.BaseType)
@@ -116,9 +116,15 @@ public static class SceneTable
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 if (f.GetValue(script) is UnityEngine.Object o && o) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name));
-                else if (f.FieldType == typeof(Transform)) f.SetValue(script, EngineRuntime.NewPlaceholder(f.Name).transform);
+                if (f.FieldType == typeof(GameObject)) f.SetValue(script, SceneObject(f.Name));
+                else if (f.FieldType == typeof(Transform)) f.SetValue(script, SceneObject(f.Name).transform);
             }
+    }
+
+    // A root object the scene's builder already made under this name, or else a placeholder.
+    static GameObject SceneObject(string name)
+    {
+        return Array.Find(SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == name) ?? EngineRuntime.NewPlaceholder(name);
     }
 
     public static Type GameType(string className)
