@@ -6,6 +6,14 @@ public static class PuzzleScenes
     public static void Register()
     {
         SceneTable.SceneObjects["Battle_MemoryRoom"] = BuildMemoryRoom;
+        SceneTable.SceneObjects["Battle_JumpBird"] = BuildJumpBird;
+        HiddenInView("JumpBird/JumpBirdView", "DialogView");
+    }
+
+    // A battle view whose prefab held these children hidden until the view shows them.
+    static void HiddenInView(string view, params string[] hidden)
+    {
+        Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => { foreach (string h in hidden) Prefabs.Child(go, h).SetActive(false); });
     }
 
     static GameObject Child(GameObject parent, string path, Vector3 localPosition)
@@ -26,6 +34,37 @@ public static class PuzzleScenes
             wall.transform.localRotation = Quaternion.Euler(0f, (w - 1) * 60f, 0f);
             for (int b = 0; b < 9; b++)
                 Child(wall, "Block" + b, new Vector3((b % 3 - 1) * 2f, (1 - b / 3) * 2f, 6f)).AddComponent<BoxCollider>();
+        }
+    }
+
+    static T Box<T>(GameObject go, Vector3 size, string tag = "Untagged") where T : Collider
+    {
+        go.tag = tag;
+        go.transform.localScale = size;
+        return go.AddComponent<T>();
+    }
+
+    // The bird on its perch above the grass (the floor), flying along +z; each level's rings
+    // ahead on its line, each with the trigger in its disc that tells which ring it is.
+    static void BuildJumpBird()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        GameObject bird = Prefabs.Child(scene, "LawnScene/Bird/Bird");
+        Box<BoxCollider>(bird, Vector3.one * 0.5f);
+        bird.AddComponent<Rigidbody>();
+        bird.AddComponent(SceneTable.GameType("JumpBirdTrigger"));
+        bird.AddComponent(SceneTable.GameType("JumpBirdCrossTrigger"));
+        Box<BoxCollider>(Child(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
+        for (int level = 0; level < 3; level++)
+        {
+            Child(scene, "LawnScene/birthplace/BirthPlace" + (level + 1), new Vector3(0f, 2f, 0f));
+            for (int j = 0; j < level + 3; j++)
+            {
+                GameObject ring = Child(scene, "LawnScene/CircleBirthPlace/CircleBirthPlace" + level + "/" + j + "/JumpCircle", new Vector3(0f, 3f, 4f * (j + 1)));
+                Prefabs.Child(ring, "star");
+                Box<BoxCollider>(Prefabs.Child(ring, "Plane/Trigger"), new Vector3(3.5f, 3.5f, 0.5f), "RingTossToss").isTrigger = true;
+                ring.AddComponent(SceneTable.GameType("JumpBirdCircleMove"));
+            }
         }
     }
 }
