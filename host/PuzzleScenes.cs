@@ -8,6 +8,9 @@ public static class PuzzleScenes
         SceneTable.SceneObjects["Battle_MemoryRoom"] = BuildMemoryRoom;
         SceneTable.SceneObjects["Battle_JumpBird"] = BuildJumpBird;
         HiddenInView("JumpBird/JumpBirdView", "DialogView");
+        SceneTable.SceneObjects["Battle_OutOfMaze"] = BuildOutOfMaze;
+        for (int level = 1; level <= 3; level++) Resources.RegisterPrefab("Prefab/Model/OutOfMaze/Scene" + level, BuildMaze);
+        HiddenInView("OutOfMaze/OutOfMazeView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -66,5 +69,36 @@ public static class PuzzleScenes
                 ring.AddComponent(SceneTable.GameType("JumpBirdCircleMove"));
             }
         }
+    }
+
+    // The bear (tagged JumpBird, as the maze's triggers ask), and the hidden ghost and arrow trap
+    // each level copies to its spawn points; a ghost catches what its trigger meets. The Mgr
+    // comes first in the scene, so its mediator is gone before the maze it reads on leaving.
+    static void BuildOutOfMaze()
+    {
+        EngineRuntime.NewPlaceholder("Battle_OutOfMazeMgr");
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        GameObject bear = Prefabs.Child(scene, "LawnScene/Bear/TeddyBear");
+        Box<BoxCollider>(bear, Vector3.one * 0.5f, "JumpBird");
+        bear.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+        GameObject ghost = Prefabs.Child(scene, "LawnScene/Obstruct/Ghost");
+        Box<BoxCollider>(Prefabs.Child(ghost, "Ghost/GhostTrigger"), Vector3.one * 2.5f);
+        GameObject arrow = Prefabs.Child(scene, "LawnScene/Obstruct/Arrow");
+        Box<BoxCollider>(arrow, Vector3.one);
+        arrow.AddComponent(SceneTable.GameType("ArrowsTrigger"));
+        ghost.SetActive(false);
+        arrow.SetActive(false);
+    }
+
+    // A level of the maze: the bear's start, the exit 10 m ahead, a ghost's home off to the
+    // left and an arrow trap behind.
+    static void BuildMaze(GameObject maze)
+    {
+        Prefabs.Child(maze, "BirthPlace");
+        Child(maze, "ObstructGhost/Home0", new Vector3(-5f, 0f, 5f));
+        Child(maze, "ObstructArrow/Trap0", new Vector3(0f, 0f, -4f));
+        GameObject exit = Child(maze, "Exit", new Vector3(0f, 0f, 10f));
+        Box<BoxCollider>(exit, new Vector3(4f, 2f, 1f));
+        exit.AddComponent(SceneTable.GameType("MazeVictoryTrigger"));
     }
 }
