@@ -11,6 +11,11 @@ public static class PuzzleScenes
         SceneTable.SceneObjects["Battle_OutOfMaze"] = BuildOutOfMaze;
         for (int level = 1; level <= 3; level++) Resources.RegisterPrefab("Prefab/Model/OutOfMaze/Scene" + level, BuildMaze);
         HiddenInView("OutOfMaze/OutOfMazeView", "DialogView");
+        SceneTable.SceneObjects["Battle_AgentTask"] = BuildAgentTask;
+        foreach (string passer in new[] { "ManA", "ManB", "ManC", "ManD", "WomanA" })
+            Resources.RegisterPrefab("Prefab/Model/AgentTask/Prefabs/" + passer, BuildPasser);
+        Resources.RegisterPrefab("Prefab/Model/Bullet/RealBullet", BuildRealBullet);
+        HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -40,11 +45,12 @@ public static class PuzzleScenes
         }
     }
 
-    static T Box<T>(GameObject go, Vector3 size, string tag = "Untagged") where T : Collider
+    static BoxCollider Box(GameObject go, Vector3 size, string tag = "Untagged")
     {
         go.tag = tag;
-        go.transform.localScale = size;
-        return go.AddComponent<T>();
+        var box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        return box;
     }
 
     // The bird on its perch above the grass (the floor), flying along +z; each level's rings
@@ -53,11 +59,11 @@ public static class PuzzleScenes
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
         GameObject bird = Prefabs.Child(scene, "LawnScene/Bird/Bird");
-        Box<BoxCollider>(bird, Vector3.one * 0.5f);
+        Box(bird, Vector3.one * 0.5f);
         bird.AddComponent<Rigidbody>();
         bird.AddComponent(SceneTable.GameType("JumpBirdTrigger"));
         bird.AddComponent(SceneTable.GameType("JumpBirdCrossTrigger"));
-        Box<BoxCollider>(Child(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
+        Box(Child(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
         for (int level = 0; level < 3; level++)
         {
             Child(scene, "LawnScene/birthplace/BirthPlace" + (level + 1), new Vector3(0f, 2f, 0f));
@@ -65,7 +71,7 @@ public static class PuzzleScenes
             {
                 GameObject ring = Child(scene, "LawnScene/CircleBirthPlace/CircleBirthPlace" + level + "/" + j + "/JumpCircle", new Vector3(0f, 3f, 4f * (j + 1)));
                 Prefabs.Child(ring, "star");
-                Box<BoxCollider>(Prefabs.Child(ring, "Plane/Trigger"), new Vector3(3.5f, 3.5f, 0.5f), "RingTossToss").isTrigger = true;
+                Box(Prefabs.Child(ring, "Plane/Trigger"), new Vector3(3.5f, 3.5f, 0.5f), "RingTossToss").isTrigger = true;
                 ring.AddComponent(SceneTable.GameType("JumpBirdCircleMove"));
             }
         }
@@ -79,12 +85,12 @@ public static class PuzzleScenes
         EngineRuntime.NewPlaceholder("Battle_OutOfMazeMgr");
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
         GameObject bear = Prefabs.Child(scene, "LawnScene/Bear/TeddyBear");
-        Box<BoxCollider>(bear, Vector3.one * 0.5f, "JumpBird");
+        Box(bear, Vector3.one * 0.5f, "JumpBird");
         bear.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
         GameObject ghost = Prefabs.Child(scene, "LawnScene/Obstruct/Ghost");
-        Box<BoxCollider>(Prefabs.Child(ghost, "Ghost/GhostTrigger"), Vector3.one * 2.5f);
+        Box(Prefabs.Child(ghost, "Ghost/GhostTrigger"), Vector3.one * 2.5f);
         GameObject arrow = Prefabs.Child(scene, "LawnScene/Obstruct/Arrow");
-        Box<BoxCollider>(arrow, Vector3.one);
+        Box(arrow, Vector3.one);
         arrow.AddComponent(SceneTable.GameType("ArrowsTrigger"));
         ghost.SetActive(false);
         arrow.SetActive(false);
@@ -98,7 +104,45 @@ public static class PuzzleScenes
         Child(maze, "ObstructGhost/Home0", new Vector3(-5f, 0f, 5f));
         Child(maze, "ObstructArrow/Trap0", new Vector3(0f, 0f, -4f));
         GameObject exit = Child(maze, "Exit", new Vector3(0f, 0f, 10f));
-        Box<BoxCollider>(exit, new Vector3(4f, 2f, 1f));
+        Box(exit, new Vector3(4f, 2f, 1f));
         exit.AddComponent(SceneTable.GameType("MazeVictoryTrigger"));
+    }
+
+    // Each level's sniper post (at head height, looking along +z) and its three walkers' routes
+    // (the first is the target's), each on its own side of the view, 20-28 m away.
+    static void BuildAgentTask()
+    {
+        GameObject posts = new GameObject("PlayerSpawnPoints"), routes = new GameObject("ChateracterPath");
+        for (int level = 1; level <= 3; level++)
+        {
+            Child(posts, "Post" + level, new Vector3(0f, 1.7f, 0f));
+            for (int r = 0; r < 3; r++)
+            {
+                float x = r == 0 ? -9f : 6f * r - 4f, z = 20f + 4f * r;
+                Child(routes, "Level" + level + "/Route" + r + "/Start", new Vector3(x, 0f, z));
+                Child(routes, "Level" + level + "/Route" + r + "/End", new Vector3(x + 5f, 0f, z));
+            }
+        }
+    }
+
+    // A walker: its body meets the bullet, its head is the sniper's mark.
+    static void BuildPasser(GameObject passer)
+    {
+        GameObject head = Child(passer, "Head", new Vector3(0f, 1.7f, 0f));
+        Box(head, Vector3.one * 0.4f, "Balloon").isTrigger = true;
+        head.AddComponent(SceneTable.GameType("HeadTrigger"));
+        BoxCollider body = Box(passer, new Vector3(0.6f, 1.5f, 0.6f));
+        body.center = new Vector3(0f, 0.75f, 0f);
+        body.isTrigger = true;
+        passer.AddComponent(SceneTable.GameType("PasserController"));
+    }
+
+    // The sniper's bullet: long enough along its flight that a step of its fixed-time move cannot
+    // jump a walker.
+    static void BuildRealBullet(GameObject bullet)
+    {
+        Box(bullet, new Vector3(0.1f, 0.1f, 2.5f), "Bullet").isTrigger = true;
+        bullet.AddComponent<Rigidbody>().useGravity = false;
+        bullet.AddComponent(SceneTable.GameType("Bullet"));
     }
 }

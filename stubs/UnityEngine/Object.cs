@@ -131,9 +131,11 @@ namespace UnityEngine
             if (asAsset) MakeAsset();
         }
 
+        // An asset belongs to no scene: its scene is not valid and has no name or path.
         internal void MakeAsset()
         {
             isAsset = true;
+            sceneRef = default(Scene);
             EngineRuntime.RemoveRoot(this);
         }
 
