@@ -62,6 +62,7 @@ public class Commands
                 case "click": Click(rest); break;
                 case "type": TypeText(rest); break;
                 case "aim": Aim(rest); break;
+                case "aim-text": AimText(rest); break;
                 case "scene": Say("scene " + SceneManager.GetActiveScene().name); break;
                 case "texts": Texts(rest); break;
                 case "find": FindCmd(rest); break;
@@ -153,10 +154,18 @@ public class Commands
         EngineRuntime.RunFrames(1);
     }
 
-    void Aim(string path)
+    void Aim(string path) { AimAt(Objects.Find(path), path); }
+
+    // aim-text TEXT: aims at the text shown in the world (a TextMesh) that reads TEXT.
+    void AimText(string text)
     {
-        GameObject go = Objects.Find(path);
-        if (go == null) { Say("? no active object " + path); return; }
+        TextMesh shown = Objects.Roots().SelectMany(r => r.GetComponentsInChildren<TextMesh>()).FirstOrDefault(t => t.text == text);
+        AimAt(shown != null ? shown.gameObject : null, text);
+    }
+
+    void AimAt(GameObject go, string what)
+    {
+        if (go == null) { Say("? no active object " + what); return; }
         Devices.AimAt(go.transform.position);
         EngineRuntime.RunFrames(2);
         Say("aimed at " + Objects.PathOf(go));
@@ -170,6 +179,8 @@ public class Commands
             if (r == null) continue;
             foreach (Text t in r.GetComponentsInChildren<Text>())
                 if (t.enabled && !string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
+            foreach (TextMesh t in r.GetComponentsInChildren<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) yield return (Objects.PathOf(t.gameObject), t.text);
         }
     }
 

@@ -16,6 +16,8 @@ public static class PuzzleScenes
             Resources.RegisterPrefab("Prefab/Model/AgentTask/Prefabs/" + passer, BuildPasser);
         Resources.RegisterPrefab("Prefab/Model/Bullet/RealBullet", BuildRealBullet);
         HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
+        SceneTable.SceneObjects["Battle_DoArithmetic"] = BuildDoArithmetic;
+        HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -144,5 +146,34 @@ public static class PuzzleScenes
         Box(bullet, new Vector3(0.1f, 0.1f, 2.5f), "Bullet").isTrigger = true;
         bullet.AddComponent<Rigidbody>().useGravity = false;
         bullet.AddComponent(SceneTable.GameType("Bullet"));
+    }
+
+    // The gun's bullet: long enough along its flight that a fixed step cannot jump a target.
+    static GameObject Bullet(GameObject scene, string path, string script)
+    {
+        GameObject bullet = Prefabs.Child(scene, path);
+        Box(bullet, new Vector3(0.2f, 0.2f, 1.2f));
+        bullet.AddComponent<Rigidbody>().useGravity = false;
+        bullet.AddComponent(SceneTable.GameType(script));
+        bullet.SetActive(false);
+        return bullet;
+    }
+
+    // The gun and its bullet, eight lanes of four points each walking toward the player, and two
+    // kinds of monster that carry the answers.
+    static void BuildDoArithmetic()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        Bullet(scene, "Weapon/Bullet", "DoArithMeticShootBullet");
+        for (int lane = 0; lane < 8; lane++)
+            for (int p = 1; p <= 4; p++)
+                Child(scene, "MovePoint/Line" + lane + "/" + p, new Vector3(3f * lane - 10.5f, 0f, 30f - 6f * p));
+        for (int kind = 1; kind <= 2; kind++)
+        {
+            GameObject monster = Prefabs.Child(scene, "Monster/" + kind);
+            Box(monster, new Vector3(2f, 2f, 1.5f), "Enemy").center = Vector3.up;
+            Prefabs.Child(monster, "Answer").transform.localPosition = Vector3.up;
+            monster.AddComponent(SceneTable.GameType("ArithmeticMonster"));
+        }
     }
 }

@@ -742,7 +742,7 @@ public class Battle_DoArithmeticMediator : Mediatorx, IMediator
                 }
 
                 //设置怪物初始状态
-                _monster.GetComponent<ArithmeticMonster>().FirstInState(movePoint, waveMonsterColumn);
+                _monster.GetComponent<ArithmeticMonster>().FirstInState(movePoint, _monsterPosition);
 
 
                 _monsterlist.Add(_monster);
@@ -769,8 +769,7 @@ public class Battle_DoArithmeticMediator : Mediatorx, IMediator
        
 
 
-        // waveMonsterColumn is the position in the remaining list, not the lane number, and it is
-        // what FirstInState receives.
+        // waveMonsterColumn is the position in the remaining list, not the lane number.
         waveMonsterColumn = UnityEngine.Random.Range(0, monsterPosList.Count);
 
 

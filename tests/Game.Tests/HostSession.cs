@@ -24,17 +24,7 @@ namespace Game.Tests
         // while the program goes on (to act from outside when a marker line appears).
         public string Run(string commands, Action<string> onLine, params string[] options)
         {
-            string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
-            var psi = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            psi.ArgumentList.Add(host);
-            foreach (string a in new[] { "--persistent", Persistent, "--data", DataFolder(), "--echo" }.Concat(options)) psi.ArgumentList.Add(a);
-            using (Process p = Process.Start(psi))
+            using (Process p = Start(options))
             {
                 var stderr = p.StandardError.ReadToEndAsync();
                 p.StandardInput.Write(commands.Replace("\r", ""));
@@ -43,6 +33,49 @@ namespace Game.Tests
                 if (!p.WaitForExit(600000)) { p.Kill(); throw new TimeoutException(output); }
                 return output + stderr.Result;
             }
+        }
+
+        // As Run, played in turns: play types commands through the function it is given, which
+        // returns what the program printed for them, so the next commands can follow what is shown.
+        public string Play(Action<Func<string, string>> play, params string[] options)
+        {
+            using (Process p = Start(options))
+            {
+                var stderr = p.StandardError.ReadToEndAsync();
+                var all = new System.Text.StringBuilder();
+                play(commands =>
+                {
+                    p.StandardInput.Write(commands.Replace("\r", "").TrimEnd('\n') + "\ntime\n");
+                    p.StandardInput.Flush();
+                    var turn = new System.Text.StringBuilder();
+                    string line, last = "";
+                    while ((line = p.StandardOutput.ReadLine()) != null && !(last == "> time" && line.StartsWith("time ")))
+                    {
+                        turn.Append(line).Append('\n');
+                        last = line;
+                    }
+                    all.Append(turn);
+                    return turn.ToString();
+                });
+                p.StandardInput.Close();
+                all.Append(p.StandardOutput.ReadToEnd());
+                if (!p.WaitForExit(600000)) { p.Kill(); throw new TimeoutException(all.ToString()); }
+                return all + stderr.Result;
+            }
+        }
+
+        Process Start(string[] options)
+        {
+            var psi = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+            foreach (string a in new[] { "--persistent", Persistent, "--data", DataFolder(), "--echo" }.Concat(options)) psi.ArgumentList.Add(a);
+            return Process.Start(psi);
         }
 
         static string ReadLines(StreamReader reader, Action<string> onLine)
