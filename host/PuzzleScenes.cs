@@ -18,6 +18,8 @@ public static class PuzzleScenes
         HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_DoArithmetic"] = BuildDoArithmetic;
         HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
+        SceneTable.SceneObjects["Battle_RememberWord"] = BuildRememberWord;
+        HiddenInView("RememberWord/RememberWordView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -174,6 +176,33 @@ public static class PuzzleScenes
             Box(monster, new Vector3(2f, 2f, 1.5f), "Enemy").center = Vector3.up;
             Prefabs.Child(monster, "Answer").transform.localPosition = Vector3.up;
             monster.AddComponent(SceneTable.GameType("ArithmeticMonster"));
+        }
+    }
+
+    // The gun, its bullet and burst effects; four lines the bubbles rise along, 8 m ahead; the
+    // two kinds of bubble, each with its word and the part the bullet meets.
+    static void BuildRememberWord()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        Bullet(scene, "Weapon/Bullet", "RememberWordShootBullet");
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject line = Prefabs.Child(scene, "LawnScene/Point/Line" + i);
+            Child(line, "From", new Vector3(3f * i - 4.5f, 0f, 8f));
+            Child(line, "To", new Vector3(3f * i - 4.5f, 1f, 8f));
+            line.AddComponent<BubbleMoveLine>().points = line.transform;
+        }
+        foreach (string kind in new[] { "BubbleColor", "BubbleTransparent" })
+        {
+            GameObject bubble = Prefabs.Child(scene, "Bubble/" + kind);
+            GameObject hit = Prefabs.Child(bubble, "Collision");
+            Box(hit, Vector3.one * 2.5f, "Bottle");
+            hit.AddComponent<BubbleMoveObj>();
+            var move = bubble.AddComponent<BubbleMove>();
+            move.textMesh = Prefabs.Child(bubble, "Word").AddComponent<TextMesh>();
+            move.collisionObj = hit;
+            move.moveObj = bubble;
+            bubble.SetActive(false);
         }
     }
 }
