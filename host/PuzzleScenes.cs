@@ -20,6 +20,8 @@ public static class PuzzleScenes
         HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
         SceneTable.SceneObjects["Battle_RememberWord"] = BuildRememberWord;
         HiddenInView("RememberWord/RememberWordView", "DialogView");
+        SceneTable.SceneObjects["Battle_IdiomEliminate"] = BuildIdiomEliminate;
+        HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -203,6 +205,27 @@ public static class PuzzleScenes
             move.collisionObj = hit;
             move.moveObj = bubble;
             bubble.SetActive(false);
+        }
+    }
+
+    // The gun and its bullet, and a wall of four hidden rows of four character blocks, 8 m ahead;
+    // the level shows as many rows as it has phrases.
+    static void BuildIdiomEliminate()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        Bullet(scene, "Weapon/Bullet", "IdiomEliminateShootBullet");
+        for (int row = 1; row <= 4; row++)
+        {
+            GameObject line = Child(scene, "LawnScene/LawnScene/IdiomEliminate/" + row, new Vector3(0f, 3f - 1.2f * row, 8f));
+            for (int j = 1; j <= 4; j++)
+            {
+                GameObject block = Child(line, j.ToString(), new Vector3(1.5f * j - 3.75f, 0f, 0f));
+                Box(block, Vector3.one, "Word");
+                block.AddComponent<MeshRenderer>();
+                block.AddComponent<IdiomEliminateWord>();
+                Prefabs.Child(block, "WordStr").AddComponent<TextMesh>();
+            }
+            line.SetActive(false);
         }
     }
 }

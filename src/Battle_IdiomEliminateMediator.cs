@@ -594,7 +594,7 @@ public class Battle_IdiomEliminateMediator : Mediatorx
             mNewBullet.transform.rotation = mGunBulletPosition.rotation;
             mNewBullet.SetActive(true);
             mNewBullet.GetComponent<Rigidbody>().velocity = mGunBulletPosition.transform.forward * 50f;
-            mNewBullet.GetComponent<RememberWordShootBullet>().SetShootBullet(mBufferPoolContorller);
+            mNewBullet.GetComponent<IdiomEliminateShootBullet>().SetShootBullet(mBufferPoolContorller);
 
             FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("POLARSHOOTBULLET"));
 
