@@ -22,6 +22,8 @@ public static class PuzzleScenes
         HiddenInView("RememberWord/RememberWordView", "DialogView");
         SceneTable.SceneObjects["Battle_IdiomEliminate"] = BuildIdiomEliminate;
         HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView");
+        SceneTable.SceneObjects["Battle_GuessRiddle"] = BuildGuessRiddle;
+        HiddenInView("GuessRiddle/GuessRiddleView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
@@ -227,5 +229,19 @@ public static class PuzzleScenes
             }
             line.SetActive(false);
         }
+    }
+
+    // The gun and its bullet, the fish of GuessRiddle.xml (the bullet meets them), and three
+    // layers of points ahead that their swim routes are drawn through.
+    static void BuildGuessRiddle()
+    {
+        GameObject scene = EngineRuntime.NewPlaceholder("scene");
+        Bullet(scene, "Prefab/Bullet", "GuessRiddleShootBullet");
+        foreach (string fish in new[] { "shayu", "haigui", "jianyu", "hetun", "denglongyu", "tianshiyu" })
+            Box(Prefabs.Child(scene, "Prefab/Fish/" + fish), Vector3.one * 1.5f, "Bottle");
+        string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
+        for (int l = 0; l < 3; l++)
+            for (int p = 0; p < 4; p++)
+                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(4f * p - 6f, 2f - 1.5f * l, 10f + 2f * (p % 2)));
     }
 }
