@@ -165,15 +165,15 @@ public static class PuzzleScenes
         return bullet;
     }
 
-    // The gun and its bullet, eight lanes of four points each walking toward the player, and two
-    // kinds of monster that carry the answers.
+    // The gun and its bullet, eight lanes of four points each, fanned out toward the player (so no
+    // monster hides another), and two kinds of monster that carry the answers.
     static void BuildDoArithmetic()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
         Bullet(scene, "Weapon/Bullet", "DoArithMeticShootBullet");
         for (int lane = 0; lane < 8; lane++)
             for (int p = 1; p <= 4; p++)
-                Child(scene, "MovePoint/Line" + lane + "/" + p, new Vector3(3f * lane - 10.5f, 0f, 30f - 6f * p));
+                Child(scene, "MovePoint/Line" + lane + "/" + p, Quaternion.Euler(0f, lane * 120f / 7f - 60f, 0f) * new Vector3(0f, 0f, 30f - 6f * p));
         for (int kind = 1; kind <= 2; kind++)
         {
             GameObject monster = Prefabs.Child(scene, "Monster/" + kind);
@@ -183,8 +183,8 @@ public static class PuzzleScenes
         }
     }
 
-    // The gun, its bullet and burst effects; four lines the bubbles rise along, 8 m ahead; the
-    // two kinds of bubble, each with its word and the part the bullet meets.
+    // The gun and its bullet; four lines the bubbles rise along, 8 m ahead; the two kinds of
+    // bubble, each with its word and the part the bullet meets, facing the player's place.
     static void BuildRememberWord()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
@@ -196,6 +196,7 @@ public static class PuzzleScenes
             Child(line, "To", new Vector3(3f * i - 4.5f, 1f, 8f));
             line.AddComponent<BubbleMoveLine>().points = line.transform;
         }
+        Transform player = Prefabs.Child(scene, "LawnScene/LookTarget").transform;
         foreach (string kind in new[] { "BubbleColor", "BubbleTransparent" })
         {
             GameObject bubble = Prefabs.Child(scene, "Bubble/" + kind);
@@ -206,6 +207,7 @@ public static class PuzzleScenes
             move.textMesh = Prefabs.Child(bubble, "Word").AddComponent<TextMesh>();
             move.collisionObj = hit;
             move.moveObj = bubble;
+            move.lookTarget = player;
             bubble.SetActive(false);
         }
     }

@@ -54,6 +54,7 @@ namespace Game.Tests
                         turn.Append(line).Append('\n');
                         last = line;
                     }
+                    turn.Length -= last == "> time" ? "> time\n".Length : 0;
                     all.Append(turn);
                     return turn.ToString();
                 });
