@@ -68,7 +68,6 @@ public static class PuzzleScenes
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
         GameObject bird = Prefabs.Child(scene, "LawnScene/Bird/Bird");
         Box(bird, Vector3.one * 0.5f);
-        bird.AddComponent<Rigidbody>();
         bird.AddComponent(SceneTable.GameType("JumpBirdTrigger"));
         bird.AddComponent(SceneTable.GameType("JumpBirdCrossTrigger"));
         Box(Child(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
@@ -78,9 +77,7 @@ public static class PuzzleScenes
             for (int j = 0; j < level + 3; j++)
             {
                 GameObject ring = Child(scene, "LawnScene/CircleBirthPlace/CircleBirthPlace" + level + "/" + j + "/JumpCircle", new Vector3(0f, 3f, 4f * (j + 1)));
-                Prefabs.Child(ring, "star");
                 Box(Prefabs.Child(ring, "Plane/Trigger"), new Vector3(3.5f, 3.5f, 0.5f), "RingTossToss").isTrigger = true;
-                ring.AddComponent(SceneTable.GameType("JumpBirdCircleMove"));
             }
         }
     }
@@ -142,7 +139,6 @@ public static class PuzzleScenes
         BoxCollider body = Box(passer, new Vector3(0.6f, 1.5f, 0.6f));
         body.center = new Vector3(0f, 0.75f, 0f);
         body.isTrigger = true;
-        passer.AddComponent(SceneTable.GameType("PasserController"));
     }
 
     // The sniper's bullet: long enough along its flight that a step of its fixed-time move cannot
@@ -151,18 +147,15 @@ public static class PuzzleScenes
     {
         Box(bullet, new Vector3(0.1f, 0.1f, 2.5f), "Bullet").isTrigger = true;
         bullet.AddComponent<Rigidbody>().useGravity = false;
-        bullet.AddComponent(SceneTable.GameType("Bullet"));
     }
 
     // The gun's bullet: long enough along its flight that a fixed step cannot jump a target.
-    static GameObject Bullet(GameObject scene, string path, string script)
+    static void Bullet(GameObject scene, string path)
     {
         GameObject bullet = Prefabs.Child(scene, path);
         Box(bullet, new Vector3(0.2f, 0.2f, 1.2f));
         bullet.AddComponent<Rigidbody>().useGravity = false;
-        bullet.AddComponent(SceneTable.GameType(script));
         bullet.SetActive(false);
-        return bullet;
     }
 
     // The gun and its bullet, eight lanes of four points each, fanned out toward the player (so no
@@ -170,7 +163,7 @@ public static class PuzzleScenes
     static void BuildDoArithmetic()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
-        Bullet(scene, "Weapon/Bullet", "DoArithMeticShootBullet");
+        Bullet(scene, "Weapon/Bullet");
         for (int lane = 0; lane < 8; lane++)
             for (int p = 1; p <= 4; p++)
                 Child(scene, "MovePoint/Line" + lane + "/" + p, Quaternion.Euler(0f, lane * 120f / 7f - 60f, 0f) * new Vector3(0f, 0f, 30f - 6f * p));
@@ -179,7 +172,6 @@ public static class PuzzleScenes
             GameObject monster = Prefabs.Child(scene, "Monster/" + kind);
             Box(monster, new Vector3(2f, 2f, 1.5f), "Enemy").center = Vector3.up;
             Prefabs.Child(monster, "Answer").transform.localPosition = Vector3.up;
-            monster.AddComponent(SceneTable.GameType("ArithmeticMonster"));
         }
     }
 
@@ -188,7 +180,7 @@ public static class PuzzleScenes
     static void BuildRememberWord()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
-        Bullet(scene, "Weapon/Bullet", "RememberWordShootBullet");
+        Bullet(scene, "Weapon/Bullet");
         for (int i = 0; i < 4; i++)
         {
             GameObject line = Prefabs.Child(scene, "LawnScene/Point/Line" + i);
@@ -202,7 +194,6 @@ public static class PuzzleScenes
             GameObject bubble = Prefabs.Child(scene, "Bubble/" + kind);
             GameObject hit = Prefabs.Child(bubble, "Collision");
             Box(hit, Vector3.one * 2.5f, "Bottle");
-            hit.AddComponent<BubbleMoveObj>();
             var move = bubble.AddComponent<BubbleMove>();
             move.textMesh = Prefabs.Child(bubble, "Word").AddComponent<TextMesh>();
             move.collisionObj = hit;
@@ -217,33 +208,29 @@ public static class PuzzleScenes
     static void BuildIdiomEliminate()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
-        Bullet(scene, "Weapon/Bullet", "IdiomEliminateShootBullet");
+        Bullet(scene, "Weapon/Bullet");
         for (int row = 1; row <= 4; row++)
         {
             GameObject line = Child(scene, "LawnScene/LawnScene/IdiomEliminate/" + row, new Vector3(0f, 3f - 1.2f * row, 8f));
             for (int j = 1; j <= 4; j++)
             {
-                GameObject block = Child(line, j.ToString(), new Vector3(1.5f * j - 3.75f, 0f, 0f));
-                Box(block, Vector3.one, "Word");
-                block.AddComponent<MeshRenderer>();
-                block.AddComponent<IdiomEliminateWord>();
-                Prefabs.Child(block, "WordStr").AddComponent<TextMesh>();
+                Box(Child(line, j.ToString(), new Vector3(1.5f * j - 3.75f, 0f, 0f)), Vector3.one, "Word");
             }
             line.SetActive(false);
         }
     }
 
     // The gun and its bullet, the fish of GuessRiddle.xml (the bullet meets them), and three
-    // layers of points ahead that their swim routes are drawn through.
+    // layers of points, 10 m ahead, that their swim routes are drawn through.
     static void BuildGuessRiddle()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
-        Bullet(scene, "Prefab/Bullet", "GuessRiddleShootBullet");
+        Bullet(scene, "Prefab/Bullet");
         foreach (string fish in new[] { "shayu", "haigui", "jianyu", "hetun", "denglongyu", "tianshiyu" })
             Box(Prefabs.Child(scene, "Prefab/Fish/" + fish), Vector3.one * 1.5f, "Bottle");
         string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
         for (int l = 0; l < 3; l++)
             for (int p = 0; p < 4; p++)
-                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(4f * p - 6f, 2f - 1.5f * l, 10f + 2f * (p % 2)));
+                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(4f * p - 6f, 2f - 1.5f * l, 10f));
     }
 }

@@ -28,6 +28,7 @@ namespace Game.Tests
             Assert.Matches(@"found \S+/Level2 .*on=True", host.Run(Open(category, game) + "find Level2\n"));
         }
 
+        // What shows after the next level began (its last "wait 1.5"): the lost result, then the hall.
         static void AssertLostToTheHall(string output, string lostSign)
         {
             string after = output.Substring(output.LastIndexOf("> wait 1.5", StringComparison.Ordinal));
@@ -135,32 +136,30 @@ namespace Game.Tests
         {
             using (var host = new HostSession())
             {
-                // The problem shown, solved, and the answers the monsters carry.
-                Func<Func<string, string>, (string right, string[] wrong)> look = send =>
+                // Shoots, as each comes, the monster whose answer solves the problem shown (then waits
+                // for the next problem) or one whose answer does not.
+                Action<Func<string, string>, bool, int> shoot = (send, right, shots) =>
                 {
-                    string seen = send("texts Problems/ProblemStr\ntexts scene/MonsterPool");
-                    string problem = Regex.Match(seen, @"ProblemStr: (\S+)").Groups[1].Value.Replace('×', '*').Replace('÷', '/');
-                    string right = Convert.ToString(new System.Data.DataTable().Compute(problem, null));
-                    return (right, Regex.Matches(seen, @"Front: (\S+)").Select(m => m.Groups[1].Value).Where(a => a != right).ToArray());
-                };
-                // Shoots monsters with wrong answers, as each comes, until the level is lost.
-                Action<Func<string, string>, int> shootWrong = (send, shots) =>
-                {
+                    string solved = null;
                     for (int turn = 0; turn < 40 && shots > 0; turn++)
                     {
-                        string[] wrong = look(send).wrong;
-                        if (wrong.Length == 0) { send("wait 0.5"); continue; }
-                        send("aim-text " + wrong[0] + "\nbutton trigger\nwait 1.2\ntexts FlyMsg\nfind StartBg3/Start3");
+                        string seen = send("texts Problems/ProblemStr\ntexts scene/MonsterPool");
+                        string problem = Regex.Match(seen, @"ProblemStr: (\S+)").Groups[1].Value.Replace('×', '*').Replace('÷', '/');
+                        string answer = Convert.ToString(new System.Data.DataTable().Compute(problem, null));
+                        string target = Regex.Matches(seen, @"Front: (\S+)").Select(m => m.Groups[1].Value).FirstOrDefault(a => (a == answer) == right);
+                        if (target == null || problem == solved) { send("wait 0.5"); continue; }
+                        send("aim-text " + target + "\nbutton trigger\nwait 1.2\ntexts FlyMsg\nfind StartBg3/Start3");
+                        solved = right ? problem : null;
                         shots--;
                     }
                 };
                 string output = Play(host, send =>
                 {
                     send(Start("Puzzle", "DoArithmetic") + "button trigger\nwait 1");
-                    shootWrong(send, 1);
-                    for (int problem = 0; problem < 3; problem++) send("aim-text " + look(send).right + "\nbutton trigger\nwait 4");
+                    shoot(send, false, 1);
+                    shoot(send, true, 3);
                     send(Won + "texts DoArithmeticView/GameLevel_Image\nbutton trigger\nwait 1");
-                    shootWrong(send, 3);
+                    shoot(send, false, 3);
                     send(Lost);
                 });
 
@@ -178,16 +177,17 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 var english = new Dictionary<string, string> { ["苹果"] = "apple", ["香蕉"] = "banana", ["猫"] = "cat", ["狗"] = "dog", ["鱼"] = "fish", ["书"] = "book", ["太阳"] = "sun", ["月亮"] = "moon", ["树"] = "tree" };
-                // Shoots the bubbles whose word is right (or wrong) until the round's result shows.
+                // Shoots bubbles whose word is right (three, short of a bonus round) or wrong, until the
+                // round's result shows.
                 Action<Func<string, string>, bool> shoot = (send, right) =>
                 {
-                    for (int turn = 0; turn < 80; turn++)
+                    for (int turn = 0, shots = 0; turn < 80; turn++)
                     {
                         string seen = send("wait 0.3\ntexts Word/WordStr\ntexts scene/BubblePool\nfind DialogView/VictoryDefeated");
                         if (seen.Contains("found")) return;
                         string answer = english[Regex.Match(seen, @"WordStr: <color=#\w+>(.+?)</color>").Groups[1].Value];
                         string word = Regex.Matches(seen, @"/Word: (\S+)").Select(m => m.Groups[1].Value).FirstOrDefault(w => (w == answer) == right);
-                        if (word != null) send("aim-text " + word + "\nbutton trigger\nwait 0.3\ntexts FlyMsg\ntexts Right/ArithmeticName");
+                        if (word != null && shots++ < 3) send("aim-text " + word + "\nbutton trigger\nwait 0.3\ntexts FlyMsg\ntexts Right/ArithmeticName");
                     }
                 };
                 string output = Play(host, send =>
@@ -254,11 +254,13 @@ namespace Game.Tests
                 // Shoots a fish that answers the riddle shown (or one that does not) until the result shows.
                 Action<Func<string, string>, bool> shoot = (send, right) =>
                 {
-                    for (int shot = 0; shot < 8; shot++)
+                    for (int turn = 0; turn < 20; turn++)
                     {
                         string seen = send("texts Word/Riddle\ntree scene/FishPool 1\nfind DialogView/VictoryDefeated");
                         if (seen.Contains("found")) return;
-                        string answer = fish[Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value];
+                        string riddle = Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value;
+                        if (riddle.Length == 0) { send("wait 0.5"); continue; }
+                        string answer = fish[riddle];
                         string target = Regex.Matches(seen, @"^  (\w+) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).First(f => (f == answer) == right);
                         send("aim scene/FishPool/" + target + "\nbutton trigger\nwait 1\ntexts FlyMsg\nwait 2.5");
                     }
