@@ -221,7 +221,7 @@ public static class PuzzleScenes
     }
 
     // The gun and its bullet, the fish of GuessRiddle.xml (the bullet meets them), and three
-    // layers of points, 10 m ahead, that their swim routes are drawn through.
+    // layers of points, 10 m ahead, that their swim routes are drawn through, wide apart.
     static void BuildGuessRiddle()
     {
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
@@ -231,6 +231,6 @@ public static class PuzzleScenes
         string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
         for (int l = 0; l < 3; l++)
             for (int p = 0; p < 4; p++)
-                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(4f * p - 6f, 2f - 1.5f * l, 10f));
+                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(6f * p - 9f, 3f - 3f * l, 10f));
     }
 }
