@@ -98,7 +98,8 @@ public static class SceneTable
         GiftScenes.Register();
     }
 
-    // A scene root holding one of the game's MonoBehaviours, found by its class name.
+    // A scene root holding one of the game's MonoBehaviours, found by its class name (on the root
+    // the scene's builder made under that name, if it made one).
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
