@@ -62,6 +62,7 @@ public class Commands
                 case "click": Click(rest); break;
                 case "type": TypeText(rest); break;
                 case "aim": Aim(rest); break;
+                case "aim-text": AimText(rest); break;
                 case "scene": Say("scene " + SceneManager.GetActiveScene().name); break;
                 case "texts": Texts(rest); break;
                 case "find": FindCmd(rest); break;
@@ -164,8 +165,19 @@ public class Commands
             offset = new Vector3(Float(p[p.Length - 3], 0f), Float(p[p.Length - 2], 0f), z);
             path = string.Join(" ", p, 0, p.Length - 3);
         }
-        GameObject go = Objects.Find(path);
-        if (go == null) { Say("? no active object " + path); return; }
+        AimAt(Objects.Find(path), path, offset);
+    }
+
+    // aim-text TEXT: aims at the text shown in the world (a TextMesh) that reads TEXT.
+    void AimText(string text)
+    {
+        TextMesh shown = Objects.Roots().SelectMany(r => r.GetComponentsInChildren<TextMesh>()).FirstOrDefault(t => t.text == text);
+        AimAt(shown != null ? shown.gameObject : null, text, null);
+    }
+
+    void AimAt(GameObject go, string what, Vector3? offset)
+    {
+        if (go == null) { Say("? no active object " + what); return; }
         Collider body = go.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
         Devices.AimAt(offset.HasValue ? go.transform.position + offset.Value : body != null ? body.bounds.center : go.transform.position);
         EngineRuntime.RunFrames(2);

@@ -132,6 +132,7 @@ namespace UnityEngine
             if (asAsset) MakeAsset();
         }
 
+        // An asset belongs to no scene: its scene is not valid and has no name or path.
         internal void MakeAsset()
         {
             isAsset = true;
