@@ -183,7 +183,7 @@ public class Battle_OceanFishingMediator : Mediatorx
                 break;
             case "DESTROY_ENEMY":
                 GameObject fish = (GameObject)notification.Body;
-                // A fish already caught (or cleared with its round) may be hit again by the same net.
+                // The rest of a burst still hits the fish that reaching the target has just cleared.
                 if (!allFishes.Contains(fish)) break;
                 // The caught fish's Spline goes back into fishSwimRoute.RemovalRecyclingRoad, the
                 // same property every spawn reads its route from, before the fish is pooled.
