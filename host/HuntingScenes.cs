@@ -248,26 +248,27 @@ public static class HuntingScenes
                 go.AddComponent<Animation>();
                 Orc<KO_Monster>(go, null, idle, dead, (KO_Enemy.StateType.Attack, "attack"),
                     (KO_Enemy.StateType.Run, "run"), (KO_Enemy.StateType.Damage, "damage"));
-            }, false);
+            });
         var melee = new[] { idle, dead, (KO_Enemy.StateType.Attack, "attack"), (KO_Enemy.StateType.Run, "run") };
-        Resources.RegisterPrefab(Orcs + "Undead_Warrior", go => Orc<KO_Warrior>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee), false);
-        Resources.RegisterPrefab(Orcs + "Undead_Necro", go => Orc<KO_Necro>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee), false);
+        Resources.RegisterPrefab(Orcs + "Undead_Warrior", go => Orc<KO_Warrior>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee));
+        Resources.RegisterPrefab(Orcs + "Undead_Necro", go => Orc<KO_Necro>(go, Clips(("attack", 1f, new[] { "ApplyDamage" })), melee));
         Resources.RegisterPrefab(Orcs + "Undead_Archer", go => Orc<KO_Archer>(go, Clips(("shoot", 1f, new[] { "ShowArrow", "SpawnArrow" })),
-            idle, dead, (KO_Enemy.StateType.Shoot, "shoot")), false);
+            idle, dead, (KO_Enemy.StateType.Shoot, "shoot")));
         Resources.RegisterPrefab(Orcs + "mon_orgeHitter", go => Orc<KO_Boss>(go, Clips(), dead, (KO_Enemy.StateType.Appear, "appear"),
             (KO_Enemy.StateType.BossIdle, "bossIdle"), (KO_Enemy.StateType.BossRun, "bossRun"),
-            (KO_Enemy.StateType.BossAttack, "bossAttack"), (KO_Enemy.StateType.BossDamage, "bossDamage")), false);
-        Resources.RegisterPrefab(Orcs + "Undead_Arrow", go => { Bullet(go); go.AddComponent<KO_ArrowTrigger>(); }, false);
+            (KO_Enemy.StateType.BossAttack, "bossAttack"), (KO_Enemy.StateType.BossDamage, "bossDamage")));
+        Resources.RegisterPrefab(Orcs + "Undead_Arrow", go => { EngineRuntime.MakeWhole(go); Bullet(go); go.AddComponent<KO_ArrowTrigger>(); });
         Resources.RegisterPrefab("Prefab/UI/Battle/KillOrcs/Battle_KillOrcsView", view =>
         {
             foreach (string first in new[] { "Joystick/Rocker", "Dialog/Tag/Text", "Dialog/NextBtnIma/NextBtn/Text" }) Child(view, first);
         });
     }
 
-    // An orc: its body, blood bar, walk and the names of its animations by state (the archer
+    // An orc, built whole: its body, blood bar, walk and the names of its animations by state (the archer
     // holds the arrow it shoots, found by its name).
     static void Orc<T>(GameObject go, RuntimeAnimatorController clips, params (KO_Enemy.StateType state, string anim)[] anims) where T : KO_Enemy
     {
+        EngineRuntime.MakeWhole(go);
         Enemy(go, typeof(T) == typeof(KO_Archer) ? "Undead_Arrow" : "Blood");
         GameObject bar = Child(go, "Blood");
         bar.AddComponent<MeshRenderer>();

@@ -41,15 +41,9 @@ namespace UnityEngine
 
         // Host side: what a missing prefab held beyond what its placeholder makes on demand (the
         // builder fills the blank prefab when it is first loaded; the prefab is not in a scene, so
-        // nothing in it wakes until it is instantiated). A prefab built whole (placeholder false)
-        // makes nothing on demand.
+        // nothing in it wakes until it is instantiated).
         static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
-        static readonly HashSet<string> wholePrefabs = new HashSet<string>();
-        public static void RegisterPrefab(string path, Action<GameObject> build, bool placeholder = true)
-        {
-            prefabBuilders[path] = build;
-            if (!placeholder) wholePrefabs.Add(path);
-        }
+        public static void RegisterPrefab(string path, Action<GameObject> build) { prefabBuilders[path] = build; }
 
         // Host side: the names of the assets a missing folder held, each loaded as a placeholder by LoadAll.
         static readonly Dictionary<string, string[]> folders = new Dictionary<string, string[]>();
@@ -87,7 +81,7 @@ namespace UnityEngine
                 if (!cache.TryGetValue(key, out Object prefab) || !prefab)
                 {
                     var go = new GameObject(name);
-                    go.isPlaceholder = !wholePrefabs.Contains(path);
+                    go.isPlaceholder = true;
                     go.MakeAsset();
                     prefab = go;
                     cache[key] = go;
