@@ -18,6 +18,7 @@ public static class Host
         Application.persistentDataPath = Path.GetFullPath(options.PersistentFolder);
         Application.systemLanguage = options.Language;
         SystemInfo.supportsGyroscope = options.Gyroscope;
+        if (options.Seed.HasValue) UnityEngine.Random.InitState(options.Seed.Value);
         Debug.Logged += e =>
         {
             if (e.type == LogType.Error || e.type == LogType.Exception) Problem?.Invoke(e);

@@ -37,6 +37,7 @@ public class HostOptions
     public bool ControllerOn = true;
     public string Notice;
     public bool Echo;
+    public int? Seed;
 
     public static HostOptions Parse(string[] args)
     {
@@ -57,8 +58,9 @@ public class HostOptions
                 case "--controller-off": o.ControllerOn = false; break;
                 case "--notice": o.Notice = Next(); break;
                 case "--echo": o.Echo = true; break;
+                case "--seed": o.Seed = int.Parse(Next(), CultureInfo.InvariantCulture); break;
                 default:
-                    Console.Error.WriteLine("usage: Host [--data DIR] [--persistent DIR] [--lang zh|en] [--no-gyroscope] [--controller-off] [--notice JSON] [--echo]");
+                    Console.Error.WriteLine("usage: Host [--data DIR] [--persistent DIR] [--lang zh|en] [--no-gyroscope] [--controller-off] [--notice JSON] [--echo] [--seed N]");
                     return null;
             }
         }

@@ -427,6 +427,11 @@ public class Battle_GuessRiddleMediator : Mediatorx
             m_View.AnswerStr.gameObject.SetActive(true);
             m_View.FishImgTra.gameObject.SetActive(true);
             SetFishImage(m_RightAnswerStr);
+            // As after the win, nothing more spawns or fires after the defeat.
+            if (_isGameOver)
+            {
+                return;
+            }
         }
 
         // Must run before SupplyFish, because the replacement fish takes over the route of the

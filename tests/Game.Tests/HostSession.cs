@@ -87,7 +87,7 @@ namespace Game.Tests
                 UseShellExecute = false,
             };
             psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-            foreach (string a in new[] { "--persistent", Persistent, "--data", DataFolder(), "--echo" }.Concat(options)) psi.ArgumentList.Add(a);
+            foreach (string a in new[] { "--persistent", Persistent, "--data", DataFolder(), "--echo", "--seed", "1" }.Concat(options)) psi.ArgumentList.Add(a);
             return Process.Start(psi);
         }
 

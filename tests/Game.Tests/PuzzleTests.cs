@@ -141,14 +141,15 @@ namespace Game.Tests
                 Action<Func<string, string>, bool, int> shoot = (send, right, shots) =>
                 {
                     string solved = null;
-                    for (int turn = 0; turn < 40 && shots > 0; turn++)
+                    for (int turn = 0; turn < 80 && shots > 0; turn++)
                     {
                         string seen = send("texts Problems/ProblemStr\ntexts scene/MonsterPool");
                         string problem = Regex.Match(seen, @"ProblemStr: (\S+)").Groups[1].Value.Replace('×', '*').Replace('÷', '/');
                         string answer = Convert.ToString(new System.Data.DataTable().Compute(problem, null));
                         string target = Regex.Matches(seen, @"Front: (\S+)").Select(m => m.Groups[1].Value).FirstOrDefault(a => (a == answer) == right);
                         if (target == null || problem == solved) { send("wait 0.5"); continue; }
-                        send("aim-text " + target + "\nbutton trigger\nwait 1.2\ntexts FlyMsg\nfind StartBg3/Start3");
+                        // A shot the walking monster has left behind misses: the next turn shoots again.
+                        if (!send("aim-text " + target + "\nbutton trigger\nwait 1.2\ntexts FlyMsg\nfind StartBg3/Start3").Contains("MsgContent: ")) continue;
                         solved = right ? problem : null;
                         shots--;
                     }
