@@ -37,7 +37,7 @@ public static class AdventureScenes
         Resources.RegisterPrefab(Skiing + "SA_BULLET", go => Weightless(Body(go, "Bullet", new Vector3(0.3f, 0.3f, 0.3f), false)));
 
         SceneTable.SceneObjects["Battle_PolarVehicle"] = BuildPolar;
-        Resources.RegisterPrefab("Prefab/UI/Battle/PolarVehicle/PolarVehicleView", Hidden("DialogView"));
+        Prefabs.HiddenInView("PolarVehicle/PolarVehicleView", "DialogView");
 
         SceneTable.SceneObjects["Battle_DangerousAmbush"] = BuildAmbush;
         for (int level = 0; level < 3; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
@@ -58,12 +58,10 @@ public static class AdventureScenes
         Resources.RegisterPrefab(Zombie + "ZEBullet", go => Continuous(Body(go, "Bullet", new Vector3(0.1f, 0.1f, 0.3f), false)).AddComponent<ZEBullet>());
 
         SceneTable.SceneObjects["Battle_HuntingTitan"] = BuildTitan;
-        Resources.RegisterPrefab("Prefab/UI/Battle/HuntingTitan/HuntingTitanView", Hidden("DialogView"));
+        Prefabs.HiddenInView("HuntingTitan/HuntingTitanView", "DialogView");
     }
 
     // A view whose dialog is hidden until the code shows it.
-    static System.Action<GameObject> Hidden(string dialog) { return view => Prefabs.Child(view, dialog).SetActive(false); }
-
     // A body moved by its velocity or by the code, not by gravity.
     static Rigidbody Weightless(GameObject go)
     {
@@ -82,13 +80,6 @@ public static class AdventureScenes
     // The scene root of the running game: the object holding its Mgr.
     static GameObject Mgr(string name) { return GameObject.Find(name); }
 
-    static GameObject At(GameObject parent, string path, Vector3 localPosition)
-    {
-        GameObject go = Prefabs.Child(parent, path);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
     // A tagged object with a box the rays and contacts of the code meet.
     static GameObject Body(GameObject go, string tag, Vector3 size, bool trigger)
     {
@@ -105,11 +96,11 @@ public static class AdventureScenes
     static void BuildCastle()
     {
         GameObject root = Mgr("Battle_CastleBattleMgr");
-        GameObject ground = Body(At(root, "Terrain", new Vector3(0f, -2.1f, 0f)), "Floor", new Vector3(40f, 1f, 40f), false);
+        GameObject ground = Body(Prefabs.At(root, "Terrain", new Vector3(0f, -2.1f, 0f)), "Floor", new Vector3(40f, 1f, 40f), false);
         for (int i = 0; i < 3; i++)
         {
-            At(ground, "WeaponSpawnPos/" + i, new Vector3(1.5f * (i - 1), 0.7f, 1.2f));
-            Transform spawn = At(root, "SpawnPoss/" + i, new Vector3(1.8f * (i - 1), 0f, i == 1 ? 3.2f : 2.4f)).transform;
+            Prefabs.At(ground, "WeaponSpawnPos/" + i, new Vector3(1.5f * (i - 1), 0.7f, 1.2f));
+            Transform spawn = Prefabs.At(root, "SpawnPoss/" + i, new Vector3(1.8f * (i - 1), 0f, i == 1 ? 3.2f : 2.4f)).transform;
             spawn.localRotation = Quaternion.LookRotation(-spawn.localPosition);
         }
     }
@@ -129,17 +120,17 @@ public static class AdventureScenes
     static void BuildSkiing()
     {
         GameObject root = Mgr("Battle_SkiingAdventureMgr");
-        GameObject runways = At(root, "SkiRunways", new Vector3(0f, 1.5f, 0f));
+        GameObject runways = Prefabs.At(root, "SkiRunways", new Vector3(0f, 1.5f, 0f));
         for (int i = 0; i < 3; i++)
         {
-            GameObject runway = At(runways, "Runway" + i, new Vector3(0f, 0f, 45f * i));
-            for (int j = 0; j < 3; j++) At(runway, "SpawnPoint/" + j, new Vector3(1.53f, 0f, 10f + 15f * j));
+            GameObject runway = Prefabs.At(runways, "Runway" + i, new Vector3(0f, 0f, 45f * i));
+            for (int j = 0; j < 3; j++) Prefabs.At(runway, "SpawnPoint/" + j, new Vector3(1.53f, 0f, 10f + 15f * j));
         }
-        GameObject cam = At(root, "MainCamera", new Vector3(0f, 3f, -3f));
+        GameObject cam = Prefabs.At(root, "MainCamera", new Vector3(0f, 3f, -3f));
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
-        At(cam, "FireTarget", new Vector3(0f, 0f, 100f));
-        GameObject skier = Body(At(cam, "huaxuewawa", new Vector3(0f, -1.5f, 3f)), "Player", new Vector3(1f, 2f, 1f), true);
+        Prefabs.At(cam, "FireTarget", new Vector3(0f, 0f, 100f));
+        GameObject skier = Body(Prefabs.At(cam, "huaxuewawa", new Vector3(0f, -1.5f, 3f)), "Player", new Vector3(1f, 2f, 1f), true);
         skier.AddComponent<Rigidbody>().isKinematic = true;
         skier.AddComponent<SkiPlayer>();
     }
@@ -152,13 +143,13 @@ public static class AdventureScenes
         GameObject scene = EngineRuntime.NewPlaceholder("scene");
         GameObject bullet = Body(Prefabs.Child(scene, "Bullet/TankBullet"), "Untagged", new Vector3(0.3f, 0.3f, 0.3f), true);
         Weightless(bullet).gameObject.AddComponent<TankBulletController>();
-        GameObject tank = At(scene, "LawnScene/Tank/tank", Vector3.zero);
-        At(tank, "tankHead/tankGun/tankBulletPos", new Vector3(0f, 0f, 1.5f)).transform.parent.parent.localPosition = Vector3.up;
+        GameObject tank = Prefabs.At(scene, "LawnScene/Tank/tank", Vector3.zero);
+        Prefabs.At(tank, "tankHead/tankGun/tankBulletPos", new Vector3(0f, 0f, 1.5f)).transform.parent.parent.localPosition = Vector3.up;
         Prefabs.Child(scene, "LawnScene/BirthPlace/Tank/BirthPlace0");
         SpawnGrid(scene);
-        At(scene, "LawnScene/Shop", new Vector3(0f, 0f, -4.5f)).AddComponent<PolarShop>().mTank = tank;
+        Prefabs.At(scene, "LawnScene/Shop", new Vector3(0f, 0f, -4.5f)).AddComponent<PolarShop>().mTank = tank;
         GameObject monster = Prefabs.Child(scene, "Monster/Monster0001");
-        Body(At(monster, "Body", Vector3.up), "JumpBird", new Vector3(1.5f, 2f, 1.5f), true);
+        Body(Prefabs.At(monster, "Body", Vector3.up), "JumpBird", new Vector3(1.5f, 2f, 1.5f), true);
         Clips(monster, "Attack", "BeAttack");
         monster.AddComponent<MonsterBlood>().bloodBar = Prefabs.Child(monster, "BloodBar").transform;
         monster.AddComponent<Monster>();
@@ -168,9 +159,9 @@ public static class AdventureScenes
     // (a shot that misses lands on it).
     static void SpawnGrid(GameObject scene)
     {
-        Body(At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
+        Body(Prefabs.At(scene, "LawnScene/Ground", new Vector3(0f, -0.5f, 0f)), "Floor", new Vector3(100f, 1f, 100f), false);
         for (int i = 0; i < 4; i++)
-            for (int j = 0; j < 7; j++) At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
+            for (int j = 0; j < 7; j++) Prefabs.At(scene, "LawnScene/BirthPlace/Moster/Monster" + i + "/Monster" + j, new Vector3(j - 3f, 0f, 14f + 2f * i));
     }
 
     // The animator's clips whose length (a second each) the code waits for.
@@ -187,15 +178,15 @@ public static class AdventureScenes
         Prefabs.Child(root, "NavPoint");
         for (int i = 0; i < 3; i++)
         {
-            At(root, "LeftPoints/" + i, new Vector3(-4f * i, -0.5f, 24f));
-            At(root, "RightPoints/" + i, new Vector3(4f * i, -0.5f, 24f));
+            Prefabs.At(root, "LeftPoints/" + i, new Vector3(-4f * i, -0.5f, 24f));
+            Prefabs.At(root, "RightPoints/" + i, new Vector3(4f * i, -0.5f, 24f));
         }
     }
 
     static void BuildRoutes(GameObject level)
     {
         for (int r = 0; r < Routes.Length; r++)
-            for (int n = 0; n < Routes[r].Length; n++) At(level, "Route0" + (r + 1) + "/" + n, Routes[r][n]);
+            for (int n = 0; n < Routes[r].Length; n++) Prefabs.At(level, "Route0" + (r + 1) + "/" + n, Routes[r][n]);
     }
 
     // ZombieEncircling: the zombies' spawn points ahead and to the left, the player (the gyroscope
@@ -205,10 +196,10 @@ public static class AdventureScenes
     static void BuildZombie()
     {
         GameObject root = Mgr("Battle_ZombieEncirclingMgr");
-        At(root, "EnemySpawn/0", new Vector3(0f, 0f, 14f));
-        At(root, "EnemySpawn/1", new Vector3(-14f, 0f, 0f));
+        Prefabs.At(root, "EnemySpawn/0", new Vector3(0f, 0f, 14f));
+        Prefabs.At(root, "EnemySpawn/1", new Vector3(-14f, 0f, 0f));
         var player = new GameObject("ZombieKiller") { tag = "Player" };
-        GameObject cam = At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
+        GameObject cam = Prefabs.At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
         cam.tag = "MainCamera";
         GameObject manager = Prefabs.Child(cam, "WeaponManager");
         manager.tag = "WeaponManager";
@@ -261,24 +252,24 @@ public static class AdventureScenes
         stone.AddComponent<StoneBullet>();
         GameObject tank = Prefabs.Child(scene, "LawnScene/BirthPlace/Tank");
         Prefabs.Child(tank, "BirthPlace0");
-        At(tank, "BossBirth0", new Vector3(-6f, 0f, 12f));
-        At(tank, "BossBirth1", new Vector3(6f, 0f, 12f));
-        At(scene, "LawnScene/BirthPlace/Moster/BossState0", new Vector3(-2f, 0f, 3f));
-        At(scene, "LawnScene/BirthPlace/Moster/BossState1", new Vector3(2f, 0f, 3f));
+        Prefabs.At(tank, "BossBirth0", new Vector3(-6f, 0f, 12f));
+        Prefabs.At(tank, "BossBirth1", new Vector3(6f, 0f, 12f));
+        Prefabs.At(scene, "LawnScene/BirthPlace/Moster/BossState0", new Vector3(-2f, 0f, 3f));
+        Prefabs.At(scene, "LawnScene/BirthPlace/Moster/BossState1", new Vector3(2f, 0f, 3f));
         SpawnGrid(scene);
         BuildTitanPlayer(Prefabs.Child(scene, "Controller"), shot.transform, rocket.transform, grenade.transform);
         Titan(Prefabs.Child(scene, "Monster/TitanMonster10001"));
         GameObject boss = Titan(Prefabs.Child(scene, "Monster/TitanMonster10002"));
         var titan = boss.GetComponent<TitanMonster>();
         titan.isBoss = true;
-        titan.bossWeaponBirthPlace = At(boss, "StonePoint", new Vector3(0f, 3f, 1f)).transform;
+        titan.bossWeaponBirthPlace = Prefabs.At(boss, "StonePoint", new Vector3(0f, 3f, 1f)).transform;
     }
 
     static void BuildTitanPlayer(GameObject player, Transform shot, Transform rocket, Transform grenade)
     {
         EngineRuntime.MakeWhole(player);
         player.tag = "Player";
-        GameObject cam = At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
+        GameObject cam = Prefabs.At(player, "MainCamera", new Vector3(0f, 1.6f, 0f));
         cam.tag = "MainCamera";
         GameObject manager = Prefabs.Child(cam, "Camera/WeaponManager");
         var weapons = new List<FpsWeaponScript>();
@@ -309,7 +300,7 @@ public static class AdventureScenes
     // A titan: its hit box, and the lengths of the clips its attacks, hurt and death wait for.
     static GameObject Titan(GameObject monster)
     {
-        Body(At(monster, "BoxCollider", Vector3.up * 1.5f), "Enemy", new Vector3(1.5f, 3f, 1.5f), false);
+        Body(Prefabs.At(monster, "BoxCollider", Vector3.up * 1.5f), "Enemy", new Vector3(1.5f, 3f, 1.5f), false);
         Clips(monster, "Attack", "BeAttack", "Dead");
         monster.AddComponent<TitanMonster>();
         return monster;

@@ -53,14 +53,6 @@ public static class ColorMasterScene
         Resources.RegisterPrefab("Prefab/UI/Battle/ColorMaster/Battle_ColorMasterView", BuildView);
     }
 
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
     // The scene's own camera (the AR camera is switched off in this game), and the player: the
     // gyroscope turns it, CM_PlayerController pitches CameraFollowX and makes the camera follow
     // it, and the paint tube sits on CameraFollowX, so it sprays where the camera looks.
@@ -73,8 +65,8 @@ public static class ColorMasterScene
 
         var player = new GameObject("Player");
         player.transform.position = new Vector3(0f, 1f, 0f);
-        GameObject follow = Child(player, "CameraFollowX", Vector3.zero);
-        GameObject tube = Child(follow, "PaintTube", Vector3.zero);
+        GameObject follow = Prefabs.At(player, "CameraFollowX", Vector3.zero);
+        GameObject tube = Prefabs.At(follow, "PaintTube", Vector3.zero);
         tube.AddComponent<MeshRenderer>();
         tube.AddComponent(SceneTable.GameType("PaintTubeController"));
         player.AddComponent(SceneTable.GameType("GyroPlayerNewController"));
@@ -90,7 +82,7 @@ public static class ColorMasterScene
         var made = new List<GameObject>();
         foreach (var p in parts)
         {
-            GameObject part = Child(go, p.part, p.pos);
+            GameObject part = Prefabs.At(go, p.part, p.pos);
             part.tag = "Body";
             part.transform.localScale = p.size;
             made.Add(part);
@@ -116,23 +108,23 @@ public static class ColorMasterScene
     static void BuildView(GameObject go)
     {
         const float radius = 100f;
-        GameObject board = Child(go, "ColorBoard", new Vector3(-400f, -200f, 0f));
-        GameObject inner = Child(board, "InnerCircle", Vector3.zero);
-        Child(board, "PickColorPoint", new Vector3(0f, radius, 0f));
+        GameObject board = Prefabs.At(go, "ColorBoard", new Vector3(-400f, -200f, 0f));
+        GameObject inner = Prefabs.At(board, "InnerCircle", Vector3.zero);
+        Prefabs.At(board, "PickColorPoint", new Vector3(0f, radius, 0f));
         var blocks = new List<(GameObject, Color)>();
         foreach (var wheel in new[] { ("ColorBolcks", FreeColors()), ("ColorBolcks2", LevelColors) })
         {
-            GameObject set = Child(inner, wheel.Item1, Vector3.zero);
+            GameObject set = Prefabs.At(inner, wheel.Item1, Vector3.zero);
             Color[] colors = wheel.Item2;
             for (int i = 0; i < colors.Length; i++)
             {
                 float a = i * 2f * Mathf.PI / colors.Length;
-                blocks.Add((Child(set, "Block" + i, new Vector3(radius * Mathf.Sin(a), radius * Mathf.Cos(a), 0f)), colors[i]));
+                blocks.Add((Prefabs.At(set, "Block" + i, new Vector3(radius * Mathf.Sin(a), radius * Mathf.Cos(a), 0f)), colors[i]));
             }
         }
-        GameObject guild = Child(go, "guild", Vector3.zero);
-        GameObject pages = Child(guild, "GuildImage", Vector3.zero);
-        GameObject page = Child(pages, "Image0", Vector3.zero);
+        GameObject guild = Prefabs.At(go, "guild", Vector3.zero);
+        GameObject pages = Prefabs.At(guild, "GuildImage", Vector3.zero);
+        GameObject page = Prefabs.At(pages, "Image0", Vector3.zero);
         page.SetActive(false);
         guild.SetActive(false);
         foreach (var b in blocks) b.Item1.AddComponent<Image>().color = b.Item2;

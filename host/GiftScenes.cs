@@ -12,7 +12,7 @@ public static class GiftScenes
     public static void Register()
     {
         SceneTable.SceneObjects["Battle_ColorMatching"] = BuildMatching;
-        Resources.RegisterPrefab("Prefab/UI/Battle/ColorMatching/Battle_ColorMatchingView", go => Prefabs.Child(go, "guild").SetActive(false));
+        Prefabs.HiddenInView("ColorMatching/Battle_ColorMatchingView", "guild");
 
         SceneTable.SceneObjects["Battle_InfernalAffairs"] = BuildInfernal;
         Resources.RegisterPrefab(Infernal + "TagBad", go => Mark(go, "Enemy"));

@@ -8,7 +8,7 @@ public static class HuntingScenes
     public static void Register()
     {
         SceneTable.SceneObjects["Battle_IslandHunting"] = BuildIsland;
-        Resources.RegisterPrefab("Prefab/UI/Battle/IslandHunting/IslandHuntingView", view => Hide(view, "DialogView", "StartLoad1"));
+        Resources.RegisterPrefab("Prefab/UI/Battle/IslandHunting/IslandHuntingView", view => Prefabs.Hide(view, "DialogView", "StartLoad1"));
 
         SceneTable.SceneObjects["Battle_CityHunter"] = BuildCity;
         Resources.RegisterPrefab(City + "Hunter", BuildHunter);
@@ -19,7 +19,7 @@ public static class HuntingScenes
         Resources.RegisterPrefab("Prefab/UI/Battle/CityHunter/Battle_CityHunterView", view =>
         {
             Child(view, "Joystick/Rocker");
-            Hide(view, "TipsPanle/defeated", "TipsPanle/victory");
+            Prefabs.Hide(view, "TipsPanle/defeated", "TipsPanle/victory");
             Child(view, "BottomBar/Clip/Num").AddComponent<Text>().text = "12";
             Child(view, "BottomBar/Total/Num").AddComponent<Text>().text = "120";
         });
@@ -48,7 +48,7 @@ public static class HuntingScenes
         {
             Child(view, "Tip/Text").AddComponent<Text>();
             Child(view, "guild/GuildImage/Image0");
-            Hide(view, "guild");
+            Prefabs.Hide(view, "guild");
         });
     }
 
@@ -480,12 +480,6 @@ public static class HuntingScenes
             }),
         });
         return controller;
-    }
-
-    // Objects of a view prefab that start hidden.
-    static void Hide(GameObject view, params string[] paths)
-    {
-        foreach (string p in paths) Child(view, p).SetActive(false);
     }
 
     static GameObject Child(GameObject parent, string path) { return Prefabs.Child(parent, path); }

@@ -43,6 +43,25 @@ public static class Prefabs
         });
     }
 
+    // A battle view's prefab whose named children start hidden (the panels the code shows itself).
+    public static void HiddenInView(string view, params string[] hidden)
+    {
+        Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => Hide(go, hidden));
+    }
+
+    public static void Hide(GameObject parent, params string[] paths)
+    {
+        foreach (string p in paths) Child(parent, p).SetActive(false);
+    }
+
+    // A child (made as below) at a place of its parent's.
+    public static GameObject At(GameObject parent, string path, Vector3 localPosition)
+    {
+        GameObject go = Child(parent, path);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
     // A child made inside a prefab before any component, so nothing in the prefab wakes.
     public static GameObject Child(GameObject parent, string path)
     {

@@ -7,38 +7,26 @@ public static class PuzzleScenes
     {
         SceneTable.SceneObjects["Battle_MemoryRoom"] = BuildMemoryRoom;
         SceneTable.SceneObjects["Battle_JumpBird"] = BuildJumpBird;
-        HiddenInView("JumpBird/JumpBirdView", "DialogView");
+        Prefabs.HiddenInView("JumpBird/JumpBirdView", "DialogView");
         SceneTable.SceneObjects["Battle_OutOfMaze"] = BuildOutOfMaze;
         for (int level = 1; level <= 3; level++) Resources.RegisterPrefab("Prefab/Model/OutOfMaze/Scene" + level, BuildMaze);
-        HiddenInView("OutOfMaze/OutOfMazeView", "DialogView");
+        Prefabs.HiddenInView("OutOfMaze/OutOfMazeView", "DialogView");
         SceneTable.SceneObjects["Battle_AgentTask"] = BuildAgentTask;
         foreach (string passer in new[] { "ManA", "ManB", "ManC", "ManD", "WomanA" })
             Resources.RegisterPrefab("Prefab/Model/AgentTask/Prefabs/" + passer, BuildPasser);
         Resources.RegisterPrefab("Prefab/Model/Bullet/RealBullet", BuildRealBullet);
-        HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
+        Prefabs.HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_DoArithmetic"] = BuildDoArithmetic;
-        HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
+        Prefabs.HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
         SceneTable.SceneObjects["Battle_RememberWord"] = BuildRememberWord;
-        HiddenInView("RememberWord/RememberWordView", "DialogView");
+        Prefabs.HiddenInView("RememberWord/RememberWordView", "DialogView");
         SceneTable.SceneObjects["Battle_IdiomEliminate"] = BuildIdiomEliminate;
-        HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView");
+        Prefabs.HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView");
         SceneTable.SceneObjects["Battle_GuessRiddle"] = BuildGuessRiddle;
-        HiddenInView("GuessRiddle/GuessRiddleView", "DialogView");
+        Prefabs.HiddenInView("GuessRiddle/GuessRiddleView", "DialogView");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.
-    static void HiddenInView(string view, params string[] hidden)
-    {
-        Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => { foreach (string h in hidden) Prefabs.Child(go, h).SetActive(false); });
-    }
-
-    static GameObject Child(GameObject parent, string path, Vector3 localPosition)
-    {
-        GameObject go = Prefabs.Child(parent, path);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
     // The first room's walls of blocks round the player, one a level, 60 degrees apart as the
     // mediator turns the room by level; the ray from the player hits each block.
     static void BuildMemoryRoom()
@@ -49,7 +37,7 @@ public static class PuzzleScenes
             GameObject wall = Prefabs.Child(mgr, "fangjian1/Blocks/Wall" + w);
             wall.transform.localRotation = Quaternion.Euler(0f, (w - 1) * 60f, 0f);
             for (int b = 0; b < 9; b++)
-                Child(wall, "Block" + b, new Vector3((b % 3 - 1) * 2f, (1 - b / 3) * 2f, 6f)).AddComponent<BoxCollider>();
+                Prefabs.At(wall, "Block" + b, new Vector3((b % 3 - 1) * 2f, (1 - b / 3) * 2f, 6f)).AddComponent<BoxCollider>();
         }
     }
 
@@ -70,13 +58,13 @@ public static class PuzzleScenes
         Box(bird, Vector3.one * 0.5f);
         bird.AddComponent(SceneTable.GameType("JumpBirdTrigger"));
         bird.AddComponent(SceneTable.GameType("JumpBirdCrossTrigger"));
-        Box(Child(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
+        Box(Prefabs.At(scene, "LawnScene/LawnScene/daoyu/caodi", new Vector3(0f, -1f, 0f)), new Vector3(20f, 2f, 60f), "JumpFloor");
         for (int level = 0; level < 3; level++)
         {
-            Child(scene, "LawnScene/birthplace/BirthPlace" + (level + 1), new Vector3(0f, 2f, 0f));
+            Prefabs.At(scene, "LawnScene/birthplace/BirthPlace" + (level + 1), new Vector3(0f, 2f, 0f));
             for (int j = 0; j < level + 3; j++)
             {
-                GameObject ring = Child(scene, "LawnScene/CircleBirthPlace/CircleBirthPlace" + level + "/" + j + "/JumpCircle", new Vector3(0f, 3f, 4f * (j + 1)));
+                GameObject ring = Prefabs.At(scene, "LawnScene/CircleBirthPlace/CircleBirthPlace" + level + "/" + j + "/JumpCircle", new Vector3(0f, 3f, 4f * (j + 1)));
                 Box(Prefabs.Child(ring, "Plane/Trigger"), new Vector3(3.5f, 3.5f, 0.5f), "RingTossToss").isTrigger = true;
             }
         }
@@ -104,9 +92,9 @@ public static class PuzzleScenes
     static void BuildMaze(GameObject maze)
     {
         Prefabs.Child(maze, "BirthPlace");
-        Child(maze, "ObstructGhost/Home0", new Vector3(-5f, 0f, 5f));
-        Child(maze, "ObstructArrow/Trap0", new Vector3(0f, 0f, -4f));
-        GameObject exit = Child(maze, "Exit", new Vector3(0f, 0f, 10f));
+        Prefabs.At(maze, "ObstructGhost/Home0", new Vector3(-5f, 0f, 5f));
+        Prefabs.At(maze, "ObstructArrow/Trap0", new Vector3(0f, 0f, -4f));
+        GameObject exit = Prefabs.At(maze, "Exit", new Vector3(0f, 0f, 10f));
         Box(exit, new Vector3(4f, 2f, 1f));
         exit.AddComponent(SceneTable.GameType("MazeVictoryTrigger"));
     }
@@ -118,12 +106,12 @@ public static class PuzzleScenes
         GameObject posts = new GameObject("PlayerSpawnPoints"), routes = new GameObject("ChateracterPath");
         for (int level = 1; level <= 3; level++)
         {
-            Child(posts, "Post" + level, new Vector3(0f, 1.7f, 0f));
+            Prefabs.At(posts, "Post" + level, new Vector3(0f, 1.7f, 0f));
             for (int r = 0; r < 3; r++)
             {
                 float x = r == 0 ? -9f : 6f * r - 4f, z = 20f + 4f * r;
-                Child(routes, "Level" + level + "/Route" + r + "/Start", new Vector3(x, 0f, z));
-                Child(routes, "Level" + level + "/Route" + r + "/End", new Vector3(x + 5f, 0f, z));
+                Prefabs.At(routes, "Level" + level + "/Route" + r + "/Start", new Vector3(x, 0f, z));
+                Prefabs.At(routes, "Level" + level + "/Route" + r + "/End", new Vector3(x + 5f, 0f, z));
             }
         }
     }
@@ -131,7 +119,7 @@ public static class PuzzleScenes
     // A walker: its body meets the bullet, its head is the sniper's mark.
     static void BuildPasser(GameObject passer)
     {
-        GameObject head = Child(passer, "Head", new Vector3(0f, 1.7f, 0f));
+        GameObject head = Prefabs.At(passer, "Head", new Vector3(0f, 1.7f, 0f));
         Box(head, Vector3.one * 0.4f, "Balloon").isTrigger = true;
         head.AddComponent(SceneTable.GameType("HeadTrigger"));
         BoxCollider body = Box(passer, new Vector3(0.6f, 1.5f, 0.6f));
@@ -164,7 +152,7 @@ public static class PuzzleScenes
         Bullet(scene, "Weapon/Bullet");
         for (int lane = 0; lane < 8; lane++)
             for (int p = 1; p <= 4; p++)
-                Child(scene, "MovePoint/Line" + lane + "/" + p, Quaternion.Euler(0f, lane * 120f / 7f - 60f, 0f) * new Vector3(0f, 0f, 30f - 6f * p));
+                Prefabs.At(scene, "MovePoint/Line" + lane + "/" + p, Quaternion.Euler(0f, lane * 120f / 7f - 60f, 0f) * new Vector3(0f, 0f, 30f - 6f * p));
         for (int kind = 1; kind <= 2; kind++)
         {
             GameObject monster = Prefabs.Child(scene, "Monster/" + kind);
@@ -182,8 +170,8 @@ public static class PuzzleScenes
         for (int i = 0; i < 4; i++)
         {
             GameObject line = Prefabs.Child(scene, "LawnScene/Point/Line" + i);
-            Child(line, "From", new Vector3(3f * i - 4.5f, 0f, 8f));
-            Child(line, "To", new Vector3(3f * i - 4.5f, 1f, 8f));
+            Prefabs.At(line, "From", new Vector3(3f * i - 4.5f, 0f, 8f));
+            Prefabs.At(line, "To", new Vector3(3f * i - 4.5f, 1f, 8f));
             line.AddComponent<BubbleMoveLine>().points = line.transform;
         }
         Transform player = Prefabs.Child(scene, "LawnScene/LookTarget").transform;
@@ -209,10 +197,10 @@ public static class PuzzleScenes
         Bullet(scene, "Weapon/Bullet");
         for (int row = 1; row <= 4; row++)
         {
-            GameObject line = Child(scene, "LawnScene/LawnScene/IdiomEliminate/" + row, new Vector3(0f, 3f - 1.2f * row, 8f));
+            GameObject line = Prefabs.At(scene, "LawnScene/LawnScene/IdiomEliminate/" + row, new Vector3(0f, 3f - 1.2f * row, 8f));
             for (int j = 1; j <= 4; j++)
             {
-                Box(Child(line, j.ToString(), new Vector3(1.5f * j - 3.75f, 0f, 0f)), Vector3.one, "Word");
+                Box(Prefabs.At(line, j.ToString(), new Vector3(1.5f * j - 3.75f, 0f, 0f)), Vector3.one, "Word");
             }
             line.SetActive(false);
         }
@@ -229,6 +217,6 @@ public static class PuzzleScenes
         string[] layers = { "roadTop", "roadMiddle", "roadBottom" };
         for (int l = 0; l < 3; l++)
             for (int p = 0; p < 4; p++)
-                Child(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(6f * p - 9f, 3f - 3f * l, 10f));
+                Prefabs.At(scene, "SwimRoutePoint/SwimRoutePoint/" + layers[l] + "/" + p, new Vector3(6f * p - 9f, 3f - 3f * l, 10f));
     }
 }

@@ -101,12 +101,11 @@ public static class SceneTable
         GiftScenes.Register();
     }
 
-    // A scene root holding one of the game's MonoBehaviours, found by its class name (on the root
-    // the scene's builder made under that name, if it made one).
+    // A scene root holding one of the game's MonoBehaviours, found by its class name.
     public static GameObject Holder(string className)
     {
         Type t = GameType(className);
-        GameObject go = SceneObject(className);
+        GameObject go = EngineRuntime.NewPlaceholder(className);
         FillSceneFields(go.AddComponent(t));
         return go;
     }

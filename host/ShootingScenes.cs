@@ -44,7 +44,7 @@ public static class ShootingScenes
         Resources.RegisterPrefab("Prefab/Model/Bullet/CommonBullet", go => { go.tag = "Bullet"; Body(go, true); });
         // The result dialogs of these views are shown by the code only while they are hidden.
         foreach (string view in new[] { "TurnBlock/TurnBlockView", "PlayBottle/PlayBottleView", "Basketball/Battle_BasketballView" })
-            Resources.RegisterPrefab("Prefab/UI/Battle/" + view, go => Prefabs.Child(go, "DialogView").SetActive(false));
+            Prefabs.HiddenInView(view, "DialogView");
         SceneTable.SceneObjects["Battle_PlayBottle"] = BuildPlayBottle;
         for (int g = 1; g <= 3; g++) Resources.RegisterPrefab("Prefab/Model/PlayBottle/BottleBirthPre" + g, BuildBottles);
         // The ball flies straight, without gravity: the code holds it in front of the player by

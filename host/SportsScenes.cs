@@ -12,31 +12,22 @@ public static class SportsScenes
     {
         SceneTable.SceneObjects["Battle_ShootPractice"] = BuildPractice;
         SceneTable.SceneObjects["Battle_CatchZoon"] = BuildPractice;
-        View("ShootPractice/ShootPracticeView", "DialogView", "StartLoad1");
-        View("CatchZoon/CatchZoonView", "TipsPanle/defeated", "TipsPanle/victory");
+        Prefabs.HiddenInView("ShootPractice/ShootPracticeView", "DialogView", "StartLoad1");
+        Prefabs.HiddenInView("CatchZoon/CatchZoonView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_StickPin"] = BuildStickPin;
-        View("StickPin/StickPinView", "DialogView", "StartLoad1");
+        Prefabs.HiddenInView("StickPin/StickPinView", "DialogView", "StartLoad1");
         SceneTable.SceneObjects["Battle_RingToss"] = BuildRingToss;
-        View("RingToss/RingTossView", "DialogView", "StartLoad1");
+        Prefabs.HiddenInView("RingToss/RingTossView", "DialogView", "StartLoad1");
         SceneTable.SceneObjects["Battle_GolfPlay"] = BuildGolf;
         for (int i = 1; i <= 3; i++) Resources.RegisterPrefab("Prefab/Model/GolfPlay/GolfScene" + i, BuildGolfCourse);
-        View("GolfPlay/GolfPlayView", "DialogView", "StartLoad1");
+        Prefabs.HiddenInView("GolfPlay/GolfPlayView", "DialogView", "StartLoad1");
         SceneTable.SceneObjects["Battle_PlayDart"] = BuildDartBoard;
         foreach (string dart in new[] { "DartOne", "DartTwo", "DartThree" }) Resources.RegisterPrefab("Prefab/Model/PlayDart/" + dart, BuildDart);
-        View("PlayDart/PlayDartView", "DialogView", "StartLoad1");
+        Prefabs.HiddenInView("PlayDart/PlayDartView", "DialogView", "StartLoad1");
         SceneTable.SceneObjects["Battle_DoubleGold"] = BuildDoubleGold;
         foreach (string gold in new[] { "GoldBig", "GoldMiddle", "GoldSmall" }) Resources.RegisterPrefab(DoubleGold + gold, BuildGold);
         Resources.RegisterPrefab(DoubleGold + "Arrow", BuildArrow);
         Resources.RegisterPrefab(DoubleGold + "HotBalloon", BuildBalloon);
-    }
-
-    // A battle view's prefab with the panels that start hidden.
-    static void View(string path, params string[] hidden)
-    {
-        Resources.RegisterPrefab("Prefab/UI/Battle/" + path, view =>
-        {
-            foreach (string h in hidden) Child(view, h).SetActive(false);
-        });
     }
 
     static GameObject Child(GameObject parent, string path) { return Prefabs.Child(parent, path); }

@@ -17,7 +17,7 @@ public static class VehicleScenes
         });
         for (int i = 0; i < 6; i++) Resources.RegisterPrefab("Prefab/Model/Plane/Plane" + i, go => Target(go, "Enemy", 3f));
         Resources.RegisterPrefab("Prefab/Model/Bullet/BBullet", Bullet);
-        Hidden("Prefab/UI/Battle/PlayPlane/Battle_PFView", "DialogView");
+        Prefabs.HiddenInView("PlayPlane/Battle_PFView", "DialogView");
 
         // FS: four lines the saucers fly across the view, the saucer that reports its line's end.
         Resources.RegisterPrefab("Prefab/UI/Battle/FlyingSaucer/FSRoadPoints", go =>
@@ -35,7 +35,7 @@ public static class VehicleScenes
             Target(go, "FlyingSaucer", 1.5f);
             go.AddComponent<SplineController>().OnEndReached.AddPersistentListener(go.AddComponent<FSEnd>(), "FsHasEnd");
         });
-        Hidden("Prefab/UI/Battle/FlyingSaucer/Battle_FSView", "DialogView");
+        Prefabs.HiddenInView("FlyingSaucer/Battle_FSView", "DialogView");
 
         // OB: the field with the vehicles' birth places and roads ahead, the vehicles with their
         // hulls on layer 13, the soldier on layer 12, the weapons' sounds.
@@ -70,7 +70,7 @@ public static class VehicleScenes
         });
         Resources.RegisterFolder("Art/Audio/Effects/Onboard/ShootEffect", "0", "1", "2", "3", "4");
         Resources.RegisterFolder("Art/Audio/Effects/PeopleTalking", "0");
-        Hidden("Prefab/UI/Battle/Onboard/OnboardView", "DialogView");
+        Prefabs.HiddenInView("Onboard/OnboardView", "DialogView");
 
         // SpaceShooter: the Mgr's roads (four each side past the camera, the boss's loop ahead),
         // the player's ship and the enemies' bullet pool; ships that leave at their road's end;
@@ -110,7 +110,7 @@ public static class VehicleScenes
             go.AddComponent<SSBullet>();
         });
         Resources.RegisterPrefab("Prefab/Model/Bullet/SBullet", Bullet);
-        Hidden("Prefab/UI/Battle/SpaceShooter/Battle_SpaceShooterView", "Dialog/DefeatOrVictory");
+        Prefabs.HiddenInView("SpaceShooter/Battle_SpaceShooterView", "Dialog/DefeatOrVictory");
 
         // AerialVehicle: the drone (its rotors off until the countdown ends) and the place of the
         // routes; each route: its first point, three stars ahead and the landing pad beyond them.
@@ -137,7 +137,7 @@ public static class VehicleScenes
             pad.transform.position = new Vector3(0f, 5f, 65f);
             Pass<TarmacTrigger>(pad, 6f);
         });
-        Hidden("Prefab/UI/Battle/AerialVehicle/AerialVehicleView", "TipsPanle/defeatedOrvictory", "TipsPanle/guild",
+        Prefabs.HiddenInView("AerialVehicle/AerialVehicleView", "TipsPanle/defeatedOrvictory", "TipsPanle/guild",
             "TipsPanle/defeatedOrvictory/Stars/0/Lit", "TipsPanle/defeatedOrvictory/Stars/1/Lit", "TipsPanle/defeatedOrvictory/Stars/2/Lit");
         OceanFishing();
 
@@ -153,7 +153,7 @@ public static class VehicleScenes
             Child(scene, "SpawnerEnemy").transform.position = new Vector3(0f, 0f, 40f);
             EngineRuntime.NewPlaceholder("GameManager").AddComponent<TankBattleGameManager>();
         };
-        Hidden("Prefab/UI/Battle/TankBattle/TankBattleView", "DialogView");
+        Prefabs.HiddenInView("TankBattle/TankBattleView", "DialogView");
     }
 
     // OceanFishing: the Mgr with the way points of the fish's routes ahead, the camera with the
@@ -181,7 +181,7 @@ public static class VehicleScenes
             go.GetComponent<Collider>().isTrigger = false;
             go.AddComponent<Torpedo>();
         });
-        Hidden("Prefab/UI/Battle/OceanFishing/Battle_OceanFishingView", "guild");
+        Prefabs.HiddenInView("OceanFishing/Battle_OceanFishingView", "guild");
     }
 
     // A place the drone passes through: a trigger box of the given size with its script.
@@ -207,12 +207,6 @@ public static class VehicleScenes
         Target(go, tag, 3f);
         go.layer = LayerMask.NameToLayer("EnemyVehicle");
         return go.AddComponent<T>();
-    }
-
-    // A view whose children named start hidden.
-    static void Hidden(string view, params string[] children)
-    {
-        Resources.RegisterPrefab(view, go => { foreach (string c in children) Child(go, c).SetActive(false); });
     }
 
     // A target the bullets hit: a box of the given size under the tag the bullet checks.
