@@ -38,11 +38,13 @@ namespace Game.Tests
         {
             using (var host = new HostSession())
             {
-                string output = host.Answer(ToColorTest + "button trigger\nwait 0.5\n" + Targets,
-                    line => line.StartsWith("? no active object 3DCanvas")
-                        ? "texts Dialog/VictoryOrDefeat\nbutton trigger\nwait 1.5\n" +
-                          "aim Board_1/Screen\nwait 1\naim Board_1/Screen\nbutton trigger\nwait 1\nfind Board_1/Box002/Start\nquit\n"
-                        : line.StartsWith("found") ? AimAtTarget(line) : null, "--lang", "en");
+                string output = host.Play(send =>
+                {
+                    string seen = send(ToColorTest + "button trigger\nwait 0.5\n" + Targets);
+                    for (string aim; (aim = AimAtTarget(seen)) != null; ) seen = send(aim);
+                    send("texts Dialog/VictoryOrDefeat\nbutton trigger\nwait 1.5\n" +
+                        "aim Board_1/Screen\nwait 1\naim Board_1/Screen\nbutton trigger\nwait 1\nfind Board_1/Box002/Start");
+                }, "--lang", "en");
 
                 Assert.Contains("FlyMsg/MsgContent: Pass the previous test first", output);
                 Assert.Equal(3, Regex.Matches(output, "> aim ColorCircle").Count);

@@ -22,25 +22,13 @@ namespace Game.Tests
 
         // As Run; each line the program prints is also handed to onLine as soon as it is printed,
         // while the program goes on (to act from outside when a marker line appears).
-        public string Run(string commands, Action<string> onLine, params string[] options) { return Start(commands, onLine, null, options); }
-
-        // As Run; each line the program prints is handed to answer, and the commands it returns are
-        // typed next, as a player answers what is shown: the commands given end where the program
-        // waits for an answer, and the last answer ends with quit.
-        public string Answer(string commands, Func<string, string> answer, params string[] options)
-        {
-            StreamWriter input = null;
-            return Start(commands, line => { string more = answer(line); if (more != null) { input.Write(more); input.Flush(); } }, w => input = w, options);
-        }
-
-        string Start(string commands, Action<string> onLine, Action<StreamWriter> keepInput, string[] options)
+        public string Run(string commands, Action<string> onLine, params string[] options)
         {
             using (Process p = Start(options))
             {
                 var stderr = p.StandardError.ReadToEndAsync();
                 p.StandardInput.Write(commands.Replace("\r", ""));
-                if (keepInput == null) p.StandardInput.Close();
-                else { p.StandardInput.Flush(); keepInput(p.StandardInput); }
+                p.StandardInput.Close();
                 string output = onLine == null ? p.StandardOutput.ReadToEnd() : ReadLines(p.StandardOutput, onLine);
                 if (!p.WaitForExit(600000)) { p.Kill(); throw new TimeoutException(output); }
                 return output + stderr.Result;

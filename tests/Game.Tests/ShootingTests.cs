@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -32,18 +31,15 @@ namespace Game.Tests
         // result image found by look; then after is typed and the program ends.
         static string PlayUntilResult(HostSession host, string first, string look, Func<string, string> aim, string after)
         {
-            var said = new StringBuilder();
-            int turns = 0;
-            bool done = false;
-            return host.Answer(first + look + "time\n", line =>
+            return host.Play(send =>
             {
-                said.Append(line).Append('\n');
-                if (!line.StartsWith("time ")) return null;
-                string turn = said.ToString();
-                said.Clear();
-                if (done || turns++ > 1500) return "quit\n";
-                done = Regex.IsMatch(turn, @"found \S+ color \S+ sprite");
-                return done ? after + "time\n" : aim(turn) + look + "time\n";
+                string turn = send(first + look);
+                for (int turns = 0; !Regex.IsMatch(turn, @"found \S+ color \S+ sprite"); turns++)
+                {
+                    if (turns > 1500) return;
+                    turn = send(aim(turn) + look);
+                }
+                send(after);
             }, "--lang", "en");
         }
 
