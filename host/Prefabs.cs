@@ -1,22 +1,21 @@
 // What the missing prefabs of the common screens held beyond what their placeholders make on
-// demand: the level select's three level panels, each a group of level toggles; the guide's
+// demand: the level select's three level panels, each a group of level toggles (six on Plane0, for
+// the games whose levels go to 6, twelve on the others); the guide's
 // texts with the effects that type them.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Prefabs
 {
-    public const int LevelsShown = 3;
-
     public static void Register()
     {
         Resources.RegisterPrefab("Prefab/UI/Hall/SCP/SCPView", view =>
         {
-            foreach (string panel in new[] { "Plane0", "Plane1", "Plane2" })
+            foreach (var (panel, levels) in new[] { ("Plane0", 6), ("Plane1", 12), ("Plane2", 12) })
             {
                 GameObject plane = Child(view, "SelectLevelPlane/Plane/" + panel);
                 var group = plane.AddComponent<ToggleGroup>();
-                for (int i = 1; i <= LevelsShown; i++)
+                for (int i = 1; i <= levels; i++)
                 {
                     GameObject level = Child(plane, "Level" + i);
                     Child(level, "Num").AddComponent<Text>();
