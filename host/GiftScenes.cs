@@ -23,7 +23,11 @@ public static class GiftScenes
         SceneTable.SceneObjects["Battle_ChristmasGift"] = BuildChristmas;
         foreach (string passer in Passers) Resources.RegisterPrefab(Christmas + passer, go => Walker(go));
         foreach (string robber in new[] { "Robber_Brown", "Pimp_White" })
-            Resources.RegisterPrefab(Christmas + robber, go => Walker(go).AddComponent(SceneTable.GameType("BadWalkerController")));
+            Resources.RegisterPrefab(Christmas + robber, go =>
+            {
+                go.AddComponent<Animator>().runtimeAnimatorController = Rob();
+                Walker(go).AddComponent(SceneTable.GameType("BadWalkerController"));
+            });
         Resources.RegisterPrefab(Christmas + "ChristmasGift", BuildGift);
         Resources.RegisterPrefab("Prefab/UI/Battle/ChristmasGift/Battle_ChristmasGiftView", go =>
         {
@@ -130,6 +134,16 @@ public static class GiftScenes
     {
         go.AddComponent<BoxCollider>().size = new Vector3(2f, 3f, 0.5f);
         return go;
+    }
+
+    // A robber's animator: while Rob holds it plays the rob clip, two seconds, which calls RobDone at its end.
+    static RuntimeAnimatorController Rob()
+    {
+        var controller = new RuntimeAnimatorController();
+        controller.animationClips = new[] { new AnimationClip { name = "rob", length = 2f,
+            events = new[] { new AnimationEvent { functionName = "RobDone", time = 2f } } } };
+        controller.boolStates["Rob"] = "rob";
+        return controller;
     }
 
     // The gift box: a trigger pushed by its constant force.

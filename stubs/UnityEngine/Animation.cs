@@ -1,7 +1,8 @@
 // Stand-in for the game engine's animation components (legacy Animation and Animator), written
 // from the calls in src/: nothing moves; they keep which state plays and for how long, and the
 // Animator calls the events of the playing clip. A state the code names is made on demand with
-// a placeholder clip of one second, as the missing prefab would have held it.
+// a placeholder clip of one second, as the missing prefab would have held it; a state the
+// controller enters while a bool parameter holds is entered when the code sets it.
 using System;
 using System.Collections.Generic;
 
@@ -249,7 +250,14 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { Floats[name] = value; }
         public float GetFloat(string name) { return Floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetBool(string name, bool value) { Bools[name] = value; }
+        // A state entered while its bool holds goes back to the default state when the bool no longer does.
+        public void SetBool(string name, bool value)
+        {
+            Bools[name] = value;
+            if (!runtimeAnimatorController.boolStates.TryGetValue(name, out string state)) return;
+            if (value) Play(state);
+            else if (stateName == state) Play("");
+        }
         public bool GetBool(string name) { return Bools.TryGetValue(name, out bool v) && v; }
         public void SetInteger(string name, int value) { Ints[name] = value; }
         public int GetInteger(string name) { return Ints.TryGetValue(name, out int v) ? v : 0; }

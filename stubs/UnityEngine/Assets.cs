@@ -166,5 +166,7 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        // The state (the clip of that name) each bool parameter enters while it holds.
+        public Dictionary<string, string> boolStates { get; set; } = new Dictionary<string, string>();
     }
 }

@@ -72,10 +72,11 @@ namespace Game.Tests
             }
         }
 
-        // Level 1: gifts thrown at the path's middle as passers 1, 2 and 3 walk by, one throw between
-        // them meeting no one; three hearts win. Level 2 is then left to run out of time.
+        // Level 1: gifts thrown at the path's middle as passers walk by, some meeting no one; a robber
+        // robs the first gifted passer and the robbery takes its heart back off the bar (0.67 back to
+        // 0.33); the hearts of later passers still win. Level 2 is then left to run out of time.
         [Fact]
-        public void ChristmasGiftThreeGiftedPassersWinTheLevelAndTimeUpLosesTheNext()
+        public void ChristmasGiftARobberyTakesAHeartBackGiftedPassersWinTheLevelAndTimeUpLosesTheNext()
         {
             using (var host = new HostSession())
             {
@@ -84,12 +85,13 @@ namespace Game.Tests
                     "click HallView/AllPanel/Shooting/Normal/Viewport/Content/ChristmasGift\n" +
                     "click SCPView/StartGame\n" +
                     "wait-scene Battle_ChristmasGift 20\nwait 2\nbutton trigger\n" +
-                    "aim Paths/Path0/Spline0\nwait 7.7\nbutton trigger\nwait 0.8\nbutton trigger\nwait 0.9\n" +
-                    "find Heart/heart/Image\nbutton trigger\nwait 1.9\nbutton trigger\nwait 1\n" +
+                    "aim Paths/Path0/Spline0\nwait 7.7\nbutton trigger\nwait 0.8\nbutton trigger\n" +
+                    string.Concat(System.Linq.Enumerable.Repeat("wait 0.9\nfind Heart/heart/Image\nbutton trigger\n", 7)) + "wait 1\n" +
                     "texts Battle_ChristmasGiftView/DialogView\nclick DialogView/BackOrConfirmBtn\n" +
                     "wait-scene Battle_ChristmasGift 20\nwait 92\ntexts Battle_ChristmasGiftView\nbutton trigger\nwait-scene Hall\n", "--lang", "en");
 
-                Assert.Contains("Heart/heart/Image color 1,1,1 fill 0.33", output);
+                Assert.StartsWith("0.33 0.67 0.33 ", string.Join(" ", System.Linq.Enumerable.Select(
+                    Regex.Matches(output, @"Heart/heart/Image color 1,1,1 fill ([\d.]+)"), m => m.Groups[1].Value)) + " ");
                 Assert.Contains("DialogView/ContentTxt: Level cleared!", output);
                 Assert.Contains("Level/TextNum: 2", output);
                 Assert.Contains("DialogView/ContentTxt: You failed. Try again!", output);
