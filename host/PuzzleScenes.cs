@@ -104,7 +104,7 @@ public static class PuzzleScenes
     static void BuildAgentTask()
     {
         GameObject posts = new GameObject("PlayerSpawnPoints"), routes = new GameObject("ChateracterPath");
-        for (int level = 1; level <= 3; level++)
+        for (int level = 1; level <= 6; level++)
         {
             Prefabs.At(posts, "Post" + level, new Vector3(0f, 1.7f, 0f));
             for (int r = 0; r < 3; r++)
