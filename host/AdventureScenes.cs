@@ -40,7 +40,7 @@ public static class AdventureScenes
         Prefabs.HiddenInView("PolarVehicle/PolarVehicleView", "DialogView");
 
         SceneTable.SceneObjects["Battle_DangerousAmbush"] = BuildAmbush;
-        for (int level = 0; level < 3; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
+        for (int level = 0; level < 6; level++) Resources.RegisterPrefab(Ambush + "LevelRoute0" + level, BuildRoutes);
         Resources.RegisterPrefab(Ambush + "Man", go => Body(go, "Untagged", new Vector3(1f, 2f, 1f), false).AddComponent<Robber>());
         Resources.RegisterPrefab(Ambush + "Motorbike", go => Body(go, "Untagged", new Vector3(1f, 1.5f, 2f), false).AddComponent<MotorbikerRobber>());
         Resources.RegisterPrefab(Ambush + "Minibus", go =>
