@@ -1,7 +1,7 @@
 // What the missing prefabs of the common screens held beyond what their placeholders make on
 // demand: the level select's three level panels, each a group of level toggles (six on Plane0, for
-// the games whose levels go to 6, twelve on the others); the guide's
-// texts with the effects that type them.
+// the games whose levels go to 6, twelve on the others); the hall's category toggles, one group;
+// the guide's texts with the effects that type them.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,6 +24,10 @@ public static class Prefabs
                 }
                 plane.SetActive(panel != "Plane2");
             }
+        });
+        Resources.RegisterPrefab("Prefab/UI/Hall/HallView", view =>
+        {
+            Child(view, "SortItem").AddComponent<Toggle>().group = Child(view, "Sort/Viewport/Content").AddComponent<ToggleGroup>();
         });
         Resources.RegisterPrefab("Prefab/UI/Guild/GuildView", view =>
         {

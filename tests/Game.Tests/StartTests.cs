@@ -101,6 +101,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHallShowsOneCategoryAtATimeAndKeepsTheChosenOneOn()
+        {
+            using (var s = new HostSession())
+            {
+                string o = s.Run(ToHall + "click Sort/Viewport/Content/Shooting\nfind AllPanel/Hot\nfind Sort/Viewport/Content/Hot\n"
+                    + "click Sort/Viewport/Content/Shooting\nfind AllPanel/Shooting\nfind Sort/Viewport/Content/Shooting\n");
+                Assert.Contains("? no active object AllPanel/Hot", o);
+                Assert.Contains("Content/Hot on=False", o);
+                Assert.Contains("HallView/AllPanel/Shooting\n", o);
+                Assert.Contains("Content/Shooting on=True", o);
+            }
+        }
+
+        [Fact]
         public void TheLevelSelectUnlocksTheSavedLevelsAndStartsTheChosenOne()
         {
             using (var s = new HostSession())
