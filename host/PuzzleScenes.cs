@@ -17,13 +17,17 @@ public static class PuzzleScenes
         Resources.RegisterPrefab("Prefab/Model/Bullet/RealBullet", BuildRealBullet);
         Prefabs.HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_DoArithmetic"] = BuildDoArithmetic;
-        Prefabs.HiddenInView("DoArithmetic/DoArithmeticView", "DialogView");
+        Prefabs.HiddenInView("DoArithmetic/DoArithmeticView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
+            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
         SceneTable.SceneObjects["Battle_RememberWord"] = BuildRememberWord;
-        Prefabs.HiddenInView("RememberWord/RememberWordView", "DialogView");
+        Prefabs.HiddenInView("RememberWord/RememberWordView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
+            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
         SceneTable.SceneObjects["Battle_IdiomEliminate"] = BuildIdiomEliminate;
-        Prefabs.HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView");
+        Prefabs.HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
+            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
         SceneTable.SceneObjects["Battle_GuessRiddle"] = BuildGuessRiddle;
-        Prefabs.HiddenInView("GuessRiddle/GuessRiddleView", "DialogView");
+        Prefabs.HiddenInView("GuessRiddle/GuessRiddleView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
+            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
     }
 
     // A battle view whose prefab held these children hidden until the view shows them.

@@ -44,6 +44,8 @@ namespace Game.Tests
 
         // The result panel's button to the next level, or back to the hall, once it has popped up.
         const string Won = "wait 1\nclick DialogView/VicBtn/VicBtn\nwait 1.5\n";
+        // The stars on the victory panel.
+        const string Stars = "wait 1\nfind VictoryDefeated/Start/StartBg1/Start1\nfind VictoryDefeated/Start/StartBg2/Start2\nfind VictoryDefeated/Start/StartBg3/Start3";
         const string Lost = "wait 1\nfind DialogView/DefBtn/DefBtn\nclick DialogView/DefBtn/DefBtn\nwait-scene Hall\n";
 
         [Fact]
@@ -159,6 +161,7 @@ namespace Game.Tests
                     send(Start("Puzzle", "DoArithmetic") + "button trigger\nwait 1");
                     shoot(send, false, 1);
                     shoot(send, true, 3);
+                    send(Stars);
                     send(Won + "texts DoArithmeticView/GameLevel_Image\nbutton trigger\nwait 1");
                     shoot(send, false, 3);
                     send(Lost);
@@ -166,6 +169,9 @@ namespace Game.Tests
 
                 Assert.Contains("MsgContent: Wrong answer!", output);
                 Assert.Contains("? no active object StartBg3/Start3", output);
+                // One star was left (a wrong answer and a lost problem): the victory panel shows that one alone.
+                Assert.Contains("DoArithmeticView/DialogView/VictoryDefeated/Start/StartBg1/Start1", output);
+                Assert.Contains("? no active object VictoryDefeated/Start/StartBg2/Start2", output);
                 Assert.Contains("GameLevel_Text: 2", output);
                 AssertLostToTheHall(output, "found GameMgr/2DRoot/OverlayUI/UIRoot/DoArithmeticView/DialogView/DefBtn/DefBtn");
                 AssertLevelTwoKept(host, "Puzzle", "DoArithmetic", "DOARITHMETIC_LU_LEVEL");
@@ -195,6 +201,7 @@ namespace Game.Tests
                 {
                     send(Start("Puzzle", "RememberWord"));
                     shoot(send, true);
+                    send(Stars);
                     send(Won + "texts RememberWordView/GameLevel_Image");
                     shoot(send, false);
                     send(Lost);
@@ -202,6 +209,8 @@ namespace Game.Tests
 
                 Assert.Contains("MsgContent: Correct!", output);
                 Assert.Matches(@"ArithmeticNumStr: [1-9]\d", output);
+                Assert.Contains("RememberWordView/DialogView/VictoryDefeated/Start/StartBg2/Start2", output);
+                Assert.Contains("? no active object VictoryDefeated/Start/StartBg3/Start3", output);
                 Assert.Contains("GameLevel_Text: 2", output);
                 AssertLostToTheHall(output, "found GameMgr/2DRoot/OverlayUI/UIRoot/RememberWordView/DialogView/DefBtn/DefBtn");
                 AssertLevelTwoKept(host, "Puzzle", "RememberWord", "REMEMBERWARD_LU_LEVEL");
@@ -218,7 +227,7 @@ namespace Game.Tests
                 string output = Play(host, send =>
                 {
                     send(Start("Puzzle", "IdiomEliminate") + "aim " + Wall + "1/1\nbutton trigger\nwait 0.5\nfind " + Wall + "1/1\n" +
-                        "button trigger\nwait 0.5\nfind " + Wall + "1/1");
+                        "button trigger\nwait 0.5\nfind " + Wall + "1/1\nwait 40");
                     var blocks = Regex.Matches(send("texts " + Wall), @"IdiomEliminate/(\d/\d)/WordStr: (\S)").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
                     foreach (string phrase in phrases)
                     {
@@ -231,12 +240,14 @@ namespace Game.Tests
                         if (picks.Count < 4) continue;
                         foreach (string block in picks) { send("aim " + Wall + block + "\nbutton trigger\nwait 0.5"); blocks.Remove(block); }
                     }
-                    send("wait 1\nfind VictoryDefeated/Start/StartBg3/Start3\n" + Won + "texts IdiomEliminateView/GameLevel_Image\nwait 91\n" + Lost);
+                    send(Stars + "\n" + Won + "texts IdiomEliminateView/GameLevel_Image\nwait 91\n" + Lost);
                 });
 
                 Assert.Contains("1/1 color 0.23,0.26,0.28", output);
                 Assert.Contains("1/1 color 0.35,0.76,0.87", output);
-                Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/IdiomEliminateView/DialogView/VictoryDefeated/Start/StartBg3/Start3", output);
+                // Won with between 30 and 60 of its 90 seconds left: two stars.
+                Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/IdiomEliminateView/DialogView/VictoryDefeated/Start/StartBg2/Start2", output);
+                Assert.Contains("? no active object VictoryDefeated/Start/StartBg3/Start3", output);
                 Assert.Contains("GameLevel_Text: 2", output);
                 AssertLostToTheHall(output, "found GameMgr/2DRoot/OverlayUI/UIRoot/IdiomEliminateView/DialogView/DefBtn/DefBtn");
                 AssertLevelTwoKept(host, "Puzzle", "IdiomEliminate", "IDIOMELIMINATE_LU_LEVEL");
@@ -269,13 +280,17 @@ namespace Game.Tests
                 string output = Play(host, send =>
                 {
                     send(Start("Shooting", "GuessRiddle"));
+                    send("aim scene/FishPool/denglongyu\nbutton trigger\nwait 3.5");
                     shoot(send, true);
+                    send(Stars);
                     send(Won + "texts GuessRiddleView/GameLevel_Image");
                     shoot(send, false);
                     send(Lost);
                 });
 
                 Assert.Contains("MsgContent: Correct!", output);
+                Assert.Contains("GuessRiddleView/DialogView/VictoryDefeated/Start/StartBg2/Start2", output);
+                Assert.Contains("? no active object VictoryDefeated/Start/StartBg3/Start3", output);
                 Assert.Contains("GameLevel_Text: 2", output);
                 AssertLostToTheHall(output, "found GameMgr/2DRoot/OverlayUI/UIRoot/GuessRiddleView/DialogView/DefBtn/DefBtn");
                 AssertLevelTwoKept(host, "Shooting", "GuessRiddle", "GUESSRIDDLE_LU_LEVEL");
