@@ -15,6 +15,12 @@ public static class ShootingScenes
             go.AddComponent<Rigidbody>().isKinematic = true;
             go.AddComponent<BoxCollider>().isTrigger = true;
         });
+        // ShootBalloon's star bar: five slots, each with its lit star hidden until earned, then the big star that flies to them.
+        Resources.RegisterPrefab("Prefab/UI/Battle/ShootBalloon/Battle_ShootBalloonView", go =>
+        {
+            for (int i = 0; i < 5; i++) Prefabs.Hide(go, "StarsPanle/stars/Star" + i + "/Lit");
+            Prefabs.Hide(go, "StarsPanle/stars/BigStar");
+        });
         SceneTable.SceneObjects["Battle_TurnBlock"] = BuildTurnBlock;
         // Moles pop 3 m above their holes, two rows of three 8 and 11 m ahead; Mole06 is the bad one.
         SceneTable.SceneObjects["Battle_MoleAttack"] = () =>

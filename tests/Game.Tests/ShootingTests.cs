@@ -67,12 +67,13 @@ namespace Game.Tests
                 string output = host.Run(Start("Hot/Two/ShootBalloon", "Battle_ShootBalloon") + "wait 2.5\n" +
                     string.Concat(Enumerable.Repeat(round, 5)) +
                     "wait 1\nfind DefeatOrVictory/TitleTextImg\nclick DefeatOrVictory/backBtn/Button\nwait-scene Battle_ShootBalloon 5\n" +
-                    "texts Battle_ShootBalloonView/Level/Content\nwait 53\nfind DefeatOrVictory/TitleTextImg\n" +
+                    "texts Battle_ShootBalloonView/Level/Content\nwait 53\nfind DefeatOrVictory/TitleTextImg\nfind stars/Star0/Lit\n" +
                     "click DefeatOrVictory/backBtn/Button\nwait-scene Hall 5\n", "--lang", "en");
 
                 Assert.Contains("TitleTextImg color 1,1,1 sprite shengliY", output);
                 Assert.Contains("Level/Content: 2", output);
                 Assert.Contains("TitleTextImg color 1,1,1 sprite shibaiY", output);
+                Assert.Contains("? no active object stars/Star0/Lit", output);
                 Assert.Contains("> wait-scene Hall 5\nscene Hall", output);
                 Assert.Equal("i:2", host.PlayerPref("SHOOT_BALLOON_LU_LEVEL"));
                 AssertLevelTwoOpenAfterRestart(host, "Hot/Two/ShootBalloon");
