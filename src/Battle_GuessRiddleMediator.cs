@@ -396,8 +396,9 @@ public class Battle_GuessRiddleMediator : Mediatorx
 
     private void ShootOnBubble(GameObject obj)
     {
-        // Right or wrong, each hit uses up one of m_AnswerNum and shows the answer card. Only a
-        // right hit can end the round as a win.
+        // Right or wrong, each hit uses up one of m_AnswerNum and shows the answer card. The last
+        // one ends the round as a win, wrong too while a star is left (as DoArithmetic's last
+        // problem does).
         if (obj.name == m_RightAnswerStr)
         {
             FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("DOARITHWRIAT_GREAT"));
@@ -427,7 +428,9 @@ public class Battle_GuessRiddleMediator : Mediatorx
             m_View.AnswerStr.gameObject.SetActive(true);
             m_View.FishImgTra.gameObject.SetActive(true);
             SetFishImage(m_RightAnswerStr);
-            // As after the win, nothing more spawns or fires after the defeat.
+            if (m_AnswerNum <= 0 && !_isGameOver)
+                Facadex.Instance.SendNotification("SHOWTIPS", BOTips.VICTORY);
+            // As after the win, nothing more spawns or fires after the result.
             if (_isGameOver)
             {
                 return;
@@ -441,7 +444,7 @@ public class Battle_GuessRiddleMediator : Mediatorx
         m_FishBufferPoolContorller.Recycle(obj, false);
 
         // m_AnswerList keeps one entry fewer than m_AnswerNum, and each hit takes one from both.
-        // So a right hit that does not end the round always finds an entry here.
+        // So a hit that does not end the round always finds an entry here.
         SupplyFish(obj);
         // The reload waits for the card animation: 1 s up, 0.85 s down, then 0.6 s in
         // SetGunIsFireOn. That is about 2.45 s plus weaponCD.

@@ -281,5 +281,35 @@ namespace Game.Tests
                 AssertLevelTwoKept(host, "Shooting", "GuessRiddle", "GUESSRIDDLE_LU_LEVEL");
             }
         }
+
+        [Fact]
+        public void GuessRiddleWonByAWrongLastAnswerWithAStarLeft()
+        {
+            using (var host = new HostSession())
+            {
+                var fish = new Dictionary<string, string> { ["Sharp teeth, king of the sea"] = "shayu", ["Carries its house on its back"] = "haigui" };
+                // Level 1 asks two or three riddles: the first answered right, the others wrong, so the
+                // last answer is wrong with a star left.
+                string output = Play(host, send =>
+                {
+                    send(Start("Shooting", "GuessRiddle"));
+                    for (int turn = 0, shots = 0; turn < 20; turn++)
+                    {
+                        string seen = send("texts Word/Riddle\ntree scene/FishPool 1\nfind DialogView/VictoryDefeated");
+                        if (seen.Contains("found")) break;
+                        string riddle = Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value;
+                        if (riddle.Length == 0) { send("wait 0.5"); continue; }
+                        bool right = shots++ == 0;
+                        string target = Regex.Matches(seen, @"^  (\w+) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).First(f => (f == fish[riddle]) == right);
+                        send("aim scene/FishPool/" + target + "\nbutton trigger\nwait 1\ntexts FlyMsg\nwait 2.5");
+                    }
+                    send(Won + "texts GuessRiddleView/GameLevel_Image");
+                });
+
+                Assert.Contains("MsgContent: Wrong answer!", output);
+                Assert.Contains("GameLevel_Text: 2", output);
+                Assert.DoesNotContain("\n! ", output);
+            }
+        }
     }
 }
