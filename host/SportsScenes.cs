@@ -97,18 +97,21 @@ public static class SportsScenes
         return go;
     }
 
-    // RingToss: three rows of target places 6, 8 and 10 m ahead on the ground 1.5 m below the
-    // player, the ten figures a level puts there (each with its catching post, a trigger as tall as
-    // a thrown ring may pass it), the ring (a body the posts feel) and the effect a catch shows.
+    // RingToss: three rows of target places 8, 10 and 12 m ahead on the ground 1.5 m below the
+    // player, the ten figures a level puts there (each with its catching post, a trigger 0.5 m
+    // tall), the ring (a body the posts feel) and the effect a catch shows. The ring leaves 3.5 m
+    // ahead of the eye and 1 m below it, 26.6 degrees above the view, at the power meter's speed
+    // (4 to 10): looking level toward a figure of the first row, about 5.6 to 7.8 rings it, less
+    // falls short and more flies over; a farther row needs more.
     static void BuildRingToss()
     {
         GameObject terrain = EngineRuntime.NewPlaceholder("scene");
         for (int i = 1; i <= 9; i++)
-            Child(terrain, "Scene/Role/" + i).transform.localPosition = new Vector3(0f, -1.5f, 4f + 2f * ((i + 2) / 3));
+            Child(terrain, "Scene/Role/" + i).transform.localPosition = new Vector3(0f, -1.5f, 6f + 2f * ((i + 2) / 3));
         for (int i = 1; i <= 10; i++)
         {
             GameObject figure = Child(terrain, "Scene/RolePre/" + i);
-            GameObject post = Box(figure, "Post", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 3f, 0.6f), "RingTossToss", true);
+            GameObject post = Box(figure, "Post", new Vector3(0f, 0.25f, 0f), new Vector3(0.6f, 0.5f, 0.6f), "RingTossToss", true);
             figure.SetActive(false);
             post.AddComponent(SceneTable.GameType("TossOnTrigger"));
         }

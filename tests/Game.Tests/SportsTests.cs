@@ -81,16 +81,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RingTossRingsOnTheThreeFiguresWinAndTenMissesLose()
+        public void RingTossRingsAtTheRowsPowerWinAndTenMissesLose()
         {
+            // Looking level toward each figure of the first row (caught at a power of about 5.6 to
+            // 7.8): the meter at 9.5 flies over the first, at 4.4 falls short, and at 6.9 (one swing
+            // of the meter apart) rings the three.
             var (won, lost) = WinThenLose("Sports", "RingToss",
-                "wait 1\nbutton trigger\nwait 1.6\ntexts NowScoreText\n" +
-                    "aim Role/1/1\nwait 1\nbutton trigger\nwait 1\naim Role/2/2\nwait 1\nbutton trigger\nwait 1\naim Role/3/3\nwait 1\nbutton trigger\nwait 1\n" +
+                "wait 1\naim Role/1/1 0 1.5 0\nwait 0.2\nbutton trigger\nwait 1.6\ntexts NowScoreText\n" +
+                    "wait 0.2\nbutton trigger\nwait 1.6\ntexts NowScoreText\nwait 0.6\nbutton trigger\nwait 1.6\ntexts NowScoreText\n" +
+                    "aim Role/2/2 0 1.5 0\nwait 1.4\nbutton trigger\nwait 1.6\ntexts NowScoreText\naim Role/3/3 0 1.5 0\nwait 1.4\nbutton trigger\nwait 1\n" +
                     "texts RingNum\nfind VictoryDefeated/Victory\n" + Next("DialogView/VicBtn/VicBtn", "RingToss", "GameLevel_Text"),
                 Times(10, "button trigger\nwait 1.6\n") + "wait 3\n" + Defeat,
                 "RINGTOSS_LU_LEVEL", "GameLevel_Text: 2");
-            Assert.Contains("NowScoreText: 0", won);
-            Assert.Contains("RingNum: 6", won);
+            Assert.Equal("0 0 10 20", string.Join(" ", won.Split('\n').Where(l => l.Contains("NowScoreText: ")).Select(l => l.Substring(l.LastIndexOf(' ') + 1))));
+            Assert.Contains("RingNum: 5", won);
             Assert.Contains("DialogView/VictoryDefeated/Victory", won);
             Assert.Contains("DialogView/VictoryDefeated/Defeated", lost);
         }
