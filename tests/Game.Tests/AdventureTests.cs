@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -50,6 +51,25 @@ namespace Game.Tests
                 "wait 1\naim Runway1\nbutton trigger 60\nwait-text Level cleared 1\n" +
                 "wait 1\nbutton trigger\nwait 2\ntexts Battle_SkiingAdventureView/Level\naim Runway1\nwait-text failed 60\n",
                 "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
+        }
+
+        // A level past the third (issue 20): with level 3 unlocked, level 3 is won and the trigger
+        // starts level 4, which plays to its result.
+        [Fact]
+        public void SkiingAdventureGoesOnFromTheThirdLevelToTheFourth()
+        {
+            using (var host = new HostSession())
+            {
+                File.WriteAllText(Path.Combine(host.Persistent, "PlayerPrefs.txt"), "SKIINGADVENTURE_LU_LEVEL\ti:3\n");
+                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Shooting\n" +
+                    "click SkiingAdventure\nclick SCPView/StartGame\nwait-scene Battle_SkiingAdventure 20\nwait 1\naim Runway1\nbutton trigger 40\n" +
+                    "wait-text Level cleared 1\nwait 1\nbutton trigger\nwait 2\ntexts Battle_SkiingAdventureView/Level\naim Runway1\nwait-text failed 60\n", "--lang", "en");
+                Assert.DoesNotContain("! Exception", output);
+                Assert.Contains("shown: Level cleared", output);
+                Assert.Contains("Level/Content: 4\n", output);
+                Assert.Contains("shown: failed", output);
+                Assert.Equal("i:4", host.PlayerPref("SKIINGADVENTURE_LU_LEVEL"));
+            }
         }
 
         [Fact]
