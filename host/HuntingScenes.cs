@@ -14,8 +14,9 @@ public static class HuntingScenes
         Resources.RegisterPrefab(City + "Hunter", BuildHunter);
         Resources.RegisterPrefab(City + "CH_PBullet", go => { Bullet(go); go.AddComponent<CH_PBullet>(); });
         Resources.RegisterPrefab(City + "CH_EBullet", go => { Bullet(go); go.AddComponent<CH_Bullet>(); });
-        Resources.RegisterPrefab(City + "Enemy01", BuildCityEnemy);
-        Resources.RegisterPrefab(City + "Enemy02", BuildCityEnemy);
+        Resources.RegisterPrefab(City + "Enemy01", BuildCityEnemy<CH_DMEnemy>);
+        Resources.RegisterPrefab(City + "Enemy02", BuildCityEnemy<CH_DMEnemy>);
+        Resources.RegisterPrefab(City + "Boss01", BuildCityEnemy<CH_DMBoss>);
         Resources.RegisterPrefab("Prefab/UI/Battle/CityHunter/Battle_CityHunterView", view =>
         {
             Child(view, "Joystick/Rocker");
@@ -96,8 +97,8 @@ public static class HuntingScenes
         go.AddComponent<ArcherWarrior>().showArrow = arrow;
     }
 
-    // ---- CityHunter: in the Mgr's own object the enemies' routes and the gateways; the hunter,
-    // his bullet, the enemies and theirs ----
+    // ---- CityHunter: in the Mgr's own object the enemies' routes, the gateways and the gate key
+    // (on the way to the third gateway); the hunter, his bullet, the enemies, the boss and theirs ----
 
     const string City = "Prefab/Model/CityHunter/";
 
@@ -115,6 +116,7 @@ public static class HuntingScenes
             gate.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
             Trigger(gate, gate.transform.position).AddComponent<Gateway>();
         }
+        Trigger(Child(mgr, "GateKey"), new Vector3(3f, 1f, -3f), new Vector3(1f, 2f, 1f));
     }
 
     static void Route(GameObject mgr, string name, params Vector3[] points)
@@ -146,12 +148,13 @@ public static class HuntingScenes
         return gun;
     }
 
-    // An enemy of the city: shot where it is tagged, walking its route, firing from before it.
-    static void BuildCityEnemy(GameObject go)
+    // An enemy of the city (or its boss): shot where it is tagged, walking its route, firing from
+    // before it.
+    static void BuildCityEnemy<T>(GameObject go) where T : CH_Enemy
     {
         Transform firePoint = Enemy(go, "FirePoint");
         go.AddComponent<NavMeshAgent>();
-        go.AddComponent<CH_DMEnemy>().firePoint = firePoint;
+        go.AddComponent<T>().firePoint = firePoint;
     }
 
     // ---- IslandHunting: the island with the player, his gun and its bullet, the meat, the
