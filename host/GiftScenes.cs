@@ -136,12 +136,10 @@ public static class GiftScenes
         return go;
     }
 
-    // A robber's animator: while Rob holds it plays the rob clip, two seconds, which calls RobDone at its end.
+    // A robber's animator: while Rob holds it plays the rob clip, which calls RobDone two seconds in.
     static RuntimeAnimatorController Rob()
     {
-        var controller = new RuntimeAnimatorController();
-        controller.animationClips = new[] { new AnimationClip { name = "rob", length = 2f,
-            events = new[] { new AnimationEvent { functionName = "RobDone", time = 2f } } } };
+        var controller = HuntingScenes.Clips(("rob", 4f, new[] { "RobDone" }));
         controller.boolStates["Rob"] = "rob";
         return controller;
     }

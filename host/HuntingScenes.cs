@@ -469,7 +469,7 @@ public static class HuntingScenes
     }
 
     // Clips of the given lengths, each calling the named functions spread over its length.
-    static RuntimeAnimatorController Clips(params (string name, float length, string[] calls)[] clips)
+    public static RuntimeAnimatorController Clips(params (string name, float length, string[] calls)[] clips)
     {
         var controller = new RuntimeAnimatorController();
         controller.animationClips = System.Array.ConvertAll(clips, c => new AnimationClip

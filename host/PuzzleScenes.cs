@@ -17,20 +17,23 @@ public static class PuzzleScenes
         Resources.RegisterPrefab("Prefab/Model/Bullet/RealBullet", BuildRealBullet);
         Prefabs.HiddenInView("AgentTask/Battle_AgentTaskView", "TipsPanle/defeated", "TipsPanle/victory");
         SceneTable.SceneObjects["Battle_DoArithmetic"] = BuildDoArithmetic;
-        Prefabs.HiddenInView("DoArithmetic/DoArithmeticView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
-            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
+        HiddenWithStars("DoArithmetic/DoArithmeticView");
         SceneTable.SceneObjects["Battle_RememberWord"] = BuildRememberWord;
-        Prefabs.HiddenInView("RememberWord/RememberWordView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
-            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
+        HiddenWithStars("RememberWord/RememberWordView");
         SceneTable.SceneObjects["Battle_IdiomEliminate"] = BuildIdiomEliminate;
-        Prefabs.HiddenInView("IdiomEliminate/IdiomEliminateView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
-            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
+        HiddenWithStars("IdiomEliminate/IdiomEliminateView");
         SceneTable.SceneObjects["Battle_GuessRiddle"] = BuildGuessRiddle;
-        Prefabs.HiddenInView("GuessRiddle/GuessRiddleView", "DialogView", "DialogView/VictoryDefeated/Start/StartBg1/Start1",
-            "DialogView/VictoryDefeated/Start/StartBg2/Start2", "DialogView/VictoryDefeated/Start/StartBg3/Start3");
+        HiddenWithStars("GuessRiddle/GuessRiddleView");
     }
 
-    // A battle view whose prefab held these children hidden until the view shows them.
+    // A view whose result dialog starts hidden, and in it the victory panel's three stars (the view
+    // shows those earned).
+    static void HiddenWithStars(string view)
+    {
+        const string star = "DialogView/VictoryDefeated/Start/StartBg";
+        Prefabs.HiddenInView(view, "DialogView", star + "1/Start1", star + "2/Start2", star + "3/Start3");
+    }
+
     // The first room's walls of blocks round the player, one a level, 60 degrees apart as the
     // mediator turns the room by level; the ray from the player hits each block.
     static void BuildMemoryRoom()

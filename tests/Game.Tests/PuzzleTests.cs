@@ -254,37 +254,41 @@ namespace Game.Tests
             }
         }
 
+        static readonly Dictionary<string, string> RiddleFish = new Dictionary<string, string>
+        {
+            ["Sharp teeth, king of the sea"] = "shayu", ["Carries its house on its back"] = "haigui", ["Its nose is a long sword"] = "jianyu",
+        };
+
+        // Shoots, at each riddle shown, a fish that answers it (or, where right says not, one that does
+        // not) until the result shows.
+        static void ShootRiddles(Func<string, string> send, Func<bool> right)
+        {
+            for (int turn = 0; turn < 20; turn++)
+            {
+                string seen = send("texts Word/Riddle\ntree scene/FishPool 1\nfind DialogView/VictoryDefeated");
+                if (seen.Contains("found")) return;
+                string riddle = Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value;
+                if (riddle.Length == 0) { send("wait 0.5"); continue; }
+                string answer = RiddleFish[riddle];
+                bool shootRight = right();
+                string target = Regex.Matches(seen, @"^  (\w+) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).First(f => (f == answer) == shootRight);
+                send("aim scene/FishPool/" + target + "\nbutton trigger\nwait 1\ntexts FlyMsg\nwait 2.5");
+            }
+        }
+
         [Fact]
         public void GuessRiddleWonOnTheFishThatAnswersAndLostOnOthers()
         {
             using (var host = new HostSession())
             {
-                var fish = new Dictionary<string, string>
-                {
-                    ["Sharp teeth, king of the sea"] = "shayu", ["Carries its house on its back"] = "haigui", ["Its nose is a long sword"] = "jianyu",
-                };
-                // Shoots a fish that answers the riddle shown (or one that does not) until the result shows.
-                Action<Func<string, string>, bool> shoot = (send, right) =>
-                {
-                    for (int turn = 0; turn < 20; turn++)
-                    {
-                        string seen = send("texts Word/Riddle\ntree scene/FishPool 1\nfind DialogView/VictoryDefeated");
-                        if (seen.Contains("found")) return;
-                        string riddle = Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value;
-                        if (riddle.Length == 0) { send("wait 0.5"); continue; }
-                        string answer = fish[riddle];
-                        string target = Regex.Matches(seen, @"^  (\w+) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).First(f => (f == answer) == right);
-                        send("aim scene/FishPool/" + target + "\nbutton trigger\nwait 1\ntexts FlyMsg\nwait 2.5");
-                    }
-                };
                 string output = Play(host, send =>
                 {
                     send(Start("Shooting", "GuessRiddle"));
                     send("aim scene/FishPool/denglongyu\nbutton trigger\nwait 3.5");
-                    shoot(send, true);
+                    ShootRiddles(send, () => true);
                     send(Stars);
                     send(Won + "texts GuessRiddleView/GameLevel_Image");
-                    shoot(send, false);
+                    ShootRiddles(send, () => false);
                     send(Lost);
                 });
 
@@ -302,22 +306,13 @@ namespace Game.Tests
         {
             using (var host = new HostSession())
             {
-                var fish = new Dictionary<string, string> { ["Sharp teeth, king of the sea"] = "shayu", ["Carries its house on its back"] = "haigui" };
                 // Level 1 asks two or three riddles: the first answered right, the others wrong, so the
                 // last answer is wrong with a star left.
+                int shots = 0;
                 string output = Play(host, send =>
                 {
                     send(Start("Shooting", "GuessRiddle"));
-                    for (int turn = 0, shots = 0; turn < 20; turn++)
-                    {
-                        string seen = send("texts Word/Riddle\ntree scene/FishPool 1\nfind DialogView/VictoryDefeated");
-                        if (seen.Contains("found")) break;
-                        string riddle = Regex.Match(seen, @"Word/Riddle: (.+)").Groups[1].Value;
-                        if (riddle.Length == 0) { send("wait 0.5"); continue; }
-                        bool right = shots++ == 0;
-                        string target = Regex.Matches(seen, @"^  (\w+) \[", RegexOptions.Multiline).Select(m => m.Groups[1].Value).First(f => (f == fish[riddle]) == right);
-                        send("aim scene/FishPool/" + target + "\nbutton trigger\nwait 1\ntexts FlyMsg\nwait 2.5");
-                    }
+                    ShootRiddles(send, () => shots++ == 0);
                     send(Won + "texts GuessRiddleView/GameLevel_Image");
                 });
 
