@@ -27,7 +27,9 @@ public static class Prefabs
         });
         Resources.RegisterPrefab("Prefab/UI/Hall/HallView", view =>
         {
-            Child(view, "SortItem").AddComponent<Toggle>().group = Child(view, "Sort/Viewport/Content").AddComponent<ToggleGroup>();
+            GameObject sortItem = Child(view, "SortItem");
+            sortItem.AddComponent<Toggle>().group = Child(view, "Sort/Viewport/Content").AddComponent<ToggleGroup>();
+            sortItem.SetActive(false);
         });
         Resources.RegisterPrefab("Prefab/UI/Guild/GuildView", view =>
         {

@@ -105,8 +105,9 @@ namespace Game.Tests
         {
             using (var s = new HostSession())
             {
-                string o = s.Run(ToHall + "click Sort/Viewport/Content/Shooting\nfind AllPanel/Hot\nfind Sort/Viewport/Content/Hot\n"
+                string o = s.Run(ToHall + "find HallView/SortItem\nclick Sort/Viewport/Content/Shooting\nfind AllPanel/Hot\nfind Sort/Viewport/Content/Hot\n"
                     + "click Sort/Viewport/Content/Shooting\nfind AllPanel/Shooting\nfind Sort/Viewport/Content/Shooting\n");
+                Assert.Contains("? no active object HallView/SortItem", o);
                 Assert.Contains("? no active object AllPanel/Hot", o);
                 Assert.Contains("Content/Hot on=False", o);
                 Assert.Contains("HallView/AllPanel/Shooting\n", o);
