@@ -27,9 +27,8 @@ public static class Prefabs
         });
         Resources.RegisterPrefab("Prefab/UI/Hall/HallView", view =>
         {
-            GameObject sortItem = Child(view, "SortItem");
-            sortItem.AddComponent<Toggle>().group = Child(view, "Sort/Viewport/Content").AddComponent<ToggleGroup>();
-            sortItem.SetActive(false);
+            Child(view, "SortItem").AddComponent<Toggle>().group = Child(view, "Sort/Viewport/Content").AddComponent<ToggleGroup>();
+            Hide(view, "SortItem");
         });
         Resources.RegisterPrefab("Prefab/UI/Guild/GuildView", view =>
         {
