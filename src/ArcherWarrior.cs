@@ -1,5 +1,6 @@
 using PureMVC.Interfaces;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +20,10 @@ public class ArcherWarrior : Warrior
     private PoolContorller _pool;
 
     private int arwDelTimerId;
+
+    private Dictionary<GameObject, int> _arrowTimers = new Dictionary<GameObject, int>();
+
+    private Coroutine _moving;
 
     void Start()
     {
@@ -53,11 +58,13 @@ public class ArcherWarrior : Warrior
         base.Move(isMove);
         if (isMove)
         {
-            StartCoroutine(Moving());
+            _moving = StartCoroutine(Moving());
         }
         else
         {
-            StopCoroutine(Moving());
+            if (_moving != null)
+                StopCoroutine(_moving);
+            _moving = null;
         }
     }
 
@@ -133,12 +140,16 @@ public class ArcherWarrior : Warrior
         {
             RecycleArrow(arrow);
         }).Tid;
+        _arrowTimers[arrow] = arwDelTimerId;
         arrow.GetComponent<Bullet>().RecycleEvent += RecycleArrow;
     }
 
     void RecycleArrow(GameObject arrow)
     {
-        Timer.Instance.CancelTimer(arwDelTimerId);
+        int timerId;
+        if (_arrowTimers.TryGetValue(arrow, out timerId))
+            Timer.Instance.CancelTimer(timerId);
+        _arrowTimers.Remove(arrow);
         arrow.GetComponent<Bullet>().RecycleEvent -= RecycleArrow;
 
         // Motion is cleared so the next user of this pooled arrow does not inherit the old
