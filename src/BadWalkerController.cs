@@ -100,7 +100,7 @@ public class BadWalkerController : WalkerController {
 		
 		Stop();
 		Spline = null;
-		StartCoroutine(CloseToTarget());
+		closeTarget = StartCoroutine(CloseToTarget());
 
 	}
 
@@ -172,7 +172,10 @@ public class BadWalkerController : WalkerController {
 
 	public void StopChasing()
 	{
-		StopCoroutine(CloseToTarget());
+		if (closeTarget != null)
+		{
+			StopCoroutine(closeTarget);
+		}
 	}
 
 	public void KeepWalking()
@@ -247,6 +250,7 @@ public class BadWalkerController : WalkerController {
 	CurvySpline tempCS;
 	Coroutine detectDis;
 	Coroutine backSpline;
+	Coroutine closeTarget;
 	State curState;
 
 	protected void OnTriggerEnter(Collider other)
