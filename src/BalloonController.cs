@@ -19,8 +19,8 @@ public class BalloonController : MonoBehaviour {
         set
         {
             hp = value;
-            // Only a value below zero pops the balloon. Landing exactly on zero leaves it alive.
-            if(hp < 0)
+            // A value at or below zero pops the balloon.
+            if(hp <= 0)
             {
                 FxAudioSystem.Instance.PlayBoomEffect("FSBOMB", transform.GetChild(0).position);
                 FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("BALLOON_BOOM"));

@@ -62,8 +62,9 @@ namespace Game.Tests
         {
             using (var host = new HostSession())
             {
-                // Shooting only the balloon of the colour shown keeps it first among the balloons.
-                string round = "aim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 1\naim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 1\n";
+                // Shooting only the balloon of the colour shown keeps it first among the balloons;
+                // a shot's damage equals a balloon's hp, so one shot pops it.
+                string round = "aim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 2\n";
                 string output = host.Run(Start("Hot/Two/ShootBalloon", "Battle_ShootBalloon") + "wait 2.5\n" +
                     string.Concat(Enumerable.Repeat(round, 5)) +
                     "wait 1\nfind DefeatOrVictory/TitleTextImg\nclick DefeatOrVictory/backBtn/Button\nwait-scene Battle_ShootBalloon 5\n" +
