@@ -351,6 +351,7 @@ public class Battle_BasketballMediator : Mediatorx, IMediator
     IEnumerator BallNull()
     {
         yield return new WaitForSeconds(1.5f);
+        if (_baskstProxy.IsVictory || _baskstProxy.IsDefeat) yield break;
          Facadex.Instance.SendNotification("SHOWTIPS", BOTips.DEFRATED);
     }
     private void OnFire()
@@ -397,6 +398,7 @@ public class Battle_BasketballMediator : Mediatorx, IMediator
     private void BasketComein(int num)
     {
         // The count is clamped at zero, and victory is announced when it reaches zero.
+        if (_baskstProxy.IsVictory || _baskstProxy.IsDefeat) return;
         _baskstProxy.NowGoalNum -= num;
         FxAudioSystem.Instance.Vibrate();
         _baskstProxy.NowGoalNum = Mathf.Max(0, _baskstProxy.NowGoalNum);
