@@ -721,6 +721,11 @@ public class Battle_BearRunMediator : Mediatorx
     private void Victory()
     {
         isGaming = false;        
+        if (_timer != null)
+        {
+            Timer.Instance.CancelTimer(_timer.Tid);
+            _timer = null;
+        }
         //停止路线动画
         foreach (var go in allOrcs)
         {
