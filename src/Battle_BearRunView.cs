@@ -371,8 +371,9 @@ public class Battle_BearRunView : UIView
     /// </summary>
     public void ShowTip(bool isGreat)
     {
-        // Stops tip scale tweens left from an earlier call before the scale is reset.
+        // Stops tip scale and text fade tweens left from an earlier call before the scale is reset.
         tip.DOKill();
+        tip.GetChild(0).GetComponent<Text>().DOKill();
         tip.localScale = new Vector3(0.8f, 0.8f, 1);
         // White at full alpha undoes the 0.7 fade left by the previous call.
         tip.GetChild(0).GetComponent<Text>().color = Color.white;
