@@ -572,6 +572,7 @@ public class Battle_ChristmasGiftMediator : Mediatorx
         wc.WalkSpeed = moveSpeed;
         wc.LoveTarget = giftTarget;
         wc.Play();
+        wc.OnEndReached.RemoveAllListeners();
         wc.OnEndReached.AddListener((id) => {
           allVillains.Remove(go);
           Debug.Log("回收小偷对象");
@@ -683,6 +684,7 @@ public class Battle_ChristmasGiftMediator : Mediatorx
         wc.WalkSpeed = pSpeed;
         wc.LoveTarget = pGiftTarget;
         wc.Play();
+        wc.OnEndReached.RemoveAllListeners();
         wc.OnEndReached.AddListener((id) => {
           // A heart is parented to its passer, so it goes back to the heart pool before the passer
           // is recycled; a heart still animating may carry the "(Clone)" name.
