@@ -71,6 +71,7 @@ public class Battle_CityHunterMediator : Mediatorx
     private int guildStrIndex = 0;
     private bool playerDead = false;//玩家是否死亡
     private List<int> timerIds = new List<int>();
+    private int pendingSpawns;
     private bool isCanSquat;//是否蹲下
     /// <summary>
     /// 矢量方向
@@ -146,7 +147,7 @@ public class Battle_CityHunterMediator : Mediatorx
             case "SHOWTIPS":
                 // A victory arriving after the player has died is ignored. Only the tip panel is
                 // shown.
-                if (((CommonTips)notification.Body) == CommonTips.VICTORY && !playerDead)
+                if (((CommonTips)notification.Body) == CommonTips.VICTORY && !playerDead && !_proxy.IsVictory)
                 {
                     ((WeaponCrosshair)weaponManager.GetComponent<WeaponCrosshair>()).enabled = false;
                     isGaming = false;
@@ -283,7 +284,7 @@ public class Battle_CityHunterMediator : Mediatorx
                 // count zero and ends the wave.
                 enemies.Remove(deadEnemy);
                 bufferPool.Recycle(deadEnemy);
-                if (enemies.Count == 0)
+                if (enemies.Count == 0 && pendingSpawns == 0)
                 {
                     // Level 5 shows the gate key, level 6 wins at once, and levels 1, 3 and 4
                     // place a guide arrow 2.5 units behind the gate's forward face. Other levels
@@ -701,6 +702,7 @@ public class Battle_CityHunterMediator : Mediatorx
         for (int i = 0; i < enemyCList.Count; i++)
         {
             var enemy = enemyCList[i];
+            pendingSpawns++;
             // Each entry gets a one-shot scaled timer at its spawnTime. The ids are kept so
             // DestroyObjects can cancel pending spawns. The per-iteration local enemy gives each
             // lambda its own entry.
@@ -714,6 +716,7 @@ public class Battle_CityHunterMediator : Mediatorx
     /// <param name="enemy"></param>
     private void Spawn(CityHunterProxy.Enemy enemy)
     {
+        pendingSpawns--;
         // Enemy prefabs are registered lazily by name under the CityHunter prefab path.
         if (!globalPool.IsRegister(enemy.enemyName))
         {
