@@ -973,6 +973,10 @@ public class Battle_ColorMatchingMediator : Mediatorx
                     _view.Hideback();
 
                     player.GetChild(1).gameObject.layer = LayerMask.NameToLayer("Default");
+                    player.GetComponent<Collider>().enabled = true;
+                    player.GetComponent<Rigidbody>().useGravity = true;
+                    canMoving = true;
+                    controller.enabled = true;
                     Camera.main.GetComponent<CameraFollowFixUpdate>().enabled = true;
                     curBoard.Find("Box002/HighestScore").gameObject.SetActive(true);
 
