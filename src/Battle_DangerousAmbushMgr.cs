@@ -42,8 +42,8 @@ public class Battle_DangerousAmbushMgr : MonoBehaviour {
     {
         get
         {
-            // If no object has been created yet, the getter constructs one directly.
-            return instance ?? (instance = new Battle_DangerousAmbushMgr());
+            // If no object has been recorded yet, the getter looks for the one in the scene.
+            return instance ?? (instance = FindObjectOfType<Battle_DangerousAmbushMgr>());
         }
     }
 
