@@ -378,7 +378,7 @@ public class Battle_DangerousAmbushView : UIView
 	}
 
 	private float clipSwitchTime;
-    private CommonTips tType;
+    private Coroutine tipRoutine;
 
     public override void OnRegister(UIViewType viewType, UIType type)
     {
@@ -482,9 +482,7 @@ public class Battle_DangerousAmbushView : UIView
 
     public void ShowTips(CommonTips tipType)
     { 
-        // Kept so OnDestroy has the last tip type.
-        tType = tipType;
-        GameMgr.Instance.StartCoroutine(ShowTip(tipType));
+        tipRoutine = GameMgr.Instance.StartCoroutine(ShowTip(tipType));
     }
 
     IEnumerator ShowTip(CommonTips tipType)
@@ -705,6 +703,7 @@ public class Battle_DangerousAmbushView : UIView
 
         bool iscreate = true;
 
+        DOTween.Kill("move01", false);
         foreach (Transform t in HpPanel)
         {
             // If each rise finishes, a tag sits at 90, 180, then 270 above the start. It is
@@ -716,7 +715,6 @@ public class Battle_DangerousAmbushView : UIView
             }
             else
             {
-                DOTween.Kill("move01", false);
                 t.transform.Find("EnemyPlaneHP").GetComponent<Image>().fillAmount = value;
                 t.DOLocalMove(new Vector3(t.localPosition.x, t.localPosition.y + 90f, t.localPosition.z), 0.8f)
                     .SetId("move01");
@@ -817,7 +815,8 @@ public class Battle_DangerousAmbushView : UIView
     public override void OnDestroy()
     {
         GameMgr.Instance.StopGameCoroutine(GunFillAmount());
-        GameMgr.Instance.StopGameCoroutine(ShowTip(tType));
+        if (tipRoutine != null)
+            GameMgr.Instance.StopCoroutine(tipRoutine);
         base.OnDestroy();
     }
 }
