@@ -309,6 +309,13 @@ public class Battle_FSView : UIView
         diaLogViewLayer.SetActive(true);
         dialogTittle.gameObject.SetActive(true);
         dialogContent.gameObject.SetActive(true);
+        dialogContent.text = GameMgr.Instance.GetLanguage("startGameExitContent");
+
+        confirmBtn.transform.parent.gameObject.SetActive(true);
+        cancelBtn.transform.parent.gameObject.SetActive(true);
+        defBtn.transform.parent.gameObject.SetActive(false);
+        vicBtn.transform.parent.gameObject.SetActive(false);
+        dialogVicDefObj.gameObject.SetActive(false);
 
         diaLogView.transform.DOScale(normalScale * 1.2f, 0.25f).SetEase(Ease.OutBack).OnComplete(() =>
         {
