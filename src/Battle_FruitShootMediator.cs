@@ -246,11 +246,12 @@ public class Battle_FruitShootMediator : Mediatorx
     /// </summary>
     private void DestroyFruit(GameObject go)
     {
-        if (InstantiaedFruits.Contains(go))
+        if (!InstantiaedFruits.Contains(go))
         {
-            InstantiaedFruits.Remove(go);
-            PushFruit(go);
+            return;
         }
+        InstantiaedFruits.Remove(go);
+        PushFruit(go);
 
         // The round timer callback checks the same condition. Whichever runs last, the final kill
         // or the timeout, advances the round. NowRound wraps to 0 past the last round, and
