@@ -206,7 +206,6 @@ public class Battle_GolfPlayView : UIView
     public void Hideback()
     {
         // Buttons go off first so no click lands during the 0.4 s close.
-        isShowBack = false;
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
@@ -215,9 +214,9 @@ public class Battle_GolfPlayView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
-                // Deactivation waits for the shrink to end, so until then the dialog counts as
-                // open. A result popup arriving in that window is dropped, because isShowBack is
-                // already false.
+                // Deactivation waits for the shrink to end, and isShowBack stays set until then, so
+                // a result popup arriving in that window takes over the dialog.
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -258,6 +257,7 @@ public class Battle_GolfPlayView : UIView
                         else
                         {
                             isShowBack = false;
+                            diaLogView.transform.DOKill();
                         }
                         
                         // The text is prepared but left hidden, because the popup shows images
@@ -322,6 +322,7 @@ public class Battle_GolfPlayView : UIView
                         else
                         {
                             isShowBack = false;
+                            diaLogView.transform.DOKill();
                         }
                         
                         dialogTittle.gameObject.SetActive(false);
@@ -436,7 +437,8 @@ public class Battle_GolfPlayView : UIView
     private Image tipsDefeatedTextImg;
 
     /// <summary>
-    /// True only while the exit prompt is open. Hideback or a result popup clears it.
+    /// True while the exit prompt is open or closing. The end of Hideback's close or a result
+    /// popup clears it.
     /// </summary>
     private bool isShowBack = false;
     #endregion
