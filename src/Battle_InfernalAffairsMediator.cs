@@ -634,6 +634,7 @@ public class Battle_InfernalAffairsMediator : Mediatorx
             }
 
             isCast = false;
+            rayCastTransform = null;
         }
     }
 
