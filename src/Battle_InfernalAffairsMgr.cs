@@ -20,7 +20,7 @@ public class Battle_InfernalAffairsMgr : MonoBehaviour
     {
         get
         {
-            return instance ?? (instance = new Battle_InfernalAffairsMgr());
+            return instance ?? (instance = FindObjectOfType<Battle_InfernalAffairsMgr>());
         }
     }
 
