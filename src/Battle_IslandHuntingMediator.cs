@@ -977,6 +977,10 @@ public class Battle_IslandHuntingMediator : Mediatorx, PureMVC.Interfaces.IMedia
 	//收集道具
 	private void Meet()
 	{
+		if (mIslandHuntingProxy.IsVictory || mIslandHuntingProxy.IsDefeat)
+		{
+			return;
+		}
 		FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("GETMEET_BG"));
 		mMeetNum++;
 		// Cast to float to avoid integer division; with meetNum 5 and two pieces collected, the
