@@ -354,18 +354,18 @@ public class Battle_JumpBirdView : UIView
     {
         // Buttons are disabled before the closing tween so nothing can be pressed while the dialog
         // shrinks.
-        isShowBack = false;
-
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
         }
         // The open animation plays in reverse: 1.2x in 0.15 s, then 0 in 0.25 s. The dialog parts
-        // are deactivated only when the tween finishes.
+        // are deactivated, and isShowBack cleared, only when the tween finishes, so a result
+        // arriving meanwhile still replaces the prompt.
         diaLogView.transform.DOScale(normalScale * 1.2f, 0.15f).SetEase(Ease.OutQuad).OnComplete(() =>
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutQuad).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -408,8 +408,9 @@ public class Battle_JumpBirdView : UIView
                     }
                 }
                 // This clears the exit-prompt state so the result dialog is not treated as the
-                // prompt.
+                // prompt, and stops a closing prompt's tween.
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 // 修改提示字体
                 dialogContent.gameObject.SetActive(false);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
@@ -470,6 +471,7 @@ public class Battle_JumpBirdView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogTittle.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
                 cancelBtn.transform.parent.gameObject.SetActive(false);

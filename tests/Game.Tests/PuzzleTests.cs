@@ -98,6 +98,21 @@ namespace Game.Tests
             }
         }
 
+        // The bird reaches the floor while the cancelled exit prompt is still closing: the defeat
+        // takes over the dialog.
+        [Fact]
+        public void JumpBirdLostOnTheFloorWhileTheCancelledExitPromptCloses()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start("Sports", "JumpBird") + "button trigger\nwait 0.3\nclick JumpBirdView/BackHall_Button\nwait 0.9\n" +
+                    "click DialogView/CancelBtnIma/CancelBtn\nwait 0.5\nfind VictoryDefeated/Defeated\n" + Lost, "--lang", "en");
+
+                Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/JumpBirdView/DialogView/VictoryDefeated/Defeated", output);
+                Assert.Contains("clicked GameMgr/2DRoot/OverlayUI/UIRoot/JumpBirdView/DialogView/DefBtn/DefBtn\n> wait-scene Hall\nscene Hall", output);
+            }
+        }
+
         [Fact]
         public void OutOfMazeWonAtTheExitAndLostToTheGhost()
         {
