@@ -222,6 +222,9 @@ public class Battle_KillOrcsView : UIView
         foreach (Transform child in viewRoot.transform)
             child.gameObject.SetActive(isShow);
 
+        if (diaLogView.localScale == Vector3.zero)
+            mask.gameObject.SetActive(false);
+
         //隐藏血量不足UI
         bloodInsufficient.gameObject.SetActive(false);
     }
