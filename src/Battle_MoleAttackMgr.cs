@@ -28,7 +28,7 @@ public class Battle_MoleAttackMgr : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new Battle_MoleAttackMgr();
+                instance = FindObjectOfType<Battle_MoleAttackMgr>();
             }
             return instance;
         }
