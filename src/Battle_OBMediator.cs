@@ -170,7 +170,7 @@ public class Battle_OBMediator : Mediatorx
 						tank.radius = 2.01f;
 						tank.height = 1.58f;
 						tank.baseOffset = 0.54f;
-                    tank.speed = board.panzerSpeed;
+                    tank.speed = board.tankSpeed;
                     tank.stoppingDistance = 7f;
                     // Ground vehicles may only use NavMesh area 0. Planes in this overload keep
                     // the agent's default mask.
@@ -188,7 +188,7 @@ public class Battle_OBMediator : Mediatorx
 						panzer.radius = 2.16f;
 						panzer.height = 2.18f;
 						panzer.baseOffset = 0.79f;
-                    panzer.speed = board.tankSpeed;
+                    panzer.speed = board.panzerSpeed;
                     panzer.stoppingDistance = 7f;
                     panzer.areaMask = (1 << 0);
 
