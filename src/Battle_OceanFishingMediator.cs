@@ -456,7 +456,7 @@ public class Battle_OceanFishingMediator : Mediatorx
             string[] fishs = fish.names.ToArray();
             for (int j = 0; j < fish.fishNum; j++)
             {
-                int roadNum = Random.Range(0, fishs.Length - 1);
+                int roadNum = Random.Range(0, fishs.Length);
                 GameObject newfish = mBufferPool.GetObject(fishs[roadNum]);
 
                 FishController newSram = newfish.GetComponent<FishController>();
@@ -528,6 +528,10 @@ public class Battle_OceanFishingMediator : Mediatorx
         if (_timer != null)
         {
             Timer.Instance.CancelTimer(_timer.Tid);
+        }
+        if (_bossTimer != null)
+        {
+            Timer.Instance.CancelTimer(_bossTimer.Tid);
         }
 
         foreach (GameObject fish in allFishes)
@@ -649,7 +653,7 @@ public class Battle_OceanFishingMediator : Mediatorx
             string[] className = fish.names.ToArray();
             for (int j = 0; j < fish.fishNum; j++)
             {
-                int roadNum = Random.Range(0, className.Length - 1);
+                int roadNum = Random.Range(0, className.Length);
                 GameObject newfish = mBufferPool.GetObject(className[roadNum]);
                 allFishes.Add(newfish);
                 FishController newSram = newfish.GetComponent<FishController>();
