@@ -8,8 +8,8 @@ public class Battle_OceanFishingMgr : MonoBehaviour
     public static Battle_OceanFishingMgr Instance
     {
         // Unity runs the constructor when it creates the component, and that sets instance. The
-        // getter only falls back to new when no component has been created.
-        get { return instance ?? (instance = new Battle_OceanFishingMgr()); }
+        // getter only falls back to a lookup in the scene when no component has been created.
+        get { return instance ?? (instance = FindObjectOfType<Battle_OceanFishingMgr>()); }
     }
     /*用于生成鱼，procfish，每条鱼的特定行为*/
     private BufferPool buffer;
@@ -47,7 +47,7 @@ public class Battle_OceanFishingMgr : MonoBehaviour
             string[] className = fish.names.ToArray();
             for (int i = 0; i < fish.fishNum; i++)
             {
-                int roadNum = Random.Range(0, className.Length - 1);
+                int roadNum = Random.Range(0, className.Length);
                 GameObject newfish = buffer.GetObject(className[roadNum]);
                 FishController enemy = newfish.GetComponent<FishController>();
                 enemy.Spline = fishSwimRoute.RemovalRecyclingRoad;
