@@ -154,8 +154,6 @@ public class Battle_OutOfMazeView : UIView
 
     public void Hideback()
     {
-        isShowBack = false;
-
         // Buttons are switched off before the shrink, so nothing can be clicked during the 0.4 s
         // close.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -168,7 +166,9 @@ public class Battle_OutOfMazeView : UIView
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 // Objects are deactivated only once the scale reaches zero, so the shrink stays
-                // visible.
+                // visible. Until then isShowBack stays set, so a result may still replace the
+                // prompt.
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -369,6 +369,7 @@ public class Battle_OutOfMazeView : UIView
                     yield break;
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
 
                 dialogContent.gameObject.SetActive(false);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
@@ -427,6 +428,7 @@ public class Battle_OutOfMazeView : UIView
                     yield break;
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
 
                 dialogTittle.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);

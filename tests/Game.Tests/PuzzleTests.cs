@@ -127,6 +127,21 @@ namespace Game.Tests
             }
         }
 
+        // The exit is reached while the cancelled exit prompt is still closing: the victory takes
+        // over the dialog.
+        [Fact]
+        public void OutOfMazeWonAtTheExitWhileTheCancelledExitPromptCloses()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start("Adventure", "OutOfMaze") + "press w\nwait 2\nclick OutOfMazeView/BackHall_Button\nwait 0.9\n" +
+                    "click DialogView/CancelBtnIma/CancelBtn\nwait 0.6\nrelease w\n" + Won + "texts OutOfMazeView/GameLevel_Image\n", "--lang", "en");
+
+                Assert.Contains("clicked GameMgr/2DRoot/OverlayUI/UIRoot/OutOfMazeView/DialogView/VicBtn/VicBtn", output);
+                Assert.Contains("GameLevel_Text: 2", output);
+            }
+        }
+
         [Fact]
         public void AgentTaskWonOnTheTargetsHeadAndLostOnAPasser()
         {
