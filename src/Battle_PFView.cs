@@ -519,7 +519,7 @@ public class Battle_PFView : UIView
                         tipsWarning.SetActive(false);
                     });
 
-                    text_CurrentComeStr.GetComponent<Text>().DOColor(new Color(0, 0, 0, 0), 0.5f).SetId("warning").SetEase(Ease.Linear).SetLoops(5, LoopType.Yoyo).OnComplete(() =>
+                    text_WaringStr.GetComponent<Text>().DOColor(new Color(0, 0, 0, 0), 0.5f).SetId("warning").SetEase(Ease.Linear).SetLoops(5, LoopType.Yoyo).OnComplete(() =>
                     {
                         tipsWarning.GetComponent<Image>().color = Color.white;
                         tipsWarning.SetActive(false);
