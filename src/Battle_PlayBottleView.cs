@@ -252,9 +252,8 @@ public class Battle_PlayBottleView : UIView {
     /// </summary>
     public void Hideback()
     {
-        // Cleared at once. A win or lose tip that arrives during the 0.4 s close finds the dialog
-        // still active and is skipped.
-        isShowBack = false;
+        // Cleared once the close finishes, so a win or lose tip that arrives during the 0.4 s
+        // close still takes over the dialog.
         // Buttons are disabled before the close starts, so they cannot be tapped again while it
         // runs.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -268,6 +267,7 @@ public class Battle_PlayBottleView : UIView {
             {
                 // Hidden only after the scale reaches zero, which leaves the dialog ready for the
                 // next pop.
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -351,6 +351,7 @@ public class Battle_PlayBottleView : UIView {
                     // Resizes the image to whichever sprite was picked.
                     tipsDefeatedTextImg.SetNativeSize();
                     tipsDefeatedTextImg.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
 
                     /*跳动动画*/
                     diaLogViewLayer.SetActive(true);
@@ -427,6 +428,7 @@ public class Battle_PlayBottleView : UIView {
                     }
                     tipsVictoryTextImg.SetNativeSize();
                     tipsVictoryTextImg.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
 
                     /*跳动动画*/
                     diaLogViewLayer.SetActive(true);
