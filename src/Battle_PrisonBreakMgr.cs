@@ -26,7 +26,7 @@ public class Battle_PrisonBreakMgr : MonoBehaviour
     {
         get
         {
-            return instance ?? (instance = new Battle_PrisonBreakMgr());
+            return instance ?? (instance = FindObjectOfType<Battle_PrisonBreakMgr>());
         }
     }
 
