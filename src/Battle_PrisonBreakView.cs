@@ -86,6 +86,7 @@ public class Battle_PrisonBreakView : UIView
     public Text GetScore { get { return getScore; } set { getScore = value; } }
     //遮罩
     private Transform mask;
+    private bool dialogShown;
     UnityAction showBackCallBack;
     static UnityAction dey;
     public override void OnRegister(UIViewType viewType, UIType type)
@@ -168,6 +169,7 @@ public class Battle_PrisonBreakView : UIView
         // enabled only after the whole 0.4 s tween.
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
+        dialogShown = true;
         diaLogView.transform.DOScale(Vector3.one * 1.2f, 0.25f).SetEase(Ease.Linear).OnComplete(() => {
             diaLogView.transform.DOScale(Vector3.one, 0.15f).SetEase(Ease.Linear).OnComplete(() => {
                 // Null until ShowTips has run once. After that, every ShowBack runs it again,
@@ -192,6 +194,7 @@ public class Battle_PrisonBreakView : UIView
     public void Hideback()
     {
         mask.gameObject.SetActive(false);
+        dialogShown = false;
         // Buttons are disabled before the 0.4 s shrink starts, so no click lands while the dialog
         // closes.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -208,12 +211,13 @@ public class Battle_PrisonBreakView : UIView
 
     public void ShowAll(bool isShow)
     {
-        // Toggles every direct child of the root, Dialog and Mask included. The low-health overlay
-        // is then forced off whatever isShow is.
+        // Toggles every direct child of the root, Dialog included. The Mask stays on only while the
+        // dialog is shown. The low-health overlay is then forced off whatever isShow is.
         foreach (Transform item in viewRoot.transform)
         {
             item.gameObject.SetActive(isShow);
         }
+        mask.gameObject.SetActive(isShow && dialogShown);
         bloodInsufficient.gameObject.SetActive(false);
     }
     /// <summary>
