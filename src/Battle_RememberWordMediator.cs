@@ -76,8 +76,8 @@ public class Battle_RememberWordMediator : Mediatorx
     /// </summary>
     private List<BubbleMoveLine> bubbleLineList = new List<BubbleMoveLine>();
     /// <summary>
-    /// Overwritten with the real timer id in StartGame. Update and every CancelTimer call use this
-    /// field.
+    /// Overwritten with the real timer id in StartGame and BackCancel. Update and every CancelTimer
+    /// call use this field.
     /// </summary>
     public int timerTickID = 15;
     private Transform[,] movePoint = new Transform[8, 4];
@@ -116,6 +116,7 @@ public class Battle_RememberWordMediator : Mediatorx
     /// 单局结束方法
     /// </summary>
     private Ticker _tick;
+    private float _pausedTime;
     /// <summary>
     /// 怪物数组
     /// </summary>
@@ -256,7 +257,7 @@ public class Battle_RememberWordMediator : Mediatorx
         view.ArithmeticNumStr.text = "0".ToString();
         time = 0.0f;
         // Only LoseStar writes to this afterwards.
-        rememberWordProxy.Star = 2;
+        rememberWordProxy.Star = _star;
         isGame = false;
         _isGameOver = false;
         view.LionImg.fillAmount = 0;
@@ -1045,6 +1046,15 @@ public class Battle_RememberWordMediator : Mediatorx
         {
             return;
         }
+        // BackHall paused the round timer; it goes on with the time that was left.
+        if (Timer.Instance.GetTickerer(timerTickID) == null)
+        {
+            _tick = null;
+            timerTickID = Timer.Instance.AddScaleTimer(0, 1, _pausedTime, (id) =>
+            {
+                TickTimeDwon();
+            }).Tid;
+        }
         ExternalConnectionScripts.Instance.canTrigger = true;
     }
 
@@ -1060,7 +1070,12 @@ public class Battle_RememberWordMediator : Mediatorx
             SceneMgr.Instance.ChangeScene("Hall");
             return;
         }
-        Timer.Instance.CancelTimer(timerTickID);
+        Ticker tick = Timer.Instance.GetTickerer(timerTickID);
+        if (tick != null)
+        {
+            _pausedTime = tick.CurrentRemainingTime;
+            Timer.Instance.CancelTimer(timerTickID);
+        }
         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
         view.ShowBack();
         ExternalConnectionScripts.Instance.canTrigger = false;

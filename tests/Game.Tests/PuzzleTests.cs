@@ -229,7 +229,8 @@ namespace Game.Tests
                 };
                 string output = Play(host, send =>
                 {
-                    send(Start("Puzzle", "RememberWord"));
+                    // The back dialog, cancelled, pauses the round timer; the round still ends on time.
+                    send(Start("Puzzle", "RememberWord") + "click RememberWordView/BackHall_Button\nwait 1\nclick RememberWordView/DialogView/CancelBtnIma/CancelBtn\nwait 1");
                     shoot(send, true);
                     send(Stars);
                     send(Won + "texts RememberWordView/GameLevel_Image");
