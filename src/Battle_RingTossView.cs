@@ -241,7 +241,6 @@ public class Battle_RingTossView : UIView
     /// </summary>
     public void Hideback()
     {
-        isShowBack = false;
         // Buttons are disabled first so nothing can be clicked during the 0.4s shrink.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
@@ -253,6 +252,7 @@ public class Battle_RingTossView : UIView
             // visible.
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -282,7 +282,7 @@ public class Battle_RingTossView : UIView
                 // canTrigger is set before the early exit below, so it is set even when the dialog
                 // is skipped.
                 ExternalConnectionScripts.Instance.canTrigger = true;
-                // Unless the exit confirmation is what is showing, an already visible dialog means
+                // Unless the exit confirmation is open or closing, an already visible dialog means
                 // a result is on screen, and this tip is dropped.
                 if (!isShowBack)
                 {
@@ -290,6 +290,7 @@ public class Battle_RingTossView : UIView
                         yield break;
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
 
@@ -344,6 +345,7 @@ public class Battle_RingTossView : UIView
                         yield break;
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 // This is the victory layout: only VicBtn, the victory image and the score line
                 // are shown.
                 dialogTittle.gameObject.SetActive(false);
