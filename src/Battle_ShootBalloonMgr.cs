@@ -20,7 +20,7 @@ public class Battle_ShootBalloonMgr : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new Battle_ShootBalloonMgr();
+                instance = FindObjectOfType<Battle_ShootBalloonMgr>();
             }
             return instance;
         }
