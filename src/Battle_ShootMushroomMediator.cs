@@ -380,7 +380,7 @@ public class Battle_ShootMushroomMediator : Mediatorx
         bullet.transform.LookAt(_view.FireTarget);
         Rigidbody rig = bullet.GetComponent<Rigidbody>();
         rig.WakeUp();
-        rig.velocity = (_view.FireTarget.position) * 0.8f;
+        rig.velocity = (_view.FireTarget.position - bullet.transform.position) * 0.8f;
         CommonBulletTrigger bulletTrigger = bullet.GetComponent<CommonBulletTrigger>();
         // Returns the bullet to the pool after 1.2 s. If the bullet is already inactive, it was
         // pushed back elsewhere and is not pushed again.
