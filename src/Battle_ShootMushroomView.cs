@@ -294,6 +294,7 @@ public class Battle_ShootMushroomView : UIView {
     //显示 退出对话框
     public void ShowBack() {
         crossHair.gameObject.SetActive(false);
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         // Overshoots to 1.2 in 0.25 s, then settles to 1 in 0.15 s. Buttons are re-enabled only
