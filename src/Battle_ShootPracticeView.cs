@@ -350,7 +350,6 @@ public class Battle_ShootPracticeView : UIView {
 	/// Closes the dialog; buttons are disabled first so nothing is clicked again while it shrinks.
 	/// </summary>
 	public void Hideback(){
-		isShowBack = false;
 		for(int i=0;i<diaLogView.GetComponentsInChildren<Button>().Length;i++){
 			diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
 		}
@@ -358,6 +357,7 @@ public class Battle_ShootPracticeView : UIView {
 			// Objects are switched off only after the 0.15s + 0.25s shrink, or the animation would
 			// not be seen.
 			diaLogView.transform.DOScale(Vector3.zero,0.25f).SetEase(Ease.Linear).OnComplete(()=>{
+				isShowBack = false;
 				diaLogView.gameObject.SetActive(false);
 				diaLogViewLayer.SetActive(false);
 				dialogTittle.gameObject.SetActive(false);
@@ -420,6 +420,7 @@ public class Battle_ShootPracticeView : UIView {
 
 			diaLogViewLayer.SetActive(true);
 			diaLogView.gameObject.SetActive(true);
+			diaLogView.transform.DOKill ();
 			diaLogView.transform.DOScale(normalScale*1.2f,0.25f).SetEase(Ease.Linear).OnComplete(()=>{
 				diaLogView.transform.DOScale(normalScale,0.15f).SetEase(Ease.Linear).OnComplete(()=>{
 					
@@ -481,6 +482,7 @@ public class Battle_ShootPracticeView : UIView {
 			tipsVictoryTextImg.gameObject.SetActive(true);
 			diaLogViewLayer.SetActive(true);
 			diaLogView.gameObject.SetActive(true);
+			diaLogView.transform.DOKill ();
 			diaLogView.transform.DOScale(normalScale*1.2f,0.25f).SetEase(Ease.Linear).OnComplete(()=>{
 				diaLogView.transform.DOScale(normalScale,0.15f).SetEase(Ease.Linear).OnComplete(()=>{
 
