@@ -32,7 +32,7 @@ public class Battle_SpaceShooterMgr : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new Battle_SpaceShooterMgr();
+                instance = FindObjectOfType<Battle_SpaceShooterMgr>();
             }
             return instance;
         }
