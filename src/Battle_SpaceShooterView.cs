@@ -257,8 +257,8 @@ public class Battle_SpaceShooterView : UIView
     public void ShowTips(PlaneFightingTips tipType)
     {
         
-        // The coroutine runs on GameMgr rather than on this view.
-        GameMgr.Instance.StartCoroutine(ShowTip(tipType));
+        // The coroutine runs on GameMgr rather than on this view, stored so OnDestroy can stop it.
+        GameMgr.Instance.SetGameCoroutine(ShowTip(tipType));
     }
 
     IEnumerator ShowTip(PlaneFightingTips tipType)
