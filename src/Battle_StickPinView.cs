@@ -241,8 +241,8 @@ public class Battle_StickPinView : UIView
     /// </summary>
     private Vector3 normalScale = Vector3.one;
     /// <summary>
-    /// True while the exit dialog is open. ShowTip lets a result replace that dialog, but not
-    /// another result.
+    /// True while the exit dialog is open or closing. ShowTip lets a result replace that dialog,
+    /// but not another result.
     /// </summary>
     private bool isShowBack;
 
@@ -281,7 +281,6 @@ public class Battle_StickPinView : UIView
     /// </summary>
     public void Hideback()
     {
-        isShowBack = false;
         // Buttons are disabled first so none can fire during the shrink: 1 to 1.2 over 0.15 s,
         // then down to 0 over 0.25 s.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -292,9 +291,9 @@ public class Battle_StickPinView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
-                // Deactivation waits for the 0.4 s shrink to end. Until then diaLogView is still
-                // active, so a ShowTip arriving meanwhile, with isShowBack already false, is
-                // dropped.
+                // Deactivation waits for the 0.4 s shrink to end. Until then a ShowTip arriving
+                // still replaces the exit dialog.
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -340,6 +339,7 @@ public class Battle_StickPinView : UIView
                 }
                 // Cleared so that a second result arriving while this one is open is dropped.
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
                 dialogTittle.gameObject.SetActive(false);
@@ -397,6 +397,7 @@ public class Battle_StickPinView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogTittle.gameObject.SetActive(false);
 
                 confirmBtn.transform.parent.gameObject.SetActive(false);

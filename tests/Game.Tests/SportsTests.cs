@@ -78,6 +78,15 @@ namespace Game.Tests
             Assert.Contains("DialogView/VictoryDefeated/Victory", won);
             Assert.Contains("NowScoreText: 1", lost);
             Assert.Contains("DialogView/VictoryDefeated/Defeated", lost);
+            // The exit prompt cancelled while the last pin flies: the win comes as the prompt closes.
+            using (var host = new HostSession())
+            {
+                string late = host.Run(Play("Sports", "StickPin") + "wait 0.5\n" + Times(4, "button trigger\nwait 0.6\n") +
+                    "button trigger\nclick StickPinView/BackHall_Button\nclick StickPinView/DialogView/CancelBtnIma/CancelBtn\nwait 1\n" +
+                    "find VictoryDefeated/Victory\n" + Next("DialogView/VicBtn/VicBtn", "StickPin", "GameLevel_Text"), "--lang", "en");
+                Assert.Contains("DialogView/VictoryDefeated/Victory", late);
+                Assert.Contains("GameLevel_Text: 2", late);
+            }
         }
 
         [Fact]
