@@ -621,7 +621,7 @@ public class Battle_TankBattleMediator : Mediatorx
 
 			// With no button input, the joystick is used above a 0.001 threshold. Otherwise Move
 			// still runs with zero input.
-			if (mRocker.GetOutput().x >= 0.001 || mRocker.GetOutput().y >= 0.001 && xInput == 0 && yInput == 0)
+			if (Mathf.Abs(mRocker.GetOutput().x) >= 0.001 || Mathf.Abs(mRocker.GetOutput().y) >= 0.001 && xInput == 0 && yInput == 0)
 			{
 				moveVector.x = mRocker.GetOutput().x;
 			    moveVector.y = mRocker.GetOutput().y;
@@ -688,7 +688,7 @@ public class Battle_TankBattleMediator : Mediatorx
 			this.mView.EnemyNumText.text = "Enemy: " + enemyTank;
 		}
 
-		if (enemyTank <= 0)
+		if (enemyTank <= 0 && !this.mTankBattleProxy.IsVictory)
 		{
 			Facadex.Instance.SendNotification("SHOWTIPS", BOTips.VICTORY);
 		}
