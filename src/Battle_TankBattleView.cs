@@ -62,8 +62,8 @@ public class Battle_TankBattleView : UIView
     private Vector3 miniMapKuangEul = Vector3.zero;
 
     /// <summary>
-    /// True while the exit dialog is open or opening. A result popup uses it to take over the
-    /// dialog instead of being dropped.
+    /// True while the exit dialog is open, opening or closing. A result popup uses it to take over
+    /// the dialog instead of being dropped.
     /// </summary>
     private bool isShowBack;//是否显示返回对话框
 
@@ -501,7 +501,6 @@ public class Battle_TankBattleView : UIView
     //隐藏返回 对话框
     public void Hideback()
     {
-        isShowBack = false;
         // Buttons are disabled before the close tween starts, so nothing can be clicked while the
         // dialog shrinks.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -514,6 +513,7 @@ public class Battle_TankBattleView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -551,8 +551,7 @@ public class Battle_TankBattleView : UIView
 
                     // If the back dialog is open, the result popup takes over that dialog.
                     // Otherwise any active dialog cancels this popup. Hideback clears isShowBack
-                    // before its 0.4 s close tween, so a result arriving during that tween is
-                    // dropped.
+                    // only after its 0.4 s close tween, which a result arriving meanwhile stops.
                     if (isShowBack == false)
                     {
                         if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
@@ -564,6 +563,7 @@ public class Battle_TankBattleView : UIView
                     else
                     {
                         isShowBack = false;
+                        diaLogView.transform.DOKill();
                     }
                     
 
@@ -630,6 +630,7 @@ public class Battle_TankBattleView : UIView
                     else
                     {
                         isShowBack = false;
+                        diaLogView.transform.DOKill();
                     }
 
                     dialogTittle.gameObject.SetActive(false);
