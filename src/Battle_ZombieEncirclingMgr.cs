@@ -23,7 +23,7 @@ public class Battle_ZombieEncirclingMgr : MonoBehaviour
         get
         {
             if (instance == null)
-                instance = new Battle_ZombieEncirclingMgr();
+                instance = FindObjectOfType<Battle_ZombieEncirclingMgr>();
             return instance;
         }
     }
