@@ -13,14 +13,15 @@ public class Blingbling : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (img.color.a >= 254.0f)
+        if (img.color.a * 255.0f >= 254.0f)
         {
-            if (img.color.a <= 160.0f)
-            {
-                Index = -Index;
-                float a = img.color.a + Index;
-                img.color = new Color(255.0f, 255.0f, 255.0f, a);
-            }
+            Index = -1;
         }
+        else if (img.color.a * 255.0f <= 160.0f)
+        {
+            Index = 1;
+        }
+        float a = img.color.a + Index / 255.0f;
+        img.color = new Color(255.0f, 255.0f, 255.0f, a);
     }
 }
