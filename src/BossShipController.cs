@@ -14,6 +14,8 @@ public class BossShipController : FluffyUnderware.Curvy.Controllers.SplineContro
 	public float maxHP;
 	[HideInInspector]
     public float attackValue;
+	private Coroutine fireRoutine;
+	private bool resumeFire;
 
 	public float Hp
 	{
@@ -46,7 +48,9 @@ public class BossShipController : FluffyUnderware.Curvy.Controllers.SplineContro
 
 	public void Activate()
 	{
-		StartCoroutine(OpenFire());
+		if (fireRoutine != null)
+			StopCoroutine(fireRoutine);
+		fireRoutine = StartCoroutine(OpenFire());
 	}
 
 
@@ -55,6 +59,11 @@ public class BossShipController : FluffyUnderware.Curvy.Controllers.SplineContro
 		base.OnEnable();
 		// The hp held when the object is enabled becomes the maximum for the health ratio.
 		maxHP = hp;
+		if (resumeFire)
+		{
+			resumeFire = false;
+			fireRoutine = StartCoroutine(OpenFire());
+		}
 	}
 
 
@@ -113,6 +122,12 @@ public class BossShipController : FluffyUnderware.Curvy.Controllers.SplineContro
 
 	protected override void OnDisable()
 	{
-		StopCoroutine(OpenFire());
+		if (fireRoutine != null)
+		{
+			StopCoroutine(fireRoutine);
+			fireRoutine = null;
+			resumeFire = true;
+		}
+		base.OnDisable();
 	}
 }
