@@ -236,7 +236,7 @@ public class BubbleMove : MonoBehaviour {
     }
 
     void Update () {
-        if (!isTrue&&!this.gameObject.activeSelf) return;
+        if (!isTrue||!this.gameObject.activeSelf) return;
 
         Move();
 	}
