@@ -27,7 +27,7 @@ public class BulletTrigger : MonoBehaviour
             return;
         }
 
-        // Only the first trigger counts, so a bullet touching two colliders cannot hit twice.
+        // Only the first hit counts, so a bullet touching two colliders cannot hit twice.
         onlyAttach = false;
         switch (collider.tag)
         {
@@ -58,8 +58,8 @@ public class BulletTrigger : MonoBehaviour
             case "Mole":
                 print("hit the mole!!!!!!!!!!!!!");
                 var mc = collider.GetComponent<MoleController>();
-                // A mole that is not alive leaves the bullet active with its guard spent, so it
-                // hits nothing else.
+                // A mole that is not alive is not a hit, so the guard is re-armed for the next
+                // target.
                 if (mc.isAlive)
                 {
                     FxAudioSystem.Instance.Vibrate();
@@ -67,6 +67,13 @@ public class BulletTrigger : MonoBehaviour
                     Facadex.Instance.SendNotification("DESTROY_MOLE", collider.gameObject);
                     ResourceManager.Instance.Push(gameObject);
                 }
+                else
+                {
+                    onlyAttach = true;
+                }
+                break;
+            default:
+                onlyAttach = true;
                 break;
         }
     }
