@@ -64,7 +64,7 @@ public class CH_DMBoss : CH_Enemy
         while (true)
         {
             yield return new WaitForSeconds(fireRate);
-            StopCoroutine(DetectMoving());
+            StopCoroutine("DetectMoving");
             Attack();
         }
     }
@@ -80,7 +80,7 @@ public class CH_DMBoss : CH_Enemy
         // first thing hit is tagged Player; otherwise it resumes its route while waypoints remain.
         if (Physics.Raycast(new Ray(firePoint.position, player.position - firePoint.position), out hit, 200f) && hit.transform.CompareTag("Player"))
         {
-            StartCoroutine(FacePlayer());
+            StartCoroutine("FacePlayer");
             // The 0.5 s delay gives FacePlayer time to turn the boss before it fires.
             StartCoroutine(WaitForRun(0.5f, () => {
                 Shoot();
@@ -88,7 +88,7 @@ public class CH_DMBoss : CH_Enemy
         }
         else if (routeIndic < routePoints.Length)
         {
-            StartCoroutine(DetectMoving());
+            StartCoroutine("DetectMoving");
         }
     }
 
@@ -104,14 +104,14 @@ public class CH_DMBoss : CH_Enemy
         // route 0.8 s after the burst starts.
         if (routeIndic == routePoints.Length && moveType == MoveType.Line)
         {
-            StopCoroutine(FacePlayer());
+            StopCoroutine("FacePlayer");
         }
         else
         {
             StartCoroutine(WaitForRun(0.8f, () =>
             {
-                StopCoroutine(FacePlayer());
-                StartCoroutine(DetectMoving());
+                StopCoroutine("FacePlayer");
+                StartCoroutine("DetectMoving");
             }));
         }
 
@@ -147,7 +147,7 @@ public class CH_DMBoss : CH_Enemy
         // returned to the pool.
         bullet.GetComponent<Bullet>().tickId = Timer.Instance.AddScaleTimer(0, 1, 2, (id)=> {
             Debug.Log("recycle");
-            bufferPool.Recycle(bullet);
+            RecycleBullet(bullet);
         }).Tid;
         bullet.GetComponent<Bullet>().attackValue = this.Damage;
     }
@@ -168,7 +168,7 @@ public class CH_DMBoss : CH_Enemy
     {
         base.Moving();
         SetNextRouteIndic();
-        StartCoroutine(DetectMoving());
+        StartCoroutine("DetectMoving");
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public class CH_DMBoss : CH_Enemy
         // SetNextRouteIndic's result decides whether the route continues to the next waypoint.
         if (SetNextRouteIndic())
         {
-            StartCoroutine(DetectMoving());
+            StartCoroutine("DetectMoving");
         }
 
     }
