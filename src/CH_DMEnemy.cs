@@ -60,7 +60,7 @@ public class CH_DMEnemy : CH_Enemy
         while (true)
         {
             yield return new WaitForSeconds(fireRate);
-            StopCoroutine(DetectMoving());
+            StopCoroutine("DetectMoving");
             Attack();
         }
     }
@@ -78,14 +78,14 @@ public class CH_DMEnemy : CH_Enemy
         Vector3 playerHeadPos = player.position + new Vector3(0, player.GetComponent<CapsuleCollider>().height / 2, 0);
         if (Physics.Raycast(new Ray(firePoint.position, playerHeadPos - firePoint.position), out hit, 300f) && hit.transform.CompareTag("Player"))
         {
-            StartCoroutine(FacePlayer());
+            StartCoroutine("FacePlayer");
             StartCoroutine(WaitForRun(0.5f, () => {
                 Shoot();
             }));
         }
         else if (routeIndic < routePoints.Length)
         {
-            StartCoroutine(DetectMoving());
+            StartCoroutine("DetectMoving");
         }
     }
 
@@ -110,21 +110,21 @@ public class CH_DMEnemy : CH_Enemy
         // returned to the pool.
         bullet.GetComponent<Bullet>().tickId = Timer.Instance.AddScaleTimer(0, 1, 2, (id) => {
             Debug.Log("recycle");
-            bufferPool.Recycle(bullet);
+            RecycleBullet(bullet);
         }).Tid;
         bullet.GetComponent<Bullet>().attackValue = this.Damage;
         // At the end of a Line route the enemy holds its position. Otherwise it resumes its route
         // 1.0 s after firing.
         if (routeIndic == routePoints.Length && moveType == MoveType.Line)
         {
-            StopCoroutine(FacePlayer());
+            StopCoroutine("FacePlayer");
         }
         else
         {
             StartCoroutine(WaitForRun(1.0f, () =>
             {
-                StopCoroutine(FacePlayer());
-                StartCoroutine(DetectMoving());
+                StopCoroutine("FacePlayer");
+                StartCoroutine("DetectMoving");
             }));
         }
 
@@ -146,7 +146,7 @@ public class CH_DMEnemy : CH_Enemy
     {
         base.Moving();
         SetNextRouteIndic();
-        StartCoroutine(DetectMoving());
+        StartCoroutine("DetectMoving");
     }
 
     /// <summary>
@@ -169,7 +169,7 @@ public class CH_DMEnemy : CH_Enemy
         }
         if (SetNextRouteIndic())
         {
-            StartCoroutine(DetectMoving());
+            StartCoroutine("DetectMoving");
         }
 
     }
