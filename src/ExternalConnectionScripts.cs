@@ -1462,7 +1462,7 @@ public class ExternalConnectionScripts : MonoBehaviour
             {
                 addStr = GameMgr.Instance.GetLanguage("blueNetworkFailed");
             }
-            UIManager.Instance.AddFlyMsg(GameMgr.Instance.GetLanguage(addStr));
+            UIManager.Instance.AddFlyMsg(addStr);
         }
     }
 
@@ -1490,13 +1490,17 @@ public class ExternalConnectionScripts : MonoBehaviour
             return;
         }
 
-        // Clears the trigger and the four main directions so their repeat loops stop after the
-        // link drops.
+        // Clears the trigger, the four main directions and the four diagonals so their repeat
+        // loops stop after the link drops.
         isPointDown = false;
         mIsUp = false;
         mIsDown = false;
         mIsLeft = false;
         mIsRight = false;
+        mIsLeftUp = false;
+        mIsLeftDown = false;
+        mIsRightUp = false;
+        mIsRightDown = false;
         UIManager.Instance.AddFlyMsg(GameMgr.Instance.GetLanguage("BluetoothDisconnect"));
     }
 
