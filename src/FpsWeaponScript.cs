@@ -61,6 +61,7 @@ public class FpsWeaponScript:MonoBehaviour
     /// <summary>
     /// 霰弹枪相关属性。
     /// </summary>
+    [System.Serializable]
     public class shotGun
     {
         public Transform bullet;
@@ -486,16 +487,16 @@ public class FpsWeaponScript:MonoBehaviour
     public void ChangeBullet()
     {
         
-        if (!isReload && machineGun.clips > 0)
+        if (!isReload)
         {
 
             // A reload is skipped when the magazine is already full.
-            if (gunType == GunType.MACHINE_GUN && machineGun.bulletsLeft != machineGun.bulletsPerClip)
+            if (gunType == GunType.MACHINE_GUN && machineGun.clips > 0 && machineGun.bulletsLeft != machineGun.bulletsPerClip)
             {
                 StartCoroutine(machineGunReload());
             }
 
-            if (gunType == GunType.SHOTGUN && ShotGun.bulletsLeft != ShotGun.bulletsPerClip)
+            if (gunType == GunType.SHOTGUN && ShotGun.clips > 0 && ShotGun.bulletsLeft != ShotGun.bulletsPerClip)
             {
                 StartCoroutine(shotGunReload());
             }
@@ -1232,10 +1233,11 @@ public class FpsWeaponScript:MonoBehaviour
 
     IEnumerator knifeOneShot()
     {
-        // The rate is measured from lastShot, which is set only after delayTime, once the hit
-        // object has spawned.
+        // The rate is measured from lastShot, which is set when the swing starts and again after
+        // delayTime, once the hit object has spawned.
         if (Time.time > knife.fireRate + lastShot)
         {
+            lastShot = Time.time;
             firePointSetup();
             FxAudioSystem.Instance.PlayAudio(knife.fireSound);
 
