@@ -14,6 +14,7 @@ public class FxAudioSystem
     private HallProxy hallProxy;
 
     private static bool breakMusciList;
+    private Coroutine _bgListRoutine;
     private static FxAudioSystem instance = null;
     public static FxAudioSystem Instance
     {
@@ -141,24 +142,30 @@ public class FxAudioSystem
     public void SetBGMusic(AudioClip[] clip, bool loop = true)
     {
         breakMusciList = false;
-        GameMgr.Instance.StartCoroutine(PlayBGMusciList(clip, loop));
+        if (_bgListRoutine != null) GameMgr.Instance.StopCoroutine(_bgListRoutine);
+        _bgListRoutine = GameMgr.Instance.StartCoroutine(PlayBGMusciList(clip, loop));
     }
 
     IEnumerator PlayBGMusciList(AudioClip[] clip, bool loop)
     {
         float tt = 0;
-        foreach (var c in clip)
+        do
         {
-            tt = 0;
-            _bgAudio.clip = c;
-            _bgAudio.Play();
-            while (tt < c.length)
+            foreach (var c in clip)
             {
-                yield return new WaitForSeconds(1);
-                tt++;
-                if (breakMusciList) yield break;
+                tt = 0;
+                _bgAudio.clip = c;
+                _bgAudio.Play();
+                while (tt < c.length)
+                {
+                    yield return new WaitForSeconds(1);
+                    tt++;
+                    if (breakMusciList) yield break;
+                }
             }
-        }
+            yield return null;
+            if (breakMusciList) yield break;
+        } while (loop);
     }
 
     /// <summary>
