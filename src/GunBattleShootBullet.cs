@@ -77,8 +77,10 @@ public class GunBattleShootBullet : Bullet {
 			hitInfo = new RaycastHit ();
 			if (Physics.Raycast (oldPos, dist, out hitInfo, distance)) {
 				Debug.Log ("hitInfo.transform.tag: " + hitInfo.transform.tag);
-				// A Player-tagged hit is ignored, and the transform is not moved this frame.
+				// A Player-tagged hit is ignored, and the bullet moves on past it.
 				if (hitInfo.transform.tag == "Player") {
+					oldPos = newPos;
+					this.transform.position = newPos;
 					return;
 				}
 				newPos = hitInfo.point;
