@@ -454,7 +454,8 @@ public class HallMediator : Mediatorx
                     if (mIsFirstIn)
                     {
                         mIsFirstIn = false;
-                        vi.DialogBtn(2);
+                        if (vi != null)
+                            vi.DialogBtn(2);
                     }
                     else
                         SetTestStr("扳机键-按下：OnTriggerPressed()");
