@@ -39,7 +39,7 @@ public class HandleEnemyMove
 			string[] nameParts = hName.Split('_');
 			string[] idParts = nameParts[1].Split('x');
 			int[] idPArraty = {Convert.ToInt32(idParts[0]),Convert.ToInt32(idParts[1]),Convert.ToInt32(nameParts[2])};
-			Dictionary<Texture, int[]> tempIDTextureDic = new Dictionary<Texture, int[]>();
+			Dictionary<Texture, int[]> tempIDTextureDic = enemyTexturesDic.ContainsKey(nameParts[0]) ? enemyTexturesDic[nameParts[0]] : new Dictionary<Texture, int[]>();
 			if (!tempIDTextureDic.ContainsKey(hTexture))
 			{
 				tempIDTextureDic.Add(hTexture,idPArraty);
