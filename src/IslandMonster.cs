@@ -506,7 +506,7 @@ public class IslandMonster : MonoBehaviour {
         {
             isSlow = isSlowOpen;
             mAnimationSpeed = percent;
-            mNavmeshAgent.speed = mNavmeshAgent.speed % percent;
+            mNavmeshAgent.speed = mNavmeshAgent.speed * percent;
             if (isAnimator)
             {
                 mAnimator.speed = mAnitorSpeedOri * mAnimationSpeed;
@@ -873,6 +873,8 @@ public class IslandMonsterAttack : IState
     /// </summary>
     private float angle = 60f;
 
+    private Coroutine mAttackRoutine;
+
     public IslandMonsterAttack(IslandMonster monster)
     {
         this.monster = monster;
@@ -915,7 +917,7 @@ public class IslandMonsterAttack : IState
     private void StartAttack()
     {
         // Runs on GameMgr rather than on the monster.
-        GameMgr.Instance.SetGameCoroutine(AttackTank());
+        mAttackRoutine = GameMgr.Instance.StartCoroutine(AttackTank());
     }
 
     IEnumerator AttackTank()
@@ -991,7 +993,11 @@ public class IslandMonsterAttack : IState
     {
         isEnter = false;
         monster.mNavmeshAgent.speed = monster.GetSpeed();
-        GameMgr.Instance.StopGameCoroutine(AttackTank());
+        if (mAttackRoutine != null)
+        {
+            GameMgr.Instance.StopCoroutine(mAttackRoutine);
+            mAttackRoutine = null;
+        }
     }
 
     public void OnUpdate()
@@ -1032,7 +1038,11 @@ public class IslandMonsterAttack : IState
                     // and chase speed.
                     attackAttack = false;
                     attackWalk = true;
-                    GameMgr.Instance.StopGameCoroutine(AttackTank());
+                    if (mAttackRoutine != null)
+                    {
+                        GameMgr.Instance.StopCoroutine(mAttackRoutine);
+                        mAttackRoutine = null;
+                    }
                     StartWalk();
                 }
             }
