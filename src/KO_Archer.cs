@@ -20,7 +20,14 @@ public class KO_Archer : KO_Enemy
         bufferPool = new PoolContorller();
         player = GameObject.FindWithTag("Player").transform;
         // The held arrow is found by name and stays hidden until ShowArrow.
-        animArrow = GameObject.Find("Undead_Arrow").transform;
+        foreach (Transform child in GetComponentsInChildren<Transform>(true))
+        {
+            if (child.name == "Undead_Arrow")
+            {
+                animArrow = child;
+                break;
+            }
+        }
         animArrow.gameObject.SetActive(false);
 
         mStateMachine.RegisterState(new WarriorShoot(this));
