@@ -317,7 +317,10 @@ public class KO_Enemy : MonoBehaviour {
             }
             StartCoroutine(DetectAnimPlay());
         } else if (mAnimation != null) {
-            return mAnimation.GetClip(name).length;
+            AnimationClip clip = mAnimation.GetClip(name);
+            if (clip != null) {
+                return clip.length;
+            }
         }
         return 0f;
     }
