@@ -20,6 +20,7 @@ public class KO_Necro : KO_Enemy {
 
             mBloodBox = GetComponent<MonsterBlood>();
             mBloodBox.SetOriginBlood(Hp);
+            isInited = true;
         }
         ComeState(0);
     }
