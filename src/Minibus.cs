@@ -103,11 +103,11 @@ public class Minibus : MoveObject
                 // Walks the points in order while the distance keeps falling. At the first rise,
                 // the route starts one point back and runs to the end. For example, distances 5,
                 // 3, 4 give a route from point 1. If the distance falls all the way to the last
-                // point, no route is built and Move is not called.
+                // point, the route is the last point alone.
                 float dis = Vector3.Distance(leftPoints[0], obj.transform.position);
-                for (int j = 1; j < leftPoints.Count; j++)
+                for (int j = 1; j <= leftPoints.Count; j++)
                 {
-                    float tempDis = Vector3.Distance(leftPoints[j], obj.transform.position);
+                    float tempDis = j < leftPoints.Count ? Vector3.Distance(leftPoints[j], obj.transform.position) : float.MaxValue;
                     if(dis < tempDis)
                     {
                         for (int k = j - 1; k < leftPoints.Count; k++)
@@ -124,9 +124,9 @@ public class Minibus : MoveObject
             else
             {
                 float dis = Vector3.Distance(rightPoints[0], obj.transform.position);
-                for (int j = 1; j < rightPoints.Count; j++)
+                for (int j = 1; j <= rightPoints.Count; j++)
                 {
-                    float tempDis = Vector3.Distance(rightPoints[j], obj.transform.position);
+                    float tempDis = j < rightPoints.Count ? Vector3.Distance(rightPoints[j], obj.transform.position) : float.MaxValue;
                     if (dis < tempDis)
                     {
                         for (int k = j - 1; k < rightPoints.Count; k++)
