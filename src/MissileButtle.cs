@@ -40,13 +40,13 @@ public class MissileButtle : MonoBehaviour {
 		}
 
 		// An active target is followed. Once the target is inactive, the missile flies to its last
-		// known position and explodes within 0.2 units of it.
+		// known position and explodes within 0.2 units of it, or within one frame's step of it.
 		if (target.gameObject.activeInHierarchy) {
 			lastTargetVec3 = target.position;
 		} else {
 			//如果到点了，就强制爆炸
 
-			if (Vector3.Distance(lastTargetVec3, transform.position) < 0.2f) {
+			if (Vector3.Distance(lastTargetVec3, transform.position) < Mathf.Max(0.2f, 20 * Time.deltaTime)) {
 				FxAudioSystem.Instance.PlayBoomEffect("HEAVYWEAPHONMISSING", transform.position);
 				obMediator.HandleBombDied(transform.position, obMediator.explodeRaduis, obMediator.board.missileAttackValue);
 				CollectMe();
