@@ -145,6 +145,8 @@ public class Monster : MonoBehaviour
         mNavmeshAgent.speed = mSpeed;
         mPolarVehicleProxy = polarVehicleProxy;
         mMonsterBufferPoolContorller = monsterPool;
+        isSlow = false;
+        mAnimationSpeed = 1;
     }  
 
     public float GetMonsterDisTank()  
