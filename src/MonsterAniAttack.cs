@@ -22,8 +22,8 @@ public class MonsterAniAttack: IState
     {  
         if (preState != null)  
         {  
-            // Entering from a previous state plays the Walk clip.
-            monster.GetAnimation().Play(Monster.StateType.Walk.ToString());  
+            // Entering from a previous state plays the Attack clip.
+            monster.GetAnimation().Play(Monster.StateType.Attack.ToString());  
         }  
         else  
         {  
