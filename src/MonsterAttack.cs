@@ -11,6 +11,7 @@ public class MonsterAttack: IState
 {  
     private Monster monster;  
     private bool isEnter = false;
+    private Coroutine attackRoutine;
     /// <summary>
     /// Angle in degrees between facing and the direction to the target. It is updated on each
     /// strike and read by RotationAngle.
@@ -35,7 +36,7 @@ public class MonsterAttack: IState
         {  
             monster.PlayAnimation(Monster.StateType.Attack.ToString());
             isEnter = true;
-            GameMgr.Instance.SetGameCoroutine(AttackTank ());
+            attackRoutine = GameMgr.Instance.StartCoroutine(AttackTank ());
         }  
     }  
 
@@ -93,7 +94,10 @@ public class MonsterAttack: IState
     {
         // Clearing isEnter ends the attack loop at its next check.
         isEnter = false;
-        GameMgr.Instance.StopGameCoroutine (AttackTank ());
+        if (attackRoutine != null) {
+            GameMgr.Instance.StopCoroutine (attackRoutine);
+            attackRoutine = null;
+        }
     }  
 
     /// <summary>

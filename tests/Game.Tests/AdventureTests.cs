@@ -91,9 +91,12 @@ namespace Game.Tests
                 "aim Monster0001/Body\n" + Times(4, "button trigger\nwait 0.6\n") + "texts PolarVehicleView/Right/Skill/Gold\n" +
                 Skills + "3\ntexts FlyMsg\npress s\nwait 0.5\nrelease s\nwait 1\n" + Skills + "1\n" + Skills + "1\ntexts FlyMsg\nwait 6\n" +
                 Times(4, "aim Monster0001/Body\nbutton trigger\nwait 0.6\n") + "find PolarVehicleView/DialogView/DefBtn/DefBtn\n" +
-                "wait 1\nbutton trigger\nwait 2\ntexts PolarVehicleView/GameLevel_Image\nwait 60\nfind PolarVehicleView/DialogView/DefBtn/DefBtn\n",
+                "wait 1\nbutton trigger\nwait 2\ntexts PolarVehicleView/GameLevel_Image\n" +
+                "wait 11\n" + Times(8, "press s\nframes 3\nrelease s\nwait 0.4\npress w\nframes 3\nrelease w\nwait 0.4\n") +
+                "find Left/Blood/MyBloodBg/MyBlood\n" +
+                "wait 60\nfind PolarVehicleView/DialogView/DefBtn/DefBtn\n",
                 "GoldText: 20\n", "MsgContent: Not enough gold\n", "MsgContent: Bought\n", "? no active object PolarVehicleView/DialogView/DefBtn",
-                "GameLevel_Text: 2\n", "found GameMgr/2DRoot/OverlayUI/UIRoot/PolarVehicleView/DialogView/DefBtn");
+                "GameLevel_Text: 2\n", "MyBlood color 1,1,1 fill 0.4\n", "found GameMgr/2DRoot/OverlayUI/UIRoot/PolarVehicleView/DialogView/DefBtn");
         }
 
         [Fact]
