@@ -80,6 +80,7 @@ public abstract class NavMove : MonoBehaviour {
         myScore = 0;
         myAttackVaule = 0f;
         lastTF = null;
+        moveIndex = 0;
         isStopMove = false;
         isStopNextWaypoint = false;
         isStopWaitForDestination = false;
@@ -260,6 +261,7 @@ public abstract class NavMove : MonoBehaviour {
     protected abstract void StopBehaviour();
 
     protected void OnDisable() {
+        OnBoardInfo.Instance.usedTFList.Remove(lastTF);
         isStopMove = true;
         isStopNextWaypoint = true;
         isStopWaitForDestination = true;
@@ -273,7 +275,7 @@ public abstract class NavMove : MonoBehaviour {
 public class OnBoardInfo {
     /// <summary>
     /// One shared instance, created on first use. A claimed waypoint stays in usedTFList until its
-    /// owner claims another one.
+    /// owner claims another one or is disabled.
     /// </summary>
     public const string TANKROAD = "TANKROAD";
     private static OnBoardInfo instance;
