@@ -236,7 +236,7 @@ public class NotificationConstant
     //2版杜阿里求生
     //广播
     public const string DOARIMONSTER_DEAD = "DOARIMONSTER_DEAD";
-    public const string DOARIMONSTER_SHOOTrIGHT = "DOARIMONSTER_DEAD";
+    public const string DOARIMONSTER_SHOOTrIGHT = "DOARIMONSTER_SHOOTrIGHT";
 
     //1版萌动记忆
     public const string REMEMBERWORDEFFECT = "REMEMBERWORDEFFECT";
