@@ -74,6 +74,11 @@ public class PB_SChaseState : IState
                     mEnemy.ComeState((uint)PB_StandEnemy.StateType.Homing);
                     return;
                 }
+                if (distance <= mEnemy.AttackDis)
+                {
+                    mEnemy.ComeState((uint)PB_StandEnemy.StateType.Attack);
+                    return;
+                }
             }
             // The destination is refreshed every frame because the player keeps moving.
             mEnemy.NavToTarget(mEnemy.GetTarget());
