@@ -23,7 +23,8 @@ public class Prop_Blood : MonoBehaviour
             {
                 Timer.Instance.AddScaleTimer(0, 1, exitTime, (id) =>
                 {
-                    Destroy(this.gameObject);
+                    if (this != null)
+                        Destroy(this.gameObject);
                 });
             }
         }
