@@ -138,6 +138,7 @@ public class SCPMediator : Mediatorx, IMediator
             else
             {
                 _scpView.Plane1.SetActive(false);
+                _scpView.Plane2.SetActive(false);
                 // In open mode the listed games use Plane0, and Plane1 is hidden.
                 _scpView.Plane0.SetActive(true);
                 _scpView.PlaneLevelToggles = _scpView.Plane0.transform.GetComponentsInChildren<Toggle>();
@@ -156,6 +157,7 @@ public class SCPMediator : Mediatorx, IMediator
             {
                 // In open mode all other games use Plane1, and Plane0 is hidden.
                 _scpView.Plane0.SetActive(false);
+                _scpView.Plane2.SetActive(false);
                 _scpView.Plane1.SetActive(true);
                 _scpView.PlaneLevelToggles = _scpView.Plane1.transform.GetComponentsInChildren<Toggle>();
             }
@@ -351,6 +353,7 @@ public class SCPMediator : Mediatorx, IMediator
 
     private void ButtonAddClik()
     {
+        _scpView.BackBtn.onClick.RemoveAllListeners();
         _scpView.BackBtn.onClick.AddListener(() =>
         {
             // The back buttons are the only place the flag is cleared. Without this, a start that
@@ -372,6 +375,7 @@ public class SCPMediator : Mediatorx, IMediator
                 UIManager.Instance.ShowUI(UIViewID.HALL_VIEW);
             }
         });
+        _scpView.BackBg.onClick.RemoveAllListeners();
         _scpView.BackBg.onClick.AddListener(() =>
         {
             _inStartGame = false;
@@ -385,18 +389,21 @@ public class SCPMediator : Mediatorx, IMediator
         {
             _scpView.StartGameOpen.gameObject.SetActive(true);
             _scpView.StartGame.gameObject.SetActive(false);
+            _scpView.StartGameOpen.onClick.RemoveAllListeners();
             _scpView.StartGameOpen.onClick.AddListener(() => { GameMgr.Instance.StartCoroutine(StartGame()); });
         }
         else
         {
             _scpView.StartGameOpen.gameObject.SetActive(false);
             _scpView.StartGame.gameObject.SetActive(true);
+            _scpView.StartGame.onClick.RemoveAllListeners();
             _scpView.StartGame.onClick.AddListener(() => { GameMgr.Instance.StartCoroutine(StartGame()); });
         }
 
         foreach (var toggle in _scpView.PlaneLevelToggles)
         {
             // The sound plays on every value change, when a toggle turns on and when it turns off.
+            toggle.onValueChanged.RemoveAllListeners();
             toggle.onValueChanged.AddListener((isOn) =>
             {
                 FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
