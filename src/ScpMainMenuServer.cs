@@ -80,7 +80,7 @@ public class ScpMainMenuServer : MonoBehaviour {
     }
 
     /// <summary>
-    /// A new IP is inserted. A known IP is replaced only when its name, player count, capacity or
+    /// A new IP is inserted. A known IP is replaced only when its status, name, player count, capacity or
     /// map differs, so identical resends keep the stored item.
     /// </summary>
     public void OnSetRoom(String ipAddress, Byte[] pbdata) {
@@ -94,7 +94,8 @@ public class ScpMainMenuServer : MonoBehaviour {
             receiveDataIntUpdate[ipAddress] = 0;
             recelist.Add(ipAddress);
         } else if ((roomDic[ipAddress].RoomName != DataItem.RoomName)|| (roomDic[ipAddress].PeopleNum != DataItem.PeopleNum)
-        || (roomDic[ipAddress].AllPeople != DataItem.AllPeople) || (roomDic[ipAddress].MapNum != DataItem.MapNum)) {
+        || (roomDic[ipAddress].AllPeople != DataItem.AllPeople) || (roomDic[ipAddress].MapNum != DataItem.MapNum)
+        || (roomDic[ipAddress].IpStr != DataItem.IpStr)) {
             Debug.Log("Unity ScpMainMenuServer 3OnSetRoom: " + ipAddress + "  " +
                 DataItem.IpStr + " " + DataItem.MapNum + " " + DataItem.PeopleNum + "  " + DataItem.RoomName);
             roomDic[ipAddress] = DataItem;
