@@ -11,16 +11,16 @@ public class TitanMonsterAttack : IState
     public TitanMonsterAttack(TitanMonster monster) { this.monster = monster; }
     public uint GetStateID() { return (uint)TitanMonster.StateType.Attack; }
     bool isEnter;
+    Coroutine attackRoutine;
     float angle = 60;
     public void OnEnter(StateMachine machine, IState preState, object param1, object param2)
     {
         if (preState != null)
         {
             monster.PlayAnimation(TitanMonster.StateType.Attack.ToString());
-            // The coroutine keeps running after the state is left. isEnter stops it from acting
-            // once OnLeave clears it.
+            // OnLeave stops the coroutine and clears isEnter, so it does not act after the state is left.
             isEnter = true;
-            monster.StartCoroutine(AttackTank());
+            attackRoutine = monster.StartCoroutine(AttackTank());
         }
     }
 
@@ -84,6 +84,11 @@ public class TitanMonsterAttack : IState
     public void OnLeave(IState nextState, object param1, object param2)
     {
         isEnter = false;
+        if (attackRoutine != null)
+        {
+            monster.StopCoroutine(attackRoutine);
+            attackRoutine = null;
+        }
     }
     public void OnUpdate() {
         
