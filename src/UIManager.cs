@@ -208,6 +208,7 @@ public class UIManager
         // OnDestroy returns early when a view was never instantiated.
         foreach (KeyValuePair<UIViewID, UIView> _item in _normalViewDic)
         {
+            if (_item.Value == null) continue;
             UIView _nowView = _item.Value;
             _nowView.isRegister = false;
             _nowView.isInit = false;
@@ -221,6 +222,7 @@ public class UIManager
         }
         foreach (KeyValuePair<UIViewID, UIView> _item in _popViewDic)
         {
+            if (_item.Value == null) continue;
             UIView _nowView = _item.Value;
             _nowView.isRegister = false;
             _nowView.isInit = false;
@@ -231,6 +233,10 @@ public class UIManager
                 UnityEngine.Object.Destroy(_nowView.viewRoot);
             }
             _nowView.viewRoot = null;
+        }
+        lock (_isShowPopUiArray)
+        {
+            _isShowPopUiArray.Clear();
         }
         if (_mask != null)
         {
@@ -410,14 +416,14 @@ public class UIManager
         if (_normalViewDic.ContainsKey(viewID))
         {
             UIView _nowView = _normalViewDic[viewID];
-            _nowView.OnRemove();
+            if (_nowView != null) _nowView.OnRemove();
             _normalViewDic.Remove(viewID);
             _nowView = null;
         }
         else if (_popViewDic.ContainsKey(viewID))
         {
             UIView _nowView = _popViewDic[viewID];
-            _nowView.OnRemove();
+            if (_nowView != null) _nowView.OnRemove();
             _popViewDic.Remove(viewID);
             _nowView = null;
         }
@@ -620,7 +626,7 @@ public class UIManager
         if (_normalViewDic.ContainsKey(viewID))
         {
             UIView _nowView = _normalViewDic[viewID];
-            if (_nowView.isShow && !_nowView.isBusy)
+            if (_nowView != null && _nowView.isShow && !_nowView.isBusy)
             {
                 _nowView.OnHide(callBack);
                 _nowView.ThisMediator.OnDisable();
@@ -635,7 +641,7 @@ public class UIManager
             UIView _nowView = _popViewDic[viewID];
             // A dialog leaves the open list, and may turn off the mask, as its hide animation
             // starts, not when it ends.
-            if (_nowView.isShow && !_nowView.isBusy)
+            if (_nowView != null && _nowView.isShow && !_nowView.isBusy)
             {
                 _nowView.OnHide(callBack);
                 _nowView.ThisMediator.OnDisable();
@@ -661,6 +667,7 @@ public class UIManager
         // re-registered in the same dictionary, and the next ShowUI builds a new view.
         HideUI(viewID);
         UIView view = GetUiView(viewID);
+        if (view == null) return;
         RemoveUI(viewID);
         RegisterUIViewID(viewID, view.viewType, view.uiType);
     }
