@@ -268,10 +268,19 @@ public abstract class UIView : IUIView
         // With no instance, the flags are left as they are.
         if (viewRoot == null)
             return;
+        viewRoot.transform.DOKill();
+        if (allImages != null)
+        {
+            for (int i = 0; i < allImages.Length; ++i)
+            {
+                allImages[i].DOKill();
+            }
+        }
         UnityEngine.Object.Destroy(viewRoot);
         isRegister = false;
         isInit = false;
         isShow = false;
+        isBusy = false;
     }
 
     /// <summary>
