@@ -214,7 +214,7 @@ public class UnetCharacterAnimation : MonoBehaviour
         if (action != Action.Prone)
         {
             Debug.Log("ThirdPersonWeaponControl  weaponManager.SelectedWeapon： " +
-                   weaponManager.SelectedWeapon.gameObject.name);
+                   (weaponManager.SelectedWeapon ? weaponManager.SelectedWeapon.gameObject.name : "None"));
 
             // The weapon is looked up by index in allWeapons rather than through SelectedWeapon.
             // The lists are tried in order, so a weapon in several lists gets the first match. A
