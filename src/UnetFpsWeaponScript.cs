@@ -76,6 +76,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 	
 	public shotGun ShotGun = new shotGun();
 	
+	[System.Serializable]
 	public class shotGun {
 		public Transform bullet;
 		public int fractions = 5;
@@ -358,14 +359,14 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 	public void ChangeBullet ()
 	{
 		// Ignored while reloading or when the magazine is already full.
-		if (!isReload && machineGun.clips > 0)
+		if (!isReload)
 		{
-			if (gunType == GunType.MACHINE_GUN && machineGun.bulletsLeft != machineGun.bulletsPerClip)
+			if (gunType == GunType.MACHINE_GUN && machineGun.clips > 0 && machineGun.bulletsLeft != machineGun.bulletsPerClip)
 			{
                 StartCoroutine(machineGunReload());
 			}
 			
-			if (gunType == GunType.SHOTGUN && ShotGun.bulletsLeft != ShotGun.bulletsPerClip)
+			if (gunType == GunType.SHOTGUN && ShotGun.clips > 0 && ShotGun.bulletsLeft != ShotGun.bulletsPerClip)
 			{
 				StartCoroutine(shotGunReload());
 			}
@@ -1015,6 +1016,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 	{
 		if (Time.time > knife.fireRate + lastShot)
 		{
+			lastShot = Time.time;
 			firePointSetup();
 			
 			FxAudioSystem.Instance.PlayAudio(knife.fireSound);
