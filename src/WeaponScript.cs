@@ -368,7 +368,7 @@ public class WeaponScript : MonoBehaviour
         {
             if (!isReload)
             {
-                if (machineGun.clips > 0)
+                if ((gunType == GunType.MACHINE_GUN && machineGun.clips > 0) || (gunType == GunType.SHOTGUN && ShotGun.clips > 0))
                 {
                     if (gunType == GunType.MACHINE_GUN)
                     {
@@ -384,7 +384,7 @@ public class WeaponScript : MonoBehaviour
                     {
                         if (ShotGun.bulletsLeft != ShotGun.bulletsPerClip)
                         {
-                            shotGunReload();
+                            StartCoroutine(shotGunReload());
                         }
                     }
                 }
@@ -796,7 +796,7 @@ public class WeaponScript : MonoBehaviour
         while (nextFireTime < Time.time && grenadeLauncher.ammoCount > 0)
         {
             //fire
-            grenadeLauncherOneShot();
+            StartCoroutine(grenadeLauncherOneShot());
             nextFireTime += grenadeLauncher.reloadTime;
         }
     }
@@ -825,9 +825,9 @@ public class WeaponScript : MonoBehaviour
             if (Recoil == true)
             {
                 mouseLook.Recoil(CameraRecoil.recoilPower);
-                grenadeLauncherCameraRecoil();
+                StartCoroutine(grenadeLauncherCameraRecoil());
             }
-            grenadeLauncherReload();
+            StartCoroutine(grenadeLauncherReload());
 
             //wait shot delay
             yield return new WaitForSeconds(grenadeLauncher.shotDelay);
@@ -835,7 +835,7 @@ public class WeaponScript : MonoBehaviour
 
         // Grenades are new instances at firePoint, not pooled.
         Transform instantiatedProjectile = (Transform)Instantiate(grenadeLauncher.projectile.transform, firePoint.position, firePoint.rotation);
-        instantiatedProjectile.GetComponent<GrenadeLauncher>().projectile.velocity = transform.TransformDirection(new Vector3(0, 0, grenadeLauncher.initialSpeed));
+        instantiatedProjectile.GetComponent<Rigidbody>().velocity = transform.TransformDirection(new Vector3(0, 0, grenadeLauncher.initialSpeed));
 
         // The grenade ignores every collider under the shooter's root, so it does not hit the
         // player or the weapon as it leaves.
@@ -868,11 +868,11 @@ public class WeaponScript : MonoBehaviour
             if (Recoil == true)
             {
                 mouseLook.Recoil(CameraRecoil.recoilPower);
-                grenadeLauncherCameraRecoil();
+                StartCoroutine(grenadeLauncherCameraRecoil());
             }
             if (grenadeLauncher.ammoCount > 0)
             {
-                grenadeLauncherReload();
+                StartCoroutine(grenadeLauncherReload());
             }
         }
     }
@@ -956,7 +956,7 @@ public class WeaponScript : MonoBehaviour
         while (nextFireTime < Time.time && ShotGun.bulletsLeft != 0)
         {
             //fire
-            shotGunOneShot();
+            StartCoroutine(shotGunOneShot());
             nextFireTime += ShotGun.fireRate;
         }
     }
@@ -1003,10 +1003,10 @@ public class WeaponScript : MonoBehaviour
         }
 
         //Make smoke from shotgun
-        shotGunSmokeEffect();
+        StartCoroutine(shotGunSmokeEffect());
         if (Recoil == true)
         {
-            shotGunCameraRecoil();
+            StartCoroutine(shotGunCameraRecoil());
             mouseLook.Recoil(CameraRecoil.recoilPower);
         }
 
@@ -1018,7 +1018,7 @@ public class WeaponScript : MonoBehaviour
             yield return new WaitForSeconds(1);
             if (!isReload)
             {
-                shotGunReload();
+                StartCoroutine(shotGunReload());
             }
         }
     }
