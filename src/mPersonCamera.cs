@@ -53,23 +53,28 @@ public class mPersonCamera : MonoBehaviour {
         // RaycastAll results are not sorted by distance, hence the loop that picks the nearest hit
         // not tagged Player.
         hits = Physics.RaycastAll(mRay);
+        distance = disExcel;
         if (hits.Length > 0)
         {
-            stand = hits[0];
+            bool found = false;
             for (int i = 0; i < hits.Length; i++)
             {
-                if (hits[i].collider.gameObject.tag != "Player" && hits[i].distance < stand.distance)
+                if (hits[i].collider.gameObject.tag != "Player" && (!found || hits[i].distance < stand.distance))
                 {
                     stand = hits[i];
+                    found = true;
                 }
             }
-            tagStr = stand.collider.gameObject.tag;
-            // Distance is clamped to disExcel: with disExcel 3 and a wall hit at 1.2 the camera
-            // sits at 1.2. With no hits, distance keeps its previous value.
-            distance = Vector3.Distance(stand.point, payerTaget);
-            if (distance > disExcel)
+            if (found)
             {
-                distance = disExcel;
+                tagStr = stand.collider.gameObject.tag;
+                // Distance is clamped to disExcel: with disExcel 3 and a wall hit at 1.2 the camera
+                // sits at 1.2. With no obstacle hit, distance returns to disExcel.
+                distance = Vector3.Distance(stand.point, payerTaget);
+                if (distance > disExcel)
+                {
+                    distance = disExcel;
+                }
             }
         }
 		positon = payerTaget + cr * Vector3.back * distance;
