@@ -1320,9 +1320,9 @@ public class WeaponScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Not marked Serializable, so Unity neither saves nor shows these values; they come from the
-    /// initializers here. ShotGun has no initializer, so InitProperty creates it for SHOTGUN.
+    /// ShotGun has no initializer, so InitProperty creates it for SHOTGUN.
     /// </summary>
+    [System.Serializable]
     public class shotGun
     {
         public Transform bullet;
@@ -1338,9 +1338,7 @@ public class WeaponScript : MonoBehaviour
         public int clips = 15;
     }
 
-    /// <summary>
-    /// Not marked Serializable either, so only these initial values apply.
-    /// </summary>
+    [System.Serializable]
     public class GrenadeLauncher
     {
         public Rigidbody projectile;
