@@ -113,6 +113,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void RoomWhoseMatchStartedIsNotJoined()
+        {
+            int marker = 0;
+            using (var session = new HostSession())
+            {
+                string output = session.Run(ToLobby +
+                    "type RoomScp/CreateRoom/PlayerNameInput Bob\n" +
+                    "wait-real 2\n" +
+                    "wait-real 2\n" +
+                    "click RoomScp/CreateRoom/RoomList/127.0.0.1/JoinBtn\n" +
+                    "texts FlyMsg\n" +
+                    "find RoomScp/ChoseRank\n",
+                    line =>
+                    {
+                        if (!line.StartsWith("> wait-real")) return;
+                        if (marker++ == 0) Announce(10002, "ss", "Room9", 1, 4);
+                        else Announce(10002, "isGame", "Room9", 1, 4);
+                    }, "--lang", "en");
+
+                Assert.Contains("FlyMsg/MsgContent: This room is playing", output);
+                Assert.Contains("? no active object RoomScp/ChoseRank", output);
+            }
+        }
+
         // A room as another phone announces it: length, type id, protobuf RoomItem, to the
         // game's port, here on loopback only.
         static void Announce(int typeId, string ipStr, string roomName, int people, int allPeople)
