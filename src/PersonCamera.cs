@@ -62,7 +62,7 @@ public class PersonCamera : MonoBehaviour
         // RaycastAll gives hits in no set order. hits[0] is only a start, and the loop replaces it
         // only with a nearer hit tagged "terrain".
         RaycastHit[] hits = Physics.RaycastAll(mRay);
-
+        distance = disExcel;
         if (hits.Length > 0)
         {
             stand = hits[0];
@@ -75,7 +75,7 @@ public class PersonCamera : MonoBehaviour
             }
             tagStr = stand.collider.gameObject.tag;
             // The ray has no length limit, so hits past the base distance are capped back to
-            // disExcel. When nothing is hit, distance keeps its last value.
+            // disExcel. When nothing is hit, distance returns to disExcel.
             distance = Vector3.Distance(stand.point, payerTaget);
             if (distance > disExcel)
                 distance = disExcel;
