@@ -111,7 +111,7 @@ public class PB_PatrolEnemy : PB_Enemy {
         // bullet.
         bullet.GetComponent<Bullet>().RecycleEvent += RecycleBullet;
         bullet.GetComponent<Bullet>().tickId = global::Timer.Instance.AddScaleTimer(0, 1, 2, (id) => {
-            bufferPool.Recycle(bullet, false);
+            RecycleBullet(bullet);
         }).Tid;
         bullet.GetComponent<Bullet>().attackValue = Damage;
     }
