@@ -154,7 +154,7 @@ public class PB_StandEnemy : PB_Enemy
         // The timer id is stored on the bullet, and the timer also recycles it.
         bullet.GetComponent<Bullet>().tickId = global::Timer.Instance.AddScaleTimer(0, 1,2, delegate (int id)
         {
-            bufferPool.Recycle(bullet, false);
+            RecycleBullet(bullet);
         }).Tid;
         bullet.GetComponent<Bullet>().attackValue = Damage;
     }
