@@ -52,8 +52,8 @@ public class PB_ChaseState : IState
         if (mEnemy.transform != null)
         {
             float distance = Vector3.Distance(mEnemy.GetTarget().position, mEnemy.transform.position);
-            // For the first ChaseTime seconds only the range is checked. After that, no switch to
-            // Attack happens here, and the chase goes on while the player stays in view.
+            // For the first ChaseTime seconds only the range is checked. After that, the chase goes
+            // on while the player stays in view.
             if (chaseTime <= mEnemy.ChaseTime)
             {
                 chaseTime += Time.deltaTime;
@@ -68,6 +68,11 @@ public class PB_ChaseState : IState
                 if (!DetectPlayer())
                 {
                     mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Patrol);
+                    return;
+                }
+                if (distance <= mEnemy.AttackDis)
+                {
+                    mEnemy.ComeState((uint)PB_PatrolEnemy.StateType.Attack);
                     return;
                 }
             }
