@@ -20,12 +20,13 @@ public class PasserController : MonoBehaviour
     private Transform pathParent;
     public Transform PathParent { set { pathParent = value; } }
     private int pointIndex = 0;
+    private Coroutine detectMove;
 
     public void OnTriggerEnter(Collider collision)
     {
         if (collision.transform.tag == "Bullet")
         {
-            StopCoroutine(DetectMove());
+            if (detectMove != null) StopCoroutine(detectMove);
             agent.isStopped = true;
             // With the agent disabled, MoveNext returns early, so the walker no longer advances
             // along its route after being hit.
@@ -45,7 +46,7 @@ public class PasserController : MonoBehaviour
     }
     public void HitHead(Collider collision, Vector3 headPos)
     {
-        StopCoroutine(DetectMove());
+        if (detectMove != null) StopCoroutine(detectMove);
         agent.isStopped = true;
         agent.enabled = false;
         GetComponent<Animator>().Play("TakeDown00");
@@ -75,7 +76,7 @@ public class PasserController : MonoBehaviour
             }
             agent.speed = walkSpeed;
             agent.SetDestination(pathParent.GetChild(pointIndex).position);
-            StartCoroutine(DetectMove());
+            detectMove = StartCoroutine(DetectMove());
         }
     }
 
