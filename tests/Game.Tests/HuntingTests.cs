@@ -117,5 +117,23 @@ namespace Game.Tests
                 AssertLostWonAndKept(host, output, "shown: failed", "BEARRUN_LU_LEVEL", "BearRun");
             }
         }
+
+        // A won round stays won while its result outlasts the chase time, and goes on to level 2.
+        [Fact]
+        public void BearRunWonStaysWonWhenTheChaseTimeEndsOnTheResult()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Play(send =>
+                {
+                    send(Start("BearRun", "Battle_BearRun") + "wait 1\nbutton trigger\nwait 27\n");
+                    for (int k = 1; k <= 24 && !send("aim Orc[" + (k % 4 + 1) + "]\nwait 0.2\naim Orc[" + (k % 4 + 1) + "]\nbutton trigger\nwait 0.9\ntexts Battle_BearRunView\n").Contains("Level cleared!"); k++) { }
+                    send("wait 40\ntexts Battle_BearRunView\nbutton trigger\nwait 2\ntexts Battle_BearRunView/Level\n");
+                }, "--lang", "en");
+                string after = output.Substring(output.IndexOf("> wait 40", System.StringComparison.Ordinal));
+                Assert.DoesNotContain("failed", after);
+                Assert.Contains("Level/TextNum: 2", after);
+            }
+        }
     }
 }
