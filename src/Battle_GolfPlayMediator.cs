@@ -437,6 +437,10 @@ public class Battle_GolfPlayMediator : Mediatorx
 
 	private void GetGoalBall()
 	{
+		if(mGolfPlayProxy.IsVictory)
+		{
+			return;
+		}
 		Facadex.Instance.SendNotification("SHOWTIPS", BOTips.VICTORY);//过关
 		GameMgr.Instance.SetGameCoroutine(BallScore());
 
