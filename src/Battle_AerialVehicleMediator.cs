@@ -154,7 +154,7 @@ public class Battle_AerialVehicleMediator : Mediatorx
         switch (notification.Name)
         {
             case NotificationConstant.SHOWTIPS:
-                if ((CommonTips)notification.Body == CommonTips.VICTORY)
+                if ((CommonTips)notification.Body == CommonTips.VICTORY && !mAerialVehicleProxy.IsVictory)
                 {
                     // Control and the round timer stop before scoring, so the defeat callback
                     // cannot fire after a win.
