@@ -463,6 +463,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 		IEnumerator BallNull()
 		{
 				yield return new WaitForSeconds(1.5f);
+				if (_boProxy.IsVictory || _boProxy.IsDefeat) yield break;
 				Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, BOTips.DEFRATED);
 		}
 
@@ -512,6 +513,7 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 
 		private void BottleFlow(int num)
 		{
+				if (_boProxy.IsVictory || _boProxy.IsDefeat) return;
 				_boProxy.NowBottleNum -= num;
 				FxAudioSystem.Instance.Vibrate();
 				// Clamped so the count shown never goes below zero.
