@@ -147,11 +147,13 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 string o = Run(host, Start(null, "Hot/ScrollView/Viewport/Content/OceanFishing", "Battle_OceanFishing") +
-                    "wait 2\nbutton trigger\nwait 1\ntexts Gold/CurentGold\nbutton trigger\nwait 2.5\ntexts Gold/CurentGold\n" +
+                    "wait 2\nbutton trigger\nwait 1\ntexts Gold/CurentGold\nbutton trigger\nwait 2.5\ntexts Gold/CurentGold\ntree Battle_OceanFishingMgr 1\n" +
                     Shots(4, "xiaochouyu(Clone)", "xiaohuangyu(Clone)", "hetun(Clone)", "haigui(Clone)") + "texts Gold/TargetGold\n" +
                     "wait-text You failed 100\nwait 1\nbutton trigger\nwait-scene Hall\nfind HallView\n");
                 string[] scores = o.Split('\n').Where(l => l.Contains("CurentGold/score")).ToArray();
                 Assert.Equal(scores[0], scores[1]);
+                // The last name of an entry is spawned too.
+                Assert.Matches(@"  (denglongyu|tianshiyu|jianyu)\(Clone\) \[BoxCollider, FishController\]", o);
                 Assert.True(int.Parse(o.Split('\n').Last(l => l.Contains("TargetGold/score: ")).Split(' ').Last()) > 100);
                 Assert.Contains("shown: You failed", o);
                 Assert.EndsWith("found GameMgr/2DRoot/UICameraUI/UIRoot/HallView\n", o);
