@@ -21,6 +21,7 @@ public class KO_Warrior : KO_Enemy {
 
             mBloodBox = GetComponent<MonsterBlood>();
             mBloodBox.SetOriginBlood(Hp);
+            isInited = true;
         }
         ComeState(0);
     }
