@@ -82,6 +82,21 @@ namespace Game.Tests
             }
         }
 
+        // The back button over the defeat panel opens the exit prompt with its own buttons.
+        [Fact]
+        public void FlyingSaucersExitPromptOpenedAfterADefeatAsksToLeave()
+        {
+            using (var host = new HostSession())
+            {
+                string o = Run(host, Start("Shooting", "Shooting/Normal/Viewport/Content/UltimateFrisbee", "Battle_FS") +
+                    "wait 0.5\nbutton trigger\nwait 70\nfind DialogView/VictoryDefeated/Defeated\nclick Battle_FSView/Exit\nwait 0.6\n" +
+                    "texts Battle_FSView/DialogView/ContentTxt\nfind DialogView/VictoryDefeated/Defeated\nclick DialogView/ConfirmBtnIma/ConfirmBtn\nwait-scene Hall\n");
+                Assert.Contains("ContentTxt: The game is running. Back to the hall?", o);
+                Assert.Contains("? no active object DialogView/VictoryDefeated/Defeated", o);
+                Assert.Contains("clicked GameMgr/2DRoot/ARCameraUI/UIRoot/Battle_FSView/DialogView/ConfirmBtnIma/ConfirmBtn", o);
+            }
+        }
+
         [Fact]
         public void OnBoardScoresEveryVehicleWithTheWeaponChosenAndLosesWithItsLife()
         {
