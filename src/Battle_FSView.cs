@@ -285,8 +285,8 @@ public class Battle_FSView : UIView
     }
 
     /// <summary>
-    /// True while the exit prompt is open. ShowTip checks it so that a result dialog replaces an
-    /// open exit prompt instead of being dropped.
+    /// True while the exit prompt is open or closing. ShowTip checks it so that a result dialog
+    /// replaces the exit prompt instead of being dropped.
     /// </summary>
     private bool isShowBack = false;
 
@@ -333,13 +333,11 @@ public class Battle_FSView : UIView
 
     /// <summary>
     /// Buttons are disabled first, so no tap lands during the 0.4 s collapse. Children are
-    /// deactivated only once the scale reaches zero, so the shrink stays visible.
+    /// deactivated, and isShowBack cleared, only once the scale reaches zero, so the shrink stays
+    /// visible and a result arriving meanwhile still replaces the prompt.
     /// </summary>
     public void Hideback()
     {
-        isShowBack=false;
-
-
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
@@ -348,6 +346,7 @@ public class Battle_FSView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutBack).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
 
                 diaLogViewLayer.SetActive(false);
@@ -389,6 +388,7 @@ public class Battle_FSView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 this.dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
                 this.dialogTittle.gameObject.SetActive(false);
@@ -459,6 +459,7 @@ public class Battle_FSView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 this.dialogTittle.gameObject.SetActive(false);
                 this.confirmBtn.transform.parent.gameObject.SetActive(false);
 
