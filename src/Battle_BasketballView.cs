@@ -350,7 +350,7 @@ public class Battle_BasketballView : UIView
     }
 
     /// <summary>
-    /// True only while the exit dialog opened by ShowBack is up.
+    /// True while the exit dialog opened by ShowBack is up or closing.
     /// </summary>
     bool isShowBack = false;
 
@@ -379,7 +379,6 @@ public class Battle_BasketballView : UIView
 
     public void Hideback()
     {
-        isShowBack = false;
         // Buttons are disabled before the shrink starts, so nothing is clickable for the 0.4s
         // close. Children are deactivated only once the scale reaches zero.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -390,6 +389,7 @@ public class Battle_BasketballView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutSine).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -429,6 +429,7 @@ public class Battle_BasketballView : UIView
                 // Cleared so the next result call treats this dialog as a result popup and does
                 // not replace it.
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
                 dialogTittle.gameObject.SetActive(false);
@@ -481,6 +482,7 @@ public class Battle_BasketballView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogTittle.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
                 cancelBtn.transform.parent.gameObject.SetActive(false);
