@@ -173,8 +173,8 @@ public class Battle_DoArithmeticView : UIView
     }
 
     /// <summary>
-    /// True only while the exit dialog is open or opening; ShowTip uses it to let a result replace
-    /// that dialog.
+    /// True while the exit dialog is opening, open or closing; ShowTip uses it to let a result
+    /// replace that dialog.
     /// </summary>
     bool isShowBack;
     /// <summary>
@@ -212,7 +212,6 @@ public class Battle_DoArithmeticView : UIView
     /// </summary>
     public void Hideback()
     {
-        isShowBack = false;
         // Buttons go off before the close tween, so nothing can fire while the dialog shrinks.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
@@ -224,6 +223,7 @@ public class Battle_DoArithmeticView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(global::DG.Tweening.Ease.Linear).OnComplete(() =>
             {
+                isShowBack = false;
                 dialogTittle.gameObject.SetActive(false);
                 dialogContent.gameObject.SetActive(false);
                 diaLogView.gameObject.SetActive(false);
@@ -281,6 +281,7 @@ public class Battle_DoArithmeticView : UIView
                         }
                     }
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                     dialogContent.gameObject.SetActive(false);
                     dialogTittle.gameObject.SetActive(false);
                     dialogDefObj.SetActive(true);
@@ -341,6 +342,7 @@ public class Battle_DoArithmeticView : UIView
                         }
                     }
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                     dialogContent.gameObject.SetActive(false);
                     dialogTittle.gameObject.SetActive(false);
                     dialogDefObj.SetActive(false);
