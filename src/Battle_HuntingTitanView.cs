@@ -287,7 +287,7 @@ public class Battle_HuntingTitanView : UIView
     }
 
     /// <summary>
-    /// True only while the exit confirmation is open; ShowTip uses it to let a result dialog
+    /// True while the exit confirmation is open or closing; ShowTip uses it to let a result dialog
     /// replace that confirmation.
     /// </summary>
     private bool isShowBack;
@@ -321,7 +321,6 @@ public class Battle_HuntingTitanView : UIView
     /// </summary>
     public void Hideback()
     {
-        isShowBack = false;
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
@@ -330,6 +329,7 @@ public class Battle_HuntingTitanView : UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -376,6 +376,7 @@ public class Battle_HuntingTitanView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(true);
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
                 dialogTittle.gameObject.SetActive(false);
@@ -426,6 +427,7 @@ public class Battle_HuntingTitanView : UIView
                     }
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogTittle.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
                 cancelBtn.transform.parent.gameObject.SetActive(false);
