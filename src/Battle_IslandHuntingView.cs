@@ -746,7 +746,6 @@ public class Battle_IslandHuntingView : UIView
 	// Token: 0x0600865A RID: 34394 RVA: 0x0020E5EC File Offset: 0x0020C7EC
 	public void Hideback()
 	{
-		this.isShowBack = false;
 		// The buttons are disabled before the close animation starts, so nothing can be clicked
 		// during the 0.4s it takes.
 		Button[] componentsInChildren = this.diaLogView.GetComponentsInChildren<Button>();
@@ -761,6 +760,7 @@ public class Battle_IslandHuntingView : UIView
 		{
 			this.diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(delegate
 			{
+				this.isShowBack = false;
 				this.diaLogView.gameObject.SetActive(false);
 				this.diaLogViewLayer.SetActive(false);
 				this.dialogTittle.gameObject.SetActive(false);
@@ -796,6 +796,7 @@ public class Battle_IslandHuntingView : UIView
 			}
 			// From here on the dialog shows a result, so a later tip will no longer replace it.
 			this.isShowBack = false;
+			this.diaLogView.transform.DOKill();
 			this.dialogContent.gameObject.SetActive(true);
 			this.dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
 			this.dialogTittle.gameObject.SetActive(false);
@@ -848,6 +849,7 @@ public class Battle_IslandHuntingView : UIView
 			yield break;
 		}
 		this.isShowBack = false;
+		this.diaLogView.transform.DOKill();
 		this.dialogTittle.gameObject.SetActive(false);
 		this.confirmBtn.transform.parent.gameObject.SetActive(false);
 		this.cancelBtn.transform.parent.gameObject.SetActive(false);
