@@ -270,6 +270,12 @@ public class Battle_OnboardView : UIView {
 		diaLogViewLayer.SetActive(true);
 		dialogTittle.gameObject.SetActive(true);
 		dialogContent.gameObject.SetActive(true);
+		dialogContent.text = GameMgr.Instance.GetLanguage("startGameExitContent");
+		confirmBtn.transform.parent.gameObject.SetActive(true);
+		cancelBtn.transform.parent.gameObject.SetActive(true);
+		defBtn.transform.parent.gameObject.SetActive(false);
+		vicBtn.transform.parent.gameObject.SetActive(false);
+		dialogVicDefObj.gameObject.SetActive(false);
 		// Overshoots to 1.2 in 0.25 s, then settles to 1 in 0.15 s. Buttons are re-enabled only
 		// after the full 0.4 s.
 		diaLogView.transform.DOScale(normalScale * 1.2f, 0.25f).SetEase(Ease.OutCubic).OnComplete(() => {
@@ -285,12 +291,12 @@ public class Battle_OnboardView : UIView {
 	/// only once the scale reaches zero.
 	/// </summary>
 	public void Hideback() {
-		isShowBack = false;
 		for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++) {
 			diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
 		}
 		diaLogView.transform.DOScale(normalScale * 1.2f, 0.15f).SetEase(Ease.OutCubic).OnComplete(() => {
 			diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutCubic).OnComplete(() => {
+				isShowBack = false;
 				tipsVictoryAllStr.gameObject.SetActive(false);
 				tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(false);
 				diaLogView.gameObject.SetActive(false);
@@ -344,6 +350,7 @@ public class Battle_OnboardView : UIView {
 					}
 				}
 				isShowBack = false;
+				diaLogView.transform.DOKill();
 				dialogContent.gameObject.SetActive(false);
 				tipsVictoryAllStr.gameObject.SetActive(true);
 				tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
@@ -387,6 +394,7 @@ public class Battle_OnboardView : UIView {
 					}
 				}
 				isShowBack = false;
+				diaLogView.transform.DOKill();
 				dialogTittle.gameObject.SetActive(false);
 				tipsVictoryAllStr.gameObject.SetActive(true);
 				tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
