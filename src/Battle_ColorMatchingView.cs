@@ -177,12 +177,13 @@ public class Battle_ColorMatchingView : UIView {
     public void ShowBack() {
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
+        showBackCallback = null;
         // The dialog grows to 1.2 over 0.25s and settles to 1 over 0.15s. Buttons come back on
         // only after both tweens, so clicks can't land while it is opening.
         diaLogView.transform.DOScale(Vector3.one * 1.2f, 0.25f).SetEase(Ease.Linear).OnComplete(() => {
             diaLogView.transform.DOScale(Vector3.one, 0.15f).SetEase(Ease.Linear).OnComplete(() => {
-                // The callback is never cleared, so every later ShowBack runs the last one set by
-                // ShowTips again.
+                // The callback is cleared at the start of each ShowBack, so it runs only when
+                // ShowTips has set it for this showing.
                 if (showBackCallback != null) {
                     showBackCallback();
                 }
@@ -229,6 +230,7 @@ public class Battle_ColorMatchingView : UIView {
     /// sprites and callback are all in place before the open animation completes.
     /// </summary>
     public void ShowTips(CommonTips tipType) {
+        diaLogView.transform.DOKill();
         ShowBack();
         mask.gameObject.SetActive(true);
         gradeView.gameObject.SetActive(true);
