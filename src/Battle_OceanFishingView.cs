@@ -535,6 +535,7 @@ public class Battle_OceanFishingView : UIView {
 	/// </summary>
 	public void ShowTips(CommonTips tipType)
 	{
+		diaLogView.transform.DOKill();
 		//通用界面展示
 		ShowBack();
 		cancelBtn.transform.parent.gameObject.SetActive(false);
