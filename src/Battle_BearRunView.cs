@@ -433,6 +433,7 @@ public class Battle_BearRunView : UIView
     /// </summary>
     public void ShowTips(CommonTips tipType)
     {
+        diaLogView.transform.DOKill();
         ShowBack();
         cancelBtn.transform.parent.gameObject.SetActive(false);
         confirmBtn.transform.parent.gameObject.SetActive(false);
