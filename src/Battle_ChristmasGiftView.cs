@@ -506,6 +506,7 @@ public class Battle_ChristmasGiftView : UIView
     //显示通关或击败
     public void ShowTips(CommonTips tipType)
     {
+        diaLogView.transform.DOKill();
         // ShowBack turns confirm and cancel on; they are turned off again right away so only the
         // next button remains.
         ShowBack();
