@@ -439,6 +439,7 @@ public class Battle_ColorMasterView : UIView {
     /// 显示对应的1号对话框.
     /// </summary>
 	public void ShowTips(CommonTips tipType) {
+		diaLogView.transform.DOKill();
 		// ShowBack runs first, and the lines below override its choices: confirm and cancel are
 		// hidden, and the next button is shown.
 		ShowBack();
