@@ -333,6 +333,7 @@ public class Battle_InfernalAffairsView : UIView
     /// </summary>
     public void ShowTips(CommonTips tipType)
     {
+        diaLogView.transform.DOKill();
         // Reuses the back dialog. ShowBack turns the confirm and cancel rows on synchronously, and
         // the lines below hide them again before the pop finishes.
         ShowBack();
