@@ -235,6 +235,7 @@ public class Battle_KillOrcsView : UIView
     /// <param name="tipType"></param>
     public void ShowTips(CommonTips tipType)
     {
+        diaLogView.transform.DOKill();
         ShowBack();
         // Assigning the callback after ShowBack still works, because the callback only runs once
         // both tweens complete, at least 0.4s later.
