@@ -374,6 +374,7 @@ public class Battle_CastleBattleView : UIView
                     else
                     {
                         mask.gameObject.SetActive( true );
+                        diaLogView.transform.DOKill();
                         diaLogView.gameObject.SetActive( true );
                         diaLogView.localScale = Vector3.one;
                         // The exit prompt's title and confirm/cancel buttons are hidden, so the
@@ -405,6 +406,7 @@ public class Battle_CastleBattleView : UIView
                     else
                     {
                         mask.gameObject.SetActive( true );
+                        diaLogView.transform.DOKill();
                         diaLogView.gameObject.SetActive( true );
                         diaLogView.localScale = Vector3.one;
                         dialogTittle.gameObject.SetActive( false );
