@@ -282,6 +282,7 @@ public class Battle_ColosseumKingView : UIView
                 if (dialogDefeatOrVictory.gameObject.activeSelf) {
                     yield break;
                 }
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 mask.gameObject.SetActive(true);
                 dialogTittle.gameObject.SetActive(false);
@@ -305,6 +306,7 @@ public class Battle_ColosseumKingView : UIView
                 {
                     yield break;
                 }
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 mask.gameObject.SetActive(true);
                 diaLogView.transform.localScale = Vector3.one;
