@@ -537,6 +537,7 @@ public class Battle_DangerousAmbushView : UIView
                     yield break;
 
                 mask.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 diaLogView.localScale = Vector3.one;
 
@@ -573,6 +574,7 @@ public class Battle_DangerousAmbushView : UIView
                     yield break;
 
                 mask.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
 
                 confirmBtn.transform.parent.gameObject.SetActive(false);
