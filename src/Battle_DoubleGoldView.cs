@@ -202,6 +202,7 @@ public class Battle_DoubleGoldView : UIView
                     // dropped. Only the first result appears.
                     if (dialogDefeatOrVictory.activeSelf) yield break;
                     mask.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     diaLogView.gameObject.SetActive(true);
                     diaLogView.localScale = Vector3.one;
                     dialogTittle.gameObject.SetActive(false);
@@ -229,6 +230,7 @@ public class Battle_DoubleGoldView : UIView
                 {
                     if (dialogDefeatOrVictory.activeSelf) yield break;
                     mask.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     diaLogView.gameObject.SetActive(true);
                     diaLogView.localScale = Vector3.one;
                     dialogTittle.gameObject.SetActive(false);
