@@ -212,6 +212,7 @@ public class Battle_FruitShootView : UIView
                 // Stops the panel from being opened a second time while it is already up.
                 if (tipDefeatedOrVictory.gameObject.activeSelf) { yield break; }
                 mask.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 diaLogView.transform.localScale = Vector3.one;
                 // The end panel reuses the exit dialog, so its confirm, cancel and title parts are
@@ -239,6 +240,7 @@ public class Battle_FruitShootView : UIView
                 // and it keeps the score and mushroom hidden.
                 if (tipDefeatedOrVictory.gameObject.activeSelf) { yield break; }
                 mask.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 diaLogView.transform.localScale = Vector3.one;
                 cancelBtn.transform.parent.gameObject.SetActive(false);
