@@ -246,6 +246,7 @@ public class Battle_MoleAttackView : UIView
             case MoleAttackTips.VICTORY:
                 //模态胜利类弹出框
                 if (dialogDefeatOrVictory.gameObject.activeSelf) yield break;
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 // canTrigger stays false until the entrance tween completes.
                 ExternalConnectionScripts.Instance.canTrigger = false;
@@ -268,6 +269,7 @@ public class Battle_MoleAttackView : UIView
                 break;
             case MoleAttackTips.DEFEATED:
                 if(dialogDefeatOrVictory.gameObject.activeSelf) yield break;
+                diaLogView.transform.DOKill();
                 diaLogView.gameObject.SetActive(true);
                 ExternalConnectionScripts.Instance.canTrigger = false;
                 mask.gameObject.SetActive(true);
