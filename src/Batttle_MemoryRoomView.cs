@@ -260,6 +260,7 @@ public class Batttle_MemoryRoomView : UIView {
             if (dialogDefeatOrVictory.activeSelf)
                 yield break;
             mask.gameObject.SetActive(true);
+            diaLogView.transform.DOKill();
             diaLogView.gameObject.SetActive(true);
             // Resets scale in case Hideback left the dialog at zero.
             diaLogView.localScale = Vector3.one;
@@ -283,6 +284,7 @@ public class Batttle_MemoryRoomView : UIView {
             if (dialogDefeatOrVictory.activeSelf)
                 yield break;
             mask.gameObject.SetActive(true);
+            diaLogView.transform.DOKill();
             diaLogView.gameObject.SetActive(true);
             diaLogView.localScale = Vector3.one;
             dialogTittle.gameObject.SetActive(false);
