@@ -128,6 +128,9 @@ public class Battle_IdiomEliminateView : UIView
 
     }
 
+    // True while Hideback shrinks the exit dialog; a result popup arriving then takes it over.
+    private bool isHidingBack;
+
     public void ShowBack()
     {
         diaLogView.gameObject.SetActive(true);
@@ -154,6 +157,7 @@ public class Battle_IdiomEliminateView : UIView
 
     public void Hideback()
     {
+        isHidingBack = true;
         dialogTittle.gameObject.SetActive(false);
         dialogContent.gameObject.SetActive(false);
         // Buttons are disabled before the 0.4s shrink so the dialog cannot be clicked again while
@@ -170,6 +174,7 @@ public class Battle_IdiomEliminateView : UIView
             {
                 // Deactivated only after the shrink completes, so the dialog stays active for the
                 // full 0.4s close.
+                isHidingBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
             });
@@ -189,12 +194,14 @@ public class Battle_IdiomEliminateView : UIView
         {
             case BOTips.DEFEATED:
                 Debug.Log("失败");
-                // A result popup is dropped if the dialog is already active, including while
-                // Hideback is still shrinking it.
-                if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+                // A result popup is dropped if the dialog is already active, unless Hideback is
+                // still shrinking it; then the popup takes it over.
+                if ((diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf) && !isHidingBack)
                 {
                     yield break;
                 }
+                isHidingBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 // Only the defeat button's container stays visible. Confirm and cancel belong to
                 // the exit dialog.
@@ -242,10 +249,12 @@ public class Battle_IdiomEliminateView : UIView
                 break;
             case BOTips.VICTORY:
                 Debug.Log("胜利");
-                if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+                if ((diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf) && !isHidingBack)
                 {
                     yield break;
                 }
+                isHidingBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
                 cancelBtn.transform.parent.gameObject.SetActive(false);
