@@ -270,6 +270,8 @@ public class Battle_GuessRiddleView : UIView {
 		Facadex.Instance.RegisterMediator(ThisMediator);
 	}
 
+	// True while Hideback shrinks the quit dialog; a tip arriving then takes the dialog over.
+	private bool isHidingBack;
 	/// <summary>
 	/// Pops the quit dialog: it overshoots to 1.2 over 0.25s, then settles to 1 over 0.15s, 0.4s in
 	/// total. Buttons are enabled only after the settle, and Hideback leaves them disabled, so taps
@@ -303,6 +305,7 @@ public class Battle_GuessRiddleView : UIView {
 	/// </summary>
 	public void Hideback()
 	{
+		isHidingBack = true;
 		dialogTittle.gameObject.SetActive(false);
 		dialogContent.gameObject.SetActive(false);
 		Button[] btns = diaLogView.GetComponentsInChildren<Button>();
@@ -316,6 +319,7 @@ public class Battle_GuessRiddleView : UIView {
 				OnComplete(() => {
 					diaLogView.transform.
 					DOScale(Vector3.zero, 0.25f).SetEase(Ease.InOutBack).OnComplete(() => {
+						isHidingBack = false;
 						diaLogView.gameObject.SetActive(false);
 						diaLogViewLayer.SetActive (false);
 					});
@@ -336,11 +340,13 @@ public class Battle_GuessRiddleView : UIView {
 		if (tipType == BOTips.DEFEAT)
 		{
 			// If a dialog is already open (quit or an earlier tip), this tip is dropped, not
-			// queued.
-			if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+			// queued. A quit dialog that is closing is taken over instead.
+			if ((diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf) && !isHidingBack)
 			{
 				yield break;
 			}
+			isHidingBack = false;
+			diaLogView.transform.DOKill();
 
 			// Reuses the quit dialog. Its text and confirm/cancel buttons are hidden, and only the
 			// defeat panel and button are shown.
@@ -386,10 +392,12 @@ public class Battle_GuessRiddleView : UIView {
 		}
 		else if (tipType == BOTips.VICTORY)
 		{
-			if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+			if ((diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf) && !isHidingBack)
 			{
 				yield break;
 			}
+			isHidingBack = false;
+			diaLogView.transform.DOKill();
 
 			dialogContent.gameObject.SetActive(false);
 			confirmBtn.transform.parent.gameObject.SetActive(false);
