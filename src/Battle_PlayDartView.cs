@@ -453,6 +453,7 @@ public class Battle_PlayDartView : UIView
                 // Clearing the flag means a further result arriving while this dialog is open is
                 // dropped.
                 isShowBack = false;
+                diaLogView.transform.DOKill();
 
 
                 //失败不显示dialogTittle
@@ -522,6 +523,7 @@ public class Battle_PlayDartView : UIView
                         yield break;
                 }
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogTittle.gameObject.SetActive(false);
 
                 confirmBtn.transform.parent.gameObject.SetActive(false);
@@ -596,7 +598,6 @@ public class Battle_PlayDartView : UIView
     public void Hideback()
     {
         //边框看不到前提下将会使得遮罩关闭
-        isShowBack = false;
         // Buttons are disabled first, so nothing can be clicked during the close tween.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
@@ -610,6 +611,7 @@ public class Battle_PlayDartView : UIView
                 diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutQuad)
                     .OnComplete(() =>
                     {
+                        isShowBack = false;
                         diaLogView.gameObject.SetActive(false);
                         diaLogViewLayer.SetActive(false);
 
