@@ -145,8 +145,8 @@ public class Battle_PolarVehicleView:UIView
     private Image tipsDefeatedTextImg;
     private PolarVehicleProxy _proxy;
     /// <summary>
-    /// True while the exit dialog is open. It lets a victory or defeat result replace that dialog
-    /// instead of being dropped.
+    /// True while the exit dialog is open or closing. It lets a victory or defeat result replace
+    /// that dialog instead of being dropped.
     /// </summary>
     bool isShowBack = false;
     /// <summary>
@@ -288,7 +288,6 @@ public class Battle_PolarVehicleView:UIView
     /// </summary>
     public void Hideback()
     {
-        isShowBack = false;
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
         {
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
@@ -298,6 +297,7 @@ public class Battle_PolarVehicleView:UIView
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(delegate ()
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -335,6 +335,7 @@ public class Battle_PolarVehicleView:UIView
                         { yield break; }
                     }
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                     dialogContent.gameObject.SetActive(false);
                     // Only the text is updated here. The content label stays hidden in this
                     // dialog.
@@ -395,6 +396,7 @@ public class Battle_PolarVehicleView:UIView
                         { yield break; }
                     }
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                     dialogTittle.gameObject.SetActive(false);
                     confirmBtn.transform.parent.gameObject.SetActive(false);
                     cancelBtn.transform.parent.gameObject.SetActive(false);
