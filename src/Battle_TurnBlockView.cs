@@ -355,8 +355,6 @@ public class Battle_TurnBlockView : UIView
     //隐藏对话框
     public void Hideback()
     {
-        isShowBack = false;
-
         // Buttons are disabled before the animation starts, so the closing dialog cannot take a
         // second click.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -366,10 +364,11 @@ public class Battle_TurnBlockView : UIView
         diaLogView.transform.DOScale(normalScale * 1.2f, 0.15f).SetEase(Ease.Linear).OnComplete(() =>
         {
             // Children are deactivated only after the 0.4 s shrink ends, and until then activeSelf
-            // stays true. Because isShowBack is already false, ShowTip drops any tip requested in
+            // stays true. isShowBack is cleared only then, so ShowTip takes over the dialog in
             // that window.
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {
+                isShowBack = false;
                 diaLogView.gameObject.SetActive(false);
                 diaLogViewLayer.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
@@ -416,6 +415,7 @@ public class Battle_TurnBlockView : UIView
                 }
 
                 isShowBack = false;
+                diaLogView.transform.DOKill();
                 dialogContent.gameObject.SetActive(false);
 
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
@@ -487,6 +487,7 @@ public class Battle_TurnBlockView : UIView
                 }
 
                 isShowBack = false;
+                diaLogView.transform.DOKill();
 
                 //标题 
                 dialogTittle.gameObject.SetActive(false);
