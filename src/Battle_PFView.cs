@@ -416,8 +416,6 @@ public class Battle_PFView : UIView
 
     public void Hideback()
     {
-        isShowBack = false;
-
         // Buttons are disabled before the shrink starts, so nothing can be clicked while the
         // dialog closes.
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -430,6 +428,7 @@ public class Battle_PFView : UIView
         {           
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
             {             
+                isShowBack = false;
                 tipsVictoryAllStr.gameObject.SetActive(false);
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(false);
 
@@ -536,11 +535,11 @@ public class Battle_PFView : UIView
                 if (isShowBack)
                 {
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                 }
                 else
                 {
-                    // If the dialog is active, whether showing a result or mid-close, this call
-                    // ends here.
+                    // If the dialog is active, it is showing a result, and this call ends here.
                     if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
                     {
                         yield break;
@@ -597,6 +596,7 @@ public class Battle_PFView : UIView
                 if (isShowBack)
                 {
                     isShowBack = false;
+                    diaLogView.transform.DOKill();
                 }
                 else
                 {
