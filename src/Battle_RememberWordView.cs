@@ -38,6 +38,7 @@ public class Battle_RememberWordView : UIView
     private Color colorAlpha = new Color(0f, 0f, 0f, 0f); // 透明色
 
     private Transform diaLogView;                           // 对话框面板
+    private bool isHiding;                                  // true while Hideback shrinks the dialog
 
     private GameObject diaLogViewLayer;                     // 对话框面板扉页
 
@@ -332,6 +333,7 @@ public class Battle_RememberWordView : UIView
     {
         // Buttons are disabled before the close animation starts, so nothing in the dialog can be
         // pressed again while it shrinks.
+        isHiding = true;
         dialogTittle.gameObject.SetActive(false);
         dialogContent.gameObject.SetActive(false);
         for (int i = 0; i < diaLogView.GetComponentsInChildren<Button>().Length; i++)
@@ -339,11 +341,12 @@ public class Battle_RememberWordView : UIView
             diaLogView.GetComponentsInChildren<Button>()[i].enabled = false;
         }
         // Close is 0.15 s up to 1.2x, then 0.25 s down to zero. Only after that are the dialog and
-        // its layer deactivated, and only then can ShowTip open a result dialog.
+        // its layer deactivated; a result arriving meanwhile stops the close and takes the dialog.
         diaLogView.transform.DOScale(normalScale * 1.2f, 0.15f).SetEase(Ease.OutBack).OnComplete(delegate
         {
             diaLogView.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.OutBack).OnComplete(delegate
             {
+                isHiding = false;
                 diaBackDecorate.SetActive(false);
                 diaDecVicDecorate.SetActive(false);
                 diaLogView.gameObject.SetActive(false);
@@ -378,11 +381,13 @@ public class Battle_RememberWordView : UIView
             // 如果战斗失败
             case BOTips.DEFEATED:
                 // If the dialog is already open, as with the exit question or an earlier result,
-                // this result is dropped, not queued.
-                if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+                // this result is dropped, not queued. A closing exit question is replaced.
+                if (!isHiding && diaLogView.gameObject.activeSelf)
                 {
                     yield break;
                 }
+                isHiding = false;
+                diaLogView.transform.DOKill();
                 {  // 屏蔽文本框多余文字
                     dialogContent.gameObject.SetActive(false);
 
@@ -446,10 +451,12 @@ public class Battle_RememberWordView : UIView
                 break;
             // 如果战斗成功
             case BOTips.VICTORY:
-                if (diaLogView.gameObject.activeSelf || diaLogView.gameObject.activeSelf)
+                if (!isHiding && diaLogView.gameObject.activeSelf)
                 {
                     yield break;
                 }
+                isHiding = false;
+                diaLogView.transform.DOKill();
                 {  // 屏蔽文本框多余文字
                     dialogContent.gameObject.SetActive(false);
 
