@@ -143,6 +143,20 @@ namespace Game.Tests
             }
         }
 
+        // The exit prompt cancelled and asked for again while it closes stays open, and leaves.
+        [Fact]
+        public void ShootMushroomExitPromptAskedAgainWhileClosingStaysOpen()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start(Shooting + "ShootMushroom", "Battle_ShootMushroom") + "wait 3\n" +
+                    "click Battle_ShootMushroomView/Back\nclick Battle_ShootMushroomView/Dialog/CancelBtnIma/CancelBtn\n" +
+                    "click Battle_ShootMushroomView/Back\nwait 1\nclick Battle_ShootMushroomView/Dialog/ConfirmBtnIma/ConfirmBtn\nwait-scene Hall 10\n", "--lang", "en");
+
+                Assert.Contains("> wait-scene Hall 10\nscene Hall", output);
+            }
+        }
+
         [Fact]
         public void PlayBottleWinsWhenItsBottlesAreDownAndLosesWhenTheBallsAreOut()
         {
