@@ -345,6 +345,7 @@ public class Battle_ShootMushroomView : UIView {
                 //生成对话框
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.transform.localScale = Vector3.one;
                 // The exit dialog's root is reused as the result frame, so its confirm and cancel
                 // rows and title are hidden here.
@@ -379,6 +380,7 @@ public class Battle_ShootMushroomView : UIView {
                 //生成对话框
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.transform.localScale = Vector3.one;
                 cancelBtn.transform.parent.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
