@@ -254,6 +254,7 @@ public class Battle_SkiingAdventureView : UIView
     public void ShowBack()
     {
         crossHair.gameObject.SetActive(false);
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         diaLogView.transform.DOScale(Vector3.one * 1.2f, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
@@ -344,6 +345,7 @@ public class Battle_SkiingAdventureView : UIView
                 }
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.DOKill();
                 diaLogView.localScale = Vector3.one;
                 // The exit dialog's buttons and title are hidden so the same Dialog root can serve
                 // as the result panel. Nothing in this class makes them active again.
@@ -370,6 +372,7 @@ public class Battle_SkiingAdventureView : UIView
                 }
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.DOKill();
                 confirmBtn.transform.parent.gameObject.SetActive(false);
                 cancelBtn.transform.parent.gameObject.SetActive(false);
                 dialogTittle.gameObject.SetActive(false);
