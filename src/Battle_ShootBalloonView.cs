@@ -248,6 +248,7 @@ using UnityEngine.UI;
         public void ShowBack(){
             // The crosshair is hidden while the exit prompt is open. Hideback shows it again.
             crossHair.gameObject.SetActive(false);
+            diaLogView.transform.DOKill();
             diaLogView.gameObject.SetActive(true);
             // The exit prompt keeps the mask off. Only the result dialogs turn it on.
             mask.gameObject.SetActive(false);
@@ -337,6 +338,7 @@ using UnityEngine.UI;
                     }
                     mask.gameObject.SetActive(true);
                     diaLogView.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     // Scale is reset because Hideback may have left the shared Dialog root at
                     // zero.
                     diaLogView.localScale = Vector3.one;
@@ -372,6 +374,7 @@ using UnityEngine.UI;
                     }
                     mask.gameObject.SetActive(true);
                     diaLogView.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     diaLogView.localScale = Vector3.one;
                     dialogTittle.gameObject.SetActive(false);
                     confirmBtn.transform.parent.gameObject.SetActive(false);
