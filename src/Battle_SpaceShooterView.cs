@@ -218,6 +218,7 @@ public class Battle_SpaceShooterView : UIView
     public void ShowBack()
     {
         crossHair.gameObject.SetActive(false);
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         diaLogView.transform.DOScale(Vector3.one * 1.2f, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
@@ -316,6 +317,7 @@ public class Battle_SpaceShooterView : UIView
                 if (dialogDefeatOrVictory.gameObject.activeSelf) yield break;
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 // The exit dialog is reused here. It may still be at zero scale, so the scale is
                 // forced to 1, and the title and confirm and cancel buttons are hidden.
                 diaLogView.localScale = Vector3.one;
@@ -338,6 +340,7 @@ public class Battle_SpaceShooterView : UIView
                 if (dialogDefeatOrVictory.gameObject.activeSelf) yield break;
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.localScale = Vector3.one;
                 dialogTittle.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);
