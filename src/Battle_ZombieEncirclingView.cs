@@ -303,6 +303,7 @@ public class Battle_ZombieEncirclingView : UIView
     /// </summary>
     public void ShowBack()
     {
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         diaLogView.transform.DOScale(Vector3.one * 1.2f, 0.25f).SetEase(Ease.Linear).OnComplete(() =>
@@ -419,6 +420,7 @@ public class Battle_ZombieEncirclingView : UIView
                     //打开界面
                     mask.gameObject.SetActive(true);
                     diaLogView.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     // Init and Hideback leave the dialog at zero scale, so the scale is restored
                     // before it is shown.
                     diaLogView.transform.localScale = Vector3.one;
@@ -456,6 +458,7 @@ public class Battle_ZombieEncirclingView : UIView
                     //打开界面
                     mask.gameObject.SetActive(true);
                     diaLogView.gameObject.SetActive(true);
+                    diaLogView.transform.DOKill();
                     diaLogView.transform.localScale = Vector3.one;
 
                     //设置按钮
