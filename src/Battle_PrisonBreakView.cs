@@ -167,6 +167,7 @@ public class Battle_PrisonBreakView : UIView
     {
         // The dialog grows to 1.2x in 0.25 s, then settles to 1x in 0.15 s. Its buttons are
         // enabled only after the whole 0.4 s tween.
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         dialogShown = true;
