@@ -222,6 +222,9 @@ public class Battle_KillOrcsView : UIView
         foreach (Transform child in viewRoot.transform)
             child.gameObject.SetActive(isShow);
 
+        if (diaLogView.localScale == Vector3.zero)
+            mask.gameObject.SetActive(false);
+
         //隐藏血量不足UI
         bloodInsufficient.gameObject.SetActive(false);
     }
@@ -232,6 +235,7 @@ public class Battle_KillOrcsView : UIView
     /// <param name="tipType"></param>
     public void ShowTips(CommonTips tipType)
     {
+        diaLogView.transform.DOKill();
         ShowBack();
         // Assigning the callback after ShowBack still works, because the callback only runs once
         // both tweens complete, at least 0.4s later.

@@ -294,6 +294,7 @@ public class Battle_ShootMushroomView : UIView {
     //显示 退出对话框
     public void ShowBack() {
         crossHair.gameObject.SetActive(false);
+        diaLogView.transform.DOKill();
         diaLogView.gameObject.SetActive(true);
         mask.gameObject.SetActive(true);
         // Overshoots to 1.2 in 0.25 s, then settles to 1 in 0.15 s. Buttons are re-enabled only
@@ -344,6 +345,7 @@ public class Battle_ShootMushroomView : UIView {
                 //生成对话框
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.transform.localScale = Vector3.one;
                 // The exit dialog's root is reused as the result frame, so its confirm and cancel
                 // rows and title are hidden here.
@@ -378,6 +380,7 @@ public class Battle_ShootMushroomView : UIView {
                 //生成对话框
                 mask.gameObject.SetActive(true);
                 diaLogView.gameObject.SetActive(true);
+                diaLogView.transform.DOKill();
                 diaLogView.transform.localScale = Vector3.one;
                 cancelBtn.transform.parent.gameObject.SetActive(false);
                 confirmBtn.transform.parent.gameObject.SetActive(false);

@@ -98,6 +98,21 @@ namespace Game.Tests
             }
         }
 
+        // The bird reaches the floor while the cancelled exit prompt is still closing: the defeat
+        // takes over the dialog.
+        [Fact]
+        public void JumpBirdLostOnTheFloorWhileTheCancelledExitPromptCloses()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start("Sports", "JumpBird") + "button trigger\nwait 0.3\nclick JumpBirdView/BackHall_Button\nwait 0.9\n" +
+                    "click DialogView/CancelBtnIma/CancelBtn\nwait 0.5\nfind VictoryDefeated/Defeated\n" + Lost, "--lang", "en");
+
+                Assert.Contains("found GameMgr/2DRoot/OverlayUI/UIRoot/JumpBirdView/DialogView/VictoryDefeated/Defeated", output);
+                Assert.Contains("clicked GameMgr/2DRoot/OverlayUI/UIRoot/JumpBirdView/DialogView/DefBtn/DefBtn\n> wait-scene Hall\nscene Hall", output);
+            }
+        }
+
         [Fact]
         public void OutOfMazeWonAtTheExitAndLostToTheGhost()
         {
@@ -109,6 +124,21 @@ namespace Game.Tests
                 Assert.Contains("GameLevel_Text: 2", output);
                 AssertLostToTheHall(output, "found GameMgr/2DRoot/OverlayUI/UIRoot/OutOfMazeView/DialogView/DefBtn/DefBtn");
                 AssertLevelTwoKept(host, "Adventure", "OutOfMaze", "OUTOFMAZE_LU_LEVEL");
+            }
+        }
+
+        // The exit is reached while the cancelled exit prompt is still closing: the victory takes
+        // over the dialog.
+        [Fact]
+        public void OutOfMazeWonAtTheExitWhileTheCancelledExitPromptCloses()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start("Adventure", "OutOfMaze") + "press w\nwait 2\nclick OutOfMazeView/BackHall_Button\nwait 0.9\n" +
+                    "click DialogView/CancelBtnIma/CancelBtn\nwait 0.6\nrelease w\n" + Won + "texts OutOfMazeView/GameLevel_Image\n", "--lang", "en");
+
+                Assert.Contains("clicked GameMgr/2DRoot/OverlayUI/UIRoot/OutOfMazeView/DialogView/VicBtn/VicBtn", output);
+                Assert.Contains("GameLevel_Text: 2", output);
             }
         }
 
@@ -199,7 +229,8 @@ namespace Game.Tests
                 };
                 string output = Play(host, send =>
                 {
-                    send(Start("Puzzle", "RememberWord"));
+                    // The back dialog, cancelled, pauses the round timer; the round still ends on time.
+                    send(Start("Puzzle", "RememberWord") + "click RememberWordView/BackHall_Button\nwait 1\nclick RememberWordView/DialogView/CancelBtnIma/CancelBtn\nwait 1");
                     shoot(send, true);
                     send(Stars);
                     send(Won + "texts RememberWordView/GameLevel_Image");

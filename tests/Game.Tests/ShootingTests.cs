@@ -62,8 +62,9 @@ namespace Game.Tests
         {
             using (var host = new HostSession())
             {
-                // Shooting only the balloon of the colour shown keeps it first among the balloons.
-                string round = "aim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 1\naim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 1\n";
+                // Shooting only the balloon of the colour shown keeps it first among the balloons;
+                // a shot's damage equals a balloon's hp, so one shot pops it.
+                string round = "aim ObjPool/qiqiu(Clone)\nbutton trigger\nwait 2\n";
                 string output = host.Run(Start("Hot/Two/ShootBalloon", "Battle_ShootBalloon") + "wait 2.5\n" +
                     string.Concat(Enumerable.Repeat(round, 5)) +
                     "wait 1\nfind DefeatOrVictory/TitleTextImg\nclick DefeatOrVictory/backBtn/Button\nwait-scene Battle_ShootBalloon 5\n" +
@@ -139,6 +140,20 @@ namespace Game.Tests
                 Assert.Contains("> wait-scene Hall 5\nscene Hall", output);
                 Assert.Equal("i:2", host.PlayerPref(key));
                 AssertLevelTwoOpenAfterRestart(host, tile);
+            }
+        }
+
+        // The exit prompt cancelled and asked for again while it closes stays open, and leaves.
+        [Fact]
+        public void ShootMushroomExitPromptAskedAgainWhileClosingStaysOpen()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start(Shooting + "ShootMushroom", "Battle_ShootMushroom") + "wait 3\n" +
+                    "click Battle_ShootMushroomView/Back\nclick Battle_ShootMushroomView/Dialog/CancelBtnIma/CancelBtn\n" +
+                    "click Battle_ShootMushroomView/Back\nwait 1\nclick Battle_ShootMushroomView/Dialog/ConfirmBtnIma/ConfirmBtn\nwait-scene Hall 10\n", "--lang", "en");
+
+                Assert.Contains("> wait-scene Hall 10\nscene Hall", output);
             }
         }
 

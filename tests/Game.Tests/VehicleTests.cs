@@ -82,6 +82,21 @@ namespace Game.Tests
             }
         }
 
+        // The back button over the defeat panel opens the exit prompt with its own buttons.
+        [Fact]
+        public void FlyingSaucersExitPromptOpenedAfterADefeatAsksToLeave()
+        {
+            using (var host = new HostSession())
+            {
+                string o = Run(host, Start("Shooting", "Shooting/Normal/Viewport/Content/UltimateFrisbee", "Battle_FS") +
+                    "wait 0.5\nbutton trigger\nwait 70\nfind DialogView/VictoryDefeated/Defeated\nclick Battle_FSView/Exit\nwait 0.6\n" +
+                    "texts Battle_FSView/DialogView/ContentTxt\nfind DialogView/VictoryDefeated/Defeated\nclick DialogView/ConfirmBtnIma/ConfirmBtn\nwait-scene Hall\n");
+                Assert.Contains("ContentTxt: The game is running. Back to the hall?", o);
+                Assert.Contains("? no active object DialogView/VictoryDefeated/Defeated", o);
+                Assert.Contains("clicked GameMgr/2DRoot/ARCameraUI/UIRoot/Battle_FSView/DialogView/ConfirmBtnIma/ConfirmBtn", o);
+            }
+        }
+
         [Fact]
         public void OnBoardScoresEveryVehicleWithTheWeaponChosenAndLosesWithItsLife()
         {
@@ -147,11 +162,13 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 string o = Run(host, Start(null, "Hot/ScrollView/Viewport/Content/OceanFishing", "Battle_OceanFishing") +
-                    "wait 2\nbutton trigger\nwait 1\ntexts Gold/CurentGold\nbutton trigger\nwait 2.5\ntexts Gold/CurentGold\n" +
+                    "wait 2\nbutton trigger\nwait 1\ntexts Gold/CurentGold\nbutton trigger\nwait 2.5\ntexts Gold/CurentGold\ntree Battle_OceanFishingMgr 1\n" +
                     Shots(4, "xiaochouyu(Clone)", "xiaohuangyu(Clone)", "hetun(Clone)", "haigui(Clone)") + "texts Gold/TargetGold\n" +
                     "wait-text You failed 100\nwait 1\nbutton trigger\nwait-scene Hall\nfind HallView\n");
                 string[] scores = o.Split('\n').Where(l => l.Contains("CurentGold/score")).ToArray();
                 Assert.Equal(scores[0], scores[1]);
+                // The last name of an entry is spawned too.
+                Assert.Matches(@"  (denglongyu|tianshiyu|jianyu)\(Clone\) \[BoxCollider, FishController\]", o);
                 Assert.True(int.Parse(o.Split('\n').Last(l => l.Contains("TargetGold/score: ")).Split(' ').Last()) > 100);
                 Assert.Contains("shown: You failed", o);
                 Assert.EndsWith("found GameMgr/2DRoot/UICameraUI/UIRoot/HallView\n", o);
