@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The adventure games of issue 13, each from its hall tile: level 1 won (saved, and still
+    // The adventure games, each from its hall tile: level 1 won (saved, and still
     // unlocked when the program starts again), level 2 started by the trigger and lost, back to the
     // hall.
     public class AdventureTests
@@ -53,7 +53,7 @@ namespace Game.Tests
                 "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
         }
 
-        // A level past the third (issue 20): with level 3 unlocked, level 3 is won and the trigger
+        // A level past the third: with level 3 unlocked, level 3 is won and the trigger
         // starts level 4, which plays to its result.
         [Fact]
         public void SkiingAdventureGoesOnFromTheThirdLevelToTheFourth()
