@@ -94,7 +94,7 @@ namespace LanvoNor
             return IPAddress.IsLoopback(IPAddress.Parse(sendAddress)) ? IPAddress.Loopback : IPAddress.Any;
         }
 
-        IPEndPoint epSenderaa;
+        IPEndPoint senderIpEndPoint;
         /// <summary>
         /// Runs on a socket callback thread, not Unity's main thread. Only queue data here and
         /// leave Unity calls to Update.
@@ -107,14 +107,14 @@ namespace LanvoNor
             {
 
                 int receivedLength = serverSocket.EndReceiveFrom(iar, ref epSender);
-                epSenderaa = (IPEndPoint)epSender;
+                senderIpEndPoint = (IPEndPoint)epSender;
                 byte[] buffer = new byte[receivedLength];
                 Array.Copy(ReceiveData, buffer, receivedLength);
 
                 // Payload and address are appended together, so msgList[i] and msgIpList[i] stay
                 // paired.
                 msgDist.msgList.Add(buffer);
-                msgDist.msgIpList.Add(epSenderaa.Address.ToString());
+                msgDist.msgIpList.Add(senderIpEndPoint.Address.ToString());
                 
                 // Re-arms the receive. Without this, no later datagram is read.
                 serverSocket.BeginReceiveFrom(ReceiveData, 0, ReceiveData.Length, SocketFlags.None, ref epSender, new AsyncCallback(ReceiveFromClients), epSender);
