@@ -146,13 +146,6 @@ namespace LanvoNor
         public void Send(byte[] dataStr)
         {
             
-            ByteBuffer oBuff = new ByteBuffer(dataStr);
-            
-            Int16 msgID = oBuff.ReadShort();
-            int typeId = oBuff.ReadInt();
-            byte[] protoBuf = oBuff.ReadBytes();
-            RoomItem roomItem = PackCodec.Deserialize<RoomItem>(protoBuf);
-
             byte[] bytepAccountData = dataStr;
             // The packet is sent unchanged to the broadcast endpoint.
             client.Send(bytepAccountData, bytepAccountData.Length, endpoint);
@@ -165,10 +158,7 @@ namespace LanvoNor
         /// <param name="pbuf"></param>
         public void SendByte(int typeId, IExtensible pbuf)
         {
-            RoomItem roomItemd = (RoomItem)pbuf;
             byte[] protoBuf = PackCodec.Serialize<IExtensible>(pbuf);
-
-            RoomItem roomItem = PackCodec.Deserialize<RoomItem>(protoBuf);
 
             ByteBuffer oBuff = new ByteBuffer();
             oBuff.WriteInt(typeId);
@@ -195,8 +185,6 @@ namespace LanvoNor
             // The listener is registered under typeId before sending, so it is in place when a
             // reply with that typeId is dispatched in Update.
             msgDist.AddOnceListener(typeId, cb);
-
-            RoomItem roomItem = PackCodec.Deserialize<RoomItem>(protoBuf);
 
             byte[] bytepAccountData = this.WriteMessage(oBuff.ToBytes());
 
