@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.AI;
-using Phy = DG.Tweening.DOTweenPath;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
@@ -585,9 +584,9 @@ public class Battle_BearRunMediator : Mediatorx
     {
         isGaming = true;
         //game开始
-        Phy innerC = GameObject.Find("RouteInner").GetComponent<Phy>();
-        Phy outerC = GameObject.Find("RouteOuter").GetComponent<Phy>();
-        Phy bearC = GameObject.Find("RouteBear").GetComponent<Phy>();
+        DOTweenPath innerC = GameObject.Find("RouteInner").GetComponent<DOTweenPath>();
+        DOTweenPath outerC = GameObject.Find("RouteOuter").GetComponent<DOTweenPath>();
+        DOTweenPath bearC = GameObject.Find("RouteBear").GetComponent<DOTweenPath>();
         float bearSpeed = _proxy.LevelBoard.bearSpeed;
         // Creatures must close chaseDistance within chaseTime, so their speed is the bear's speed
         // plus that gap rate. Example: bearSpeed 2, chaseDistance 30, chaseTime 60 gives orcSpeed
