@@ -37,10 +37,10 @@ public class Battle_ChristmasGiftMediator : Mediatorx
     private bool isGuildOpen = false;
     private int guildIndex = 1;
     Ticker _timer;
-    PasserbyController pbc;
-    VillainController vc;
+    PasserbyController passerbyController;
+    VillainController villainController;
     Transform mainCamera;
-    GiftGunController ggc;
+    GiftGunController giftGunController;
     bool isCanSquat;
     public Battle_ChristmasGiftMediator(string mediatorName, object obj)
       : base(mediatorName, obj)
@@ -196,13 +196,13 @@ public class Battle_ChristmasGiftMediator : Mediatorx
             Debug.Log(body.name + " Rob Done");
             Transform popTarget = body.GetComponent<BadWalkerController>().CurRobTarget;
             if (popTarget != null) {
-              pbc.RichPasser.Remove(popTarget.gameObject);
+              passerbyController.RichPasser.Remove(popTarget.gameObject);
               // A successful robbery takes back one heart's worth of the bar.
               _view.AddHeart(-heartOffset);
             }
             // 抢完这个人，这个人消失了，再去看看还有没有其他值得抢的人
-            if (pbc.RichPasser.Count > 0) {
-              foreach (var item in pbc.RichPasser) {
+            if (passerbyController.RichPasser.Count > 0) {
+              foreach (var item in passerbyController.RichPasser) {
                 Debug.Log(item.name);
               }
               body.GetComponent<BadWalkerController>().Rob(ChooseRobTarget(body));
@@ -216,14 +216,14 @@ public class Battle_ChristmasGiftMediator : Mediatorx
           }
         case "ASK_ROB": {
             GameObject body = (GameObject)notification.Body;
-            if (pbc.RichPasser.Count > 0) {
+            if (passerbyController.RichPasser.Count > 0) {
               body.GetComponent<BadWalkerController>().Rob(ChooseRobTarget(body));
             }
             break;
           }
         case "ADD_RICHPASSER": {
             GameObject go = (GameObject)notification.Body;
-            pbc.RichPasser.Add(go);
+            passerbyController.RichPasser.Add(go);
             break;
           }
         case "SHOW_HP": {
@@ -254,7 +254,7 @@ public class Battle_ChristmasGiftMediator : Mediatorx
     private GameObject ChooseRobTarget(GameObject robber) {
       // Callers must check RichPasser.Count > 0 first, because arr[0] needs at least one entry.
       // The nearest passer wins, and ties keep the lower index.
-      GameObject[] arr = pbc.RichPasser.ToArray();
+      GameObject[] arr = passerbyController.RichPasser.ToArray();
       float minDis = Vector3.Distance(robber.transform.position, arr[0].transform.position);
       int index = 0;
       for (int i = 0; i < arr.Length; i++) {
@@ -266,19 +266,19 @@ public class Battle_ChristmasGiftMediator : Mediatorx
       }
       GameObject obj = arr[index];
       // The chosen passer leaves RichPasser, so no other robber can pick the same target.
-      pbc.RichPasser.Remove(obj);
+      passerbyController.RichPasser.Remove(obj);
       Debug.Log("选中的抢劫对象是：" + obj.name);
       return obj;
     }
 
     private void TriggerOn()
     {
-        ggc.Shot();
+        giftGunController.Shot();
     }
 
     private void TriggerRelease()
     {
-      ggc.StopShooting();
+      giftGunController.StopShooting();
     }
 
     private IEnumerator WaitToRun(float time, UnityAction action)
@@ -358,9 +358,9 @@ public class Battle_ChristmasGiftMediator : Mediatorx
         psv[i] = Battle_ChristmasGiftMgr.Instance.transform.Find("PathsVillain").GetChild(i);
       }
       mainCamera = GameObject.FindWithTag("MainCamera").transform;
-      pbc = new PasserbyController(ps, _proxy.LevelBoard.passerbyNum, _proxy.LevelBoard.passerGiftTarget, _proxy.LevelBoard.passTime, _proxy.LevelBoard.passSpeed);
-      vc = new VillainController(psv, _proxy.LevelBoard.spawners);
-       ggc = mainCamera.Find("GiftGun").GetComponent<GiftGunController>();
+      passerbyController = new PasserbyController(ps, _proxy.LevelBoard.passerbyNum, _proxy.LevelBoard.passerGiftTarget, _proxy.LevelBoard.passTime, _proxy.LevelBoard.passSpeed);
+      villainController = new VillainController(psv, _proxy.LevelBoard.spawners);
+       giftGunController = mainCamera.Find("GiftGun").GetComponent<GiftGunController>();
      
       // Only level 1 shows the guide. Later levels start by themselves after 0.5 s.
       if (_proxy.NowLevel == 1) {
@@ -418,8 +418,8 @@ public class Battle_ChristmasGiftMediator : Mediatorx
     }
 
     private void GameStart() {
-      pbc.Start();
-      vc.Start();
+      passerbyController.Start();
+      villainController.Start();
       isGaming = true;
       // The current yaw is cancelled out, so the camera faces the scene's forward direction at
       // start whatever way the device points.
@@ -445,11 +445,11 @@ public class Battle_ChristmasGiftMediator : Mediatorx
       isGaming = false;
       if (_timer != null)
         Timer.Instance.CancelTimer(_timer.Tid);
-      if (pbc != null)
-        pbc.Stop();
-      if (vc != null)
-        vc.Stop();
-      ggc.StopShooting();
+      if (passerbyController != null)
+        passerbyController.Stop();
+      if (villainController != null)
+        villainController.Stop();
+      giftGunController.StopShooting();
     }
 
     private void Victory() {
