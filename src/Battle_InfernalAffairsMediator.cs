@@ -196,7 +196,7 @@ public class Battle_InfernalAffairsMediator : Mediatorx
                 break;
             case "DESTROY_ENEMY":
                 GameObject go = (GameObject) notification.Body;
-                tgc.Recycle(go);
+                tagController.Recycle(go);
                 break;
             case "GETSCORE":
                 int score = (int) notification.Body;
@@ -479,7 +479,7 @@ public class Battle_InfernalAffairsMediator : Mediatorx
         SetTimer(_proxy.LevelBoard.gameTime);
         // Each tick of this timer calls Fresh, which speeds up the ball and tightens mark spacing.
         _roundTimerID = Timer.Instance.AddScaleTimer(_proxy.LevelBoard.freshTime, 30,
-            _proxy.LevelBoard.freshTime, id => { tgc.Fresh(); }).Tid;
+            _proxy.LevelBoard.freshTime, id => { tagController.Fresh(); }).Tid;
         Generate();
     }
 
@@ -535,7 +535,7 @@ public class Battle_InfernalAffairsMediator : Mediatorx
 
         void TimeOut()
     {
-        tgc.Stop();
+        tagController.Stop();
 
         GameStop();
     }
@@ -933,30 +933,30 @@ public class Battle_InfernalAffairsMediator : Mediatorx
 
         // The object named "1" is the spinning ball. Its transform is passed to Init, which also
         // finds the Marks child under it.
-        tgc = GameObject.Find("1").AddComponent<TagController>();
+        tagController = GameObject.Find("1").AddComponent<TagController>();
 
         firePoint = Battle_InfernalAffairsMgr.Instance.transform.Find("FirePoint");
 
-        tgc.Init(GameObject.Find("1").transform);
+        tagController.Init(GameObject.Find("1").transform);
 
-        tgc.BallRotIncrement = _proxy.LevelBoard.BallRotIncrement;
-        tgc.BallRotMaxSpeed = _proxy.LevelBoard.BallRotMaxSpeed;
+        tagController.BallRotIncrement = _proxy.LevelBoard.BallRotIncrement;
+        tagController.BallRotMaxSpeed = _proxy.LevelBoard.BallRotMaxSpeed;
         // The MarkInterval setter also derives rotInterval, so assign it through the property, not
         // the field.
-        tgc.MarkInterval = _proxy.LevelBoard.MarkInterval;
-        tgc.MarkIntervalDecrement = _proxy.LevelBoard.MarkIntervalDecrement;
-        tgc.MarkMinInterval = _proxy.LevelBoard.MarkMinInterval;
-        tgc.ThiefRatio = _proxy.LevelBoard.ThiefRatio;
+        tagController.MarkInterval = _proxy.LevelBoard.MarkInterval;
+        tagController.MarkIntervalDecrement = _proxy.LevelBoard.MarkIntervalDecrement;
+        tagController.MarkMinInterval = _proxy.LevelBoard.MarkMinInterval;
+        tagController.ThiefRatio = _proxy.LevelBoard.ThiefRatio;
         // Speed is set after the other values, and its setter builds rotVec, which Play's loop
         // uses from the first frame.
-        tgc.BallRotSpeed = _proxy.LevelBoard.BallRotSpeed;
-        tgc.Play();
+        tagController.BallRotSpeed = _proxy.LevelBoard.BallRotSpeed;
+        tagController.Play();
     }
 
     private float timeIncrement;
     private float timeDecrement;
 
-    TagController tgc;
+    TagController tagController;
     private bool isShooted = false;
     private int comboNum = 0;
 
