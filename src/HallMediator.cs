@@ -24,7 +24,7 @@ public class HallMediator : Mediatorx
 
     private bool mIsFirstIn;
 
-    private DialogView vi;
+    private DialogView firstRunDialog;
 
     private bool hightFrameSwitch;
     private bool isShow;
@@ -187,7 +187,7 @@ public class HallMediator : Mediatorx
             // With a loop count of -1 the yoyo pulse runs until DOKill in the dialog callback
             // stops it.
             mHallView.HightFrameBtn.image.DOBlendableColor(new Color(1, 1, 1, 1), 0.5f).SetLoops(-1, LoopType.Yoyo);
-            vi = UIManager.Instance.ShowUI(UIViewID.DIALOG_WINDOW) as DialogView;
+            firstRunDialog = UIManager.Instance.ShowUI(UIViewID.DIALOG_WINDOW) as DialogView;
 
 
             // The tip text reports the current high-frame setting through the openStr or closeStr
@@ -210,7 +210,7 @@ public class HallMediator : Mediatorx
                     mHallView.HightFrameBtn.image.color = new Color(0.5f, 0.5f, 0.5f, 1);
                 }
             };
-            vi.VO = vo;
+            firstRunDialog.VO = vo;
         }
 
         ExternalConnectionScripts.Instance.BackHall(false);
@@ -454,8 +454,8 @@ public class HallMediator : Mediatorx
                     if (mIsFirstIn)
                     {
                         mIsFirstIn = false;
-                        if (vi != null)
-                            vi.DialogBtn(2);
+                        if (firstRunDialog != null)
+                            firstRunDialog.DialogBtn(2);
                     }
                     else
                         SetTestStr("扳机键-按下：OnTriggerPressed()");
