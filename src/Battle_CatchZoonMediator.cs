@@ -274,7 +274,7 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
             return;
         }
         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
-        DialogView ba = UIManager.Instance.ShowUI(UIViewID.DIALOG_WINDOW, null) as DialogView;
+        DialogView dialogView = UIManager.Instance.ShowUI(UIViewID.DIALOG_WINDOW, null) as DialogView;
 
         DialogVO diablog = new DialogVO
         {
@@ -295,9 +295,9 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
             }
         };
 
-        if (ba != null)
+        if (dialogView != null)
         {
-            ba.VO = diablog;
+            dialogView.VO = diablog;
         }
         // The trigger stays disabled while the exit dialog is open.
         ExternalConnectionScripts.Instance.canTrigger = false;
