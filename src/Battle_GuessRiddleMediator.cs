@@ -126,8 +126,8 @@ public class Battle_GuessRiddleMediator : Mediatorx
         // Guild_CLOSE notification.
         if (m_GuessRiddleProxy.LevelBoard.isShowGuild)
         {
-            GuildProxy ctp = Facadex.Instance.RetrieveProxy("GUILD_PROXY") as GuildProxy;
-            ctp.NowGame = m_GuessRiddleProxy.LevelBoard.isShowGuildPosition;
+            GuildProxy guildProxy = Facadex.Instance.RetrieveProxy("GUILD_PROXY") as GuildProxy;
+            guildProxy.NowGame = m_GuessRiddleProxy.LevelBoard.isShowGuildPosition;
             UIManager.Instance.ShowUI(UIViewID.GUILD_VIEW, null);
         }
         else
