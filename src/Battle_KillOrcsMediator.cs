@@ -602,8 +602,8 @@ public class Battle_KillOrcsMediator : Mediatorx
     #region Boss出现动画
     void BossAppearce()
     {
-        Transform bp = GameObject.Find("men").transform;
-        bp.GetComponent<Animation>().Play("doorDown");
+        Transform door = GameObject.Find("men").transform;
+        door.GetComponent<Animation>().Play("doorDown");
     }
 
     IEnumerator ShowTips()
