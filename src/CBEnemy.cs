@@ -16,7 +16,7 @@ public class CBEnemy : MonoBehaviour
     /// </summary>
     private int maxHp;
     private float moveSpeed;
-    private static int nn = 0;
+    private static int bulletHits = 0;
     private float enemyStay;
     public float EnemyStay
     {
@@ -59,8 +59,8 @@ public class CBEnemy : MonoBehaviour
     {
         if( other.tag == "Bullet" )
         {
-            // nn is static, so it counts bullet hits across all enemies.
-            nn++;
+            // bulletHits is static, so it counts bullet hits across all enemies.
+            bulletHits++;
             HP -= other.GetComponent<CBWeapon>().Damage;
             FxAudioSystem.Instance.PlayAudio( FilesManager.Instance.GetFile<AudioClip>( "WEAPONHIT" ) );
         }
