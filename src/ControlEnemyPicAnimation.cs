@@ -27,9 +27,9 @@ public class ControlEnemyPicAnimation {
     /// tempyNums needs at least three entries: [0] sets _SizeX, [1] sets _SizeY and [2] sets
     /// _Speed. Reading renderer.material gives this renderer its own material copy.
     /// </summary>
-    private static void SetMaterial(Texture aa, int[] tempyNums, Transform changeTexTF) {
+    private static void SetMaterial(Texture texture, int[] tempyNums, Transform changeTexTF) {
         temptMeshRenderer = changeTexTF.GetComponent<MeshRenderer>();
-        temptMeshRenderer.material.mainTexture = aa;
+        temptMeshRenderer.material.mainTexture = texture;
         temptMeshRenderer.material.SetFloat("_Speed", tempyNums[2]);
         temptMeshRenderer.material.SetFloat("_SizeX", tempyNums[0]);
         temptMeshRenderer.material.SetFloat("_SizeY", tempyNums[1]);
