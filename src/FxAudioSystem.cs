@@ -148,18 +148,18 @@ public class FxAudioSystem
 
     IEnumerator PlayBGMusciList(AudioClip[] clip, bool loop)
     {
-        float tt = 0;
+        float elapsed = 0;
         do
         {
             foreach (var c in clip)
             {
-                tt = 0;
+                elapsed = 0;
                 _bgAudio.clip = c;
                 _bgAudio.Play();
-                while (tt < c.length)
+                while (elapsed < c.length)
                 {
                     yield return new WaitForSeconds(1);
-                    tt++;
+                    elapsed++;
                     if (breakMusciList) yield break;
                 }
             }
