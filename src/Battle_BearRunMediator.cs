@@ -603,7 +603,7 @@ public class Battle_BearRunMediator : Mediatorx
 
         // Place the bear on the first waypoint so the closed, endlessly looping path starts where
         // it stands.
-        _bear.position = (Vector3)bearC.wps[0];
+        _bear.position = bearC.wps[0];
         _bear.DOPath(bearC.wps.ToArray(), bearC.duration, PathType.CatmullRom, PathMode.Full3D, 10).SetOptions(true).SetLoops(-1).SetLookAt(0.01f).SetEase(Ease.Linear);
         _bear.GetComponent<Animator>().Play("running");
         // Indices below half go on the inner route and the rest on the outer one. Example: orcsNum
@@ -647,7 +647,7 @@ public class Battle_BearRunMediator : Mediatorx
             if (i < half)
             {
                 tempLoopTimes = 10;
-                go.transform.position = (Vector3)innerC.wps[0];
+                go.transform.position = innerC.wps[0];
                 // The tween delay equals the activation timer delay, so a creature starts moving
                 // when it appears.
                 go.transform.DOPath(innerC.wps.ToArray(), time1, PathType.CatmullRom, PathMode.Full3D, tempLoopTimes).SetOptions(true).SetLoops(-1).SetLookAt(0.01f).SetEase(Ease.Linear).SetDelay(time);
@@ -655,7 +655,7 @@ public class Battle_BearRunMediator : Mediatorx
             else
             {
                 tempLoopTimes = 11;
-                go.transform.position = (Vector3)outerC.wps[0];
+                go.transform.position = outerC.wps[0];
                 go.transform.DOPath(outerC.wps.ToArray(), time1, PathType.CatmullRom, PathMode.Full3D, tempLoopTimes).SetOptions(true).SetLoops(-1).SetLookAt(0.01f).SetEase(Ease.Linear).SetDelay(time);
             }
             // A pooled creature may already carry a sign from earlier use. Reuse it rather than

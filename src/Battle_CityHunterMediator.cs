@@ -149,7 +149,7 @@ public class Battle_CityHunterMediator : Mediatorx
                 // shown.
                 if (((CommonTips)notification.Body) == CommonTips.VICTORY && !playerDead && !_proxy.IsVictory)
                 {
-                    ((WeaponCrosshair)weaponManager.GetComponent<WeaponCrosshair>()).enabled = false;
+                    weaponManager.GetComponent<WeaponCrosshair>().enabled = false;
                     isGaming = false;
                     _proxy.IsVictory = true;
                     weaponManager.SendMessage("Fire", false);
@@ -162,12 +162,12 @@ public class Battle_CityHunterMediator : Mediatorx
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
                             _view.TipsVictoryTextImg.sprite =
-                                (Sprite)FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
+                                FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
                             _view.TipsVictoryTextImg.sprite =
-                                (Sprite)FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
+                                FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
                     }
                     else
@@ -178,12 +178,12 @@ public class Battle_CityHunterMediator : Mediatorx
                         if (GameMgr.Instance.GetLanguageInt() == 0)
                         {
                             _view.TipsVictoryTextImg.sprite =
-                                (Sprite)FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
+                                FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
                         else if (GameMgr.Instance.GetLanguageInt() == 1)
                         {
                             _view.TipsVictoryTextImg.sprite =
-                                (Sprite)FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
+                                FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
                     }
 
@@ -200,7 +200,7 @@ public class Battle_CityHunterMediator : Mediatorx
                     isGaming = false;
 
                     weaponManager.SendMessage("Fire", false, SendMessageOptions.DontRequireReceiver);
-                    ((WeaponCrosshair) weaponManager.GetComponent<WeaponCrosshair>()).enabled = false;
+                    weaponManager.GetComponent<WeaponCrosshair>().enabled = false;
                     _proxy.IsDefeat = true;
                 }
                 _view.ShowTips((CommonTips) notification.Body);
@@ -367,7 +367,7 @@ public class Battle_CityHunterMediator : Mediatorx
                 MoveRocker(MONORIGIN, MONORIGIN);
                 break;
             case "ON_JUMP":
-                FxAudioSystem.Instance.PlayAudio((AudioClip)FilesManager.Instance.GetFile<AudioClip>("JUMPAUDIO"));
+                FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("JUMPAUDIO"));
                 MoveJump(true);
                 break;
             case "ON_JUMP_UP":
@@ -459,7 +459,7 @@ public class Battle_CityHunterMediator : Mediatorx
         ExternalConnectionScripts.Instance.canTrigger = true;
 
         //BGMusic
-        FxAudioSystem.Instance.SetBGMusic((AudioClip)FilesManager.Instance.GetFile<AudioClip>("AGENTTASK_BG"), true);
+        FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>("AGENTTASK_BG"), true);
 
         //实例化
         bufferPool = Battle_CityHunterMgr.Instance.bufferPool;
@@ -617,7 +617,7 @@ public class Battle_CityHunterMediator : Mediatorx
 
     private void JumpDown()
     {
-        FxAudioSystem.Instance.PlayAudio((AudioClip)FilesManager.Instance.GetFile<AudioClip>("JUMPAUDIO"));
+        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("JUMPAUDIO"));
         MoveJump(true);
     }
 
@@ -646,7 +646,7 @@ public class Battle_CityHunterMediator : Mediatorx
         // clears the flag so the next press can crouch again.
         if (!isCanSquat && isSquat)
         {
-            FxAudioSystem.Instance.PlayAudio((AudioClip) FilesManager.Instance.GetFile<AudioClip>("CROUCHAUDIO"));
+            FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("CROUCHAUDIO"));
             isCanSquat = true;
             motor.SetCrouch();
         }
@@ -818,7 +818,7 @@ public class Battle_CityHunterMediator : Mediatorx
         // During play it opens the confirm dialog and blocks the external trigger until Cancel or
         // Confirm.
         weaponManager.GetComponent<WeaponCrosshair>().enabled = false;
-        FxAudioSystem.Instance.PlayAudio((AudioClip)FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
+        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
         _view.ShowBack();
         ExternalConnectionScripts.Instance.canTrigger = false;
     }
@@ -828,7 +828,7 @@ public class Battle_CityHunterMediator : Mediatorx
     /// </summary>
     private void VictoryGameOver()
     {
-        FxAudioSystem.Instance.PlayAudio((AudioClip)FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
+        FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
         // On the final clear this leaves for the hall and resets IsTAS; otherwise it reloads this
         // scene at the already raised NowLevel.
         if (_proxy.IsTAS)

@@ -741,7 +741,7 @@ public class Battle_ColorMatchingMediator : Mediatorx
         RaycastHit target;
         // The ray is cast through the screen centre. Unity fills textureCoord only for
         // MeshCollider hits.
-        if(Physics.Raycast(Camera.main.ScreenPointToRay((Vector2)new Vector2(Screen.width / 2, Screen.height / 2)),out target))
+        if(Physics.Raycast(Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2)),out target))
         {
             float dis = Vector2.Distance(target.point, curBoardCenter);
             hitVec = target.point;

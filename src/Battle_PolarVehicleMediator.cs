@@ -871,16 +871,16 @@ public class Battle_PolarVehicleMediator : Mediatorx
             {
                 if ((xInput == 0) && (yInput == 0))
                 {
-                    m_Car.Move(mRocker.GetOutput().x, mRocker.GetOutput().y, (float)mRocker.GetOutput().y, 0f);
+                    m_Car.Move(mRocker.GetOutput().x, mRocker.GetOutput().y, mRocker.GetOutput().y, 0f);
                 }
                 else
                 {
-                    m_Car.Move(xInput, yInput, (float)yInput, 0f);
+                    m_Car.Move(xInput, yInput, yInput, 0f);
                 }
             }
             else
             {
-                m_Car.Move(xInput, yInput, (float)yInput, 0f);
+                m_Car.Move(xInput, yInput, yInput, 0f);
             }
 
         }
