@@ -209,7 +209,7 @@ public class BossWalkerController : WalkerController
                         StartCoroutine(BackCS());
                     }
                 }
-                ((MeshRenderer)hud.GetComponent<MeshRenderer>()).material.mainTextureOffset = new Vector2(1 - loveIndex / loveTarget, 0f);
+                hud.GetComponent<MeshRenderer>().material.mainTextureOffset = new Vector2(1 - loveIndex / loveTarget, 0f);
             }
         }
     }

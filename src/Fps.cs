@@ -51,6 +51,6 @@ public class Fps : MonoBehaviour
 
     public static long TickToMilliSec(long tick)
     {
-        return (long)(tick / TimeSpan.TicksPerMillisecond);
+        return tick / TimeSpan.TicksPerMillisecond;
     }
 }
