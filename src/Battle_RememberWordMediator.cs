@@ -254,7 +254,7 @@ public class Battle_RememberWordMediator : Mediatorx
         FxAudioSystem.Instance.SetBGMusic(FilesManager.Instance.GetFile<AudioClip>("REMEMBERWORD_BG"), true);
         view.FirePointImage.SetActive(rememberWordProxy.LevelBoard.isShowPoint);
         view.LevelText = rememberWordProxy.NowLevel;
-        view.ArithmeticNumStr.text = "0".ToString();
+        view.ArithmeticNumStr.text = "0";
         time = 0.0f;
         // Only LoseStar writes to this afterwards.
         rememberWordProxy.Star = _star;
