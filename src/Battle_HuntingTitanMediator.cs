@@ -988,7 +988,7 @@ public class Battle_HuntingTitanMediator : Mediatorx, PureMVC.Interfaces.IMediat
         // This is 0 or 1, matching the two BossBirth and BossState points.
         bossAppearPos = Random.Range(0, 2);
         // The boss is a new instance of the last template rather than a pooled object.
-        Transform titanMonster = GameObject.Instantiate(mMonsterObj[mMonsterObj.Length - 1].transform) as Transform;
+        Transform titanMonster = GameObject.Instantiate(mMonsterObj[mMonsterObj.Length - 1].transform);
         titanMonster.name = mMonsterObj[mMonsterObj.Length - 1].name;
         titanMonster.SetParent(mBossPar[bossAppearPos], false);
         titanMonster.Find("BoxCollider").gameObject.SetActive(true);

@@ -38,7 +38,7 @@ public class BufferPoolContorller
     public void Register(GameObject prefab, int count = 0,bool positionOri = false)
     {
         Queue<GameObject> queuePool = new Queue<GameObject>();
-        GameObject obj = GameObject.Instantiate(prefab) as GameObject;       
+        GameObject obj = GameObject.Instantiate(prefab);       
         obj.name = prefab.name;
         obj.transform.SetParent(prefabParent,positionOri);  
         // positionOri both keeps the world position when parenting and decides whether the first
@@ -98,7 +98,7 @@ public class BufferPoolContorller
         }
         else
         {
-            proObj = GameObject.Instantiate(mDicObj[objName]) as GameObject;
+            proObj = GameObject.Instantiate(mDicObj[objName]);
             // Instantiate appends "(Clone)" to the name; restoring it lets Recycle find this
             // object's queue.
             proObj.name = objName;                        

@@ -703,7 +703,7 @@ public class FpsWeaponScript:MonoBehaviour
             }
             else
             {
-                instantiatedProjectile = Instantiate(machineGun.bullet, Viewpoint, firePoint.rotation) as Transform;
+                instantiatedProjectile = Instantiate(machineGun.bullet, Viewpoint, firePoint.rotation);
             }
         }
         else
@@ -718,7 +718,7 @@ public class FpsWeaponScript:MonoBehaviour
             }
             else
             {
-                instantiatedProjectile = Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation) as Transform;
+                instantiatedProjectile = Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation);
             }
         }
 
@@ -955,7 +955,7 @@ public class FpsWeaponScript:MonoBehaviour
         }
         else
         {
-            instantiatedProjectile = Instantiate(grenadeLauncher.projectile.transform, firePoint.position, firePoint.rotation) as Transform;
+            instantiatedProjectile = Instantiate(grenadeLauncher.projectile.transform, firePoint.position, firePoint.rotation);
         }
 
         // A projectile from the pool may be asleep, so it is woken before its velocity is set.

@@ -84,7 +84,7 @@ public class HallMediator : Mediatorx
     private void IosHall()
     {
         mHallView.VideoPlane.GetComponent<RawImage>().texture = Resources.Load<Texture>("Prefab/Video/vp");
-        mHallView.VPlayer.clip = Resources.Load<VideoClip>("Prefab/Video/GameVideo") as VideoClip;
+        mHallView.VPlayer.clip = Resources.Load<VideoClip>("Prefab/Video/GameVideo");
         // The clip's first audio track plays through this added AudioSource. The source lives on
         // the player's GameObject, so it goes away with it.
         AudioSource source = mHallView.VPlayer.gameObject.AddComponent<AudioSource>();

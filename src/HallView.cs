@@ -323,7 +323,7 @@ public class HotPanel : MonoBehaviour
         // scroll tile.
         mTwoName="Prefab/UI/Hall/HallViewItem";
         cache=Resources.Load<GameObject>(mTwoName); 
-        GameObject go = GameObject.Instantiate(cache, mOne.transform) as GameObject;
+        GameObject go = GameObject.Instantiate(cache, mOne.transform);
         mAllItem.Add(go);
         // The tile is named after the game. The click handler sends btn.name, so the name is the
         // game id that gets chosen.
@@ -353,7 +353,7 @@ public class HotPanel : MonoBehaviour
         });
 
         // The second hot slot is filled exactly like the first, from GameName[1].
-        GameObject goTwo = GameObject.Instantiate(cache, mTwo.transform) as GameObject;
+        GameObject goTwo = GameObject.Instantiate(cache, mTwo.transform);
         mAllItem.Add(goTwo);
         goTwo.name = mHallProxy.ListLevelBoard[mNum].GameName[1];
         goTwo.GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>(mHallProxy.ListLevelBoard[mNum].GameName[1]);
@@ -390,7 +390,7 @@ public class HotPanel : MonoBehaviour
         //设置子级显示的物体
         for (int i = 2; i < mHallProxy.ListLevelBoard[mNum].GameName.Length; i++)
         {
-            GameObject go = GameObject.Instantiate(cache, mScrollContent.transform) as GameObject;
+            GameObject go = GameObject.Instantiate(cache, mScrollContent.transform);
             mAllItem.Add(go);
             go.name = mHallProxy.ListLevelBoard[mNum].GameName[i];
             go.GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>(mHallProxy.ListLevelBoard[mNum].GameName[i]);
