@@ -267,9 +267,6 @@ public class Battle_BearRunMediator : Mediatorx
                 MoveUpXRocker(MONORIGIN);
                 break;
             case NotificationConstant.SHOW_SCORE:
-                GameObject xx = notification.Body as GameObject;
-                Vector3 positon = Camera.main.WorldToScreenPoint(xx.transform.position);
-
                 break;
             case NotificationConstant.DESTROY_ENEMY:
                 //获取GameObject名字判断是否与currword一致
@@ -329,7 +326,6 @@ public class Battle_BearRunMediator : Mediatorx
         float add = 0.07f;
         float v = 0.4f;
         stone.gameObject.SetActive(true);
-        int midNum = allOrcs.Count / 2;
         // Requires at least two creatures. The stone starts 10 units above the second one.
         stone.position = allOrcs[1].transform.position + new Vector3(0, 10, 0);
         while (stone.position.y > 0.1f)
@@ -517,7 +513,6 @@ public class Battle_BearRunMediator : Mediatorx
                 }
             }
         }
-        GuildProxy guildProxy = Facadex.Instance.RetrieveProxy(Proxys.GUILD_PROXY) as GuildProxy;
         ButtonAddClik();
         _view.ShowGuild(guildIndex);
     }

@@ -187,7 +187,6 @@ public class Battle_ChristmasGiftMediator : Mediatorx
           break;
 
         case "DESTROY_ENEMY": {
-            GameObject go = (GameObject)notification.Body;
             break;
           }
           /* ------------------恶棍有关----------------- */

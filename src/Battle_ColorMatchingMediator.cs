@@ -743,7 +743,6 @@ public class Battle_ColorMatchingMediator : Mediatorx
         // MeshCollider hits.
         if(Physics.Raycast(Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2)),out target))
         {
-            float dis = Vector2.Distance(target.point, curBoardCenter);
             hitVec = target.point;
             Vector2 vec = target.textureCoord;
             vec.x *= screenTexture.width;
@@ -886,8 +885,6 @@ public class Battle_ColorMatchingMediator : Mediatorx
 
         celebratePar = GameObject.Find("Confetti - Star PS").GetComponent<ParticleSystem>();
         celebratePar.gameObject.SetActive(false);
-
-        GuildProxy guildProxy = Facadex.Instance.RetrieveProxy("GUILD_PROXY") as GuildProxy;
 
         ButtonAddClik();
 		_view.ShowGuild (guildIndex);

@@ -358,7 +358,6 @@ public class Battle_FruitShootMediator : Mediatorx
 
         _view.CustomScore.text=_fruitShootProxy.LevelBoard.CustomsScore.ToString();
         _view.LevelText.text = _fruitShootProxy.NowLevel.ToString();
-        Vector3 temp = UIManager.Instance.ARCamera.transform.forward;
         ExternalConnectionScripts.Instance.canTrigger = true;
 
 

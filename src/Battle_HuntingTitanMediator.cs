@@ -876,11 +876,9 @@ public class Battle_HuntingTitanMediator : Mediatorx, PureMVC.Interfaces.IMediat
     private void GetMonsterTra()
     {
         string parentStr = "LawnScene/BirthPlace/Moster/Monster";
-        string parentStr1 = string.Empty;
         string monsterPar = string.Empty;
         for (int i = 0; i < mMonsterPar.GetLength(0); i++)
         {
-            parentStr1 = parentStr + i.ToString() + "/";
             for (int j = 0; j < mMonsterPar.GetLength(1); j++)
             {
                 monsterPar = parentStr + i.ToString() + "/Monster" + j.ToString();

@@ -220,7 +220,7 @@ public class Battle_OBMediator : Mediatorx
                     planemove.MyScore = board.warcraftScore;
                     break;
                 case "ENEMYMAN":
-                    EnemyMoveControler move = temp.AddComponent<EnemyMoveControler>();
+                    temp.AddComponent<EnemyMoveControler>();
                     break;
             }
         }

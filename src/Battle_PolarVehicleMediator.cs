@@ -701,13 +701,11 @@ public class Battle_PolarVehicleMediator : Mediatorx
     private void GetMonsterTra()
     {
         string name = "LawnScene/BirthPlace/Moster/Monster";
-        string temnpname = string.Empty;
         string namezuhe = string.Empty;
         // Spawn points form a 4 × 7 grid named like "Monster2/Monster5" under the Moster node. A
         // missing child leaves a null entry.
         for (int i = 0; i < mMonsterPar.GetLength(0); i++)
         {
-            temnpname = name + i + "/";
             for (int j = 0; j < mMonsterPar.GetLength(1); j++)
             {
                 namezuhe = name + i + "/"+ "Monster" + j;

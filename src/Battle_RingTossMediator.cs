@@ -216,12 +216,12 @@ public class Battle_RingTossMediator : Mediatorx, IMediator
                     {
                         yield return new WaitForSeconds(mRingTossProxy.LevelBoard.tossAnimationRowTime[0] / 3);
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[0]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[0]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                     else
                     {
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[0]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[0]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                 }
             }
@@ -260,12 +260,12 @@ public class Battle_RingTossMediator : Mediatorx, IMediator
                     {
                         yield return new WaitForSeconds(mRingTossProxy.LevelBoard.tossAnimationRowTime[1] / 3);
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[1]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[1]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                     else
                     {
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[1]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[1]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                 }
             }
@@ -304,12 +304,12 @@ public class Battle_RingTossMediator : Mediatorx, IMediator
                     {
                         yield return new WaitForSeconds(mRingTossProxy.LevelBoard.tossAnimationRowTime[2] / 3);
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[2]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[2]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                     else
                     {
                         mTossNew[i].gameObject.SetActive(true);
-                        Tweener t = mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[2]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                        mTossNew[i].DOLocalMoveX(2 * mRingTossProxy.LevelBoard.tossAnimationSizeX, mRingTossProxy.LevelBoard.tossAnimationRowTime[2]).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                     }
                 }
             }

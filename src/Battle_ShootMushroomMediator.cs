@@ -318,8 +318,6 @@ public class Battle_ShootMushroomMediator : Mediatorx
         _view.CustomScore.text = _fruitShootProxy.LevelBoard.CustomsScore.ToString();
         _view.LevelText.text = _fruitShootProxy.NowLevel.ToString();
 
-        Vector3 tempCameraPos = new Vector3(UIManager.Instance.ARCamera.transform.forward.x,
-            UIManager.Instance.ARCamera.transform.forward.y, UIManager.Instance.ARCamera.transform.forward.z);
         ExternalConnectionScripts.Instance.canTrigger = true;
         ButtonAddClick();
         LoadParameters();

@@ -239,7 +239,6 @@ public class Battle_SkiingAdventureMediator : Mediatorx, IMediator
         snowManNum = _sdProxy.LevelBoard.SnowManNum;
         treeNum = _sdProxy.LevelBoard.TreeNum;
 
-        Transform rootTrans = SceneMgr.Instance.SceneNow.transform;
         skiRunwayPar = Battle_SkiingAdventureMgr.Instance.SkiRunwayPar;
         skiRunways = Battle_SkiingAdventureMgr.Instance.Runways;
         firePoint = Battle_SkiingAdventureMgr.Instance.FirePoint;
@@ -322,7 +321,7 @@ public class Battle_SkiingAdventureMediator : Mediatorx, IMediator
     /// </summary>
     private void LoadParameters()
     {
-        var t = GameMgr.Instance.SetGameCoroutine(ShowTips());
+        GameMgr.Instance.SetGameCoroutine(ShowTips());
     }
 
     /// <summary>

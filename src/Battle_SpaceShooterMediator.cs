@@ -359,7 +359,7 @@ public class Battle_SpaceShooterMediator : Mediatorx {
         // The skill starts as Protect. SkillAutoChange alternates it while the bar is full.
         nowSkill = SkillType.Protect;
         _view.SkillBarBtn.gameObject.SetActive(false);
-        Coroutine cor = GameMgr.Instance.SetGameCoroutine(ShowTips());
+        GameMgr.Instance.SetGameCoroutine(ShowTips());
         GameMgr.Instance.SetGameCoroutine(SkillAutoChange());
         isGaming = true;
     }
