@@ -1014,7 +1014,6 @@ public class ExternalConnectionScripts : MonoBehaviour
         }
         else
         {
-            byte[] responseData = www.downloadHandler.data;
             JsonData jd = JsonMapper.ToObject(www.downloadHandler.text);
             NetworkShowNewGameSuccess(jd);
         }
@@ -1033,8 +1032,6 @@ public class ExternalConnectionScripts : MonoBehaviour
         int newStatus = (int)jd["three"];
         newGameShowNet = newStatus;
         showGameNew = (string)jd["four"];
-
-        int version = versionUpdateNum;
 
         // The popup flags compare the server levels with the values stored in PlayerPrefs. The
         // button flags further down compare them with the build's own versionUpdateNum and

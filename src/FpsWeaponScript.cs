@@ -1107,7 +1107,7 @@ public class FpsWeaponScript:MonoBehaviour
         {
             firePoint.rotation = Quaternion.Euler(Random.insideUnitSphere * ShotGun.errorAngle) * transform.rotation;
 
-            Transform bullet = Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation) as Transform;
+            Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
         }
 
         firePoint.rotation = oldRotation;
@@ -1246,7 +1246,7 @@ public class FpsWeaponScript:MonoBehaviour
             // The hit object appears after delayTime, at the fire point placed before the wait.
             yield return new WaitForSeconds(knife.delayTime);
 
-            Transform projectile = Instantiate(knife.bullet, firePoint.position, firePoint.rotation) as Transform;
+            Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
 
 
             lastShot = Time.time;

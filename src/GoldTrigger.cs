@@ -80,7 +80,6 @@ public class GoldTrigger : MonoBehaviour
     /// </summary>
     IEnumerator FallHeight()
     {
-        float height = this.transform.localPosition.y + fallHeight;
         Rigidbody rig = transform.GetComponent<Rigidbody>();
         while (rig.velocity.y > fallSpeed)
         {
