@@ -308,24 +308,24 @@ public class Battle_AerialVehicleMediator : Mediatorx
                 MoveRockerYR(1);
                 break;
             case NotificationConstant.ON_LEFT_B:
-                MoveRockerXR(-1);
+                MoveRockerXR(MONLEFT);
                 break;
             case NotificationConstant.ON_RIGHT_B:
-                MoveRockerXR(1);
+                MoveRockerXR(MONRIGHT);
                 break;
             // ON_CHANGE_VIEW and CHANGE_WEAPON act as right-stick left and right. ON_JUMP and
             // ON_SQUAT act as right-stick up and down.
             case NotificationConstant.ON_CHANGE_VIEW:
-                MoveRockerXR(-1);
+                MoveRockerXR(MONLEFT);
                 break;
             case NotificationConstant.CHANGE_WEAPON:
-                MoveRockerXR(1);
+                MoveRockerXR(MONRIGHT);
                 break;
             case NotificationConstant.ON_CHANGE_VIEW_UP:
-                MoveUpXRockerB(0);
+                MoveUpXRockerB(MONORIGIN);
                 break;
             case NotificationConstant.CHANGE_WEAPON_UP:
-                MoveUpXRockerB(0);
+                MoveUpXRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_JUMP:
                 MoveRockerYR(-1);
@@ -336,37 +336,37 @@ public class Battle_AerialVehicleMediator : Mediatorx
             // A release zeroes the whole axis, so releasing one direction while the opposite is
             // held also clears it.
             case NotificationConstant.ON_UP_UP:
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_DOWN_UP:
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_LEFT_UP:
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_RIGHT_UP:
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_UPB_UP:
-                MoveUpYRockerB(0);
+                MoveUpYRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_DOWNB_UP:
-                MoveUpYRockerB(0);
+                MoveUpYRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_LEFTB_UP:
-                MoveUpXRockerB(0);
+                MoveUpXRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_RIGHTB_UP:
-                MoveUpXRockerB(0);
+                MoveUpXRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_JUMP_UP:
-                MoveUpYRockerB(0);
+                MoveUpYRockerB(MONORIGIN);
                 break;
             case NotificationConstant.ON_SQUAT:
                 MoveRockerYR(1);
                 break;
             case NotificationConstant.ON_SQUAT_UP:
-                MoveUpYRockerB(0);
+                MoveUpYRockerB(MONORIGIN);
                 break;
         }
     }

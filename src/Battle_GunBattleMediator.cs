@@ -388,16 +388,16 @@ public class Battle_GunBattleMediator : Mediatorx, IMediator
                 GuildClose();
                 break;
             case "ON_UP":
-                MoveUpYRocker(1);
+                MoveUpYRocker(MONUP);
                 break;
             case "ON_DOWN":
-                MoveUpYRocker(-1);
+                MoveUpYRocker(MONDOWN);
                 break;
             case "ON_LEFT":
-                MoveUpXRocker(-1);
+                MoveUpXRocker(MONLEFT);
                 break;
             case "ON_RIGHT":
-                MoveUpXRocker(1);
+                MoveUpXRocker(MONRIGHT);
                 break;
             case "ON_JUMP":
                 FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("JUMPAUDIO"));
@@ -419,16 +419,16 @@ public class Battle_GunBattleMediator : Mediatorx, IMediator
                     gunBattleScp.CallCmdOnFire(false);
                 break;
             case "ON_UP_UP":
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case "ON_DOWN_UP":
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case "ON_LEFT_UP":
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case "ON_RIGHT_UP":
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case "ON_JUMP_UP":
                 MoveJump(false);

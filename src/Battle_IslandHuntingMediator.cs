@@ -426,16 +426,16 @@ public class Battle_IslandHuntingMediator : Mediatorx, PureMVC.Interfaces.IMedia
             case "ON_UP_UP":
                 // Releasing either vertical button clears the whole vertical axis, even if the
                 // opposite button is still held.
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case "ON_DOWN_UP":
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case "ON_LEFT_UP":
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case "ON_RIGHT_UP":
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case "ON_JUMP_UP":
                 MoveJump(false);

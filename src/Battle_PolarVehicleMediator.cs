@@ -483,16 +483,16 @@ public class Battle_PolarVehicleMediator : Mediatorx
                 break;
             // Releasing one direction clears only its own axis, so the other axis keeps its value.
             case NotificationConstant.ON_UP_UP:
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_DOWN_UP:
-                MoveUpYRocker(0);
+                MoveUpYRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_LEFT_UP:
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case NotificationConstant.ON_RIGHT_UP:
-                MoveUpXRocker(0);
+                MoveUpXRocker(MONORIGIN);
                 break;
             case NotificationConstant.SHOOT_ON:
                 ShootOnMonster((GameObject)notification.Body);

@@ -396,30 +396,30 @@ public class Battle_TankBattleMediator : Mediatorx
 				GuildClose();
 				break;
 			case "ON_UP":
-				MoveUpYRocker(1f);
+				MoveUpYRocker(MONUP);
 				break;
 			case "ON_DOWN":
-				MoveUpYRocker(-1f);
+				MoveUpYRocker(MONDOWN);
 				break;
 			case "ON_LEFT":
-				MoveUpXRocker(-1f);
+				MoveUpXRocker(MONLEFT);
 				break;
 			case "ON_RIGHT":
-				MoveUpXRocker(1f);
+				MoveUpXRocker(MONRIGHT);
 				break;
 			case "TRIGGER_PRESSED_UP":
 				break;
 			case "ON_UP_UP":
-				MoveUpYRocker(0f);
+				MoveUpYRocker(MONORIGIN);
 				break;
 			case "ON_DOWN_UP":
-				MoveUpYRocker(0f);
+				MoveUpYRocker(MONORIGIN);
 				break;
 			case "ON_LEFT_UP":
-				MoveUpXRocker(0f);
+				MoveUpXRocker(MONORIGIN);
 				break;
 			case "ON_RIGHT_UP":
-				MoveUpXRocker(0f);
+				MoveUpXRocker(MONORIGIN);
 				break;
 			case "ON_LEFT_UP_DOWN":
 				// Diagonals use 0.7 per axis, so the length is sqrt(0.49 + 0.49) ≈ 0.99, about the
