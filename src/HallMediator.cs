@@ -455,7 +455,7 @@ public class HallMediator : Mediatorx
                     {
                         mIsFirstIn = false;
                         if (firstRunDialog != null)
-                            firstRunDialog.DialogBtn(2);
+                            firstRunDialog.DialogBtn(DialogView.IKNOWCALLBACK);
                     }
                     else
                         SetTestStr("扳机键-按下：OnTriggerPressed()");
