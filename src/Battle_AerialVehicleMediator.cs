@@ -192,21 +192,21 @@ public class Battle_AerialVehicleMediator : Mediatorx
                     if (mAerialVehicleProxy.NowLevel < mAerialVehicleProxy.ListLevelBoard.Count)
                     {
                         mAerialVehicleProxy.NowLevel = mAerialVehicleProxy.NowLevel + 1;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
 
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                         }
                     }
                     else
                     {
                         mAerialVehicleProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                         }
                     }
@@ -235,10 +235,10 @@ public class Battle_AerialVehicleMediator : Mediatorx
                     Timer.Instance.CancelTimer(timerTickID);
                     mAerialVehicleProxy.IsDefeat = true;
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                     }
                     if (!isNotOpenStar)

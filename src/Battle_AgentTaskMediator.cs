@@ -101,11 +101,11 @@ public class Battle_AgentTaskMediator : Mediatorx
                     if (_atProxy.NowLevel < 6)
                     {
                         _atProxy.NowLevel = _atProxy.NowLevel + 1;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG);
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG_ENGLISH);
                         }
@@ -113,11 +113,11 @@ public class Battle_AgentTaskMediator : Mediatorx
                     else
                     {
                         _atProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR);
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR_ENGLISH);
                         }

@@ -105,11 +105,11 @@ public class Battle_BasketballMediator : Mediatorx, IMediator
                     if (_baskstProxy.NowLevel < _baskstProxy.ListLevelBoard.Count)
                     {
                         _baskstProxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
@@ -117,11 +117,11 @@ public class Battle_BasketballMediator : Mediatorx, IMediator
                     else
                     {
                             _baskstProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
@@ -144,11 +144,11 @@ public class Battle_BasketballMediator : Mediatorx, IMediator
                     _baskstProxy.IsDefeat = true;
                     _view.TipsDefeatedNowkillEnemyNumValue = _baskstProxy.GetNowLevelBoards.basketballGoalNumber - _baskstProxy.NowGoalNum;
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         _view.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         _view.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }

@@ -109,11 +109,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                     if (_cbProxy.NowLevel < 12)
                     {
                         _cbProxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG);
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_VICTORYIMG_ENGLISH);
                         }
@@ -121,11 +121,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                     else
                     {
                         _cbProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR);
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_CLEAR_ENGLISH);
                         }
@@ -152,11 +152,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                     _view.CrossHair.gameObject.SetActive(false);
                     _view.Finger.gameObject.SetActive(false);
                     _cbProxy.IsDefeat = true;
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_DEFI);
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         _view.DialogDefeatOrVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>(FileID.TIP_DEFI_ENGLISH);
                     }

@@ -151,11 +151,11 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
                     if (mCatchZoonProxy.NowLevel < mCatchZoonProxy.ListLevelBoard.Count)
                     {
                         mCatchZoonProxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
@@ -163,11 +163,11 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
                     else
                     {
                         mCatchZoonProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
@@ -194,11 +194,11 @@ public class Battle_CatchZoonMediator : Mediatorx, IMediator
                     mView.TipsDefeatedNowkillEnemyNumValue = mPracticeScore;
                     mCatchZoonProxy.IsDefeat = true;
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }

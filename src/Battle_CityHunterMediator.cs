@@ -159,12 +159,12 @@ public class Battle_CityHunterMediator : Mediatorx
                         // unlock is the next level. VictoryGameOver then reloads this scene at
                         // that level.
                         _proxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite =
                                 FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite =
                                 FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
@@ -175,12 +175,12 @@ public class Battle_CityHunterMediator : Mediatorx
                         // On the last level NowLevel is not raised; IsTAS makes the next confirm
                         // go to the hall.
                         _proxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsVictoryTextImg.sprite =
                                 FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsVictoryTextImg.sprite =
                                 FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
@@ -539,7 +539,7 @@ public class Battle_CityHunterMediator : Mediatorx
         if (guildStrIndex % 2 == 0)
         {
             _view.GPlayerText.text = GameMgr.Instance.GetLanguage(_guildProxy.LevelBoard.guildStr[guildStrIndex]);
-            if (GameMgr.Instance.GetLanguageInt() == 1)
+            if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
             {
                 // With language 1, best-fit sizing is turned on so longer lines fit the box.
                 _view.GPlayerText.resizeTextForBestFit = true;
@@ -549,7 +549,7 @@ public class Battle_CityHunterMediator : Mediatorx
         else
         {
             _view.GBossText.text = GameMgr.Instance.GetLanguage(_guildProxy.LevelBoard.guildStr[guildStrIndex]);
-            if (GameMgr.Instance.GetLanguageInt() == 1)
+            if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
             {
                 _view.GBossText.resizeTextForBestFit = true;
             }

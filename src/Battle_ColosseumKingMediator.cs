@@ -155,11 +155,11 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
 						_proxy.NowLevel++;
                         // Only language values 0 and 1 set a sprite. Any other value leaves the
                         // previous sprite in place.
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
@@ -167,11 +167,11 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
 					else
 					{
 						_proxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
@@ -194,11 +194,11 @@ public class Battle_ColosseumKingMediator : Mediatorx, IMediator
                     _proxy.IsDefeat = true;
                     // Clears movement so the character stops once defeat is shown.
                     controller.inputHV = Vector2.zero;
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }

@@ -987,10 +987,10 @@ public class Battle_DoArithmeticMediator : Mediatorx, IMediator
                         _doArithmeticProxy.NowLevel++;
 
 
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                         }
 
@@ -999,10 +999,10 @@ public class Battle_DoArithmeticMediator : Mediatorx, IMediator
                     {
 
                         _doArithmeticProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                         }
                     }
@@ -1038,10 +1038,10 @@ public class Battle_DoArithmeticMediator : Mediatorx, IMediator
                     _doArithmeticProxy.IsDefeat = true;
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
 
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                     }
 

@@ -109,11 +109,11 @@ public class Battle_FruitShootMediator : Mediatorx
                     if (_fruitShootProxy.NowLevel < 6)
                     {//是VICTORY
                         _fruitShootProxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
@@ -123,14 +123,14 @@ public class Battle_FruitShootMediator : Mediatorx
                     else//通关
                     {
                         _fruitShootProxy.IsTAs = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
 
 
                                 _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                             
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
@@ -166,11 +166,11 @@ public class Battle_FruitShootMediator : Mediatorx
                     _view.CrossHair.gameObject.SetActive(false);
                     _fruitShootProxy.IsDefeate = true;
                     isGameing = false;
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }

@@ -200,11 +200,11 @@ public class Battle_GolfPlayMediator : Mediatorx
 						mGolfPlayProxy.NowLevel ++;
 						// Only language 0 and 1 set a sprite; any other value leaves the current
 						// sprite.
-						if(GameMgr.Instance.GetLanguageInt() == 0)
+						if(GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
 						}
-						else if(GameMgr.Instance.GetLanguageInt() == 1)
+						else if(GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
 						}
@@ -212,11 +212,11 @@ public class Battle_GolfPlayMediator : Mediatorx
 					else
 					{
 						mGolfPlayProxy.IsTAS = true;
-						if(GameMgr.Instance.GetLanguageInt() == 0)
+						if(GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
 						}
-						else if(GameMgr.Instance.GetLanguageInt() == 1)
+						else if(GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
 						}
@@ -253,11 +253,11 @@ public class Battle_GolfPlayMediator : Mediatorx
 
 					FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
 
-					if(GameMgr.Instance.GetLanguageInt() == 0)
+					if(GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 					{
 						mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
 					}
-					else if(GameMgr.Instance.GetLanguageInt() == 1)
+					else if(GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 					{
 						mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
 					}

@@ -345,12 +345,12 @@ public class Battle_GuessRiddleMediator : Mediatorx
                 // Removes the first entry with this value, not the item at this index. After this
                 // the list holds m_AnswerNum - 1 entries.
                 m_AnswerList.Remove(randomInt);
-                if (GameMgr.Instance.GetLanguageInt() == 0)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                 {
                     m_View.RiddleStr.text = m_GuessRiddleProxy.LevelBoard.riddle[randomInt];
                     m_View.AnswerStr.text = m_GuessRiddleProxy.LevelBoard.answer[randomInt];
                 }
-                else if (GameMgr.Instance.GetLanguageInt() == 1)
+                else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     m_View.RiddleStr.text = m_GuessRiddleProxy.LevelBoard.riddleEnglish[randomInt];
                     m_View.AnswerStr.text = m_GuessRiddleProxy.LevelBoard.answerEnglish[randomInt];
@@ -517,12 +517,12 @@ public class Battle_GuessRiddleMediator : Mediatorx
         yield return new WaitForSeconds(0.6f);
         // Shows the riddle for the fish picked in SupplyFish. m_FishRight indexes the riddle and
         // answer arrays in parallel with fishNames.
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             m_View.RiddleStr.text = m_GuessRiddleProxy.LevelBoard.riddle[m_FishRight];
             m_View.AnswerStr.text = m_GuessRiddleProxy.LevelBoard.answer[m_FishRight];
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             m_View.RiddleStr.text = m_GuessRiddleProxy.LevelBoard.riddleEnglish[m_FishRight];
             m_View.AnswerStr.text = m_GuessRiddleProxy.LevelBoard.answerEnglish[m_FishRight];

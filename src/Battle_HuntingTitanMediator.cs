@@ -329,11 +329,11 @@ public class Battle_HuntingTitanMediator : Mediatorx, PureMVC.Interfaces.IMediat
                             mHuntingTitanProxy.NowLevel = mHuntingTitanProxy.NowLevel + 1;
                             // Only language values 0 and 1 set a sprite. Any other value leaves
                             // the current sprite unchanged.
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                             }
@@ -341,11 +341,11 @@ public class Battle_HuntingTitanMediator : Mediatorx, PureMVC.Interfaces.IMediat
                         else
                         {
                             mHuntingTitanProxy.IsTAS = true;
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                             }
@@ -380,11 +380,11 @@ public class Battle_HuntingTitanMediator : Mediatorx, PureMVC.Interfaces.IMediat
 
                         weaponManager.SendMessage("Fire", false);
                         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                         }

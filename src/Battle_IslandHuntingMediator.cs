@@ -308,11 +308,11 @@ public class Battle_IslandHuntingMediator : Mediatorx, PureMVC.Interfaces.IMedia
 						mIslandHuntingProxy.NowLevel += 1;
 						// Only language values 0 and 1 set a sprite; any other value leaves the
 						// current one.
-						if (GameMgr.Instance.GetLanguageInt()==0)
+						if (GameMgr.Instance.GetLanguageInt()==GameMgr.CH)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
 						}
-						else if (GameMgr.Instance.GetLanguageInt()==1)
+						else if (GameMgr.Instance.GetLanguageInt()==GameMgr.EN)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
 						}
@@ -321,11 +321,11 @@ public class Battle_IslandHuntingMediator : Mediatorx, PureMVC.Interfaces.IMedia
 					else
 					{
 						mIslandHuntingProxy.IsTAS = true;
-						if (GameMgr.Instance.GetLanguageInt()==0)
+						if (GameMgr.Instance.GetLanguageInt()==GameMgr.CH)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
 						}
-						else if (GameMgr.Instance.GetLanguageInt()==1)
+						else if (GameMgr.Instance.GetLanguageInt()==GameMgr.EN)
 						{
 							mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
 						}

@@ -141,11 +141,11 @@ public class Battle_KillOrcsMediator : Mediatorx
                     {
                         //胜利！
                         _proxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             
                         }
@@ -154,11 +154,11 @@ public class Battle_KillOrcsMediator : Mediatorx
                     {
                         _proxy.IsTAS = true;
                         //恭喜你通关了！
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             
                         }
@@ -180,11 +180,11 @@ public class Battle_KillOrcsMediator : Mediatorx
                     
                     _proxy.IsDefeat = true;
                     //遗憾挑战失败！
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                             
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                             
                     }

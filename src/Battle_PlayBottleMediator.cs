@@ -99,18 +99,18 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 												if (_boProxy.NowLevel < (_boProxy.ListLevelBoard.Count))
 												{
 														_boProxy.NowLevel += 1;
-														if (GameMgr.Instance.GetLanguageInt() == 0)
+														if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 																_view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
-														else if (GameMgr.Instance.GetLanguageInt() == 1)
+														else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 																_view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
 												}
 												else
 												{
 														
 														_boProxy.IsTAS = true;
-														if (GameMgr.Instance.GetLanguageInt() == 0)
+														if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 																_view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
-														else if (GameMgr.Instance.GetLanguageInt() == 1)
+														else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 																_view.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
 												}
 												// This runs after NowLevel was advanced, so the
@@ -132,9 +132,9 @@ public class Battle_PlayBottleMediator : Mediatorx, IMediator
 												_view.TipsDefeateNowkillEnemyNumValue = _boProxy.GetNowLevelBoards.bottleNumber - _boProxy.NowBottleNum;
 												_boProxy.IsDefeat = true;
 												FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
-												if (GameMgr.Instance.GetLanguageInt() == 0)
+												if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
 														_view.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
-												else if (GameMgr.Instance.GetLanguageInt() == 1)
+												else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 														_view.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
 
 										}

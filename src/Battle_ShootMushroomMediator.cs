@@ -96,12 +96,12 @@ public class Battle_ShootMushroomMediator : Mediatorx
                             _fruitShootProxy.NowLevel++;
                             // Language 0 and 1 each pick their own sprite. Any other value leaves
                             // the previous sprite in place.
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 _view.TipsTitleTxtImg.sprite =
                                     FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 _view.TipsTitleTxtImg.sprite =
                                     FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
@@ -112,12 +112,12 @@ public class Battle_ShootMushroomMediator : Mediatorx
                         else
                         {
                             _fruitShootProxy.IsTAs = true;
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 _view.TipsTitleTxtImg.sprite =
                                     FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 _view.TipsTitleTxtImg.sprite =
                                     FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
@@ -148,11 +148,11 @@ public class Battle_ShootMushroomMediator : Mediatorx
                         Timer.Instance.CancelTimer(timerTickID);
                         _fruitShootProxy.IsDefeate = true;
                         isGameing = false;
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.TipsTitleTxtImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.TipsTitleTxtImg.sprite =
                                 FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");

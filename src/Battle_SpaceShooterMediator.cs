@@ -121,19 +121,19 @@ public class Battle_SpaceShooterMediator : Mediatorx {
                     // shows the clear image.
                     if (_ssProxy.NowLevel < _ssProxy.ListLevelBoard.Count) {
                         _ssProxy.NowLevel++;
-                        if (GameMgr.Instance.GetLanguageInt() == 0) {
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH) {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1) {
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
                     }
                     else {
                         _ssProxy.IsTAS = true;
-                        if (GameMgr.Instance.GetLanguageInt() == 0) {
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH) {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1) {
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
                             _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
                     }
@@ -160,10 +160,10 @@ public class Battle_SpaceShooterMediator : Mediatorx {
                     _crosshair.crosshair = false;
                     Facadex.Instance.SendNotification("TRIGGER_PRESSED_UP");
                     _ssProxy.IsDefeat = true;
-                    if (GameMgr.Instance.GetLanguageInt() == 0) {
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH) {
                         _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1) {
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
                         _view.DialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }
                     isGaming = false;

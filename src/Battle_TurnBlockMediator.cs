@@ -141,37 +141,37 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
             switch (i)
             {
                 case 0:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH1");
                     }
                     break;
                 case 1:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH2");
                     }
                     break;
                 case 2:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH3");
                     }
                     break;
                 case 3:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH4");
                     }
                     break;
                 case 4:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH5");
                     }
                     break;
                 case 5:
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mSpriteStr[i].sprite = FilesManager.Instance.GetFile<Sprite>("TIP_BLOCK_ENGLISH6");
                     }
@@ -458,11 +458,11 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
                     {
                         mBlockProxy.NowLevel++;
 
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                         }
@@ -470,11 +470,11 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
                     else
                     { mBlockProxy.IsTAS = true;
                     
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             mView.TipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                         }
@@ -503,11 +503,11 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
 
                     FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("TIP_DEFEATED"));
 
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                     }
-                    else if (GameMgr.Instance.GetLanguageInt() == 1)
+                    else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         mView.TipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                     }

@@ -138,11 +138,11 @@ public class Battle_ZombieEncirclingMediator : Mediatorx
                             // at 6.
                             _proxy.NowLevel++;
                             //结算面板
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                             }
@@ -151,11 +151,11 @@ public class Battle_ZombieEncirclingMediator : Mediatorx
                         {
                             _proxy.IsTAS = true;
                             //全部关卡通关
-                            if (GameMgr.Instance.GetLanguageInt() == 0)
+                            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                             {
                                 _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR");
                             }
-                            else if (GameMgr.Instance.GetLanguageInt() == 1)
+                            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                             {
                                 _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_CLEAR_ENGLISH");
                             }
@@ -182,11 +182,11 @@ public class Battle_ZombieEncirclingMediator : Mediatorx
                         _view.SetTime(0);
                         _proxy.IsDefeat = true;
                         //播放失败图片
-                        if (GameMgr.Instance.GetLanguageInt() == 0)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                         {
                             _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
                         }
-                        else if (GameMgr.Instance.GetLanguageInt() == 1)
+                        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             _view.DialogTitleImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
                         }
