@@ -310,7 +310,7 @@ public class Battle_AgentTaskView : UIView
         
         // Only language 1 swaps in the English title sprites; any other value keeps the prefab's
         // own sprites.
-        if(GameMgr.Instance.GetLanguageInt() == 1)
+        if(GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
             tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -446,7 +446,7 @@ public class Battle_BasketballView : UIView
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                 // Language 1 picks the English sprite. Every other value falls back to the default
                 // sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -493,7 +493,7 @@ public class Battle_BasketballView : UIView
                 dialogVicObj.SetActive(true);
                 dialogDefObj.SetActive(false);
                 dialogVicDefObj.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -457,7 +457,7 @@ public class Battle_BearRunView : UIView
 
                 // Language value 1 uses the _ENGLISH sprites. Any other value uses the default
                 // ones.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     endImg = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -470,7 +470,7 @@ public class Battle_BearRunView : UIView
                 dialogContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
                 break;
             case CommonTips.VICTORY:
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     endImg = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                     if (_proxy.NowLevel == _proxy.LevelNum)

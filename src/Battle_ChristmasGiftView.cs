@@ -271,7 +271,7 @@ public class Battle_ChristmasGiftView : UIView
 
         // Only language 1 replaces the button and timer labels; other languages keep the prefab
         // text.
-        if (GameMgr.Instance.GetLanguageInt() == 1)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             confirmBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnConfirmStr");
             cancelBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnCancelStr");
@@ -530,7 +530,7 @@ public class Battle_ChristmasGiftView : UIView
         {
             case CommonTips.DEFEATED:
                 topRibbon.sprite = FilesManager.Instance.GetFile<Sprite>("CURVED_RIBBON_DEFEAT");
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     // Language 1 uses the English sprites.
                     tipsImg = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
@@ -547,7 +547,7 @@ public class Battle_ChristmasGiftView : UIView
             case CommonTips.VICTORY:
                 topRibbon.sprite = FilesManager.Instance.GetFile<Sprite>("CURVED_RIBBON_VICTORY");
 
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsImg = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
                     // In IsTAS mode a victory shows the clear sprite instead of the victory

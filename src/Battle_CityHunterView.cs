@@ -463,7 +463,7 @@ public class Battle_CityHunterView : UIView
         text_DefeatedContent.text = GameMgr.Instance.GetLanguage("defeatedContent");
         // Only language 1 swaps the defeat and victory title sprites. Any other language keeps the
         // sprites set in the prefab.
-        if(GameMgr.Instance.GetLanguageInt()==1)
+        if(GameMgr.Instance.GetLanguageInt()==GameMgr.EN)
         {
             //战败
             tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");

@@ -248,7 +248,7 @@ public class Battle_ColorMasterView : UIView {
 		mask.gameObject.SetActive(false);
 
 		// The same language value picks the _ENGLISH sprites in ShowTips.
-		if (GameMgr.Instance.GetLanguageInt() == 1) {
+		if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
 			confirmBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnConfirmStr");
 			cancelBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnCancelStr");
 		}
@@ -461,7 +461,7 @@ public class Battle_ColorMasterView : UIView {
 				topLeft.sprite = FilesManager.Instance.GetFile<Sprite>("STRAIGHT_RIBBON_DEFEAT");
 				topRight.sprite = FilesManager.Instance.GetFile<Sprite>("STRAIGHT_RIBBON_DEFEAT");
 
-				if (GameMgr.Instance.GetLanguageInt() == 1) {
+				if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
 					vdImg = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");
 				} else {
 					vdImg = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI");
@@ -474,7 +474,7 @@ public class Battle_ColorMasterView : UIView {
 			case CommonTips.VICTORY:
 				topLeft.sprite = FilesManager.Instance.GetFile<Sprite>("STRAIGHT_RIBBON_VICTORY");
 				topRight.sprite = FilesManager.Instance.GetFile<Sprite>("STRAIGHT_RIBBON_VICTORY");
-				if (GameMgr.Instance.GetLanguageInt() == 1) {
+				if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
 					vdImg = FilesManager.Instance.GetFile<Sprite>("TIP_VICTORYIMG_ENGLISH");
 					// IsTAS swaps the victory art for the clear art and gives the return button
 					// instead of next.

@@ -148,7 +148,7 @@ public class Battle_ColosseumKingView : UIView
         sheldBuff.gameObject.SetActive(false);
         moveBuff.gameObject.SetActive(false);
         crossHair = viewRoot.transform.Find("Aim").GetComponent<Image>();
-        if (GameMgr.Instance.GetLanguageInt()==1)
+        if (GameMgr.Instance.GetLanguageInt()==GameMgr.EN)
         {
         }
         diaLogView = viewRoot.transform.Find("Dialog");

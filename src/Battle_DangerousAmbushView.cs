@@ -461,7 +461,7 @@ public class Battle_DangerousAmbushView : UIView
 
         // Language 1 swaps in the English title sprite. Every other language keeps the sprite set
         // in the prefab.
-        if (GameMgr.Instance.GetLanguageInt() == 1)     // 如果是 英文
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)     // 如果是 英文
         {
             dialogTitleTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("TIP_DEFI_ENGLISH");   // 重新加载资源
         }

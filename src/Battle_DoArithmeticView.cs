@@ -300,7 +300,7 @@ public class Battle_DoArithmeticView : UIView
 
                     // Language 1 picks the English sprite; every other value picks the default
                     // one.
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                     }
@@ -357,7 +357,7 @@ public class Battle_DoArithmeticView : UIView
                         dialogStar[i].SetActive(true);
                     }
 
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                         // IsTAS replaces the victory sprite with the clear sprite.

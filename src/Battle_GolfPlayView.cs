@@ -281,7 +281,7 @@ public class Battle_GolfPlayView : UIView
                         tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                         // Language value 1 picks the English sprite, and every other value uses
                         // the default one.
-                        if (GameMgr.Instance.GetLanguageInt() == 1)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                         }
@@ -337,7 +337,7 @@ public class Battle_GolfPlayView : UIView
                         dialogDefObj.SetActive(false);
                         dialogVicDefObj.gameObject.SetActive(true);
 
-                        if (GameMgr.Instance.GetLanguageInt() == 1)
+                        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                         {
                             dialogContent.gameObject.SetActive(false);
                             tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

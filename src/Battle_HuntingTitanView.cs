@@ -390,7 +390,7 @@ public class Battle_HuntingTitanView : UIView
                 dialogDefObj.SetActive(true);
                 dialogVicDefObj.gameObject.SetActive(true);
                 // Language 1 uses the _ENGLISH sprite keys; every other value uses the plain keys.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -436,7 +436,7 @@ public class Battle_HuntingTitanView : UIView
                 dialogVicObj.SetActive(true);
                 dialogDefObj.SetActive(false);
                 dialogVicDefObj.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(true);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

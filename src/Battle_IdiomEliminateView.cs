@@ -221,7 +221,7 @@ public class Battle_IdiomEliminateView : UIView
                 dialogTittle.gameObject.SetActive(false);
                 // Language value 1 picks the English banner. Any other value uses the default
                 // sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -272,7 +272,7 @@ public class Battle_IdiomEliminateView : UIView
                 {
                     dialogStar[a].SetActive(true);
                 }
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                     // IsTAS replaces the normal victory banner that was just assigned with the

@@ -126,7 +126,7 @@ public class Battle_InfernalAffairsView : UIView
         mask.gameObject.SetActive(false);
         // Only language index 1 replaces the button captions; for any other language the prefab
         // text stays.
-        if (GameMgr.Instance.GetLanguageInt() == 1)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             confirmBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnConfirmStr");
             cancelBtn.transform.GetChild(0).GetComponent<Text>().text = GameMgr.Instance.GetLanguage("btnCancelStr");
@@ -356,7 +356,7 @@ public class Battle_InfernalAffairsView : UIView
         {
             case CommonTips.DEFEATED:
                 scoreRoot.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     s = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -374,7 +374,7 @@ public class Battle_InfernalAffairsView : UIView
                 break;
             case CommonTips.VICTORY:
                 scoreRoot.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     s = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                 }

@@ -810,7 +810,7 @@ public class Battle_IslandHuntingView : UIView
 			this.dialogVicDefObj.gameObject.SetActive(true);
 			// A language value of 1 picks the sprite keyed _ENGLISH; every other value picks the
 			// plain one.
-			if (GameMgr.Instance.GetLanguageInt() == 1)
+			if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 			{
 				this.tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
 			}
@@ -859,7 +859,7 @@ public class Battle_IslandHuntingView : UIView
 		this.dialogVicObj.SetActive(true);
 		this.dialogDefObj.SetActive(false);
 		this.dialogVicDefObj.gameObject.SetActive(true);
-		if (GameMgr.Instance.GetLanguageInt() == 1)
+		if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
 		{
 			// This branch and the one below differ only in the sprite keys they load.
 			this.dialogContent.gameObject.SetActive(true);

@@ -432,7 +432,7 @@ public class Battle_JumpBirdView : UIView
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                 // A language value of 1 selects the English sprite. Any other value uses the
                 // default sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -484,7 +484,7 @@ public class Battle_JumpBirdView : UIView
                 dialogVicObj.SetActive(true);
                 dialogDefObj.SetActive(false);
                 this.dialogVicDefObj.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -123,7 +123,7 @@ public class Battle_KillOrcsView : UIView
 
 
 
-        if (GameMgr.Instance.GetLanguageInt() == 1)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
         }
 
@@ -263,7 +263,7 @@ public class Battle_KillOrcsView : UIView
                 nextSp = FilesManager.Instance.GetFile<Sprite>("KO_RETURNIMG");
                 // Language value 1 picks the _ENGLISH tag sprite. Every other value uses the
                 // default sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tagSp = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -276,7 +276,7 @@ public class Battle_KillOrcsView : UIView
             case CommonTips.VICTORY:
                 resultSp = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYIMG");
                 nextSp = FilesManager.Instance.GetFile<Sprite>("KO_NEXTIMG");
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tagSp = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                 }

@@ -367,7 +367,7 @@ public class Battle_OnboardView : UIView {
 				dialogVicDefObj.gameObject.SetActive(true);
 				// A language value of 1 selects the English artwork. Any other value uses the
 				// default sprite.
-				if (GameMgr.Instance.GetLanguageInt() == 1) {
+				if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
 					tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
 				} else {
 					tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG");
@@ -407,7 +407,7 @@ public class Battle_OnboardView : UIView {
 				dialogVicDefObj.gameObject.SetActive(true);
 				// The content label is hidden in both branches and only its text changes. When
 				// IsTAS is true, the headline sprite is swapped for the clear image.
-				if (GameMgr.Instance.GetLanguageInt() == 1) {
+				if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN) {
 					dialogContent.gameObject.SetActive(false);
 					tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
 					if (_proxy.IsTAS) {

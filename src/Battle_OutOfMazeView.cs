@@ -386,7 +386,7 @@ public class Battle_OutOfMazeView : UIView
                 tipsVictoryAllStr.gameObject.SetActive(true);
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                 // Language 1 selects the English sprites.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -443,7 +443,7 @@ public class Battle_OutOfMazeView : UIView
                 dialogVicDefObj.gameObject.SetActive(true);
 
 
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

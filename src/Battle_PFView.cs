@@ -565,7 +565,7 @@ public class Battle_PFView : UIView
                 dialogDefObj.SetActive(true);
                 dialogVicDefObj.gameObject.SetActive(true);
 
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -623,7 +623,7 @@ public class Battle_PFView : UIView
 
                 // A language value of 1 selects the _ENGLISH sprites. The IsTAS check then swaps
                 // the victory image for the clear image in either language.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
 

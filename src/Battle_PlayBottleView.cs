@@ -340,7 +340,7 @@ public class Battle_PlayBottleView : UIView {
                     tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
      
                     // Language 1 uses the English sprite; every other value uses the default one.
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                     }
@@ -396,7 +396,7 @@ public class Battle_PlayBottleView : UIView {
                     dialogDefObj.SetActive(false);
                     dialogVicDefObj.gameObject.SetActive(true);
 
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         dialogContent.gameObject.SetActive(false);
                         tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -483,7 +483,7 @@ public class Battle_PlayDartView : UIView
 
                 // A language index of 1 selects the _ENGLISH sprite; any other value uses the
                 // default sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -538,7 +538,7 @@ public class Battle_PlayDartView : UIView
                 dialogDefObj.SetActive(false);
                 dialogVicDefObj.gameObject.SetActive(true);
 
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -356,7 +356,7 @@ public class Battle_PolarVehicleView:UIView
 
                     // Language 1 selects the English image. Every other value selects the default
                     // image.
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
 
@@ -407,7 +407,7 @@ public class Battle_PolarVehicleView:UIView
                     dialogVicObj.SetActive(true);
                     dialogDefObj.SetActive(false);
                     dialogVicDefObj.gameObject.SetActive(true);
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         // The content label stays hidden on victory, so the text assigned below is
                         // not visible here.

@@ -251,7 +251,7 @@ public class Battle_PrisonBreakView : UIView
 
                 // Language value 1 picks the English artwork. Every other value uses the default
                 // sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     textSprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -264,7 +264,7 @@ public class Battle_PrisonBreakView : UIView
                 break;
             case CommonTips.VICTORY:
                 returnSprite = FilesManager.Instance.GetFile<Sprite>("KO_NEXTIMG");
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     textSprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                 }

@@ -419,7 +419,7 @@ public class Battle_RememberWordView : UIView
 
 
                     // 绘制OK结算界面的鱼的中英文
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         // Language 1 picks the English banner; every other value uses the default
                         // one.
@@ -487,7 +487,7 @@ public class Battle_RememberWordView : UIView
                     }
 
                     // 绘制OK结算界面的鱼的中英文
-                    if (GameMgr.Instance.GetLanguageInt() == 1)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     {
                         tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
                         // When IsTAS is set, the clear banner replaces the victory banner just

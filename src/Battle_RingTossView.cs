@@ -308,7 +308,7 @@ public class Battle_RingTossView : UIView
                 tipsVictoryAllStr.gameObject.SetActive(true);
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                 // Language 1 selects the English sprite. Any other value uses the default sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -358,7 +358,7 @@ public class Battle_RingTossView : UIView
                 dialogVicObj.SetActive(true);
                 dialogDefObj.SetActive(false);
                 dialogVicDefObj.gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

@@ -456,7 +456,7 @@ public class Battle_ShootPracticeView : UIView {
 
 
 			//胜利提示语
-			if(GameMgr.Instance.GetLanguageInt()==1){
+			if(GameMgr.Instance.GetLanguageInt()==GameMgr.EN){
 				dialogContent.gameObject.SetActive (false);
 				tipsVictoryTextImg.sprite= FilesManager.Instance.GetFile<Sprite>("KO_VICTORYTEXTIMG_ENGLISH");
 				// A cleared stage swaps in the clear title sprite and clear text over the victory

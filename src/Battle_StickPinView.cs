@@ -360,7 +360,7 @@ public class Battle_StickPinView : UIView
                 tipsVictoryNowkillEnemyNumValue.gameObject.SetActive(true);
                 // Language index 1 selects the English sprite; every other index uses the default
                 // one.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -412,7 +412,7 @@ public class Battle_StickPinView : UIView
                 dialogVicDefObj.gameObject.SetActive(true);
                 // Both language branches hide dialogContent, but its text is still set to match
                 // the outcome. With IsTAS, the clear sprite and text replace the victory ones.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
                     tipsVictoryTextImg.sprite = FilesManager.Instance.GetFile <Sprite>("KO_VICTORYTEXTIMG_ENGLISH");

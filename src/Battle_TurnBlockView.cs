@@ -442,7 +442,7 @@ public class Battle_TurnBlockView : UIView
 
                 // Language value 1 picks the _ENGLISH sprite, and every other value uses the
                 // default sprite.
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     tipsDefeatedTextImg.sprite = FilesManager.Instance.GetFile<Sprite>("KO_DEFEATETEXTIMG_ENGLISH");
                 }
@@ -504,7 +504,7 @@ public class Battle_TurnBlockView : UIView
                 dialogDefObj.SetActive(false);
                 dialogVicDefObj.gameObject.SetActive(true);
 
-                if (GameMgr.Instance.GetLanguageInt() == 1)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     dialogContent.gameObject.SetActive(false);
 
