@@ -32,7 +32,7 @@ public class CharacterSlideEffect : MonoBehaviour
         // Needs a sibling named GuildTextC as the pooled template.
         bufferPool = new BufferPool(transform.parent.Find("GuildTextC").gameObject,transform.parent,1);
         StartCoroutine(Sliding());
-        nullStr = GameMgr.Instance.GetLanguageInt() == 0 ? "  " : " ";
+        nullStr = GameMgr.Instance.GetLanguageInt() == GameMgr.CH ? "  " : " ";
     }
 
     IEnumerator Sliding()

@@ -37,7 +37,7 @@ public class GuildMediator : Mediatorx
         }
         // Language 1 reveals at 12 characters per second. The view's layout decides which effect
         // component takes the speed.
-        if (GameMgr.Instance.GetLanguageInt() == 1)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             if (mGuildView.IsGuildBotton)
             {

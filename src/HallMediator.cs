@@ -794,11 +794,11 @@ public class HallMediator : Mediatorx
     private void QA()
     {
         // Only language codes 0 and 1 open a help page; any other code does nothing.
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             Application.OpenURL("https://help.example/files/game/zh/index.html");
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             Application.OpenURL("https://help.example/files/game/en/index.html");
         }

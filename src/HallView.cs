@@ -227,7 +227,7 @@ public class HallView : UIView
             mGuideEnImg = viewRoot.transform.Find("Examine/GameGroup/Guide/GuideEnImg").gameObject;
             // Language 0 selects the Chinese images and 1 the English ones. Any other value leaves
             // both variants as the prefab has them.
-            if (GameMgr.Instance.GetLanguageInt() == 0)
+            if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
             {
                 mHideGameNameCn.SetActive(true);
                 mHideGameNameEng.SetActive(false);
@@ -236,7 +236,7 @@ public class HallView : UIView
                 mGuideCnImg.SetActive(true);
                 mGuideEnImg.SetActive(false);
             }
-            else if (GameMgr.Instance.GetLanguageInt() == 1)
+            else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
             {
                 mHideGameNameCn.SetActive(false);
                 mHideGameNameEng.SetActive(true);
@@ -337,11 +337,11 @@ public class HotPanel : MonoBehaviour
         go.transform.Find("HotImg").gameObject.SetActive(true);
         // The hot badge follows the language: 0 uses the Chinese sprite, 1 the English one, and
         // other values keep the prefab sprite.
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("HotImgChinese");
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("HotImgEnglish");
         }
@@ -360,11 +360,11 @@ public class HotPanel : MonoBehaviour
         goTwo.transform.Find("botton/bottonStr").GetComponent<Text>().text = GameMgr.Instance.GetLanguage(mHallProxy.ListLevelBoard[mNum].GameName[1] + "Hall");
         goTwo.GetComponent<Image>().SetNativeSize();
         goTwo.transform.Find("HotImg").gameObject.SetActive(true);
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             goTwo.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("HotImgChinese");
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             goTwo.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("HotImgEnglish");
         }
@@ -401,11 +401,11 @@ public class HotPanel : MonoBehaviour
             if (mHallProxy.ListLevelBoard[mNum].GameName[i] == "GunBattle")
             {
                 go.transform.Find("HotImg").gameObject.SetActive(true);
-                if (GameMgr.Instance.GetLanguageInt() == 0)
+                if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                 {
                     go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("NetImgChinese");
                 }
-                else if (GameMgr.Instance.GetLanguageInt() == 1)
+                else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                 {
                     go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("NetImgEnglish");
                 }

@@ -202,11 +202,11 @@ public class LoginMediator : Mediatorx
     /// </summary>
     private void QA()
     {
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             Application.OpenURL("https://docs.example:8443/files/game/guide/zh/index.html");
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             Application.OpenURL("https://docs.example:8443/files/game/guide/en/index.html");
         }

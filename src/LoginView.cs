@@ -107,14 +107,14 @@ public class LoginView : UIView
         
          // 0 is Chinese and 1 is English, the same mapping QA in the mediator uses. For any other
          // value the images keep their prefab state.
-         if(GameMgr.Instance.GetLanguageInt()==0)
+         if(GameMgr.Instance.GetLanguageInt()==GameMgr.CH)
         {
             sureCh.SetActive(true);
             sureEn.SetActive(false);
             touristCh.SetActive(true);
             touristEn.SetActive(false);
         }
-         else if (GameMgr.Instance.GetLanguageInt() ==1)
+         else if (GameMgr.Instance.GetLanguageInt() ==GameMgr.EN)
         {
             sureCh.SetActive(false);
             sureEn.SetActive(true);
