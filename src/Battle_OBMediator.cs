@@ -569,7 +569,7 @@ public class Battle_OBMediator : Mediatorx
     private void GoToAttack()
     {
 
-        ((INotifier)Facadex.Instance).SendNotification("TRIGGER_PRESSED");
+        Facadex.Instance.SendNotification("TRIGGER_PRESSED");
     }
 
     /// <summary>
@@ -669,7 +669,7 @@ public class Battle_OBMediator : Mediatorx
                         // HP is floored at 0, and the HP bar receives the remaining fraction.
                         // Example: 30 of 100 left sends 0.3.
                         move.MyHP = Mathf.Clamp(move.MyHP, 0, move.MyHP);
-                        ((INotifier)Facadex.Instance).SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
+                        Facadex.Instance.SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
                         if (move.MyHP <= 0)
                         {
                             FxAudioSystem.Instance.PlayBoomEffect("HEAVYIMPACT", hit.point);
@@ -686,7 +686,7 @@ public class Battle_OBMediator : Mediatorx
                         EnemyMoveControler enemyMove = hit.transform.GetComponent<EnemyMoveControler>();
                         enemyMove.MyHP -= board.pistolAttckValue;
                         enemyMove.MyHP = Mathf.Clamp(enemyMove.MyHP, 0, enemyMove.MyHP);
-                        ((INotifier)Facadex.Instance).SendNotification("SHOWENEMYPLANE_HP", enemyMove.MyHP / enemyMove.MyOriginHP);
+                        Facadex.Instance.SendNotification("SHOWENEMYPLANE_HP", enemyMove.MyHP / enemyMove.MyOriginHP);
 
                         if (enemyMove.MyHP <= 0 && hit.transform.gameObject.activeInHierarchy)
                         {
@@ -726,7 +726,7 @@ public class Battle_OBMediator : Mediatorx
                         GameObject enemy = hit.transform.gameObject;
                         move.MyHP -= board.emmageeAttackValue;
                         move.MyHP = Mathf.Clamp(move.MyHP, 0, move.MyHP);
-                        ((INotifier)Facadex.Instance).SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
+                        Facadex.Instance.SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
 
                         if (move.MyHP <= 0)
                         {
@@ -743,7 +743,7 @@ public class Battle_OBMediator : Mediatorx
                         EnemyMoveControler enemyMove = hit.transform.GetComponent<EnemyMoveControler>();
                         enemyMove.MyHP -= board.emmageeAttackValue;
                         enemyMove.MyHP = Mathf.Clamp(enemyMove.MyHP, 0, enemyMove.MyHP);
-                        ((INotifier)Facadex.Instance).SendNotification("SHOWENEMYPLANE_HP", enemyMove.MyHP / enemyMove.MyOriginHP);
+                        Facadex.Instance.SendNotification("SHOWENEMYPLANE_HP", enemyMove.MyHP / enemyMove.MyOriginHP);
                         lock (enemyMove)
                         {
                             if (enemyMove.MyHP <= 0 && hit.transform.gameObject.activeInHierarchy)
@@ -782,7 +782,7 @@ public class Battle_OBMediator : Mediatorx
                         NavMove move = hit.transform.parent.GetComponent<NavMove>();
                         move.MyHP -= board.mortarAttackValue;
                         move.MyHP = Mathf.Clamp(move.MyHP, 0, move.MyHP);
-                        ((INotifier)Facadex.Instance).SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
+                        Facadex.Instance.SendNotification("SHOWENEMYPLANE_HP", move.MyHP / move.MyOriginHP);
                         GameObject enemy = hit.transform.gameObject;
                         // A vehicle hit that leaves it alive does no splash damage. Hits on
                         // infantry or scenery always splash.
@@ -883,7 +883,7 @@ public class Battle_OBMediator : Mediatorx
         EnemyMoveControler controler = killEnemy.GetComponent<EnemyMoveControler>();
         if (controler != null)
         {
-            ((INotifier)Facadex.Instance).SendNotification("GETSCORE", controler.MyScore);
+            Facadex.Instance.SendNotification("GETSCORE", controler.MyScore);
             GameObject.DestroyImmediate(controler);
         }
 
@@ -894,7 +894,7 @@ public class Battle_OBMediator : Mediatorx
     public void CollectVechileMan(GameObject killEnemy)
     {
         NavMove Onboard3DMove = killEnemy.GetComponent<NavMove>();
-        ((INotifier)Facadex.Instance).SendNotification("GETSCORE", Onboard3DMove.MyScore);
+        Facadex.Instance.SendNotification("GETSCORE", Onboard3DMove.MyScore);
         FxAudioSystem.Instance.Vibrate();
         GameObject.Destroy(Onboard3DMove);
         NavMeshAgent agent = killEnemy.GetComponent<NavMeshAgent>();

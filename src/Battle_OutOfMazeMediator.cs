@@ -214,7 +214,7 @@ public class Battle_OutOfMazeMediator : Mediatorx, IMediator
         // it.
         timerTickID = Timer.Instance.AddScaleTimer(0, 1, mOutOfMazeProxy.LevelBoard.CrossingTime, (id) =>
           {
-              ((INotifier)Facadex.Instance).SendNotification("SHOWTIPS", BOTips.DEFRATED);
+              Facadex.Instance.SendNotification("SHOWTIPS", BOTips.DEFRATED);
           }).Tid;
     }
 
@@ -275,7 +275,7 @@ public class Battle_OutOfMazeMediator : Mediatorx, IMediator
                 if (type == BOTips.VICTORY)
                 {
                     isGame = false;
-                    ((INotifier)Facadex.Instance).SendNotification("TRIGGER_PRESSED_UP");
+                    Facadex.Instance.SendNotification("TRIGGER_PRESSED_UP");
                     Timer.Instance.CancelTimer(timerTickID);
                     mOutOfMazeProxy.IsVictory = true;
                     // The remaining time is shown truncated to whole seconds.
@@ -331,7 +331,7 @@ public class Battle_OutOfMazeMediator : Mediatorx, IMediator
                 else if (type == BOTips.DEFRATED)
                 {
                     isGame = false;
-                    ((INotifier)Facadex.Instance).SendNotification("TRIGGER_PRESSED_UP");
+                    Facadex.Instance.SendNotification("TRIGGER_PRESSED_UP");
                     Timer.Instance.CancelTimer(timerTickID);
                     mView.TipsDefeatedNowkillEnemyNumValue = (int)timeLessNow;
                     mOutOfMazeProxy.IsDefeat = true;
@@ -596,11 +596,11 @@ public class Battle_OutOfMazeMediator : Mediatorx, IMediator
         //失败
         if (type == 0)
         {
-            ((INotifier)Facadex.Instance).SendNotification("SHOWTIPS", BOTips.DEFRATED);
+            Facadex.Instance.SendNotification("SHOWTIPS", BOTips.DEFRATED);
         }
         else if (type == 1)
         {
-            ((INotifier)Facadex.Instance).SendNotification("SHOWTIPS", BOTips.VICTORY);
+            Facadex.Instance.SendNotification("SHOWTIPS", BOTips.VICTORY);
         }
     }
 

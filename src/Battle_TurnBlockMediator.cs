@@ -435,7 +435,7 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
             case "SHOWTIPS":
                 if ((BOTips)notification.Body == BOTips.VICTORY)
                 {
-                    (Facadex.Instance as INotifier).SendNotification("TRIGGER_PRESSED_UP");
+                    Facadex.Instance.SendNotification("TRIGGER_PRESSED_UP");
                     mBlockProxy.IsVictory = true;
 
                  
@@ -496,7 +496,7 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
                 }
                 else if ((BOTips)notification.Body == BOTips.DEFEATED)
                 {
-                    (Facadex.Instance as INotifier).SendNotification("TRIGGER_PRESSED_UP");
+                    Facadex.Instance.SendNotification("TRIGGER_PRESSED_UP");
                     mBlockProxy.IsDefeat = true;
 
                     mBlockProxy.SavePlayerPrefs(mBlockProxy.NowLevel);
@@ -866,7 +866,7 @@ public class Battle_TurnBlockMediator : Mediatorx, IMediator
         }
         yield return new WaitForSeconds(0.2f);
 
-        (Facadex.Instance as INotifier).SendNotification("SHOWTIPS", BOTips.VICTORY);
+        Facadex.Instance.SendNotification("SHOWTIPS", BOTips.VICTORY);
     }
 
     private IEnumerator FingerScale()

@@ -29,7 +29,7 @@ public class FSBulletTrigger : BulletTrigger
 
                 FxAudioSystem.Instance.PlayBoomEffect("FSBOMB", transform.position);
 
-            ((INotifier)Facadex.Instance).SendNotification("DESTROY_FLYINGSAUCER", gameObject);
+            Facadex.Instance.SendNotification("DESTROY_FLYINGSAUCER", gameObject);
         }
     }
 }

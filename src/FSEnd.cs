@@ -21,6 +21,6 @@ public class FSEnd : MonoBehaviour
     //作为特效的中心的飞船消失时调用
     public void FsHasEnd()
     {
-        ((INotifier)Facadex.Instance).SendNotification("DESTROY_FLYINGSAUCER",gameObject);
+        Facadex.Instance.SendNotification("DESTROY_FLYINGSAUCER",gameObject);
     }
 }

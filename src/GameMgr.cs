@@ -143,7 +143,7 @@ public class GameMgr : MonoBehaviour
         // Start runs after every Awake, so all proxies from GameInit already exist. The mediator
         // is registered before INIT_GAME is sent so that it can receive the notification.
         Facadex.Instance.RegisterMediator(new GameMgrMediator("GAMEMGR_MEDIATOR", null));
-        ((INotifier)Facadex.Instance).SendNotification("INIT_GAME");
+        Facadex.Instance.SendNotification("INIT_GAME");
     }
 
     /// <summary>
