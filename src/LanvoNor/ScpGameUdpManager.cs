@@ -8,7 +8,6 @@ using System.Net.Sockets;
 
 using Net;
 using ProtoBuf;
-using protocol;
 
 
 namespace LanvoNor
