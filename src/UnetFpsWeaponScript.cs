@@ -576,7 +576,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
                 instantiatedProjectile.rotation = firePoint.rotation;
             }
             else {
-                instantiatedProjectile = Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation) as Transform;
+                instantiatedProjectile = Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation);
                 instantiatedProjectile.position = firePoint.position;
                 instantiatedProjectile.rotation = firePoint.rotation;
             }
@@ -591,7 +591,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
             }
             else
             {
-                instantiatedProjectile = Instantiate(machineGun.bullet, aimRayPoint, UnityEngine.Camera.main.transform.rotation) as Transform;
+                instantiatedProjectile = Instantiate(machineGun.bullet, aimRayPoint, UnityEngine.Camera.main.transform.rotation);
                 instantiatedProjectile.position = aimRayPoint;
                 instantiatedProjectile.rotation = UnityEngine.Camera.main.transform.rotation;
             }
@@ -782,7 +782,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
         if (mBufferPoolContorller != null) {
             instantiatedProjectile = mBufferPoolContorller.GetObject(grenadeLauncher.projectile.name, false).transform;
         }else {
-            instantiatedProjectile = Instantiate(grenadeLauncher.projectile, firePoint.position, firePoint.rotation) as Transform;
+            instantiatedProjectile = Instantiate(grenadeLauncher.projectile, firePoint.position, firePoint.rotation);
         }
 		
 		instantiatedProjectile.position = firePoint.position;
@@ -921,7 +921,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 		{
 			firePoint.rotation = Quaternion.Euler (UnityEngine.Random.insideUnitSphere * ShotGun.errorAngle) * transform.rotation;
 			
-			Transform instantiatedProjectile = Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation) as Transform;
+			Transform instantiatedProjectile = Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
 		}
 		
 		firePoint.rotation = oldRotation;
@@ -1025,7 +1025,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 			
 			yield return new WaitForSeconds (knife.delayTime);
 			
-			Transform instantiatedProjectile = Instantiate(knife.bullet, firePoint.position, firePoint.rotation) as Transform;
+			Transform instantiatedProjectile = Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
 			
 			lastShot = Time.time;
 		}

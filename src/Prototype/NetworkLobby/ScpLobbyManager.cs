@@ -349,7 +349,7 @@ namespace Prototype.NetworkLobby
         public override GameObject OnLobbyServerCreateLobbyPlayer(NetworkConnection conn, short playerControllerId)
         {
             Debug.Log("OnLobbyServerCreateLobbyPlayer");
-            GameObject obj = Instantiate(lobbyPlayerPrefab.gameObject) as GameObject;
+            GameObject obj = Instantiate(lobbyPlayerPrefab.gameObject);
 
             ScpLobbyPlayer newPlayer = obj.GetComponent<ScpLobbyPlayer>();
             Debug.Log("************ScpLobbyPlayer newPlayer: " + newPlayer.isLocalPlayer);
