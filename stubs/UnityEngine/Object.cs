@@ -91,7 +91,7 @@ namespace UnityEngine
         }
 
         // Assets and placeholders: an asset is not part of any scene and gets no messages.
-        internal virtual Object CloneAsset() { return (Object)MemberwiseCloneWithNewId(); }
+        internal virtual Object CloneAsset() { return MemberwiseCloneWithNewId(); }
         internal Object MemberwiseCloneWithNewId()
         {
             var copy = (Object)MemberwiseClone();
