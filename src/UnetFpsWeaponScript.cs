@@ -564,8 +564,6 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 		Transform instantiatedProjectile;
 		
 		if (!aimed) {
-			
-			Vector3 go = firePoint.position;
 
             // Without a pool controller each shot is instantiated. Position and rotation are set
             // on both paths because a pooled object keeps its last transform.
@@ -921,7 +919,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 		{
 			firePoint.rotation = Quaternion.Euler (UnityEngine.Random.insideUnitSphere * ShotGun.errorAngle) * transform.rotation;
 			
-			Transform instantiatedProjectile = Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
+			Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
 		}
 		
 		firePoint.rotation = oldRotation;
@@ -1025,7 +1023,7 @@ public class UnetFpsWeaponScript : NetworkBehaviour {
 			
 			yield return new WaitForSeconds (knife.delayTime);
 			
-			Transform instantiatedProjectile = Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
+			Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
 			
 			lastShot = Time.time;
 		}

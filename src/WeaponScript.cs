@@ -978,7 +978,7 @@ public class WeaponScript : MonoBehaviour
         for (int i = 0; i < ShotGun.fractions; i++)
         {
             firePoint.rotation = (Quaternion.Euler(Random.insideUnitSphere * ShotGun.errorAngle) * transform.rotation);
-            Transform instantiatedProjectile = Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
+            Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
         }
         //back firePoint transform to normal
         firePoint.rotation = oldRotation;
