@@ -103,7 +103,6 @@ public class PasserController : MonoBehaviour
     }
     private IEnumerator DetectAnimation()
     {
-        AnimatorStateInfo animatorInfo = GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
         //播放动画的时间超过动画时长以后结束动画播放
         foreach (AnimatorClipInfo info in GetComponent<Animator>().GetCurrentAnimatorClipInfo(0))
         {
