@@ -58,7 +58,7 @@ namespace Game.Tests
         [Fact]
         public void CatchZoonFromItsHallTileReplaysItselfAndKeepsItsLevel()
         {
-            var (won, lost) = WinThenLose("Shooting", "CatchZoon",
+            var (won, _) = WinThenLose("Shooting", "CatchZoon",
                 Times(56, "wait 1\naim RightPreab/Innertarget\nbutton trigger\n") + "scene\ntexts GameLevel_Text\n",
                 "wait 56\nclick TipsPanle/defeated/backBtn\nwait-scene Hall 10\n",
                 "CATCHZOON_LU_LEVEL", "GameLevel_Text: 2");
