@@ -329,14 +329,14 @@ namespace Prototype.NetworkLobby
                 {
                     // The clone copies the template's active state, so it is activated explicitly.
                     // SetParent with false keeps the template's local layout.
-                    GameObject llo = GameObject.Instantiate(roomListitem.gameObject);
-                    llo.name = address;
-                    llo.transform.SetParent(roomListitemParent, false);
-                    llo.SetActive(true);
-                    llo.GetComponent<ScpLobbyOtherPlayer>().SetScpLobbyManager(lobbyManager, choseRankPanel,
+                    GameObject listItem = GameObject.Instantiate(roomListitem.gameObject);
+                    listItem.name = address;
+                    listItem.transform.SetParent(roomListitemParent, false);
+                    listItem.SetActive(true);
+                    listItem.GetComponent<ScpLobbyOtherPlayer>().SetScpLobbyManager(lobbyManager, choseRankPanel,
                         dir[address]);
 
-                    roomDic[address] = llo;
+                    roomDic[address] = listItem;
                 }
             }
         }
