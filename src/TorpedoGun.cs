@@ -115,21 +115,21 @@ public class TorpedoGun : MonoBehaviour
         bullet.transform.rotation = firePoint.rotation;
         // Speed is 50 along the fire point's forward axis, and RecycleBullet zeroes it again.
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * 50;
-        var pico = bullet.GetComponent<Torpedo>();
+        var torpedo = bullet.GetComponent<Torpedo>();
 
-        pico.Damage = _damage;
+        torpedo.Damage = _damage;
 
         // The timer also recycles the torpedo, so one that never collides still returns to the
         // pool. Its id is kept in tickId.
-        pico.tickId = Timer.Instance.AddScaleTimer(0, 1, 2, (id) =>
+        torpedo.tickId = Timer.Instance.AddScaleTimer(0, 1, 2, (id) =>
         {
-            pico.Recycle();
+            torpedo.Recycle();
         }).Tid;
         // The += on every shot is balanced by the -= in RecycleBullet. Without it a reused torpedo
         // would call the handler several times. BombEvent is assigned, so it is simply replaced.
-        pico.RecycleEvent += RecycleBullet;
-        pico.BombEvent = TorpedoBomb;
-        pico.Activate();
+        torpedo.RecycleEvent += RecycleBullet;
+        torpedo.BombEvent = TorpedoBomb;
+        torpedo.Activate();
     }
 
     /// <summary>
