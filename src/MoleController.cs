@@ -54,28 +54,28 @@ public class MoleController : MonoBehaviour
         {
             if (isPlay)
             {
-                Transform mtf = transform.Find("TimeMinus");
+                Transform timeMinus = transform.Find("TimeMinus");
                 transform.Find("KOParticle").gameObject.SetActive(true);
-                mtf.gameObject.SetActive(true);
+                timeMinus.gameObject.SetActive(true);
                 // TimeMinus is hidden after 0.57s, well after its 0.26s scale and rise tweens end.
-                StartCoroutine(HideParticle(mtf));
+                StartCoroutine(HideParticle(timeMinus));
 
-                mtf.DOScale(new Vector3(0.15f, 1f, 0.09f), 0.26f);
-                mtf.DOLocalMove(new Vector3(mtf.localPosition.x, 2.35f, mtf.localPosition.z), 0.26f).OnComplete(() => {
+                timeMinus.DOScale(new Vector3(0.15f, 1f, 0.09f), 0.26f);
+                timeMinus.DOLocalMove(new Vector3(timeMinus.localPosition.x, 2.35f, timeMinus.localPosition.z), 0.26f).OnComplete(() => {
                    
                 });
             }
             else
             {
                 transform.Find("KOParticle").gameObject.SetActive(false);
-                Transform mtf = transform.Find("TimeMinus");
+                Transform timeMinus = transform.Find("TimeMinus");
                 Timer.Instance.CancelTimer(tickId01);
-                mtf.gameObject.SetActive(false);
+                timeMinus.gameObject.SetActive(false);
                 // Restores the zero scale and z 1.95 start pose that the true branch animates
                 // from.
-                mtf.DOKill();
-                mtf.localScale = new Vector3(0, 0, 0);
-                mtf.localPosition = new Vector3(0, 0, 1.95f);
+                timeMinus.DOKill();
+                timeMinus.localScale = new Vector3(0, 0, 0);
+                timeMinus.localPosition = new Vector3(0, 0, 1.95f);
             }
         }
     }
