@@ -19,33 +19,33 @@ public class NewBehaviourScript3 : MonoBehaviour
 
 	public string GetString(string p_str)
 	{
-		char[] _tt1 = p_str.ToCharArray ();
-		string _tt2 = string.Empty;
+		char[] _chars = p_str.ToCharArray ();
+		string _result = string.Empty;
 		// The integer Random.Range excludes the maximum, so the shift is 1 to 5.
 		int _index = Random.Range (1, 6);
-		for (int i = 0; i < _tt1.Length; i++) 
+		for (int i = 0; i < _chars.Length; i++) 
 		{
-			Debug.Log (_index + " " + (char)(_tt1 [i] + _index));
+			Debug.Log (_index + " " + (char)(_chars [i] + _index));
 			// a–l shift up and m–z shift down, so results stay letters: with shift 3, 'a' becomes
 			// 'd' and 'm' becomes 'j'. Other characters are dropped.
-			if ('a' <= _tt1 [i] && _tt1 [i] <= 'l') 
+			if ('a' <= _chars [i] && _chars [i] <= 'l') 
 			{
-				_tt2 += (char)(_tt1 [i] + _index);
+				_result += (char)(_chars [i] + _index);
 			}
-			else if ('l' < _tt1 [i] && 'z' >= _tt1 [i]) 
+			else if ('l' < _chars [i] && 'z' >= _chars [i]) 
 			{
-				_tt2 += (char)(_tt1 [i] - _index);
+				_result += (char)(_chars [i] - _index);
 			}
-			else if ('A' <= _tt1 [i] && _tt1 [i] <= 'L') 
+			else if ('A' <= _chars [i] && _chars [i] <= 'L') 
 			{
-				_tt2 += (char)(_tt1 [i] + _index);
+				_result += (char)(_chars [i] + _index);
 			}
-			else if ('L' < _tt1 [i] && 'Z' >= _tt1 [i]) 
+			else if ('L' < _chars [i] && 'Z' >= _chars [i]) 
 			{
-				_tt2 += (char)(_tt1 [i] - _index);
+				_result += (char)(_chars [i] - _index);
 			}
 		}
-		return _tt2;
+		return _result;
 	}
 
 	void Update () 
