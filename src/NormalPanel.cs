@@ -51,9 +51,9 @@ public class NormalPanel : MonoBehaviour
                 go.transform.Find("HotImg").gameObject.SetActive(true);
                 // The badge text is only swapped for language 0 or 1. Any other value keeps the
                 // prefab's sprite.
-                if(GameMgr.Instance.GetLanguageInt()==0)
+                if(GameMgr.Instance.GetLanguageInt()==GameMgr.CH)
                     go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("NetImgChinese");
-                else if(GameMgr.Instance.GetLanguageInt() == 1)
+                else if(GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
                     go.transform.Find("HotImg/hotTextImg").GetComponent<Image>().sprite = FilesManager.Instance.GetFile<Sprite>("NetImgEnglish");
             }
 

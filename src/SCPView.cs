@@ -207,12 +207,12 @@ public class SCPView : UIView
         mstartGameOpenEn = startGameOpen.transform.Find("StartGameOpenEnImg").gameObject;
         // Language 0 shows the Ch image and language 1 shows the En image. Any other value leaves
         // both images as the prefab set them.
-        if (GameMgr.Instance.GetLanguageInt() == 0)
+        if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
         {
             mStartGameOpenCh.SetActive(true);
             mstartGameOpenEn.SetActive(false);
         }
-        else if (GameMgr.Instance.GetLanguageInt() == 1)
+        else if (GameMgr.Instance.GetLanguageInt() == GameMgr.EN)
         {
             mStartGameOpenCh.SetActive(false);
             mstartGameOpenEn.SetActive(true);

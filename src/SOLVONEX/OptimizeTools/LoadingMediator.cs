@@ -45,7 +45,7 @@ namespace SOLVONEX.OptimizeTools
                 if (UIManager.Instance.OverlayUI.Find("SplashImage") != null)
                 {
                     _splashImage = UIManager.Instance.OverlayUI.Find("SplashImage").gameObject;
-                    if (GameMgr.Instance.GetLanguageInt() == 0)
+                    if (GameMgr.Instance.GetLanguageInt() == GameMgr.CH)
                     {
                         _splashImage.gameObject.SetActive(true);
                     }
