@@ -39,15 +39,15 @@ public class ScpMainMenuServer : MonoBehaviour {
         // The listeners are added before the first ask is sent, so replies to that ask have a
         // handler.
         ScpGameUdpManager.Instance.StartUdpWork(5555, 6666);
-        ScpGameUdpManager.Instance.msgDist.AddListener(10001, OnGetAskRoom);
-        ScpGameUdpManager.Instance.msgDist.AddListener(10002, OnSetRoom);
-        ScpGameUdpManager.Instance.msgDist.AddListener(10003, OnDeleteRoom);
-        ScpGameUdpManager.Instance.SendByte(10001, roomItem);
+        ScpGameUdpManager.Instance.msgDist.AddListener((int)protocol.EnmCmdID.CS_ASK_ROOM, OnGetAskRoom);
+        ScpGameUdpManager.Instance.msgDist.AddListener((int)protocol.EnmCmdID.CS_SET_ROOM, OnSetRoom);
+        ScpGameUdpManager.Instance.msgDist.AddListener((int)protocol.EnmCmdID.CS_DELETE_ROOM, OnDeleteRoom);
+        ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_ASK_ROOM, roomItem);
     }
 
     public void RefreshRoom() {
         FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
-        ScpGameUdpManager.Instance.SendByte(10001, roomItem);
+        ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_ASK_ROOM, roomItem);
     }
     // Update is called once per frame
     void Update () {
@@ -59,9 +59,9 @@ public class ScpMainMenuServer : MonoBehaviour {
     /// clients drop this room.
     /// </summary>
     public void OnClosing() {
-        ScpGameUdpManager.Instance.msgDist.DelListener(10001, OnGetAskRoom);
-        ScpGameUdpManager.Instance.msgDist.DelListener(10002, OnSetRoom);
-        ScpGameUdpManager.Instance.msgDist.DelListener(10003, OnDeleteRoom);
+        ScpGameUdpManager.Instance.msgDist.DelListener((int)protocol.EnmCmdID.CS_ASK_ROOM, OnGetAskRoom);
+        ScpGameUdpManager.Instance.msgDist.DelListener((int)protocol.EnmCmdID.CS_SET_ROOM, OnSetRoom);
+        ScpGameUdpManager.Instance.msgDist.DelListener((int)protocol.EnmCmdID.CS_DELETE_ROOM, OnDeleteRoom);
         DeleteRoom();
     }
 
@@ -72,10 +72,10 @@ public class ScpMainMenuServer : MonoBehaviour {
     public void OnGetAskRoom(String ipAddress, Byte[] pbdata) {
         if (isCreateRoom&&!isGame) {
             roomItem.IpStr = "ss";
-            ScpGameUdpManager.Instance.SendByte(10002, roomItem);
+            ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_SET_ROOM, roomItem);
         } else if (isCreateRoom && isGame) {
             roomItem.IpStr = "isGame";
-            ScpGameUdpManager.Instance.SendByte(10002, roomItem);
+            ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_SET_ROOM, roomItem);
         }
     }
 
@@ -148,7 +148,7 @@ public class ScpMainMenuServer : MonoBehaviour {
         deleteRoom.MapNum = 1;
         deleteRoom.PeopleNum = 2;
         deleteRoom.AllPeople = 3;
-        ScpGameUdpManager.Instance.SendByte(10003, deleteRoom);
+        ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_DELETE_ROOM, deleteRoom);
     }
 
     public bool GetIsGame() {
@@ -185,7 +185,7 @@ public class ScpMainMenuServer : MonoBehaviour {
         isCreateRoom = true;
         isGame = false;
         
-        ScpGameUdpManager.Instance.SendByte(10002, roomItem);
+        ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_SET_ROOM, roomItem);
     }
 
     /// <summary>
@@ -205,7 +205,7 @@ public class ScpMainMenuServer : MonoBehaviour {
             roomItem.PeopleNum = peopleNum;
             roomItem.AllPeople = allPeople;
 
-            ScpGameUdpManager.Instance.SendByte(10002, roomItem);
+            ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_SET_ROOM, roomItem);
         }
         
     }
@@ -226,7 +226,7 @@ public class ScpMainMenuServer : MonoBehaviour {
             roomItem.MapNum = mapNum;
             roomItem.PeopleNum = peopleNum;
             roomItem.AllPeople = allPeople;
-            ScpGameUdpManager.Instance.SendByte(10002, roomItem);
+            ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_SET_ROOM, roomItem);
         }
 
     }
@@ -239,7 +239,7 @@ public class ScpMainMenuServer : MonoBehaviour {
         Int16 PacketLength = packet.ReadShort();
         int messagecode = packet.ReadInt();
         Byte[] realdata = packet.ReadBytes();
-        if (messagecode == 10001) {
+        if (messagecode == (int)protocol.EnmCmdID.CS_ASK_ROOM) {
             protocol.RoomItem DataItem = PackCodec.Deserialize<protocol.RoomItem>(realdata);
             mainMenu.matchNameInput.text = DataItem.IpStr;
         }
@@ -250,7 +250,7 @@ public class ScpMainMenuServer : MonoBehaviour {
         Int16 PacketLength = packet.ReadShort();
         int messagecode = packet.ReadInt();
         Byte[] realdata = packet.ReadBytes();
-        if (messagecode == 10002) {
+        if (messagecode == (int)protocol.EnmCmdID.CS_SET_ROOM) {
 
             protocol.RoomItem DataItem = PackCodec.Deserialize<protocol.RoomItem>(realdata);
             if (!roomDic.ContainsKey(ipAddress)) {
@@ -283,7 +283,7 @@ public class ScpMainMenuServer : MonoBehaviour {
             DeleteRoom();
             ScpLobbyManager.s_Singleton.ChangeTo(ScpLobbyManager.s_Singleton.createRoomPanel);
         } else {
-            ScpGameUdpManager.Instance.SendByte(10001, roomItem);
+            ScpGameUdpManager.Instance.SendByte((int)protocol.EnmCmdID.CS_ASK_ROOM, roomItem);
         }
     }
 
