@@ -138,7 +138,7 @@ public static class SceneTable
     }
 
     // The boot scene: one root with GameMgr and ExternalConnectionScripts, and under it the
-    // roots, cameras and channels they look up by name (GAPS.md 1.1). Other children are made on
+    // roots, cameras and channels they look up by name. Other children are made on
     // demand, as the scene file would have held them.
     static void BuildBoot()
     {
