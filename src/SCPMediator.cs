@@ -342,12 +342,12 @@ public class SCPMediator : Mediatorx, IMediator
         {
             // Every toggle must have a child "tag", and a child "Selected" with its own child
             // "tag", each carrying an Image. Otherwise Find returns null and this line throws.
-            Image t = _scpView.PlaneLevelToggles[i].transform.Find("tag").GetComponent<Image>();
-            Image t1 = _scpView.PlaneLevelToggles[i].transform.Find("Selected").Find("tag").GetComponent<Image>();
+            Image tagImage = _scpView.PlaneLevelToggles[i].transform.Find("tag").GetComponent<Image>();
+            Image selectedTagImage = _scpView.PlaneLevelToggles[i].transform.Find("Selected").Find("tag").GetComponent<Image>();
             // Each icon set needs at least two sprites: index 0 for the plain tag and index 1 for
             // the tag under "Selected".
-            t.sprite = sprites[0];
-            t1.sprite = sprites[1];
+            tagImage.sprite = sprites[0];
+            selectedTagImage.sprite = sprites[1];
         }
     }
 
