@@ -525,7 +525,7 @@ public class WeaponScript : MonoBehaviour
             }
             else
             {
-                instantiatedProjectile = (Transform)Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation);
+                instantiatedProjectile = Instantiate(machineGun.bullet, firePoint.position, firePoint.rotation);
             }
         }
         else//if player press fire and aiming - bullet emission to center of screen
@@ -540,7 +540,7 @@ public class WeaponScript : MonoBehaviour
             }
             else
             {
-                instantiatedProjectile = (Transform)Instantiate(machineGun.bullet, middleOfScreen, firePoint.rotation);
+                instantiatedProjectile = Instantiate(machineGun.bullet, middleOfScreen, firePoint.rotation);
             }
         }
         //Add force to bullet and recycle bullet by timer
@@ -834,7 +834,7 @@ public class WeaponScript : MonoBehaviour
         }
 
         // Grenades are new instances at firePoint, not pooled.
-        Transform instantiatedProjectile = (Transform)Instantiate(grenadeLauncher.projectile.transform, firePoint.position, firePoint.rotation);
+        Transform instantiatedProjectile = Instantiate(grenadeLauncher.projectile.transform, firePoint.position, firePoint.rotation);
         instantiatedProjectile.GetComponent<Rigidbody>().velocity = transform.TransformDirection(new Vector3(0, 0, grenadeLauncher.initialSpeed));
 
         // The grenade ignores every collider under the shooter's root, so it does not hit the
@@ -974,7 +974,7 @@ public class WeaponScript : MonoBehaviour
         for (int i = 0; i < ShotGun.fractions; i++)
         {
             firePoint.rotation = (Quaternion.Euler(Random.insideUnitSphere * ShotGun.errorAngle) * transform.rotation);
-            Transform instantiatedProjectile = (Transform)Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
+            Instantiate(ShotGun.bullet, firePoint.position, firePoint.rotation);
         }
         //back firePoint transform to normal
         firePoint.rotation = oldRotation;
@@ -1132,7 +1132,7 @@ public class WeaponScript : MonoBehaviour
             }
             else
             {
-                instantiatedProjectile = (Transform)Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
+                instantiatedProjectile = Instantiate(knife.bullet, firePoint.position, firePoint.rotation);
             }
             // Fixed damage, independent of bulletDamage.
             instantiatedProjectile.GetComponent<Bullet>().attackValue = 20;
