@@ -83,6 +83,8 @@ namespace Game.Tests
             }
         }
 
+        // The room is full; then it opens, and its match starts with the same name and counts,
+        // which the status alone must tell.
         [Fact]
         public void FullOrPlayingRoomIsNotJoined()
         {
@@ -95,6 +97,7 @@ namespace Game.Tests
                     "click RoomScp/CreateRoom/RoomList/127.0.0.1/JoinBtn\n" +
                     "texts FlyMsg\n" +
                     "wait-real 2\n" +
+                    "wait-real 2\n" +
                     "click RoomScp/CreateRoom/RoomList/127.0.0.1/JoinBtn\n" +
                     "texts FlyMsg\n" +
                     "find RoomScp/CreateRoom\n" +
@@ -102,38 +105,15 @@ namespace Game.Tests
                     line =>
                     {
                         if (!line.StartsWith("> wait-real")) return;
-                        if (marker++ == 0) Announce(10002, "ss", "Room9", 2, 2);
+                        int k = marker++;
+                        if (k == 0) Announce(10002, "ss", "Room9", 2, 2);
+                        else if (k == 1) Announce(10002, "ss", "Room9", 1, 2);
                         else Announce(10002, "isGame", "Room9", 1, 2);
                     }, "--lang", "en");
 
                 Assert.Contains("FlyMsg/MsgContent: The room is full", output);
                 Assert.Contains("FlyMsg/MsgContent: This room is playing", output);
                 Assert.Contains("found GameMgr/2DRoot/UICameraUI/UIRoot/NetSCPView/RoomScp/CreateRoom", output);
-                Assert.Contains("? no active object RoomScp/ChoseRank", output);
-            }
-        }
-
-        [Fact]
-        public void RoomWhoseMatchStartedIsNotJoined()
-        {
-            int marker = 0;
-            using (var session = new HostSession())
-            {
-                string output = session.Run(ToLobby +
-                    "type RoomScp/CreateRoom/PlayerNameInput Bob\n" +
-                    "wait-real 2\n" +
-                    "wait-real 2\n" +
-                    "click RoomScp/CreateRoom/RoomList/127.0.0.1/JoinBtn\n" +
-                    "texts FlyMsg\n" +
-                    "find RoomScp/ChoseRank\n",
-                    line =>
-                    {
-                        if (!line.StartsWith("> wait-real")) return;
-                        if (marker++ == 0) Announce(10002, "ss", "Room9", 1, 4);
-                        else Announce(10002, "isGame", "Room9", 1, 4);
-                    }, "--lang", "en");
-
-                Assert.Contains("FlyMsg/MsgContent: This room is playing", output);
                 Assert.Contains("? no active object RoomScp/ChoseRank", output);
             }
         }
