@@ -278,6 +278,7 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         bufferPool.Register(Resources.Load<GameObject>("Prefab/Model/CastleBattle/Enemy02"));
         bufferPool.Register(Resources.Load<GameObject>("Prefab/Model/CastleBattle/Enemy03"));
         bufferPool.Register(Resources.Load<GameObject>("Prefab/Model/CastleBattle/Enemy04"));
+        mBufferPool = new BufferPool(_view.GetScore.gameObject, _view.GetScore.transform.parent, 3);
 
         WeaponName2Sprite.Add("Arrow", Resources.Load<Sprite>("Prefab/Model/CastleBattle/SPArrow"));
         WeaponName2Sprite.Add("Spear", Resources.Load<Sprite>("Prefab/Model/CastleBattle/SPSpear"));
@@ -432,7 +433,9 @@ public class Battle_CastleBattleMedialtor : Mediatorx
     IEnumerator WaitToSpawnEnemy(Vector3 pos)
     {
         yield return new WaitForSeconds(0.8f);
-        SpawnEnemy(pos);
+        // Two deaths within 0.8 s both wait here; only the enemies still to come are spawned.
+        if (levelEnemyNum > 0)
+            SpawnEnemy(pos);
     }
 
     void SpawnEnemy(Vector3 pos)
