@@ -187,7 +187,7 @@ public class Battle_DangerousAmbushMediator : Mediatorx, IMediator
                 bufferPool.Recycle(dstObj);
                 // Victory comes only when the last counted plane is gone, including planes that
                 // have not spawned yet.
-                if (moveObjects.Count == 0)
+                if (moveObjects.Count == 0 && !_daProxy.IsDefeat)
                     Facadex.Instance.SendNotification("SHOWTIPS", CommonTips.VICTORY);
                 break;
             //增加飞机对象
@@ -332,10 +332,12 @@ public class Battle_DangerousAmbushMediator : Mediatorx, IMediator
             string modelPath = path + ta.prefabName;
             // GetObject is used as a test for a registered prefab. The prefab is registered on the
             // first miss and then fetched again.
-            if (!bufferPool.GetObject(ta.prefabName))
-                bufferPool.Register(Resources.Load<GameObject>(modelPath));
-
             GameObject obj = bufferPool.GetObject(ta.prefabName);
+            if (!obj)
+            {
+                bufferPool.Register(Resources.Load<GameObject>(modelPath));
+                obj = bufferPool.GetObject(ta.prefabName);
+            }
             obj.SetActive(false);
             MoveObject mo = obj.GetComponent<MoveObject>();
             // Child transforms become route nodes in hierarchy order. The plane starts at the
