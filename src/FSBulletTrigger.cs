@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FSBulletTrigger : BulletTrigger
 {
-    private readonly FSProxy _fsProxy;
+    private readonly FSProxy _fsProxy = Facadex.Instance.RetrieveProxy("FS_PROXY") as FSProxy;
 
     /// <summary>
     /// onlyAttach makes one bullet count at most one saucer. It is cleared before anything else, so
@@ -28,7 +28,7 @@ public class FSBulletTrigger : BulletTrigger
 
                 FxAudioSystem.Instance.PlayBoomEffect("FSBOMB", transform.position);
 
-            Facadex.Instance.SendNotification("DESTROY_FLYINGSAUCER", gameObject);
+            Facadex.Instance.SendNotification("DESTROY_FLYINGSAUCER", collider.gameObject);
         }
     }
 }
