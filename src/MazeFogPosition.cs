@@ -54,24 +54,8 @@ public class MazeFogPosition : MonoBehaviour
     void DestroyPosition()
     {
         Debug.Log(this.transform.childCount);
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
-            DestroyImmediate(transform.GetChild(i).gameObject);
             DestroyImmediate(transform.GetChild(i).gameObject);
         }
     }
