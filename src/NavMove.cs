@@ -150,9 +150,10 @@ public abstract class NavMove : MonoBehaviour {
                         break;
                     }
                 }
-                // This also runs after a successful claim, so the next search starts one area
-                // further on. For example, claiming in area 2 of 4 leaves areaIndex at 3.
-                areaIndex = (areaIndex + 1) % OnboardTankRoadPointObjs.transform.childCount;
+                // Only a full area moves the search on; after a claim SelectTypeHandle picks the
+                // next area.
+                if (loop)
+                    areaIndex = (areaIndex + 1) % OnboardTankRoadPointObjs.transform.childCount;
             }
         }
 
@@ -235,7 +236,8 @@ public abstract class NavMove : MonoBehaviour {
                         break;
                     }
                 }
-                areaIndex = (areaIndex + 1) % OnboardTankRoadPointObjs.transform.childCount;
+                if (loop)
+                    areaIndex = (areaIndex + 1) % OnboardTankRoadPointObjs.transform.childCount;
             }
         }
 
