@@ -506,7 +506,7 @@ public class ResourceManager
             // under PoolRoot. Being under PoolRoot is what lets ClearResourcePool destroy it.
             obj.transform.SetParent(poolParent, false);    //预制件造成的父节点改变
             obj.transform.localPosition = Vector3.zero;
+            stackObj.Push(obj);
         }
-        stackObj.Push(obj);
     }
 }
