@@ -33,6 +33,7 @@ public class Battle_IdiomEliminateMediator : Mediatorx
     private float time = 0;
     public int timerTickID = 15;
     private Ticker _tick;
+    private float _pausedTime;
     private bool isNotOpen = false;
     private bool isNotOpenStar = false;
 
@@ -727,6 +728,15 @@ public class Battle_IdiomEliminateMediator : Mediatorx
         {
             return;
         }
+        // BackHall paused the level timer; it goes on with the time that was left.
+        if (Timer.Instance.GetTickerer(timerTickID) == null)
+        {
+            _tick = null;
+            timerTickID = Timer.Instance.AddScaleTimer(0, 1, _pausedTime, (id) =>
+            {
+                TickTimeDwon();
+            }).Tid;
+        }
         ExternalConnectionScripts.Instance.canTrigger = true;
     }
 
@@ -742,9 +752,14 @@ public class Battle_IdiomEliminateMediator : Mediatorx
         }
         else
         {
-            // The timer is cancelled before the confirm dialog shows, and the trigger is disabled
+            // The timer is paused before the confirm dialog shows, and the trigger is disabled
             // while it is open.
-            Timer.Instance.CancelTimer(timerTickID);
+            Ticker tick = Timer.Instance.GetTickerer(timerTickID);
+            if (tick != null)
+            {
+                _pausedTime = tick.CurrentRemainingTime;
+                Timer.Instance.CancelTimer(timerTickID);
+            }
             FxAudioSystem.Instance.PlayAudio(FilesManager.Instance.GetFile<AudioClip>("UI_TOUCHBTN"));
             view.ShowBack();
             ExternalConnectionScripts.Instance.canTrigger = false;
