@@ -249,7 +249,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void IdiomEliminateWonByShootingEachPhrasesCharactersAndLostOnTime()
+        public void IdiomEliminateWonByShootingEachPhrasesCharactersAndLostOnTimeThatGoesOnAfterACancelledExitPrompt()
         {
             using (var host = new HostSession())
             {
@@ -271,7 +271,8 @@ namespace Game.Tests
                         if (picks.Count < 4) continue;
                         foreach (string block in picks) { send("aim " + Wall + block + "\nbutton trigger\nwait 0.5"); blocks.Remove(block); }
                     }
-                    send(Stars + "\n" + Won + "texts IdiomEliminateView/GameLevel_Image\nwait 91\n" + Lost);
+                    send(Stars + "\n" + Won + "texts IdiomEliminateView/GameLevel_Image\nclick IdiomEliminateView/BackHall_Button\nwait 1\n" +
+                        "click IdiomEliminateView/DialogView/CancelBtnIma/CancelBtn\nwait 91\n" + Lost);
                 });
 
                 Assert.Contains("1/1 color 0.23,0.26,0.28", output);
