@@ -44,6 +44,27 @@ namespace Game.Tests
                 "EnemyNumber: 2\n", "LastWeapons: 9\n", "shown: Level cleared", "Level/Content: 2\n", "shown: failed");
         }
 
+        // Level 2 (5 enemies): one killed and replaced, then two killed within 0.8 s with one
+        // replacement left; the two left on the field killed win the level.
+        [Fact]
+        public void CastleBattleTwoEnemiesKilledTogetherWithOneReplacementLeftStillWinTheLevel()
+        {
+            using (var host = new HostSession())
+            {
+                File.WriteAllText(Path.Combine(host.Persistent, "PlayerPrefs.txt"), "CASTLEBATTLE_LU_LEVEL\ti:2\n");
+                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Adventure\n" +
+                    "click CastleBattle\nclick SCPView/StartGame\nwait-scene Battle_CastleBattle 20\nwait 3\n" +
+                    "aim ObjPool/Hammer\nbutton-down trigger\nwait 0.2\naim SpawnPoss/0\nbutton-up trigger\nwait 1.5\n" +
+                    "aim SpawnPoss/1\nbutton trigger\nwait 0.3\naim SpawnPoss/2\nbutton trigger\nwait 1.5\n" +
+                    "texts Battle_CastleBattleView/GoalAndScore\naim SpawnPoss/0\nbutton trigger\nwait 0.5\naim SpawnPoss/1\nbutton trigger\n" +
+                    "wait-text Level cleared 5\n", "--lang", "en");
+                Assert.DoesNotContain("! Exception", output);
+                Assert.Contains("EnemyNumber: 2\n", output);
+                Assert.Contains("\nshown: Level cleared\n", output);
+                Assert.Equal("i:3", host.PlayerPref("CASTLEBATTLE_LU_LEVEL"));
+            }
+        }
+
         [Fact]
         public void SkiingAdventureSnowballsClearTheObstaclesAndAnObstacleRunIntoLoses()
         {
