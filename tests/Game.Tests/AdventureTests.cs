@@ -99,9 +99,33 @@ namespace Game.Tests
             Play("Shooting", "DangerousAmbush", "Battle_DangerousAmbush", "DANGEROUSAMBUSH_LU_LEVEL", "wait 14\n" +
                 Times(2, "aim Man(Clone)\nbutton trigger\nwait 0.4\n") + "wait 3\n" +
                 Times(2, "aim Motorbike(Clone)\nbutton trigger\nwait 0.4\n") + "wait-text Level cleared 5\n" +
-                "wait 1\nbutton trigger\nwait 2\ntexts Battle_DangerousAmbushView/Level\nwait 14\n" +
+                "wait 1\nbutton trigger\nwait 2\ntexts Battle_DangerousAmbushView/Level\nwait 14\nfind Man(Clone)[3]\n" +
                 "aim RightPoints/2\nbutton trigger\nwait 1\ntexts Battle_DangerousAmbushView/PoliceBar\nwait-text failed 40\n",
-                "shown: Level cleared", "Level/Content: 2\n", "bulletNum: 29\n", "shown: failed");
+                "shown: Level cleared", "Level/Content: 2\n", "? no active object Man(Clone)[3]\n", "bulletNum: 29\n", "shown: failed");
+        }
+
+        // All 30 rounds spent, the motorbike shot down first and the man with the 22nd and 23rd: the last
+        // round loses at once, and the man, removed 2.5 s after his death (after that round), does not win.
+        [Fact]
+        public void DangerousAmbushTheLastRoundLosesAndTheLastMoverRemovedAfterItDoesNotWin()
+        {
+            const string Fire = "button trigger\nwait 0.25\n";
+            using (var host = new HostSession())
+            {
+                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Shooting\n" +
+                    "click DangerousAmbush\nclick SCPView/StartGame\nwait-scene Battle_DangerousAmbush 20\nwait 9\n" +
+                    Times(6, Fire) + "aim RightPoints/2 0 10 0\nwait 1.65\n" + Times(12, Fire) + "wait 1.65\n" +
+                    Times(2, "aim Motorbike(Clone)\n" + Fire) + Fire + Times(2, "aim Man(Clone)\n" + Fire) + Times(7, Fire) +
+                    "texts Battle_DangerousAmbushView/PoliceBar\nwait-text failed 1\nwait 3\nfind Man(Clone)\nfind TitleTextImg\n" +
+                    "wait 1\nbutton trigger\nwait-scene Hall 10\n", "--lang", "en");
+                Assert.DoesNotContain("! Exception", output);
+                Assert.Contains("bulletNum: 0\n", output);
+                Assert.Contains("shown: failed", output);
+                Assert.Contains("> find Man(Clone)\n? no active object Man(Clone)\n", output);
+                Assert.Contains("TitleTextImg color 1,1,1 sprite shibaiY\n", output);
+                Assert.EndsWith("scene Hall\n", output);
+                Assert.Null(host.PlayerPref("DANGEROUSAMBUSH_LU_LEVEL"));
+            }
         }
 
         [Fact]
