@@ -11,15 +11,20 @@ namespace Game.Tests
     {
         static string Times(int n, string commands) { return string.Concat(Enumerable.Repeat(commands, n)); }
 
+        // From the start to the game's scene, through its hall category, tile and level select.
+        static string Start(string category, string tile, string scene)
+        {
+            return "wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/" + category +
+                "\nclick " + tile + "\nclick SCPView/StartGame\nwait-scene " + scene + " 20\n";
+        }
+
         // Plays the game from the start with the commands and checks what it printed, then starts the
         // program again on the same phone and opens the game's level select.
         static void Play(string category, string tile, string scene, string key, string commands, params string[] printed)
         {
             using (var host = new HostSession())
             {
-                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\n" +
-                    "click HallView/Sort/Viewport/Content/" + category + "\nclick " + tile + "\nclick SCPView/StartGame\n" +
-                    "wait-scene " + scene + " 20\n" + commands + "wait 1\nbutton trigger\nwait-scene Hall 10\n", "--lang", "en");
+                string output = host.Run(Start(category, tile, scene) + commands + "wait 1\nbutton trigger\nwait-scene Hall 10\n", "--lang", "en");
                 string again = host.Run("wait-scene Hall 20\nclick HallView/Sort/Viewport/Content/" + category +
                     "\nclick " + tile + "\nwait 1\nfind Level2/Lock\n", "--lang", "en");
                 Assert.DoesNotContain("! Exception", output);
@@ -52,8 +57,7 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 File.WriteAllText(Path.Combine(host.Persistent, "PlayerPrefs.txt"), "CASTLEBATTLE_LU_LEVEL\ti:2\n");
-                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Adventure\n" +
-                    "click CastleBattle\nclick SCPView/StartGame\nwait-scene Battle_CastleBattle 20\nwait 3\n" +
+                string output = host.Run(Start("Adventure", "CastleBattle", "Battle_CastleBattle") + "wait 3\n" +
                     "aim ObjPool/Hammer\nbutton-down trigger\nwait 0.2\naim SpawnPoss/0\nbutton-up trigger\nwait 1.5\n" +
                     "aim SpawnPoss/1\nbutton trigger\nwait 0.3\naim SpawnPoss/2\nbutton trigger\nwait 1.5\n" +
                     "texts Battle_CastleBattleView/GoalAndScore\naim SpawnPoss/0\nbutton trigger\nwait 0.5\naim SpawnPoss/1\nbutton trigger\n" +
@@ -82,8 +86,7 @@ namespace Game.Tests
             using (var host = new HostSession())
             {
                 File.WriteAllText(Path.Combine(host.Persistent, "PlayerPrefs.txt"), "SKIINGADVENTURE_LU_LEVEL\ti:3\n");
-                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Shooting\n" +
-                    "click SkiingAdventure\nclick SCPView/StartGame\nwait-scene Battle_SkiingAdventure 20\nwait 1\naim Runway1\nbutton trigger 40\n" +
+                string output = host.Run(Start("Shooting", "SkiingAdventure", "Battle_SkiingAdventure") + "wait 1\naim Runway1\nbutton trigger 40\n" +
                     "wait-text Level cleared 1\nwait 1\nbutton trigger\nwait 2\ntexts Battle_SkiingAdventureView/Level\naim Runway1\nwait-text failed 60\n", "--lang", "en");
                 Assert.DoesNotContain("! Exception", output);
                 Assert.Contains("shown: Level cleared", output);
@@ -112,8 +115,7 @@ namespace Game.Tests
             const string Fire = "button trigger\nwait 0.25\n";
             using (var host = new HostSession())
             {
-                string output = host.Run("wait-scene Hall 20\nclick DialogView/IKnowBtnIma/IKnowBtn\nclick HallView/Sort/Viewport/Content/Shooting\n" +
-                    "click DangerousAmbush\nclick SCPView/StartGame\nwait-scene Battle_DangerousAmbush 20\nwait 9\n" +
+                string output = host.Run(Start("Shooting", "DangerousAmbush", "Battle_DangerousAmbush") + "wait 9\n" +
                     Times(6, Fire) + "aim RightPoints/2 0 10 0\nwait 1.65\n" + Times(12, Fire) + "wait 1.65\n" +
                     Times(2, "aim Motorbike(Clone)\n" + Fire) + Fire + Times(2, "aim Man(Clone)\n" + Fire) + Times(7, Fire) +
                     "texts Battle_DangerousAmbushView/PoliceBar\nwait-text failed 1\nwait 3\nfind Man(Clone)\nfind TitleTextImg\n" +
