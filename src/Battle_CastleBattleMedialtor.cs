@@ -138,8 +138,9 @@ public class Battle_CastleBattleMedialtor : Mediatorx
                         _hallProxy.RecordPlayerPrefs(_hallProxy.gameType);
                         _hallProxy.SavePlayerPrefs("CASTLEBATTLE_LU_LEVEL");
                     }
-                    // A result can be reported more than once (DestroyWeapon and BeDefeate can
-                    // both send DEFEATED). This guard starts the delay coroutine only once.
+                    // A result can be reported more than once (a weapon still in flight when
+                    // BeDefeate sends DEFEATED can still win). This guard starts the delay
+                    // coroutine only once.
                     if (!isNotOpenStar)
                     {
                         isNotOpenStar = true;
@@ -523,10 +524,11 @@ public class Battle_CastleBattleMedialtor : Mediatorx
         bufferPool.Recycle(bullet);
 
         // A landed weapon is the last chance to kill enemies. With no stock left and enemies still
-        // on the field, defeat is declared.
+        // on the field, defeat waits as after the last throw: a weapon still in flight, or this
+        // one's hit on an enemy when it is counted after this, can still win.
         if (WeaponName2Num.Count == 0 && InstaniteEnemies.Count>0)
         {
-            Facadex.Instance.SendNotification(NotificationConstant.SHOWTIPS, CommonTips.DEFEATED);
+            Defeate();
         }
     }
 
