@@ -69,6 +69,24 @@ namespace Game.Tests
             }
         }
 
+        // Level 1: two enemies killed and 16 weapons thrown to the ground; the 19th lands while the
+        // 20th, the last, is in flight and kills the last enemy, which wins the level.
+        [Fact]
+        public void CastleBattleTheLastWeaponStillInFlightWhenAnEarlierOneLandsWinsTheLevel()
+        {
+            using (var host = new HostSession())
+            {
+                string output = host.Run(Start("Adventure", "CastleBattle", "Battle_CastleBattle") + "wait 3\n" +
+                    "aim ObjPool/Sword\nbutton-down trigger\nwait 0.2\naim SpawnPoss/0\nbutton-up trigger\nwait 1\n" +
+                    "button-down trigger\naim SpawnPoss/1\nbutton-up trigger\nwait 1\n" +
+                    Times(8, "aim ObjPool/Sword\nbutton trigger\nwait 0.7\n") + Times(8, "aim ObjPool/Spear\nbutton trigger\nwait 0.7\n") +
+                    "aim ObjPool/Spear\nbutton trigger\nbutton-down trigger\naim SpawnPoss/2\nbutton-up trigger\nwait-text Level cleared 4\n", "--lang", "en");
+                Assert.DoesNotContain("! Exception", output);
+                Assert.Contains("\nshown: Level cleared\n", output);
+                Assert.Equal("i:2", host.PlayerPref("CASTLEBATTLE_LU_LEVEL"));
+            }
+        }
+
         [Fact]
         public void SkiingAdventureSnowballsClearTheObstaclesAndAnObstacleRunIntoLoses()
         {
